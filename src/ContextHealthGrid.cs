@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Unity message methods are present but do nothing.
+/// </summary>
+public class ContextHealthGrid : MonoBehaviour {
+
+    private void Awake()
+    {
+
+    }
+
+    void OnEnable() {
+
+    }
+
+    void OnDisable() {
+
+    }
+
+    void Start () {
+
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the Character data it presents.
+/// </summary>
+public interface ICharacter
+{
+    void SetCharacter(Character details);
+}

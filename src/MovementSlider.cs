@@ -1,0 +1,49 @@
+using GameEvents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MovementSlider : SettingUI {
+    [SerializeField]
+    private Slider slider;
+
+    [SerializeField]
+    private TextMeshProUGUI display;
+
+    private void Awake() {
+        if(slider == null) {
+            slider = GetComponentInChildren<Slider>();
+        }
+        // Hides itself as soon as it wakes, so this setting stays hidden unless something enables
+        // it later.
+        gameObject.SetActive(false);
+    }
+
+    private void OnEnable() {
+        if(slider) {
+            slider.minValue = 5f;
+            slider.maxValue = 10f;
+
+            slider.onValueChanged.AddListener ((float value) => {
+                Settings.MovementSpeed = value;
+                setDisplayValue(value);
+            });
+
+            slider.value = getCurrentValue();
+            // Whole steps from 5 to 10, shown times ten, so 5 to 10 reads 50% to 100%.
+            slider.wholeNumbers = true;
+            setDisplayValue(getCurrentValue());
+        }
+    }
+
+    private float getCurrentValue() {
+        return Settings.MovementSpeed;
+    }
+
+    private void setDisplayValue(float volume) {
+        if(display) {
+            display.text = Mathf.Round(volume * 10).ToString() + "%";
+        }
+    }
+
+}

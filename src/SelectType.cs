@@ -1,0 +1,9 @@
+/// <summary>
+/// Whether targeting aims an attack or only selects.
+/// </summary>
+public enum SelectType
+{
+    Attack,
+
+    Select
+}

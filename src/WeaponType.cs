@@ -1,0 +1,15 @@
+/// <summary>
+/// Broad weapon categories that decide how attacks are made.
+/// </summary>
+public enum WeaponType
+{
+    None,
+
+    Melee,
+
+    Ranged,
+
+    Area,
+
+    Thrown
+}

@@ -6,7 +6,7 @@ public class ActiveEffectsGrid : ItemGrid {
 	/// empty.
 	/// </summary>
 	public void SetCharacter(Character details) {
-		clearGrid(show: false);
+		clearGrid(false);
 		foreach (var special in details.GetAllSpecials()) {
 			var item = addToGrid();
 			item.SendMessage("SetSpecial", special);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using UnityEngine;
-using static GameEvents;
+using GameEvents;
 
 /// <summary>
 /// Each property loads its Resources folder on first read and keeps the result until Reset. LoadAll
@@ -617,20 +617,20 @@ public static class AssetFinder
     public static IEnumerable<EquipmentAsset> GetEquipment(int tier, IEnumerable<EquipmentAsset> current, EquipmentType type, bool tierOnly)
     {
         // Tier 0 is always excluded. With tierOnly false, tier 2 allows tiers 1 and 2; with true,
-        // only tier 2. EquipmentType.Null means any type. The unlock check applies only when
-        // asking for weapons, so a Null query can return weapons of locked classes. Except drops
+        // only tier 2. EquipmentType.None means any type. The unlock check applies only when
+        // asking for weapons, so a None query can return weapons of locked classes. Except drops
         // items in current and also removes duplicates.
         return AllEquipment.Where(e => e.Tier > 0 && (tierOnly ? e.Tier == tier : e.Tier <= tier)).Where(e => !e.DropOnly)
-            .Where(e => type == EquipmentType.Null || e.Type == type).Where(e => type != EquipmentType.Weapon || IsWeaponClassUnlocked(e.Class)).Except(current);
+            .Where(e => type == EquipmentType.None || e.Type == type).Where(e => type != EquipmentType.Weapon || IsWeaponClassUnlocked(e.Class)).Except(current);
     }
 
     public static bool IsWeaponClassUnlocked(Weapon.ClassType klass)
     {
         // Without a GameState, for example before a save is loaded, the unlocked set is every
-        // weapon of the character classes that are not Null and not locked.
+        // weapon of the character classes that are not None and not locked.
         if (GameState.instance == null)
         {
-            return AllCharacterClasses.Where(x => x.Class != CharacterClassType.Null && !x.Locked).SelectMany(c => c.Weapons).Contains(klass);
+            return AllCharacterClasses.Where(x => x.Class != Character.ClassType.None && !x.Locked).SelectMany(c => c.Weapons).Contains(klass);
         }
         else
         {

@@ -105,7 +105,7 @@ public class CharacterBattleButton : ButtonUI, ICharacter
 			// details menu instead of selecting.
 			if (Selected || BattleManager.CurrentAttacker == character) {
 				GameEvents.Events.instance.Raise (new GameEvents.ShowMenuEvent {
-					Screen = character.IsPlayerCharacter ? MainMenu.Screen.Character : MainMenu.Screen.EnemyDetails,
+					Screen = character.IsPlayerCharacter ? MainMenu.Screen.Team : MainMenu.Screen.Enemies,
 					Character = character
 				});
 			} else {

@@ -150,7 +150,7 @@ public class CharacterDisplay : MonoBehaviour, ICharacter, IPointerEnterHandler,
 				mercCost.text = Mathf.Abs(character.Cost).ToString();
 			}
 
-			if(factionDisplay && character.FactionAssoc != FactionAsset.FactionType.None) {
+			if(factionDisplay && character.FactionAssoc != Character.Faction.None) {
 				factionDisplay.gameObject.SetActive(true);
 				// Throws if no faction asset matches a non-None faction.
 				factionDisplay.text = AssetFinder.AllFactions.First(f => f.Faction == character.FactionAssoc).NameDisplay;

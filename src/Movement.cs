@@ -255,7 +255,7 @@ public class Movement : MonoBehaviour, ICharacter
     /// rounded up to 2 moves taken, and a refund of max(1, 3-2+1) = 2. The refund is never below 1.
     /// </summary>
     void calculateMovesRefund() {
-        var stepsPerMove = Move.MovesToSteps(character, movesRequired);
+        var stepsPerMove = Move.MovesToSteps(character, 1);
         // This adds 2 to the relative waypoint index, so it is counted from where the current
         // DOTween run began.
         var totalSteps = waypoint + 2;

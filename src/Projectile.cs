@@ -224,7 +224,7 @@ public class Projectile : MonoBehaviour, IProjectile
 		// Marking hit keeps the range cut-off from applying afterward.
 		hit = true;
 		bullet.SetActive(false);
-        yield return StartCoroutine(explosion.ShowExplosion(targetPosition));
+        yield return StartCoroutine(explosion.ShowExplosion(targetPosition, 0.2f));
 		// The projectile is destroyed only after the explosion has finished showing.
 		Destroy(gameObject);
 	}

@@ -186,6 +186,8 @@ public class TargetContextUI : MonoBehaviour, IContextUI, ICharacter
         isSelectionAnimationRunning = true;
     }
 
+    public void Select(Vector3 location) { }
+
     private void setStatValue()
     {
         // Hit chance is shown only on the player-controlled side's turn.

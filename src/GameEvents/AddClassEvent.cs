@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class AddClassEvent : GameEvent
+    {
+        public CharacterClass Class;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class AddCompanionEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

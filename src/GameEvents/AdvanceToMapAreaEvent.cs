@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class AdvanceToMapAreaEvent : GameEvent
+    {
+        public MapArea MapArea;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class AlarmTriggeredEvent : GameEvent
+    {
+        public Character Turret;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class AlertLevelChangedEvent : GameEvent
+    {
+        public AlertLevel AlertLevel;
+    }
+}

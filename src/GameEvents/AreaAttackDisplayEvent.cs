@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class AreaAttackDisplayEvent : GameEvent
+    {
+        public Character Character;
+        public Vector3 Location;
+    }
+}

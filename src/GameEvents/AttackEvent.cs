@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class AttackEvent : GameEvent
+    {
+        public Character Attacker;
+        public Move Move;
+    }
+}

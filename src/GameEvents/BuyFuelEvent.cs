@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class BuyFuelEvent : GameEvent
+    {
+        public int Credits;
+        public int Fuel;
+    }
+}

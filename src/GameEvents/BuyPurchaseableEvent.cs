@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class BuyPurchaseableEvent : GameEvent
+    {
+        public IPurchaseable Purchaseable;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class CameraZoomUpdatedEvent : GameEvent
+    {
+        public int Index;
+        public float OrthographicSize;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class ChangeCameraZoomEvent : GameEvent
+    {
+        public int? Direction;
+        public int? Index;
+    }
+}

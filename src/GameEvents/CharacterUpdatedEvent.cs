@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class CharacterUpdatedEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

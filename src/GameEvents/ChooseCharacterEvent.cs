@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChooseCharacterEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChooseDefendEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChooseEndTurnEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

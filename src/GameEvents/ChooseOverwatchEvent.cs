@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChooseOverwatchEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChoosePutOutFireEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

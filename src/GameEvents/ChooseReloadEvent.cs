@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ChooseReloadEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class ChooseUseItemEvent : GameEvent
+    {
+        public Character Character;
+        public IUsable Item;
+        public Character Target;
+    }
+}

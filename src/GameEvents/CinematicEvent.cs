@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class CinematicEvent : GameEvent
+    {
+        public Cinematic Cinematic;
+    }
+}

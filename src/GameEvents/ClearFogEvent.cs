@@ -1,0 +1,10 @@
+using System;
+
+namespace GameEvents
+{
+    public class ClearFogEvent : GameEvent
+    {
+        public bool Force;
+        public Action OnComplete;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ClearPathEvent : GameEvent
+    {
+        public bool KeepTargetNode;
+    }
+}

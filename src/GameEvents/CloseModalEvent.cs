@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class CloseModalEvent : GameEvent
+    {
+        public GameObject Modal;
+    }
+}

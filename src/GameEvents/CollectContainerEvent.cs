@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class CollectContainerEvent : GameEvent
+    {
+        public LootContainer Container;
+    }
+}

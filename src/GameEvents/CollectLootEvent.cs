@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class CollectLootEvent : GameEvent
+    {
+        public LootContainer Container;
+    }
+}

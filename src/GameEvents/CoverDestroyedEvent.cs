@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class CoverDestroyedEvent : GameEvent
+    {
+        public GameObject Cover;
+    }
+}

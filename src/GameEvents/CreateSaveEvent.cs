@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class CreateSaveEvent : GameEvent
+    {
+        public int SaveSlot;
+    }
+}

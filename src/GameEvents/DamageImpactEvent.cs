@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class DamageImpactEvent : GameEvent
+    {
+        public DamageEvent DamageEvent;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class DeathEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

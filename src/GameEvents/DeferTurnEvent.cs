@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class DeferTurnEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class DeleteSaveEvent : GameEvent
+    {
+        public int SaveSlot;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class DeselectEvent : GameEvent
+    {
+        public IEntity Deselected;
+    }
+}

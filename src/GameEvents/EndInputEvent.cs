@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class EndInputEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

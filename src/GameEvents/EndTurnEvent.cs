@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class EndTurnEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class EnemyHiddenEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class EnemyVisibleEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class EnterOverwatchEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ExecuteAfterMissionEvent : GameEvent
+    {
+        public Mission Mission;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class ExecuteEncounterOutcomeEvent : GameEvent
+    {
+        public MissionEncounter Encounter;
+        public Mission Mission;
+    }
+}

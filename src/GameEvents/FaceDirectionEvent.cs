@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class FaceDirectionEvent : GameEvent
+    {
+        public Character Character;
+        public Vector3 Direction;
+        public IEntity Target;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class FireShakeEvent : GameEvent
+    {
+        public float FireDuration;
+        public IWeapon Weapon;
+    }
+}

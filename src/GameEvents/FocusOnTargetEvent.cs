@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class FocusOnTargetEvent : GameEvent
+    {
+        public Character OriginEntity;
+        public Vector3 Target;
+    }
+}

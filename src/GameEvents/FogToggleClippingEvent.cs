@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class FogToggleClippingEvent : GameEvent
+    {
+        public FogSystem.IFogClipped Clipped;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class GameAchievementEvent : GameEvent
+    {
+        public string eventId;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    /// <summary>
+    /// Base of every event sent through <see cref="Events"/>.
+    /// </summary>
+    public class GameEvent
+    {
+    }
+}

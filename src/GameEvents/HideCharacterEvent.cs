@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class HideCharacterEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

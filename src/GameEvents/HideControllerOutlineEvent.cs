@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class HideControllerOutlineEvent : GameEvent
+    {
+        public Transform Transform;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class HideHUDEvent : GameEvent
+    {
+        public bool Visible;
+    }
+}

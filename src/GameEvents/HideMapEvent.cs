@@ -1,0 +1,6 @@
+namespace GameEvents
+{
+    public class HideMapEvent : GameEvent
+    {
+    }
+}

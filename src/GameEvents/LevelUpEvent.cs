@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class LevelUpEvent : GameEvent
+    {
+        public Character Character;
+        public bool NewClass;
+        public CharacterStats StatsChange;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class LoadSceneEvent : GameEvent
+    {
+        public string Name;
+    }
+}

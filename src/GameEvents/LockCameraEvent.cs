@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class LockCameraEvent : GameEvent
+    {
+        public bool Locked;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class LootVisibleEvent : GameEvent
+    {
+        public Character Entity;
+    }
+}

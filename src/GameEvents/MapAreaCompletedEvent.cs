@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class MapAreaCompletedEvent : GameEvent
+    {
+        public MapArea MapArea;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class MissionStepEvaluateEvent : GameEvent
+    {
+        public Mission Mission;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class MissionStepStartEvent : GameEvent
+    {
+        public Mission Mission;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class MoveCompletedEvent : GameEvent
+    {
+        public Character Character;
+        public Move Move;
+    }
+}

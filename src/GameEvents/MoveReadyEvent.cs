@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class MoveReadyEvent : GameEvent
+    {
+        public Character Character;
+        public Move Move;
+    }
+}

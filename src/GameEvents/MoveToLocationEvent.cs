@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class MoveToLocationEvent : GameEvent
+    {
+        public Character Character;
+        public Vector3 Location;
+        public Action OnComplete;
+        public Pathfinding.Path Path;
+        public float Speed;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class MovementStopEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

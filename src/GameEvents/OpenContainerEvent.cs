@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class OpenContainerEvent : GameEvent
+    {
+        public LootContainer Container;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class PlayerNodeMoveCompleteEvent : GameEvent
+    {
+        public IScreenNode Node;
+    }
+}

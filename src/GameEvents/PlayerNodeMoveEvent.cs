@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class PlayerNodeMoveEvent : GameEvent
+    {
+        public IScreenNode Node;
+    }
+}

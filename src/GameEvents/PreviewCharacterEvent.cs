@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class PreviewCharacterEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class PreviewItemTargetEvent : GameEvent
+    {
+        public Character Target;
+    }
+}

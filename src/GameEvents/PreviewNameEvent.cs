@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class PreviewNameEvent : GameEvent
+    {
+        public Character Character;
+        public string Name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class PreviewSubEvent : GameEvent
+    {
+        public Sub Sub;
+    }
+}

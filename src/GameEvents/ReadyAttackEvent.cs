@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class ReadyAttackEvent : GameEvent
+    {
+        public Character Attacker;
+        public Vector3 TargetLocation;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class RefreshStatsEvent : GameEvent
+    {
+        public IEntity Entity;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ReloadEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

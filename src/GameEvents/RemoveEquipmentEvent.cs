@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class RemoveEquipmentEvent : GameEvent
+    {
+        public Character Character;
+        public IEquipment ToRemove;
+    }
+}

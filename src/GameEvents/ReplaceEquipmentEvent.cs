@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class ReplaceEquipmentEvent : GameEvent
+    {
+        public Character Character;
+        public IEquipment ToAdd;
+    }
+}

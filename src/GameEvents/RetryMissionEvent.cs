@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class RetryMissionEvent : GameEvent
+    {
+        public Mission Mission;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ReviveEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

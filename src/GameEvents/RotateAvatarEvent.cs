@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class RotateAvatarEvent : GameEvent
+    {
+        public Character Character;
+        public int Index;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ScrollToEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

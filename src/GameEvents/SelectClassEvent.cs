@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class SelectClassEvent : GameEvent
+    {
+        public Character.ClassType Class;
+        public bool Selected;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectDifficultyEvent : GameEvent
+    {
+        public Mission.Difficulty Difficulty;
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class SelectEvent : GameEvent
+    {
+        public bool IsMouseClick;
+        public IEntity Selected;
+        public Character Selector;
+    }
+}

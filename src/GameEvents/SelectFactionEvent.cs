@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectFactionEvent : GameEvent
+    {
+        public Character.Faction Faction;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectFollowCharacterEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

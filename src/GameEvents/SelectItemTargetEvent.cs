@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectItemTargetEvent : GameEvent
+    {
+        public Character Target;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectMapNodeEvent : GameEvent
+    {
+        public IScreenNode Node;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectPanelEvent : GameEvent
+    {
+        public UIPanel Panel;
+    }
+}

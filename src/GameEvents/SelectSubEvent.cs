@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SelectSubEvent : GameEvent
+    {
+        public Sub Sub;
+    }
+}

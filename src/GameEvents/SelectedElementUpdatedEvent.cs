@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class SelectedElementUpdatedEvent : GameEvent
+    {
+        public GameObject SelectedElement;
+    }
+}

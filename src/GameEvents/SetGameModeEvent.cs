@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SetGameModeEvent : GameEvent
+    {
+        public GameMode GameMode;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowCharacterEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowCharacterLoadoutEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

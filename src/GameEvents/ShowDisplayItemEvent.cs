@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowDisplayItemEvent : GameEvent
+    {
+        public IDisplay DisplayItem;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class ShowEncounterOutcomeEvent : GameEvent
+    {
+        public MissionEncounter Encounter;
+        public Mission Mission;
+    }
+}

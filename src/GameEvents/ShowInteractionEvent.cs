@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class ShowInteractionEvent : GameEvent
+    {
+        public Interaction Interaction;
+        public IUsable Item;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowLevelUpEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class ShowMapEvent : GameEvent
+    {
+        public Texture Minimap;
+    }
+}

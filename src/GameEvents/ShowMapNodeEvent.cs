@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class ShowMapNodeEvent : GameEvent
+    {
+        public IScreenNode Node;
+        public Objective Objective;
+        public RectTransform RT;
+    }
+}

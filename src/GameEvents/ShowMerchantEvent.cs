@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowMerchantEvent : GameEvent
+    {
+        public Mission Mission;
+    }
+}

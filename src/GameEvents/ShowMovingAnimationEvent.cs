@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowMovingAnimationEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowPromoModalEvent : GameEvent
+    {
+        public PromoUI.PromoType PromoType;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowSubEvent : GameEvent
+    {
+        public Sub Sub;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ShowTutorialBoxEvent : GameEvent
+    {
+        public string Key;
+    }
+}

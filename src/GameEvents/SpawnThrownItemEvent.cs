@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class SpawnThrownItemEvent : GameEvent
+    {
+        public Character Character;
+        public float Delay;
+    }
+}

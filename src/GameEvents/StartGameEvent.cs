@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class StartGameEvent : GameEvent
+    {
+        public int SaveSlot;
+        public bool Tutorial;
+        public GameManager.GameType Type;
+    }
+}

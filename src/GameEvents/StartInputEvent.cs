@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class StartInputEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class StartMoveEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

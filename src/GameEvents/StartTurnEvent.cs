@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class StartTurnEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class StatusHealthChangeEvent : GameEvent
+    {
+        public Character Character;
+        public int HealthChange;
+    }
+}

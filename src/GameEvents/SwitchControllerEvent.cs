@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SwitchControllerEvent : GameEvent
+    {
+        public InputConsolidated.InputType InputType;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class SwitchInputEvent : GameEvent
+    {
+        public InputConsolidated.InputType InputType;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class ThrowItemEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

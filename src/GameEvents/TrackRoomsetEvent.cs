@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class TrackRoomsetEvent : GameEvent
+    {
+        public string RoomSetId;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class TrailerExecuteEvent : GameEvent
+    {
+        public TrailerCameraPoint Element;
+        public float TransitionLength;
+    }
+}

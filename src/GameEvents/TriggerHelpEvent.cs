@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameEvents
+{
+    public class TriggerHelpEvent : GameEvent
+    {
+        public GameObject HoverObject;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class TurretActivatedEvent : GameEvent
+    {
+        public Character Character;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameEvents
+{
+    public class UpdateCharacterNameEvent : GameEvent
+    {
+        public Character Character;
+        public string Name;
+    }
+}

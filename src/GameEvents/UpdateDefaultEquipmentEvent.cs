@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class UpdateDefaultEquipmentEvent : GameEvent
+    {
+        public Character Character;
+        public IEquipment Equipment;
+        public EquipmentType Type;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class UpdateFullscreenEvent : GameEvent
+    {
+        public bool Fullscreen;
+    }
+}

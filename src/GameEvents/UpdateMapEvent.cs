@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class UpdateMapEvent : GameEvent
+    {
+        public IScreenMap Map;
+    }
+}

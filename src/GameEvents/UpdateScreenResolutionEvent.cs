@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class UpdateScreenResolutionEvent : GameEvent
+    {
+        public int Index;
+    }
+}

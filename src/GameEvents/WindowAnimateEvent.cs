@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class WindowAnimateEvent : GameEvent
+    {
+        public Window Window;
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameEvents
+{
+    public class WindowConfigEvent : GameEvent
+    {
+        public Window Window;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Tutorial state shared with the UI.
+/// </summary>
+public static class TutorialManager
+{
+    public static bool IsTutorialLoading { get; private set; }
+}

@@ -1,0 +1,538 @@
+// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour, MonoBehaviour, ScriptableObject), written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        private static int nextInstanceId = 1;
+        private readonly int instanceId = nextInstanceId++;
+        private string m_Name = "";
+
+        // Set once the object is destroyed; a destroyed object compares equal to null, as in the engine.
+        internal bool isDestroyed;
+        // Destroy was called; the object goes at the end of the frame.
+        internal bool destroyPending;
+
+        public virtual string name
+        {
+            get { CheckAlive(); return m_Name; }
+            set { CheckAlive(); m_Name = value ?? ""; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => instanceId;
+
+        internal void CheckAlive()
+        {
+            if (isDestroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
+
+        internal string RawName { get { return m_Name; } set { m_Name = value ?? ""; } }
+
+        public override string ToString() => isDestroyed ? "null" : m_Name + " (" + GetType().FullName + ")";
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && isDestroyed);
+        public override int GetHashCode() => instanceId;
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = (object)x == null || x.isDestroyed;
+            bool yNull = (object)y == null || y.isDestroyed;
+            if (xNull || yNull) return xNull && yNull;
+            return ReferenceEquals(x, y);
+        }
+        public static bool operator !=(Object x, Object y) => !(x == y);
+        public static implicit operator bool(Object exists) => (object)exists != null && !exists.isDestroyed;
+
+        // ---- creation ----
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloning.Instantiate(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloning.Instantiate(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Cloning.Instantiate(original, parent, instantiateInWorldSpace, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloning.Instantiate(original, null, true, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloning.Instantiate(original, parent, true, position, rotation);
+        public static Object Instantiate(Object original) => Cloning.Instantiate(original, null, false, null, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloning.Instantiate(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloning.Instantiate(original, parent, instantiateInWorldSpace, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloning.Instantiate(original, null, true, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloning.Instantiate(original, parent, true, position, rotation);
+
+        // ---- destruction ----
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (!obj) return;
+            Lifecycle.ScheduleDestroy(obj, t);
+        }
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (!obj) return;
+            Lifecycle.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            if (!target) return;
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keptOnLoad = true;
+        }
+
+        // ---- queries ----
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
+        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
+        public static Object FindObjectOfType(Type type, bool includeInactive) => FindObjectsOfType(type, includeInactive).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T), false).Cast<T>().ToArray();
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in Registry.LiveSceneObjects())
+            {
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
+                foreach (Component c in go.components)
+                {
+                    if (!c.isDestroyed && type.IsInstanceOfType(c)) found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal Transform m_Transform;
+        private bool m_ActiveSelf = true;
+        private string m_Tag = "Untagged";
+        private int m_Layer;
+        // A template (prefab loaded from Resources, or an object being built by Instantiate) lives outside the scene.
+        internal bool isTemplate;
+        internal bool keptOnLoad;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool template)
+        {
+            RawName = name;
+            isTemplate = template;
+            m_Transform = (Transform)Lifecycle.CreateComponent(typeof(Transform), this);
+            components.Add(m_Transform);
+            Registry.Add(this);
+        }
+
+        public GameObject gameObject => this;
+
+        public Transform transform { get { CheckAlive(); return m_Transform; } }
+
+        public bool activeSelf => m_ActiveSelf;
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (isDestroyed || isTemplate) return false;
+                for (Transform t = m_Transform; t != null; t = t.parentInternal)
+                {
+                    if (!t.gameObject.m_ActiveSelf || t.gameObject.isTemplate) return false;
+                }
+                return true;
+            }
+        }
+
+        public void SetActive(bool value)
+        {
+            CheckAlive();
+            if (m_ActiveSelf == value) return;
+            List<GameObject> before = Lifecycle.ActiveSubtree(this);
+            m_ActiveSelf = value;
+            Lifecycle.ActivationChanged(before, this);
+        }
+
+        // Used by the cloner and loader to set the flag without running lifecycle messages.
+        internal void SetActiveRaw(bool value) { m_ActiveSelf = value; }
+
+        public string tag
+        {
+            get { CheckAlive(); return m_Tag; }
+            set { CheckAlive(); m_Tag = value ?? "Untagged"; }
+        }
+
+        public bool CompareTag(string tag) => m_Tag == tag;
+
+        public int layer
+        {
+            get { return m_Layer; }
+            set
+            {
+                if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+                m_Layer = value;
+            }
+        }
+
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type componentType)
+        {
+            CheckAlive();
+            if (componentType == typeof(Transform)) return m_Transform;
+            if (componentType == typeof(RectTransform))
+            {
+                if (m_Transform is RectTransform) return m_Transform;
+                return Transform.ReplaceWithRectTransform(this);
+            }
+            Component c = Lifecycle.CreateComponent(componentType, this);
+            components.Add(c);
+            Lifecycle.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(Type type)
+        {
+            CheckAlive();
+            foreach (Component c in components)
+            {
+                if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            CheckAlive();
+            foreach (Component c in components)
+            {
+                if (!c.isDestroyed && c.GetType().Name == type) return c;
+            }
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = GetComponent<T>();
+            return component != null && !(component is Object o && !o);
+        }
+
+        public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
+        public Component[] GetComponents(Type type)
+        {
+            CheckAlive();
+            return components.Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
+        }
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents<T>());
+        }
+
+        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            foreach (GameObject go in Registry.Subtree(this, includeInactive))
+            {
+                Component c = go.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(false)); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> found = new List<Component>();
+            foreach (GameObject go in Registry.Subtree(this, includeInactive)) found.AddRange(go.GetComponents(type));
+            return found.ToArray();
+        }
+
+        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
+        public Component GetComponentInParent(Type type, bool includeInactive)
+        {
+            for (Transform t = transform; t != null; t = t.parentInternal)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                Component c = t.gameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            List<T> found = new List<T>();
+            for (Transform t = transform; t != null; t = t.parentInternal)
+            {
+                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
+                found.AddRange(t.gameObject.GetComponents<T>());
+            }
+            return found.ToArray();
+        }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName) => Messaging.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => Messaging.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => Messaging.Send(this, methodName, value, true, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => Messaging.Send(this, methodName, null, false, options);
+
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (GameObject go in Registry.Subtree(this, false))
+            {
+                any |= Messaging.Deliver(go, methodName, parameter, parameter != null);
+            }
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            for (Transform t = transform; t != null; t = t.parentInternal)
+            {
+                if (t.gameObject.activeInHierarchy) any |= Messaging.Deliver(t.gameObject, methodName, value, value != null);
+            }
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        // ---- scene lookups ----
+
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains("/"))
+            {
+                string path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                string rootName = slash < 0 ? path : path.Substring(0, slash);
+                foreach (GameObject root in Registry.LiveSceneObjects().Where(g => g.activeInHierarchy && g.m_Transform.parentInternal == null && g.RawName == rootName))
+                {
+                    if (slash < 0) return root;
+                    Transform t = root.m_Transform.Find(path.Substring(slash + 1));
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return Registry.LiveSceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.RawName == name);
+        }
+
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => Registry.LiveSceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.m_Tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Registry.LiveSceneObjects().Where(g => g.activeInHierarchy && g.m_Tag == tag).ToArray();
+
+        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
+    }
+
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        protected Component()
+        {
+            m_GameObject = Lifecycle.PendingOwner;
+        }
+
+        public GameObject gameObject { get { CheckAlive(); return m_GameObject; } }
+        public Transform transform { get { CheckAlive(); return m_GameObject.transform; } }
+
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
+
+        public string tag
+        {
+            get { return gameObject.tag; }
+            set { gameObject.tag = value; }
+        }
+
+        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public Component GetComponent(string type) => gameObject.GetComponent(type);
+        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
+        public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
+        public Component GetComponentInChildren(Type t) => gameObject.GetComponentInChildren(t);
+        public Component GetComponentInChildren(Type t, bool includeInactive) => gameObject.GetComponentInChildren(t, includeInactive);
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
+        public void GetComponentsInChildren<T>(List<T> results) => gameObject.GetComponentsInChildren(results);
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObject.GetComponentsInChildren(includeInactive, results);
+        public Component[] GetComponentsInChildren(Type t) => gameObject.GetComponentsInChildren(t);
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => gameObject.GetComponentsInChildren(t, includeInactive);
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public T GetComponentInParent<T>(bool includeInactive) => gameObject.GetComponentInParent<T>(includeInactive);
+        public Component GetComponentInParent(Type t) => gameObject.GetComponentInParent(t);
+        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive) => gameObject.GetComponentsInParent<T>(includeInactive);
+
+        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
+        public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
+        public void BroadcastMessage(string methodName, object parameter) => gameObject.BroadcastMessage(methodName, parameter);
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, parameter, options);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
+        public void SendMessageUpwards(string methodName) => gameObject.SendMessageUpwards(methodName);
+        public void SendMessageUpwards(string methodName, object value) => gameObject.SendMessageUpwards(methodName, value);
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => gameObject.SendMessageUpwards(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        private bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                CheckAlive();
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Lifecycle.EnabledChanged(this);
+            }
+        }
+
+        internal bool EnabledRaw { get { return m_Enabled; } set { m_Enabled = value; } }
+
+        public bool isActiveAndEnabled => !isDestroyed && m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        // Lifecycle bookkeeping of the frame loop.
+        [NonSerialized] internal bool awoken;
+        [NonSerialized] internal bool started;
+        [NonSerialized] internal bool onEnableCalled;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            return Coroutines.Start(this, routine, null);
+        }
+
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = Messaging.FindMethod(GetType(), methodName, value, value != null);
+            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+            {
+                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                return null;
+            }
+            object[] args = m.GetParameters().Length == 1 ? new[] { value } : new object[0];
+            return Coroutines.Start(this, (IEnumerator)m.Invoke(this, args), methodName);
+        }
+
+        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
+        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
+        public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
+        public void StopAllCoroutines() => Coroutines.StopAll(this);
+
+        public void Invoke(string methodName, float time) => Invokes.Schedule(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Schedule(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Invokes.Cancel(this, null);
+        public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
+        public bool IsInvoking() => Invokes.IsInvoking(this, null);
+        public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
+
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) => Debug.Log(message);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            if (!typeof(ScriptableObject).IsAssignableFrom(type)) throw new ArgumentException(type + " is not a ScriptableObject");
+            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Lifecycle.ScriptableCreated(so);
+            return so;
+        }
+
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+
+        public static ScriptableObject CreateInstance(string className)
+        {
+            Type t = TypeLookup.Find(className);
+            return t == null ? null : CreateInstance(t);
+        }
+
+        public void SetDirty() { }
+    }
+}

@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class ButtonUITests
+{
+    private class CountingButton : ButtonUI
+    {
+        public int Clicks;
+
+        protected override void onClick()
+        {
+            Clicks++;
+        }
+    }
+
+    private static CountingButton createButton()
+    {
+        return new GameObject("Button").AddComponent<CountingButton>();
+    }
+
+    private static void pointerClick(ButtonUI button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    private static void submit(ButtonUI button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+    }
+
+    [Fact]
+    public void PointerClickAndSubmitReachOnClick()
+    {
+        CountingButton button = createButton();
+
+        pointerClick(button);
+        submit(button);
+
+        Assert.Equal(2, button.Clicks);
+    }
+
+    [Fact]
+    public void ClickOnNonInteractableButtonIsIgnored()
+    {
+        CountingButton button = createButton();
+        button.Interactable = false;
+
+        pointerClick(button);
+        submit(button);
+        Assert.Equal(0, button.Clicks);
+
+        button.Interactable = true;
+        pointerClick(button);
+        Assert.Equal(1, button.Clicks);
+    }
+
+    [Fact]
+    public void BaseOnClickRunsTheOnClickDelegateOnlyWhenInteractable()
+    {
+        ButtonUI button = new GameObject("Button").AddComponent<ButtonUI>();
+        int clicks = 0;
+        button.OnClick = () => clicks++;
+
+        pointerClick(button);
+        button.Interactable = false;
+        pointerClick(button);
+
+        Assert.Equal(1, clicks);
+    }
+}

@@ -43,7 +43,10 @@ public class GameState : MonoBehaviour
 
     public static Zone CurrentZone { get; private set; }
 
-    public static List<Objective> Objectives { get; private set; }
+    /// <summary>
+    /// The objectives on offer.
+    /// </summary>
+    public static List<Objective> Objectives { get; private set; } = new List<Objective>();
 
     public static GameMode GameMode { get; private set; }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -13,17 +12,22 @@ public static class ArenaManager
 
     private static readonly List<List<Character>> pods = new List<List<Character>>();
 
-    public static Character CurrentPlayer { get; private set; }
+    /// <summary>
+    /// The player-controlled character taking its turn, or the last one that did.
+    /// </summary>
+    public static Character CurrentPlayer { get; set; }
 
     /// <summary>
     /// Places the character in the arena: a copy of the prefab at the position becomes its object,
-    /// takes the team tag and receives the character through SetCharacter.
+    /// takes the team tag and receives the character through SetCharacter. A character tagged
+    /// Turret is a turret.
     /// </summary>
     public static Character CreateCharacter(Character character, Vector3 position, GameObject prefab, string tag)
     {
         GameObject obj = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
         character.Object = obj;
         character.Tag = tag;
+        character.IsTurret = tag == Tags.turret;
         obj.SendMessage("SetCharacter", character, SendMessageOptions.DontRequireReceiver);
         if (!characters.Contains(character))
         {
@@ -48,6 +52,24 @@ public static class ArenaManager
     }
 
     /// <summary>
+    /// The pod the character belongs to, or null when it is in none.
+    /// </summary>
+    public static List<Character> GetPod(Character character)
+    {
+        return pods.FirstOrDefault(p => p.Contains(character));
+    }
+
+    /// <summary>
+    /// Forgets the characters and pods of the last arena.
+    /// </summary>
+    public static void Clear()
+    {
+        characters.Clear();
+        pods.Clear();
+        CurrentPlayer = null;
+    }
+
+    /// <summary>
     /// The characters carrying the team tag.
     /// </summary>
     public static IEnumerable<Character> GetTeam(string tag)
@@ -68,8 +90,11 @@ public static class ArenaManager
         return characters.Where(c => c.CompareTag("Player"));
     }
 
+    /// <summary>
+    /// True when a living opponent of the character sees the location.
+    /// </summary>
     public static bool CanEnemiesSeeLocation(Vector3 location, Character character)
     {
-        throw new NotImplementedException("Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and links");
+        return GetEnemies(character.Tag).Any(e => !e.Dead && BoardManager.CanSee(e, location));
     }
 }

@@ -1,12 +1,20 @@
-using System;
+using System.Collections;
+using System.Linq;
+using GameEvents;
 using UnityEngine;
 
 /// <summary>
-/// The battle side of a character's object: whether the character takes part in the battle, and
-/// the animation callbacks the battle waits on.
+/// The battle side of a character's object: whether the character takes part in the battle, the
+/// moves it carries out for the battle, and the per-character halves of the battle's events (the
+/// drawn path, the area toggle, facing, the throw).
 /// </summary>
-public class CharacterBattle : MonoBehaviour
+public class CharacterBattle : MonoBehaviour, ICharacter
 {
+    /// <summary>
+    /// The longest a walk is waited for; Movement gives up after 30 seconds of its own.
+    /// </summary>
+    private const float walkTimeout = 35f;
+
     private Character character;
 
     public bool IsInBattle
@@ -19,8 +27,277 @@ public class CharacterBattle : MonoBehaviour
         character = details;
     }
 
+    /// <summary>
+    /// Moves are carried out without waiting on animation states, so an entered state changes
+    /// nothing here.
+    /// </summary>
     public void EnterStateCallback(int stateHash, float length)
     {
-        throw new NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
     }
+
+    private void OnEnable()
+    {
+        Events.instance.AddListener<DrawPathEvent>(onDrawPath);
+        Events.instance.AddListener<ClearPathEvent>(onClearPath);
+        Events.instance.AddListener<ToggleAreaAttackEvent>(onToggleAreaAttack);
+        Events.instance.AddListener<FaceDirectionEvent>(onFaceDirection);
+        Events.instance.AddListener<ThrowItemEvent>(onThrowItem);
+    }
+
+    private void OnDisable()
+    {
+        Events.instance.RemoveListener<DrawPathEvent>(onDrawPath);
+        Events.instance.RemoveListener<ClearPathEvent>(onClearPath);
+        Events.instance.RemoveListener<ToggleAreaAttackEvent>(onToggleAreaAttack);
+        Events.instance.RemoveListener<FaceDirectionEvent>(onFaceDirection);
+        Events.instance.RemoveListener<ThrowItemEvent>(onThrowItem);
+    }
+
+    #region Event halves
+
+    /// <summary>
+    /// Shows the planned path with the character's MovementPath, whose end marker is what a click
+    /// on the movement layer hits.
+    /// </summary>
+    private void onDrawPath(DrawPathEvent e)
+    {
+        if (e.Character != character || e.Path == null)
+        {
+            return;
+        }
+        MovementPath path = GetComponentInChildren<MovementPath>(true);
+        if (path != null)
+        {
+            path.gameObject.SetActive(true);
+            path.SetCharacter(character);
+            path.SetPath(e.Path);
+        }
+    }
+
+    private void onClearPath(ClearPathEvent e)
+    {
+        if (e.KeepTargetNode)
+        {
+            return;
+        }
+        MovementPath path = GetComponentInChildren<MovementPath>(true);
+        if (path != null)
+        {
+            path.gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Picking an area to attack arms the equipment it was picked for (the weapon when none is
+    /// given).
+    /// </summary>
+    private void onToggleAreaAttack(ToggleAreaAttackEvent e)
+    {
+        if (e.Character != character || character == null)
+        {
+            return;
+        }
+        character.WeaponType = e.Equipment != null ? e.Equipment.Type : EquipmentType.Weapon;
+        character.IsSelectingArea = e.SelectArea;
+    }
+
+    private void onFaceDirection(FaceDirectionEvent e)
+    {
+        if (e.Character != character || character == null)
+        {
+            return;
+        }
+        if (e.Direction != Vector3.zero)
+        {
+            character.Facing = e.Direction;
+        }
+        else if (e.Target != null)
+        {
+            character.Facing = (e.Target.Position - character.Position).GetNormalizedDirection();
+        }
+    }
+
+    /// <summary>
+    /// The throw: the item leaves the hand half a second after the throw starts.
+    /// </summary>
+    private void onThrowItem(ThrowItemEvent e)
+    {
+        if (e.Character == character && character != null)
+        {
+            Events.instance.Raise(new SpawnThrownItemEvent { Character = character, Delay = 0.5f });
+        }
+    }
+
+    #endregion
+
+    #region Moves
+
+    /// <summary>
+    /// Carries the move out: spends its moves, then walks, attacks, reloads, goes on overwatch,
+    /// defends, puts out fire or uses an item, and marks it completed.
+    /// </summary>
+    public IEnumerator CarryOut(Move move)
+    {
+        int required = move.RequiredMoves;
+        character.SetStatValue(PlayerStat.Type.MovesLeft, character.MovesLeft - required);
+        Debug.LogFormat("{0}: {1} ({2} moves, {3} left)", character.Name, move.Type, required, character.MovesLeft);
+
+        switch (move.Type)
+        {
+            case MoveType.Walk:
+                yield return StartCoroutine(walk(move));
+                break;
+            case MoveType.Attack:
+            case MoveType.Area:
+                yield return StartCoroutine(attack(move));
+                break;
+            case MoveType.Reload:
+                Events.instance.Raise(new ReloadEvent { Character = character });
+                break;
+            case MoveType.Overwatch:
+                character.OverwatchAttacks = 0;
+                character.Overwatch = true;
+                Events.instance.Raise(new EnterOverwatchEvent { Character = character });
+                break;
+            case MoveType.Defend:
+                character.IsDefending = true;
+                Events.instance.Raise(new EnterDefendEvent { Character = character });
+                break;
+            case MoveType.PutOutFire:
+                character.ClearStatusEffect(CharacterStatus.Effect.Burning);
+                break;
+            case MoveType.Item:
+                useItem(move);
+                break;
+        }
+
+        move.Completed = true;
+        Events.instance.Raise(new ClearInteractionEvent());
+        character.clearCache();
+        Events.instance.Raise(new RefreshStatsEvent { Entity = character });
+    }
+
+    private IEnumerator walk(Move move)
+    {
+        bool completed = false;
+        Events.EventDelegate<MoveCompletedEvent> onCompleted = e =>
+        {
+            if (e.Character == character)
+            {
+                completed = true;
+            }
+        };
+        Events.instance.AddListener(onCompleted);
+
+        character.HasMoved = true;
+        character.MovementsOnTurn++;
+        character.IsMovementInterrupted = false;
+        character.InterruptRefund = 0;
+        Events.instance.Raise(new MoveToEvent { Character = character, Move = move, Speed = Settings.MovementSpeed });
+
+        float waited = 0f;
+        while (!completed && waited < walkTimeout)
+        {
+            waited += Time.deltaTime;
+            yield return null;
+        }
+        Events.instance.RemoveListener(onCompleted);
+
+        if (character.IsMovementInterrupted)
+        {
+            // Stopped on a waypoint: stand on its cell, and take back the moves not walked.
+            if (AstarPath.active != null && AstarPath.active.GetNearest(transform.position).node != null)
+            {
+                transform.position = (Vector3)AstarPath.active.GetNearest(transform.position).node.position;
+            }
+            character.SetStatValue(PlayerStat.Type.MovesLeft, character.MovesLeft + character.InterruptRefund);
+            Debug.LogFormat("{0} was stopped: {1} moves back, {2} left", character.Name, character.InterruptRefund, character.MovesLeft);
+            character.IsMovementInterrupted = false;
+            character.InterruptRefund = 0;
+        }
+
+        Cover cover = CoverGrouping.New(character, character.Position, false).GetSingleCover();
+        character.IsNextToCover = cover.Type != CoverType.None;
+        character.InCover = character.IsNextToCover && character.CanUseCover;
+        character.SetLowProfile();
+        Events.instance.Raise(new EndMoveEvent());
+    }
+
+    private IEnumerator attack(Move move)
+    {
+        IWeapon weapon = character.Weapon;
+        IEntity target = move.TargetCharacter;
+        Events.instance.Raise(new FaceDirectionEvent
+        {
+            Character = character,
+            Direction = ((target != null ? target.Position : move.Target) - character.Position).GetNormalizedDirection()
+        });
+        character.IsFiring = true;
+        Events.instance.Raise(new AttackEvent { Attacker = character, Move = move });
+
+        if (weapon is UsableItem)
+        {
+            // Thrown: UsableController throws it and completes the move once it has landed.
+            float waited = 0f;
+            while (!move.Completed && waited < walkTimeout)
+            {
+                waited += Time.deltaTime;
+                yield return null;
+            }
+            ((IUsable)weapon).Use();
+            character.IsSelectingArea = false;
+            character.WeaponType = EquipmentType.Weapon;
+        }
+        else if (target != null)
+        {
+            character.Fire();
+            Events.instance.Raise(new DamageEvent
+            {
+                Attacker = character,
+                Target = target,
+                AttackLocation = character.Position,
+                TargetLocation = target.Position
+            });
+        }
+        else
+        {
+            // An area weapon fired at a location: the blast lands there when the shot hits.
+            HitChance hitChance = move.HitChance;
+            character.Fire();
+            if (Utils.PercentChance(hitChance.ChanceToHit))
+            {
+                Events.instance.Raise(new DamageEvent
+                {
+                    Attacker = new AreaDamage { Attacker = character, Weapon = weapon },
+                    AttackLocation = character.Position,
+                    TargetLocation = move.Target
+                });
+            }
+            else
+            {
+                Debug.LogFormat("{0}'s shot at {1} misses", character.Name, move.Target);
+            }
+            character.IsSelectingArea = false;
+        }
+        character.IsFiring = false;
+        character.Aiming = false;
+    }
+
+    /// <summary>
+    /// The item works on its target (the user when none is given); a dead target is revived
+    /// first when the item can.
+    /// </summary>
+    private void useItem(Move move)
+    {
+        Character target = move.TargetCharacter as Character ?? character;
+        if (target.Dead && target.Revive(move.Item))
+        {
+            Events.instance.Raise(new ReviveEvent { Character = target });
+        }
+        target.UseItem(move.Item);
+        Debug.LogFormat("{0} uses {1} on {2}: health {3}/{4}", character.Name, move.Item.ID, target.Name, target.Health, target.HealthMax);
+        Events.instance.Raise(new RefreshStatsEvent { Entity = target });
+    }
+
+    #endregion
 }

@@ -87,6 +87,21 @@ public static class CharacterUtils
     /// </summary>
     public static EquipmentType[] GetCharacterLayerOrder()
     {
-        throw new System.NotImplementedException("Level-up, the character sheet and equipment");
+        return new[]
+        {
+            EquipmentType.Floor,
+            EquipmentType.Underneath,
+            EquipmentType.Body,
+            EquipmentType.Feature,
+            EquipmentType.Hair,
+            EquipmentType.Extra,
+            EquipmentType.Armor,
+            EquipmentType.Head,
+            EquipmentType.Item,
+            EquipmentType.Usable,
+            EquipmentType.Weapon,
+            EquipmentType.Right,
+            EquipmentType.Left
+        };
     }
 }

@@ -73,6 +73,7 @@ public class ClassUpgradeGrid : ItemGrid
     public void SetClasses(List<CharacterClass> klasses)
     {
         // The list is rebuilt here, so SetClasses must run before AddClass or canAddClass.
+        clearGrid(false);
         classes = new List<CharacterClass>();
 
         foreach (var klass in klasses)

@@ -6,7 +6,9 @@ using UnityEngine;
 /// <summary>
 /// Answers OpenConfirmEvent: shows the message with OK and cancel buttons, labelled by the event or
 /// else by the prefab, and calls the event's Action with true for OK and false for cancel. The
-/// optional close button, and the cancel input when it is shown, close without an answer.
+/// optional close button, and the cancel input when it is shown, close without an answer. Also
+/// answers OpenAlertEvent: the message with the OK button alone; OK or the cancel input closes it
+/// and calls the event's Action.
 /// </summary>
 public class ConfirmModal : Modal
 {
@@ -39,14 +41,14 @@ public class ConfirmModal : Modal
         if (okButton)
         {
             okButton.OnClick = () => answer(true);
-            okLabel = okButton.GetComponentInChildren<TextMeshProUGUI>();
+            okLabel = okButton.GetComponentInChildren<TextMeshProUGUI>(true);
             okDefault = okLabel ? okLabel.text : null;
         }
 
         if (cancelButton)
         {
             cancelButton.OnClick = () => answer(false);
-            cancelLabel = cancelButton.GetComponentInChildren<TextMeshProUGUI>();
+            cancelLabel = cancelButton.GetComponentInChildren<TextMeshProUGUI>(true);
             cancelDefault = cancelLabel ? cancelLabel.text : null;
         }
 
@@ -64,12 +66,14 @@ public class ConfirmModal : Modal
     protected override void OnEnable()
     {
         Events.instance.AddListener<OpenConfirmEvent>(onOpenConfirm);
+        Events.instance.AddListener<OpenAlertEvent>(onOpenAlert);
         base.OnEnable();
     }
 
     protected override void OnDisable()
     {
         Events.instance.RemoveListener<OpenConfirmEvent>(onOpenConfirm);
+        Events.instance.RemoveListener<OpenAlertEvent>(onOpenAlert);
         base.OnDisable();
     }
 
@@ -94,6 +98,10 @@ public class ConfirmModal : Modal
         {
             closeButton.gameObject.SetActive(showClose);
         }
+        if (cancelButton)
+        {
+            cancelButton.gameObject.SetActive(true);
+        }
 
         modalVisible = true;
         IsOpen = true;
@@ -106,6 +114,25 @@ public class ConfirmModal : Modal
                 panel.defaultSelect = okButton.gameObject;
             }
             panel.Select();
+        }
+    }
+
+    private void onOpenAlert(OpenAlertEvent e)
+    {
+        onOpenConfirm(new OpenConfirmEvent
+        {
+            Message = e.Message,
+            Action = (bool ok) =>
+            {
+                if (e.Action != null)
+                {
+                    e.Action();
+                }
+            }
+        });
+        if (cancelButton)
+        {
+            cancelButton.gameObject.SetActive(false);
         }
     }
 

@@ -4,9 +4,22 @@ using UnityEngine;
 
 /// <summary>
 /// The cover around one tile for one character, one entry per piece of cover found.
+/// A piece of cover is a collider on a cover layer (Layers.IsCover) or tagged Cover in one of the
+/// four cells beside the tile. Its type is its environment asset's (IDestructible), else Heavy for walls and
+/// ceilings and Medium for the rest of the environment. Cover counts from every side, so none is
+/// flanked.
 /// </summary>
 public class CoverGrouping
 {
+    /// <summary>
+    /// Hit chance modifier of each cover type, in percentage points.
+    /// </summary>
+    private const int lightModifier = -20;
+    private const int mediumModifier = -30;
+    private const int heavyModifier = -40;
+
+    private static readonly Vector3[] sides = { Vector3.up, Vector3.down, Vector3.left, Vector3.right };
+
     public List<Cover> Covers = new List<Cover>();
 
     /// <summary>
@@ -14,7 +27,55 @@ public class CoverGrouping
     /// </summary>
     public static CoverGrouping New(Character character, Vector3 position, bool includeFlanked)
     {
-        throw new System.NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
+        CoverGrouping group = new CoverGrouping();
+        Vector3 centre = BoardManager.instance != null ? BoardManager.instance.GetNormalizedNode(position).Position : position;
+        float step = AstarPath.active != null ? AstarPath.active.astarData.gridGraph.nodeSize : 1f;
+
+        foreach (Vector3 side in sides)
+        {
+            foreach (Collider2D collider in Physics2D.OverlapPointAll(centre + side * step))
+            {
+                if (collider == null || !(Layers.IsCover(collider.gameObject.layer) || collider.gameObject.CompareTag(Tags.cover)))
+                {
+                    continue;
+                }
+                group.Covers.Add(newCover(getType(collider)));
+            }
+        }
+        return group;
+    }
+
+    private static CoverType getType(Collider2D collider)
+    {
+        IDestructible destructible = collider.GetComponentInParent<IDestructible>();
+        if (destructible != null && destructible.Asset != null)
+        {
+            return destructible.Asset.Type;
+        }
+        int layer = collider.gameObject.layer;
+        return layer == Layers.WallCollision || layer == Layers.CeilingCollision ? CoverType.Heavy : CoverType.Medium;
+    }
+
+    private static Cover newCover(CoverType type)
+    {
+        int modifier = 0;
+        Color color = GameColors.CoverUtilNone;
+        switch (type)
+        {
+            case CoverType.Light:
+                modifier = lightModifier;
+                color = GameColors.CoverUtilHalf;
+                break;
+            case CoverType.Medium:
+                modifier = mediumModifier;
+                color = GameColors.CoverUtilHalf;
+                break;
+            case CoverType.Heavy:
+                modifier = heavyModifier;
+                color = GameColors.CoverUtilFull;
+                break;
+        }
+        return new Cover { Type = type, Modifier = modifier, Color = color };
     }
 
     /// <summary>

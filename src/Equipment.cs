@@ -353,8 +353,7 @@ public class Equipment:IEquipment, IStats, IDisplay, IPurchaseable, ISerializabl
         var assets = AssetFinder.AllEquipment;
         for (int i = 0; i < assets.Length; i++)
         {
-            // Matched against asset ID, not the asset name, even though filename holds the name.
-            if (assets[i].ID == filename)
+            if (assets[i].name == filename)
             {
                 Asset = assets[i];
                 break;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -6,10 +7,12 @@ using UnityEngine.SceneManagement;
 using GameEvents;
 
 /// <summary>
-/// The persistent game bootstrap: one instance survives scene loads. Answers which kind of scene
-/// is running (by the active scene's name against the GameSettings scene names), whether the game
-/// is paused, and holds callbacks that must wait until the game is unpaused. Each time a scene has
-/// loaded it tells the game so (SceneWasLoadedEvent).
+/// The persistent game bootstrap: one instance survives scene loads. Created in the start scene, it
+/// adds the game state beside itself and loads the title. It answers which kind of scene is running
+/// (by the active scene's name against the GameSettings scene names), whether the game is paused
+/// (while the menu is open), and holds callbacks that must wait until the game is unpaused. It
+/// starts and loads games, changes scenes, opens and closes the menu, and quits. Each time a scene
+/// has loaded it tells the game so (SceneWasLoadedEvent, then ScreenStartEvent).
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -122,24 +125,186 @@ public class GameManager : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        gameObject.GetOrAddComponent<GameState>();
     }
 
     private void OnEnable()
     {
         SceneManager.sceneLoaded += onSceneLoaded;
+        Events.instance.AddListener<StartGameEvent>(onStartGame);
+        Events.instance.AddListener<LoadSceneEvent>(onLoadScene);
+        Events.instance.AddListener<RetryMissionEvent>(onRetryMission);
+        Events.instance.AddListener<QuitEvent>(onQuit);
+        Events.instance.AddListener<ExitEvent>(onExit);
+        Events.instance.AddListener<ShowMenuEvent>(onShowMenu);
+        Events.instance.AddListener<HideMenuEvent>(onHideMenu);
+        Events.instance.AddListener<ShowCreditsEvent>(onShowCredits);
+        Events.instance.AddListener<OpenBugReportEvent>(onOpenBugReport);
     }
 
     private void OnDisable()
     {
         SceneManager.sceneLoaded -= onSceneLoaded;
+        Events.instance.RemoveListener<StartGameEvent>(onStartGame);
+        Events.instance.RemoveListener<LoadSceneEvent>(onLoadScene);
+        Events.instance.RemoveListener<RetryMissionEvent>(onRetryMission);
+        Events.instance.RemoveListener<QuitEvent>(onQuit);
+        Events.instance.RemoveListener<ExitEvent>(onExit);
+        Events.instance.RemoveListener<ShowMenuEvent>(onShowMenu);
+        Events.instance.RemoveListener<HideMenuEvent>(onHideMenu);
+        Events.instance.RemoveListener<ShowCreditsEvent>(onShowCredits);
+        Events.instance.RemoveListener<OpenBugReportEvent>(onOpenBugReport);
     }
 
+    /// <summary>
+    /// The start scene holds only the bootstrap; the title follows.
+    /// </summary>
+    private void Start()
+    {
+        if (CurrentSceneName == GameSettings.StartScene)
+        {
+            loadScene(GameSettings.TitleScene);
+        }
+    }
+
+    /// <summary>
+    /// A new game goes to the prologue when the player chose it, else to the base; a saved game
+    /// goes to the base.
+    /// </summary>
+    private void onStartGame(StartGameEvent e)
+    {
+        if (e.Type == GameType.New)
+        {
+            GameState.instance.NewGame(e.SaveSlot, e.Tutorial);
+            loadScene(e.Tutorial ? GameSettings.PrologScene : GameSettings.BaseScene);
+        }
+        else
+        {
+            GameState.instance.LoadGame(e.SaveSlot);
+            loadScene(GameSettings.BaseScene);
+        }
+        // With a save in play: barks, tutorial hints and encounters, then the achievements repair.
+        StartCoroutine(AssetFinder.LoadSerializedAssets());
+    }
+
+    private void onLoadScene(LoadSceneEvent e)
+    {
+        loadScene(e.Name);
+    }
+
+    /// <summary>
+    /// The mission's arena is loaded again.
+    /// </summary>
+    private void onRetryMission(RetryMissionEvent e)
+    {
+        loadScene(e.Mission != null && e.Mission.IsTutorial ? GameSettings.TutorialScene : GameSettings.ArenaScene);
+    }
+
+    private void onQuit(QuitEvent e)
+    {
+        loadScene(GameSettings.TitleScene);
+    }
+
+    private void onExit(ExitEvent e)
+    {
+        Application.Quit();
+    }
+
+    /// <summary>
+    /// Opens the scene's menu on the screen asked for (None opens its first screen) and pauses the
+    /// game while it is open.
+    /// </summary>
+    private void onShowMenu(ShowMenuEvent e)
+    {
+        MainMenu menu = findMainMenu();
+        if (menu == null)
+        {
+            return;
+        }
+        IsPaused = true;
+        menu.gameObject.SetActive(true);
+        Events.instance.Raise(new ShowScreenEvent<MainMenu.Screen> { Screen = e.Screen, Character = e.Character });
+    }
+
+    /// <summary>
+    /// Closes the menu and runs what waited for the game to go on.
+    /// </summary>
+    private void onHideMenu(HideMenuEvent e)
+    {
+        MainMenu menu = findMainMenu();
+        if (menu != null)
+        {
+            menu.gameObject.SetActive(false);
+        }
+        unPause();
+    }
+
+    /// <summary>
+    /// The bug report page named by the remote settings.
+    /// </summary>
+    private void onOpenBugReport(OpenBugReportEvent e)
+    {
+        Application.OpenURL(GameState.instance.GetSetting(WebSettings.bug_report_link, GameSettings.community_url));
+    }
+
+    private void onShowCredits(ShowCreditsEvent e)
+    {
+        Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Credits });
+    }
+
+    private static MainMenu findMainMenu()
+    {
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+        {
+            MainMenu menu = root.GetComponentInChildren<MainMenu>(true);
+            if (menu != null)
+            {
+                return menu;
+            }
+        }
+        return null;
+    }
+
+    private static void unPause()
+    {
+        IsPaused = false;
+        List<Action> waiting = new List<Action>(unPauseEvents);
+        unPauseEvents.Clear();
+        foreach (Action action in waiting)
+        {
+            action();
+        }
+    }
+
+    /// <summary>
+    /// The scene loads at the next frame, as the engine does, so the object that asked finishes
+    /// its frame first.
+    /// </summary>
+    private void loadScene(string sceneName)
+    {
+        StartCoroutine(loadSceneNextFrame(sceneName));
+    }
+
+    private IEnumerator loadSceneNextFrame(string sceneName)
+    {
+        yield return null;
+        Debug.LogFormat("load scene {0}", sceneName);
+        SceneManager.LoadScene(sceneName);
+    }
+
+    /// <summary>
+    /// A new scene starts unpaused: the menu that paused the last one is gone, and with it what
+    /// waited for it.
+    /// </summary>
     private void onSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (instance != this)
         {
             return;
         }
+        IsPaused = false;
+        unPauseEvents.Clear();
         Events.instance.Raise(new SceneWasLoadedEvent());
+        Events.instance.Raise(new ScreenStartEvent());
     }
 }

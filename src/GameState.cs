@@ -1,11 +1,15 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using GameEvents;
 using UnityEngine;
 
 /// <summary>
 /// The state of the game in play: the save data in use and the save slots, what the player is
 /// doing now (objective, mission, map area, zone), follow-mode choices, dialog tags and remote
-/// settings. One instance lives for the whole run.
+/// settings. One instance lives for the whole run. Each save slot is a file under
+/// Application.persistentDataPath, named after GameSettings.GameSaveFile and the slot, holding the
+/// slot's SaveData as JSON.
 /// </summary>
 public class GameState : MonoBehaviour
 {
@@ -30,18 +34,25 @@ public class GameState : MonoBehaviour
 
     private readonly Dictionary<string, string> settings = new Dictionary<string, string>();
 
-    public static Mission CurrentMission { get; private set; }
+    private const int slotCount = 3;
 
-    public static Objective CurrentObjective { get; private set; }
+    /// <summary>
+    /// The slot the save in play is written to; -1 when no game is in play.
+    /// </summary>
+    private int saveSlot = -1;
+
+    public static Mission CurrentMission { get; set; }
+
+    public static Objective CurrentObjective { get; set; }
 
     /// <summary>
     /// The objective just finished, until the base has settled it.
     /// </summary>
     public static Objective CompletedObjective { get; private set; }
 
-    public static MapArea CurrentMapArea { get; private set; }
+    public static MapArea CurrentMapArea { get; set; }
 
-    public static Zone CurrentZone { get; private set; }
+    public static Zone CurrentZone { get; set; }
 
     /// <summary>
     /// The objectives on offer.
@@ -149,5 +160,275 @@ public class GameState : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        readSettings();
+
+        SaveSlots = new SaveData[slotCount];
+        for (int i = 0; i < slotCount; i++)
+        {
+            SaveSlots[i] = read(i);
+        }
     }
+
+    private void OnEnable()
+    {
+        Events.instance.AddListener<LoadTempSaveEvent>(onLoadTempSave);
+        Events.instance.AddListener<SaveStateEvent>(onSaveState);
+        Events.instance.AddListener<CreateSaveEvent>(onCreateSave);
+        Events.instance.AddListener<DeleteSaveEvent>(onDeleteSave);
+        Events.instance.AddListener<SetGameModeEvent>(onSetGameMode);
+        Events.instance.AddListener<UpdateCharacterNameEvent>(onUpdateCharacterName);
+        Events.instance.AddListener<UpdateDefaultEquipmentEvent>(onUpdateDefaultEquipment);
+        Events.instance.AddListener<ReplaceEquipmentEvent>(onReplaceEquipment);
+        Events.instance.AddListener<RemoveEquipmentEvent>(onRemoveEquipment);
+    }
+
+    private void OnDisable()
+    {
+        Events.instance.RemoveListener<LoadTempSaveEvent>(onLoadTempSave);
+        Events.instance.RemoveListener<SaveStateEvent>(onSaveState);
+        Events.instance.RemoveListener<CreateSaveEvent>(onCreateSave);
+        Events.instance.RemoveListener<DeleteSaveEvent>(onDeleteSave);
+        Events.instance.RemoveListener<SetGameModeEvent>(onSetGameMode);
+        Events.instance.RemoveListener<UpdateCharacterNameEvent>(onUpdateCharacterName);
+        Events.instance.RemoveListener<UpdateDefaultEquipmentEvent>(onUpdateDefaultEquipment);
+        Events.instance.RemoveListener<ReplaceEquipmentEvent>(onReplaceEquipment);
+        Events.instance.RemoveListener<RemoveEquipmentEvent>(onRemoveEquipment);
+    }
+
+    /// <summary>
+    /// Starts a new save in the slot, replacing what it held: the tutorial flag, the initial
+    /// recruits on the roster, a full pool of mercs for hire and the subs that cost no rent. It is
+    /// written at once.
+    /// </summary>
+    public void NewGame(int saveSlot, bool tutorial = true)
+    {
+        play(new SaveData { DoTutorial = tutorial }, saveSlot);
+
+        BaseInventory inventory = SaveData.Inventory;
+        for (int i = 0; i < GameSettings.InitialRecruits; i++)
+        {
+            inventory.AddTeamMember(new CharacterAssembly { Level = 1, Team = inventory.Team }.GetPlayerCharacter());
+        }
+        while (inventory.Mercs.Count < GameSettings.CharactersMercs)
+        {
+            inventory.AddTeamMember(CharacterUtils.GetMerc(1, inventory.Mercs));
+        }
+        foreach (SubAsset asset in AssetFinder.AllSubs.Where(s => s.CostRent == 0))
+        {
+            Sub sub = new Sub { Asset = asset };
+            sub.Reset();
+            inventory.AddSub(sub);
+        }
+
+        saveGame();
+    }
+
+    /// <summary>
+    /// Reads the slot from its file and plays it; unsaved progress of the game in play is lost.
+    /// </summary>
+    public void LoadGame(int saveSlot)
+    {
+        play(read(saveSlot), saveSlot);
+    }
+
+    /// <summary>
+    /// Makes the save the one in play in the slot, and takes up the state it holds.
+    /// </summary>
+    private void play(SaveData save, int slot)
+    {
+        SaveSlots[slot] = save;
+        SaveData = save;
+        saveSlot = slot;
+
+        Objectives = save.Objectives;
+        CurrentObjective = save.CurrentObjective;
+        CurrentMapArea = save.CurrentMapArea;
+        CurrentZone = save.CurrentZone;
+        GameMode = save.GameMode;
+        CurrentMission = null;
+        CompletedObjective = null;
+    }
+
+    /// <summary>
+    /// Writes the save in play, with the state held here, to its slot's file.
+    /// </summary>
+    private void saveGame()
+    {
+        if (saveSlot < 0)
+        {
+            return;
+        }
+
+        SaveData.Objectives = Objectives;
+        SaveData.CurrentObjective = CurrentObjective;
+        SaveData.CurrentMapArea = CurrentMapArea;
+        SaveData.CurrentZone = CurrentZone;
+        SaveData.GameMode = GameMode;
+
+        File.WriteAllText(slotPath(saveSlot), JSON.Serialize(typeof(SaveData), SaveData));
+    }
+
+    /// <summary>
+    /// The slot's save as last written, or null when the slot has no file.
+    /// </summary>
+    private static SaveData read(int slot)
+    {
+        string path = slotPath(slot);
+        if (!File.Exists(path))
+        {
+            return null;
+        }
+        return (SaveData)JSON.Deserialize(typeof(SaveData), File.ReadAllText(path));
+    }
+
+    private static string slotPath(int slot)
+    {
+        return Path.Combine(Application.persistentDataPath, string.Format("{0}_{1}.json", GameSettings.GameSaveFile, slot));
+    }
+
+    /// <summary>
+    /// The title screen shows the save in play, or else the first filled slot, without playing it.
+    /// </summary>
+    private void onLoadTempSave(LoadTempSaveEvent e)
+    {
+        if (SaveData == null)
+        {
+            SaveData = SaveSlots.FirstOrDefault(s => s != null);
+        }
+    }
+
+    private void onSaveState(SaveStateEvent e)
+    {
+        saveGame();
+    }
+
+    /// <summary>
+    /// Saves the game in play into an empty slot, which becomes its slot; the slot it came from
+    /// keeps what was last written there.
+    /// </summary>
+    private void onCreateSave(CreateSaveEvent e)
+    {
+        if (saveSlot >= 0)
+        {
+            SaveSlots[saveSlot] = read(saveSlot);
+        }
+        SaveSlots[e.SaveSlot] = SaveData;
+        saveSlot = e.SaveSlot;
+        saveGame();
+    }
+
+    /// <summary>
+    /// Empties the slot and removes its file; deleting the save in play leaves no game in play.
+    /// </summary>
+    private void onDeleteSave(DeleteSaveEvent e)
+    {
+        if (SaveData == SaveSlots[e.SaveSlot])
+        {
+            SaveData = null;
+            saveSlot = -1;
+        }
+        SaveSlots[e.SaveSlot] = null;
+        File.Delete(slotPath(e.SaveSlot));
+    }
+
+    /// <summary>
+    /// The chosen game mode is kept in the save in play.
+    /// </summary>
+    private void onSetGameMode(SetGameModeEvent e)
+    {
+        GameMode = e.GameMode;
+        saveGame();
+    }
+
+    #region Character changes
+
+    /// <summary>
+    /// A name saved on the customize screen.
+    /// </summary>
+    private void onUpdateCharacterName(UpdateCharacterNameEvent e)
+    {
+        e.Character.Name = e.Name;
+    }
+
+    /// <summary>
+    /// A default item saved on the customize screen takes its slot's place; none clears the slot.
+    /// </summary>
+    private void onUpdateDefaultEquipment(UpdateDefaultEquipmentEvent e)
+    {
+        if (e.Equipment != null)
+        {
+            e.Character.AddDefaultEquipment(e.Equipment);
+        }
+        else
+        {
+            e.Character.ClearDefaultEquiment(e.Type);
+        }
+    }
+
+    /// <summary>
+    /// Puts the item on in its slot when the character may use it (Equipment.CanEquip: class for
+    /// heavy weapons, ammo fitting the weapon, body type); special ammo that no longer fits is
+    /// taken off through RemoveEquipmentEvent.
+    /// </summary>
+    private void onReplaceEquipment(ReplaceEquipmentEvent e)
+    {
+        if (e.ToAdd.CanEquip(e.Character))
+        {
+            e.Character.ReplaceItem(e.ToAdd);
+            Events.instance.Raise(new RefreshStatsEvent { Entity = e.Character });
+        }
+    }
+
+    /// <summary>
+    /// Takes the item off; an emptied slot falls back to its default item (CharacterBody).
+    /// </summary>
+    private void onRemoveEquipment(RemoveEquipmentEvent e)
+    {
+        if (e.ToRemove != null)
+        {
+            e.Character.RemoveItem(e.ToRemove);
+            Events.instance.Raise(new RefreshStatsEvent { Entity = e.Character });
+        }
+    }
+
+    #endregion
+
+    #region Dialog tags and settings
+
+    /// <summary>
+    /// A dialog tag the dialog branches, lines and options may require (HasTag).
+    /// </summary>
+    public void AddTag(string tag)
+    {
+        tags.Add(tag);
+    }
+
+    public void RemoveTag(string tag)
+    {
+        tags.Remove(tag);
+    }
+
+    /// <summary>
+    /// The remote settings come from the file shipped in Resources (Settings/remote: one
+    /// `key: value` a line); nothing is fetched from the network.
+    /// </summary>
+    private void readSettings()
+    {
+        TextAsset file = Resources.Load<TextAsset>("Settings/remote");
+        if (file == null)
+        {
+            return;
+        }
+        Dictionary<string, string> values = Utils.DeserializeResource<Dictionary<string, string>>(file);
+        if (values == null)
+        {
+            return;
+        }
+        foreach (KeyValuePair<string, string> pair in values)
+        {
+            settings[pair.Key] = pair.Value;
+        }
+    }
+
+    #endregion
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using GameEvents;
 using UnityEngine;
 
 /// <summary>
@@ -6,7 +8,9 @@ using UnityEngine;
 /// input, split into two layers, and the stack of UI panels that take input. The Game layer
 /// listens while no panel is open, the Modal layer while one is. The panel on top of the stack is
 /// the current one; it is started up when it comes on top, and a UI cancel press invokes its
-/// cancel event.
+/// cancel event. The input type follows the last device used: the shoulder and trigger actions
+/// exist only on a controller, the mouse buttons only on the mouse; a change is announced with
+/// SwitchInputEvent.
 /// </summary>
 public class InputConsolidated : MonoBehaviour
 {
@@ -26,6 +30,14 @@ public class InputConsolidated : MonoBehaviour
     private static readonly List<UIPanel> panels = new List<UIPanel>();
 
     private static InputType currentInputType = InputType.Mouse;
+
+    private static readonly string[] controllerActions =
+    {
+        GameActions.UIShoulderNext,
+        GameActions.UIShoulderPrevious,
+        GameActions.UITriggerNext,
+        GameActions.UITriggerPrevious
+    };
 
     public static bool IsControllerInUse
     {
@@ -136,8 +148,27 @@ public class InputConsolidated : MonoBehaviour
         return layer == InputLayer.Modal ? CurrentPanel != null : CurrentPanel == null;
     }
 
+    private static void switchInput(InputType type)
+    {
+        if (type == currentInputType)
+        {
+            return;
+        }
+        currentInputType = type;
+        Events.instance.Raise(new SwitchInputEvent { InputType = type });
+    }
+
     private void Update()
     {
+        if (controllerActions.Any(a => Input.GetButtonDown(a)))
+        {
+            switchInput(InputType.Controller);
+        }
+        else if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
+        {
+            switchInput(InputType.Mouse);
+        }
+
         UIPanel panel = CurrentPanel;
         if (panel != null && panel.OnCancelEvent != null && IsButtonDown(GameActions.UICancel, InputLayer.Modal))
         {

@@ -178,6 +178,8 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 
 	protected override void showScreen(Screen screen)
 	{
+		refreshScreens();
+
 		base.showScreen(screen);
 
 		Debug.LogFormat("show screen {0}", open);

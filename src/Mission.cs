@@ -14,8 +14,6 @@ using UnityEngine;
 [fsObject(Processor = typeof(SerializableProcessor))]
 public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
 {
-    private const string battleIssue = "The battle: turns, the player's actions, the enemy AI and turrets, alert levels";
-
     /// <summary>
     /// Ordered from easiest to hardest; Balancing compares the integer values.
     /// </summary>
@@ -139,6 +137,12 @@ public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
     [SerializeField]
     private string[] turretIds;
 
+    /// <summary>
+    /// The board cells uncovered from the fog in this visit; not saved.
+    /// </summary>
+    [NonSerialized]
+    private HashSet<Vector3> explored;
+
     public bool IsTutorial
     {
         get { return MissionType == MissionType.Tutorial; }
@@ -215,19 +219,55 @@ public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
     }
 
     /// <summary>
-    /// Whether the point has been uncovered from the fog.
+    /// Whether the point has been uncovered from the fog: it is in the squad's sight now, or its
+    /// cell was when the fog last cleared around the squad (Explore).
     /// </summary>
     public bool IsExplored(Vector3 point)
     {
-        throw new NotImplementedException(battleIssue);
+        return IsVisible(point) || (explored != null && explored.Contains(cellOf(point)));
     }
 
     /// <summary>
-    /// Whether the point is in the squad's current sight.
+    /// Whether the point is in the squad's current sight: a living player character has it within
+    /// its visible range and line of sight.
     /// </summary>
     public bool IsVisible(Vector3 point)
     {
-        throw new NotImplementedException(battleIssue);
+        return ArenaManager.GetTeam(Tags.player).Any(c => BoardManager.CanSee(c, point));
+    }
+
+    /// <summary>
+    /// Clears the fog from every cell within the range of the point that lies in its line of
+    /// sight.
+    /// </summary>
+    public void Explore(Vector3 from, float range)
+    {
+        if (explored == null)
+        {
+            explored = new HashSet<Vector3>();
+        }
+        int reach = Mathf.CeilToInt(range);
+        for (int x = -reach; x <= reach; x++)
+        {
+            for (int y = -reach; y <= reach; y++)
+            {
+                Vector3 cell = cellOf(from + new Vector3(x, y, 0f));
+                if (!explored.Contains(cell) && Vector3.Distance(from, cell) <= range && BoardManager.HasLineOfSight(from, cell))
+                {
+                    explored.Add(cell);
+                }
+            }
+        }
+    }
+
+    private static Vector3 cellOf(Vector3 point)
+    {
+        Pathfinding.GraphNode node = AstarPath.active != null ? AstarPath.active.GetNearest(point).node : null;
+        if (node != null)
+        {
+            return (Vector3)node.position;
+        }
+        return new Vector3(Mathf.Floor(point.x) + 0.5f, Mathf.Floor(point.y) + 0.5f, 0f);
     }
 
     #region IScreenNode

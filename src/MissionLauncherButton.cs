@@ -13,6 +13,7 @@ public abstract class MissionLauncherButton : ButtonUI {
     protected abstract void setState();
 
     protected override void OnEnable() {
+        currentMissionAsset = GameState.CurrentMission != null ? GameState.CurrentMission.Asset : null;
         Events.instance.AddListener<SelectDifficultyEvent>(onSelectDifficulty);
         Events.instance.AddListener<SelectFactionEvent>(onSelectFaction);
         

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using GameEvents;
 using Tiled2Unity;
@@ -113,6 +114,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         spawnTeam();
         spawnEnemies();
         spawnBoss();
+        spawnGoalObject(mission.CurrentStep);
 
         if (AstarPath.active != null)
         {
@@ -120,6 +122,21 @@ public abstract class MissionManager : MonoBehaviour, IMission
         }
 
         StartMonitoring();
+        startBattle();
+    }
+
+    /// <summary>
+    /// The battle is ready: it starts with the squad members placed in the arena, each joining
+    /// it; the enemies join as they are alerted.
+    /// </summary>
+    private void startBattle()
+    {
+        Debug.LogFormat("battle ready: {0}", mission.CurrentGoal);
+        Events.instance.Raise(new StartBattleEvent());
+        foreach (Character character in GameState.Team.Where(c => c.Object != null))
+        {
+            Events.instance.Raise(new JoinBattleEvent { Character = character });
+        }
     }
 
     public abstract IEnumerator SetupMission();
@@ -148,22 +165,83 @@ public abstract class MissionManager : MonoBehaviour, IMission
     /// </summary>
     protected void spawnEnemies(IEnumerable<CharacterAsset> assets, Room room, bool spawnOverride = false)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        // Without the override the entry room and a room that already has its pod stay as they are.
+        if (room == null || room.Map == null || (!spawnOverride && (room.HasEnemies || room.RoomType == Room.Type.Entry)))
+        {
+            return;
+        }
+
+        List<GameObject> points = Utils.FindWithTag(room.Map.gameObject, "Enemy Spawn Point").ToList();
+        List<Character> pod = new List<Character>();
+        foreach (CharacterAsset asset in assets.Where(a => a != null))
+        {
+            GameObject point = Utils.PopRandom(points);
+            if (point == null)
+            {
+                Debug.LogWarningFormat("no enemy spawn point left in {0} room for {1}", room.RoomType, asset.Name);
+                break;
+            }
+            point.tag = "Untagged";
+            pod.Add(spawner.SpawnEnemy(asset, point.transform.position));
+        }
+
+        if (pod.Count > 0)
+        {
+            ArenaManager.AddPod(pod);
+            room.HasEnemies = true;
+            Debug.LogFormat("pod of {0} in {1} room at {2}", pod.Count, room.RoomType, room.MapCoordinate);
+        }
     }
 
+    /// <summary>
+    /// The squad on the player spawn points nearest the entry point, one member per point.
+    /// </summary>
     protected virtual void spawnTeam()
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        List<GameObject> points = Utils.FindWithTag(levelParent, "PlayerSpawnPoint")
+            .OrderBy(p => (p.transform.position - entryPoint).sqrMagnitude).ToList();
+        foreach (Character character in GameState.Team)
+        {
+            if (points.Count == 0)
+            {
+                Debug.LogWarningFormat("no player spawn point left for {0}", character.Name);
+                break;
+            }
+            GameObject point = Utils.PopAt(points, 0);
+            point.tag = "Untagged";
+            spawner.SpawnPlayer(character, point.transform.position);
+        }
     }
 
+    /// <summary>
+    /// Marks what the step is about: the scenario's goal object for a Goal step, its first node for
+    /// a Nodes step; other steps have no object of their own.
+    /// </summary>
     protected virtual void spawnGoalObject(Scenario.Goal stepGoal)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        GameObject found = null;
+        if (stepGoal == Scenario.Goal.Goal)
+        {
+            found = Utils.FindWithTag(levelParent, Tags.MissionGoal).FirstOrDefault();
+        }
+        else if (stepGoal == Scenario.Goal.Nodes)
+        {
+            found = Utils.FindWithTag(levelParent, Tags.MissionNode).FirstOrDefault();
+        }
+        if (found != null)
+        {
+            goal = found;
+            goalPoint = found.transform.position;
+        }
+        Debug.LogFormat("goal {0}: {1}{2}", stepGoal, mission.CurrentGoal, found != null ? " at " + goalPoint : "");
     }
 
+    /// <summary>
+    /// The exit points now in the level.
+    /// </summary>
     protected void setExitPoints()
     {
-        throw new NotImplementedException("Arena interactions and the mission's end: loot, companions, nodes, evac, summary and rewards");
+        exitPoints = Utils.FindWithTag(levelParent, Tags.Exit).ToList();
     }
 
     protected void destroyExitPoints()
@@ -178,14 +256,23 @@ public abstract class MissionManager : MonoBehaviour, IMission
         exitPoints.Clear();
     }
 
+    /// <summary>
+    /// ThemeAsset holds nothing a room reads yet, so the room only records its theme in the log.
+    /// </summary>
     protected void themeRoom(TiledMap map, Theme theme)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        if (map != null && theme != null && theme.Asset != null)
+        {
+            Debug.LogFormat("theme {0} on {1}", theme.Asset.name, map.name);
+        }
     }
 
+    /// <summary>
+    /// The engine stand-in has no ambient light to set, so the colour is only logged.
+    /// </summary>
     protected void updateLightColor(Color color)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        Debug.LogFormat("light color {0}", color);
     }
 
     public void Evac()

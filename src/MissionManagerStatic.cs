@@ -89,6 +89,14 @@ public abstract class MissionManagerStatic : MonoBehaviour
             yield return null;
         }
 
+        // The squad comes in at the map's first player spawn point; rewards are placed relative
+        // to it during setup.
+        ArenaSpawnPoint entry = _spawnPoints.FirstOrDefault(s => s.CompareTag("PlayerSpawnPoint"));
+        if (entry != null)
+        {
+            entryPoint = entry.transform.position;
+        }
+
         yield return StartCoroutine(SetupMission());
 
         spawnTeam();
@@ -100,6 +108,7 @@ public abstract class MissionManagerStatic : MonoBehaviour
         }
 
         startScene();
+        startBattle();
         StartMonitoring();
     }
 
@@ -124,19 +133,54 @@ public abstract class MissionManagerStatic : MonoBehaviour
         return pod;
     }
 
+    /// <summary>
+    /// The squad on the free player spawn points nearest the entry point, one member per point.
+    /// </summary>
     protected virtual void spawnTeam()
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        foreach (Character character in GameState.Team)
+        {
+            ArenaSpawnPoint point = spawnPoints.Where(s => s.CompareTag("PlayerSpawnPoint"))
+                .OrderBy(s => (s.transform.position - entryPoint).sqrMagnitude).FirstOrDefault();
+            if (point == null)
+            {
+                Debug.LogWarningFormat("no player spawn point left for {0}", character.Name);
+                break;
+            }
+            alreadySpawnedPoints.Add(point);
+            spawner.SpawnPlayer(character, point.transform.position);
+        }
     }
 
+    /// <summary>
+    /// The battle is ready: it starts with the squad joining as one group.
+    /// </summary>
     protected virtual void startBattle()
     {
-        throw new NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new JoinBattleEvent { Pod = GameState.Team });
     }
 
+    /// <summary>
+    /// Marks what the step is about: the scenario's goal object for a Goal step, its first node for
+    /// a Nodes step; other steps keep the goal set while placing the rewards.
+    /// </summary>
     protected void spawnGoalObject(Scenario.Goal stepGoal)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        GameObject found = null;
+        if (stepGoal == Scenario.Goal.Goal)
+        {
+            found = GameObject.FindGameObjectWithTag(Tags.MissionGoal);
+        }
+        else if (stepGoal == Scenario.Goal.Nodes)
+        {
+            found = GameObject.FindGameObjectWithTag(Tags.MissionNode);
+        }
+        if (found != null)
+        {
+            goal = found;
+        }
+        Debug.LogFormat("goal {0}: {1}{2}", stepGoal, mission.CurrentGoal, goal != null ? " at " + goal.transform.position : "");
     }
 
     /// <summary>
@@ -153,13 +197,22 @@ public abstract class MissionManagerStatic : MonoBehaviour
         Events.instance.Raise(new WindowConfigEvent { Window = mission.Theme.Window });
     }
 
+    /// <summary>
+    /// ThemeAsset holds nothing a room reads yet, so the room only records its theme in the log.
+    /// </summary>
     protected void themeRoom(TiledMap map, Theme theme)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        if (map != null && theme != null && theme.Asset != null)
+        {
+            Debug.LogFormat("theme {0} on {1}", theme.Asset.name, map.name);
+        }
     }
 
+    /// <summary>
+    /// The engine stand-in has no ambient light to set, so the colour is only logged.
+    /// </summary>
     protected void updateLightColor(Color color)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        Debug.LogFormat("light color {0}", color);
     }
 }

@@ -152,7 +152,7 @@ public class ObjectiveScreensManager : ScreenManager<ObjectiveScreensManager.Scr
 					objectives = GameState.Objectives;
 				}
 
-				openScreen.SendMessage("SetObjectives", objectives);
+				openScreen.SendMessage("SetObjective", objective);
 				return;
 			case Screen.Loadout:
 			case Screen.LoadoutTutorial:				

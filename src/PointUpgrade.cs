@@ -59,7 +59,7 @@ public abstract class PointUpgrade : ItemGrid
     /// </summary>
     private void setPointValues()
     {
-        if (characterStats == null)
+        if (characterStats == null || points.Count == 0)
         {
             return;
         }

@@ -32,7 +32,17 @@ public class Room
 
     public TiledMap Map;
 
-    public Type RoomType;
+    private Type roomType;
+
+    /// <summary>
+    /// The room's role: its asset's room type once it has one (a hand-made map's room is made
+    /// from its asset alone), else the type it was laid out as.
+    /// </summary>
+    public Type RoomType
+    {
+        get { return Asset != null ? Asset.RoomType : roomType; }
+        set { roomType = value; }
+    }
 
     /// <summary>
     /// The room's cell on the room grid; unset for a room that is not part of a grid.
@@ -74,7 +84,12 @@ public class Room
     /// </summary>
     public void AddDoor(Vector2 direction)
     {
-        throw new System.NotImplementedException("Launch a mission and set up the arena");
+        // A set that blocks only its exterior leaves the edges between rooms open.
+        if (BlockExteriorOnly)
+        {
+            return;
+        }
+        addEdge(direction, NorthDoorPrefab, SouthDoorPrefab, EastDoorPrefab, WestDoorPrefab);
     }
 
     /// <summary>
@@ -82,6 +97,42 @@ public class Room
     /// </summary>
     public void AddDoorBlock(Vector2 direction)
     {
-        throw new System.NotImplementedException("Launch a mission and set up the arena");
+        addEdge(direction, NorthBlockPrefab, SouthBlockPrefab, EastBlockPrefab, WestBlockPrefab);
+    }
+
+    /// <summary>
+    /// A copy of the edge's prefab under the room's map, at the middle of that edge (the map's
+    /// origin is the room's top-left corner).
+    /// </summary>
+    private void addEdge(Vector2 direction, GameObject north, GameObject south, GameObject east, GameObject west)
+    {
+        GameObject prefab;
+        Vector3 local;
+        if (direction.y > 0)
+        {
+            prefab = north;
+            local = new Vector3(roomSize.x / 2f, 0, 0);
+        }
+        else if (direction.y < 0)
+        {
+            prefab = south;
+            local = new Vector3(roomSize.x / 2f, -roomSize.y, 0);
+        }
+        else if (direction.x > 0)
+        {
+            prefab = east;
+            local = new Vector3(roomSize.x, -roomSize.y / 2f, 0);
+        }
+        else
+        {
+            prefab = west;
+            local = new Vector3(0, -roomSize.y / 2f, 0);
+        }
+        if (prefab == null || Map == null)
+        {
+            return;
+        }
+        GameObject edge = Object.Instantiate(prefab, Map.transform);
+        edge.transform.localPosition = local;
     }
 }

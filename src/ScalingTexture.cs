@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +5,11 @@ using UnityEngine;
 /// </summary>
 public class ScalingTexture : MonoBehaviour
 {
+    /// <summary>
+    /// The scale in lengths of the texture along each axis; the object is stretched to it.
+    /// </summary>
     public void SetScale(Vector2 scale)
     {
-        throw new NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
+        transform.localScale = new Vector3(scale.x, scale.y, transform.localScale.z);
     }
 }

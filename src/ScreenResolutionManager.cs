@@ -1,10 +1,14 @@
 using System;
+using GameEvents;
 using UnityEngine;
 
 /// <summary>
 /// The screen resolutions the game can use, the one in use, and which size class it falls in.
+/// Kept beside the game manager, it changes the resolution and the full-screen mode when the
+/// settings ask, remembers the size chosen for each mode in Settings, and starts with the size
+/// remembered for the current mode.
 /// </summary>
-public static class ScreenResolutionManager
+public class ScreenResolutionManager : MonoBehaviour
 {
     /// <summary>
     /// Screens below 1080 lines, exactly 1080 lines, and above.
@@ -57,5 +61,68 @@ public static class ScreenResolutionManager
             }
             return ScreenSize.rLarger;
         }
+    }
+
+    private void Awake()
+    {
+        setResolution(Screen.fullScreen);
+    }
+
+    private void OnEnable()
+    {
+        Events.instance.AddListener<UpdateScreenResolutionEvent>(onUpdateScreenResolution);
+        Events.instance.AddListener<UpdateFullscreenEvent>(onUpdateFullscreen);
+    }
+
+    private void OnDisable()
+    {
+        Events.instance.RemoveListener<UpdateScreenResolutionEvent>(onUpdateScreenResolution);
+        Events.instance.RemoveListener<UpdateFullscreenEvent>(onUpdateFullscreen);
+    }
+
+    /// <summary>
+    /// The resolution at the index becomes the size of the current mode.
+    /// </summary>
+    private void onUpdateScreenResolution(UpdateScreenResolutionEvent e)
+    {
+        Resolution resolution = AvailableResolutions[e.Index];
+        if (Screen.fullScreen)
+        {
+            Settings.FullscreenWidth = resolution.width;
+            Settings.FullscreenHeight = resolution.height;
+        }
+        else
+        {
+            Settings.WindowedWidth = resolution.width;
+            Settings.WindowedHeight = resolution.height;
+        }
+        setResolution(Screen.fullScreen);
+    }
+
+    private void onUpdateFullscreen(UpdateFullscreenEvent e)
+    {
+        setResolution(e.Fullscreen);
+    }
+
+    /// <summary>
+    /// Switches to the mode at the size remembered for it; a mode without one keeps the current
+    /// size.
+    /// </summary>
+    private static void setResolution(bool fullscreen)
+    {
+        int width = fullscreen ? Settings.FullscreenWidth : Settings.WindowedWidth;
+        int height = fullscreen ? Settings.FullscreenHeight : Settings.WindowedHeight;
+        if (width <= 0 || height <= 0)
+        {
+            width = Screen.width;
+            height = Screen.height;
+        }
+        if (width == Screen.width && height == Screen.height && fullscreen == Screen.fullScreen)
+        {
+            return;
+        }
+        Debug.LogFormat("screen {0} x {1} {2}", width, height, fullscreen ? "full screen" : "windowed");
+        Screen.SetResolution(width, height, fullscreen);
+        Events.instance.Raise(new NewScreenResolutionsEvent());
     }
 }

@@ -18,6 +18,19 @@ public class TutorialBox
     public string Text { get; set; }
 
     /// <summary>
+    /// The hint with the ID, the hints loaded first if Load has not run; null when none has it.
+    /// </summary>
+    public static TutorialBox Get(string id)
+    {
+        if (all == null)
+        {
+            Load();
+        }
+        TutorialBox box;
+        return all.TryGetValue(id, out box) ? box : null;
+    }
+
+    /// <summary>
     /// Assets that deserialize to null are skipped; a later hint replaces an earlier one with the
     /// same ID.
     /// </summary>

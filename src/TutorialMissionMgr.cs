@@ -98,6 +98,13 @@ public class TutorialMissionMgr : StaticManager {
         open = true;
         yield return null;
 
+        // The speaker's talk comes first; HideTutorialEvent (the dialog closing) lets it go on.
+        if (DialogDisplayUI.Show(new NPCAssembly { Asset = tutorialSpeaker }.GetNPCCharacter(), DOETutorial.TutorialDialogs.FirstMission)) {
+            while (open) {
+                yield return null;
+            }
+        }
+
         Events.instance.Raise(new StartBattleEvent());
         // Adds any team member who is not yet in the battle, so nobody joins twice.
         foreach (Character c in GameState.Team) {

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +5,11 @@ using UnityEngine;
 /// </summary>
 public class WeaponController : MonoBehaviour
 {
+    /// <summary>
+    /// The battle carries moves out without waiting on animation states, so an entered state
+    /// changes nothing here.
+    /// </summary>
     public void EnterStateCallback(int stateHash, float length)
     {
-        throw new NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,10 +6,13 @@ using UnityEngine;
 public class WeaponSpawnPoint : MonoBehaviour
 {
     /// <summary>
-    /// The local position an item starts from when the character faces the given direction.
+    /// The local position an item starts from when the character faces the given direction: the
+    /// point's own local position, on the side the character faces.
     /// </summary>
     public Vector3 GetSpawnLocation(Vector3 facing)
     {
-        throw new NotImplementedException("The battle: turns, the player's actions, the enemy AI and turrets, alert levels");
+        Vector3 local = transform.localPosition;
+        float x = facing.x < 0f ? -Mathf.Abs(local.x) : Mathf.Abs(local.x);
+        return new Vector3(x, local.y, local.z);
     }
 }

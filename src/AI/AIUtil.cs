@@ -11,8 +11,6 @@ using UnityEngine;
 /// </summary>
 public static class AIUtil
 {
-    private const string battleIssue = "The battle: turns, the player's actions, the enemy AI and turrets, alert levels";
-
     private static readonly Dictionary<HitChanceKey, HitChance> hitChanceCache = new Dictionary<HitChanceKey, HitChance>();
 
     private struct HitChanceKey : IEquatable<HitChanceKey>
@@ -73,9 +71,19 @@ public static class AIUtil
         hitChanceCache.Clear();
     }
 
+    /// <summary>
+    /// The hit chance of the attacker standing on tilePos against the defender standing on
+    /// defendPos; it is worked out when read.
+    /// </summary>
     private static HitChance getHitChance(Character attacker, Vector3 tilePos, IEntity defender, Vector3 defendPos)
     {
-        throw new NotImplementedException(battleIssue);
+        return new HitChance
+        {
+            Attacker = attacker,
+            Defender = defender,
+            AttackLocation = tilePos,
+            DefendLocation = defendPos
+        };
     }
 
     /// <summary>
@@ -83,32 +91,119 @@ public static class AIUtil
     /// </summary>
     public static HitChance FindBestTarget(Character character, Vector3 tilePos)
     {
-        throw new NotImplementedException(battleIssue);
+        return FindTargets(character, tilePos).FirstOrDefault();
     }
 
     /// <summary>
-    /// Hit chances against every target the character could attack from the position.
+    /// Hit chances against every target the character could attack from the position: living
+    /// opponents in the battle, in line of sight and in range, with a chance above 0; best chance
+    /// first.
     /// </summary>
     public static List<HitChance> FindTargets(Character character, Vector3 position)
     {
-        throw new NotImplementedException(battleIssue);
+        return ArenaManager.GetEnemies(character.Tag)
+            .Where(e => !e.Dead && e.IsInBattle && BoardManager.HasLineOfSight(position, e.Position))
+            .Select(e => GetCachedHitChance(character, position, e, e.Position))
+            .Where(h => !h.OutOfRange && h.ChanceToHit > 0)
+            .OrderByDescending(h => h.ChanceToHit)
+            .ToList();
     }
 
     /// <summary>
     /// Percent chance the character is safe on the tile, against the opponents' replies in
-    /// lookahead when given.
+    /// lookahead when given: 100 less the best hit chance any living opponent in the battle has on
+    /// the tile from where it stands (or from its reply's tile), counting the cover at the tile.
     /// </summary>
     public static int GetSafetyChance(Vector3 tilePos, Character character, Dictionary<IEntity, WalkOption> lookahead)
     {
-        throw new NotImplementedException(battleIssue);
+        // A character already in cover has the cover at the tile counted by the hit chance itself.
+        int coverModifier = 0;
+        if (!character.InCover && character.CanUseCover)
+        {
+            coverModifier = CoverGrouping.New(character, tilePos, false).GetSingleCover().Modifier;
+        }
+
+        int worst = 0;
+        foreach (Character opponent in ArenaManager.GetEnemies(character.Tag).Where(e => !e.Dead && e.IsInBattle).ToList())
+        {
+            Vector3 from = opponent.Position;
+            WalkOption reply;
+            if (lookahead != null && lookahead.TryGetValue(opponent, out reply) && reply != null)
+            {
+                from = reply.TilePos;
+            }
+            if (!BoardManager.HasLineOfSight(from, tilePos))
+            {
+                continue;
+            }
+            int chance = GetCachedHitChance(opponent, from, character, tilePos).ChanceToHit;
+            if (chance > 0)
+            {
+                chance = Mathf.Clamp(chance + coverModifier, 0, 100);
+            }
+            worst = Mathf.Max(worst, chance);
+        }
+        return 100 - worst;
     }
 
     /// <summary>
-    /// The score of a walk option; higher is better.
+    /// The score of a walk option; higher is better. Its hit chance (when in range) is weighed by
+    /// the character's AIOffense, its safety by AIDefense, and its distance to the target (or the
+    /// nearest opponent) against the distance AIPositioning keeps (Aggressive closes in, Medium
+    /// keeps half its range, Safe its whole range); AIPriority doubles one of the three, AIPriority2
+    /// adds half again. An occupied tile scores lowest.
     /// </summary>
     public static float GetUtility(WalkOption option)
     {
-        throw new NotImplementedException(battleIssue);
+        if (!option.IsValidTile)
+        {
+            return -10000f;
+        }
+
+        Character character = option.Character;
+        CharacterAsset asset = character.Asset;
+        Strategy offenseStrategy = asset != null ? asset.AIOffense : Strategy.None;
+        Strategy defenseStrategy = asset != null ? asset.AIDefense : Strategy.None;
+        Strategy positioningStrategy = asset != null ? asset.AIPositioning : Strategy.None;
+
+        float offense = offenseStrategy == Strategy.Aggressive ? 1.5f : offenseStrategy == Strategy.Safe ? 0.5f : 1f;
+        float defense = defenseStrategy == Strategy.Safe ? 1.5f : defenseStrategy == Strategy.Aggressive ? 0.5f : 1f;
+        float positioning = 1f;
+        if (asset != null)
+        {
+            offense *= priority(asset, StrategyType.Offense);
+            defense *= priority(asset, StrategyType.Defense);
+            positioning *= priority(asset, StrategyType.Positioning);
+        }
+
+        float distance;
+        if (option.Target != null)
+        {
+            distance = option.PathDistance > 0 ? option.PathDistance : Vector3.Distance(option.TilePos, option.TargetPos);
+        }
+        else
+        {
+            List<Character> opponents = ArenaManager.GetEnemies(character.Tag).Where(e => !e.Dead && e.IsInBattle).ToList();
+            distance = opponents.Count > 0 ? opponents.Min(e => Vector3.Distance(option.TilePos, e.Position)) : 0f;
+        }
+        float kept = positioningStrategy == Strategy.Safe ? character.Range :
+            positioningStrategy == Strategy.Medium ? character.Range / 2f : 0f;
+
+        float hit = option.IsInRange ? option.ChanceOfHit : 0f;
+        return offense * hit + defense * option.ChanceOfSafety - positioning * Mathf.Abs(distance - kept);
+    }
+
+    private static float priority(CharacterAsset asset, StrategyType type)
+    {
+        if (asset.AIPriority == type)
+        {
+            return 2f;
+        }
+        if (asset.AIPriority2 == type)
+        {
+            return 1.5f;
+        }
+        return 1f;
     }
 
     /// <summary>

@@ -31,6 +31,10 @@ namespace DG.Tweening
 
         private static void Update()
         {
+            if (Time.frameCount < lastFrame)
+            {
+                tweens.Clear();
+            }
             lastFrame = Time.frameCount;
             foreach (Tween tween in tweens.ToArray())
             {
@@ -45,7 +49,16 @@ namespace DG.Tweening
                     continue;
                 }
                 float dt = tween.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-                tween.Goto(tween.position + dt);
+                // As DOTween's safe mode: what a tween's callback throws is logged, and the other tweens go on.
+                try
+                {
+                    tween.Goto(tween.position + dt);
+                }
+                catch (System.Exception e)
+                {
+                    Host.Exceptions.Add(e);
+                    Debug.LogException(e);
+                }
             }
             tweens.RemoveAll(t => !t.active || t.isSequenced);
         }

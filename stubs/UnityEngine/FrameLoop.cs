@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's player loop (frames, Time, lifecycle messages, coroutines, Invoke, SendMessage), written for this project.
+// Stand-in for the Unity engine's player loop (frames, Time, lifecycle messages, coroutines, SendMessage), written for this project.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,36 +21,30 @@ namespace UnityEngine
 
         public static bool QuitRequested => Application.quitRequested;
 
-        public static void Step() => Step(1f / 60f);
-
-        public static void Step(float deltaTime)
+        // One frame: Time advances, Tick, Start for new components, Update, coroutines, LateUpdate,
+        // end-of-frame coroutines, then the objects Destroy was called on go.
+        public static void Step(float deltaTime = 1f / 60f)
         {
             Time.Advance(deltaTime);
             Input.BeginFrame();
-            Time.inFrame = true;
             try
             {
                 Tick?.Invoke();
                 Lifecycle.RunStarts();
                 Rigidbody2D.Simulate(Time.deltaTime);
                 Lifecycle.RunUpdate("Update");
-                Invokes.Run();
                 Coroutines.RunFramePhase();
-                Lifecycle.RunStarts();
                 Lifecycle.RunUpdate("LateUpdate");
                 Coroutines.RunEndOfFramePhase();
                 Lifecycle.RunDestroyQueue();
             }
             finally
             {
-                Time.inFrame = false;
                 Input.EndFrame();
             }
         }
 
-        public static void Frames(int n) => Frames(n, 1f / 60f);
-
-        public static void Frames(int n, float deltaTime)
+        public static void Frames(int n, float deltaTime = 1f / 60f)
         {
             for (int i = 0; i < n; i++) Step(deltaTime);
         }
@@ -72,7 +66,6 @@ namespace UnityEngine
                 Lifecycle.DestroyNow(go);
             }
             Coroutines.Clear();
-            Invokes.Clear();
             Lifecycle.Clear();
             Registry.Clear();
             Resources.ClearCache();
@@ -93,13 +86,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
-        public static float smoothDeltaTime => deltaTime;
 
-        internal static bool inFrame;
-        internal static float levelLoadTime;
 
         internal static void Advance(float dt)
         {
@@ -113,7 +100,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -433,7 +420,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
                 Registry.Remove(mb);
                 pendingStart.Remove(mb);
             }
@@ -452,8 +438,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -494,20 +478,6 @@ namespace UnityEngine
         public override bool keepWaiting => predicate();
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void Complete()
-        {
-            isDone = true;
-            completed?.Invoke(this);
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
@@ -515,7 +485,7 @@ namespace UnityEngine
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool finished;
-        internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine, Async }
+        internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine }
         internal Wait wait;
         internal int suspendedFrame;
         internal float resumeAt;
@@ -591,10 +561,6 @@ namespace UnityEngine
                     case WaitForEndOfFrame _:
                         co.wait = Coroutine.Wait.EndOfFrame;
                         return;
-                    case AsyncOperation op:
-                        co.wait = Coroutine.Wait.Async;
-                        co.waitTarget = op;
-                        return;
                     default:
                         co.wait = Coroutine.Wait.NextFrame;
                         return;
@@ -615,7 +581,6 @@ namespace UnityEngine
                 case Coroutine.Wait.NextFrame: return Time.frameCount > co.suspendedFrame;
                 case Coroutine.Wait.Seconds: return Time.frameCount > co.suspendedFrame && Time.time >= co.resumeAt;
                 case Coroutine.Wait.Coroutine: return ((Coroutine)co.waitTarget).finished;
-                case Coroutine.Wait.Async: return ((AsyncOperation)co.waitTarget).isDone;
                 default: return false;
             }
         }
@@ -658,48 +623,6 @@ namespace UnityEngine
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in running.Where(c => c.owner == (object)owner).ToList()) Finish(co);
-        }
-    }
-
-    // ---- Invoke / InvokeRepeating ----
-
-    internal static class Invokes
-    {
-        private class Entry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at;
-            public float repeat;
-        }
-
-        private static readonly List<Entry> entries = new List<Entry>();
-
-        internal static void Clear() => entries.Clear();
-
-        internal static void Schedule(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            entries.Add(new Entry { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string method)
-        {
-            entries.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => entries.Any(e => e.owner == (object)owner && (method == null || e.method == method));
-
-        internal static void Run()
-        {
-            foreach (Entry e in entries.ToList())
-            {
-                if (!entries.Contains(e) || Time.time < e.at) continue;
-                if (e.owner.isDestroyed) { entries.Remove(e); continue; }
-                if (e.repeat > 0f) e.at += e.repeat;
-                else entries.Remove(e);
-                if (!e.owner.isActiveAndEnabled && e.repeat > 0f) continue;
-                Lifecycle.Call(e.owner, e.method);
-            }
         }
     }
 

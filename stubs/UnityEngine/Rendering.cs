@@ -16,21 +16,10 @@ namespace UnityEngine
 
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
-
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
         internal Texture2D() { }
     }
 
@@ -46,9 +35,6 @@ namespace UnityEngine
         }
 
         internal RenderTexture() { }
-
-        public bool Create() => true;
-        public void Release() { }
     }
 
     public sealed class Sprite : Object
@@ -56,22 +42,11 @@ namespace UnityEngine
         [SerializeField] private Rect m_Rect;
         [SerializeField] private Vector2 m_Pivot;
         [SerializeField] private float m_PixelsPerUnit = 100f;
-        [SerializeField] private Texture2D m_Texture;
 
         internal Sprite() { }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), m_PixelsPerUnit = pixelsPerUnit };
-        }
-
         public Rect rect => m_Rect;
-        public Rect textureRect => m_Rect;
-        public Vector2 pivot => m_Pivot;
         public float pixelsPerUnit => m_PixelsPerUnit;
-        public Texture2D texture => m_Texture;
 
         public Bounds bounds
         {
@@ -84,45 +59,14 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        internal Shader() { }
-
-        public static Shader Find(string name) => new Shader { RawName = name };
-    }
-
     public class Material : Object
     {
-        [SerializeField] private Color m_Color = Color.white;
-        [NonSerialized] private readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-
-        public Shader shader { get; set; }
-
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            m_Color = source.m_Color;
-            RawName = source.RawName;
-            foreach (KeyValuePair<string, object> kv in source.properties) properties[kv.Key] = kv.Value;
-        }
         internal Material() { }
-
-        public Color color { get { return m_Color; } set { m_Color = value; } }
-
-        public void SetColor(string name, Color value) => properties[name] = value;
-        public Color GetColor(string name) => properties.TryGetValue(name, out object v) ? (Color)v : default(Color);
-        public void SetFloat(string name, float value) => properties[name] = value;
-        public float GetFloat(string name) => properties.TryGetValue(name, out object v) ? (float)v : 0f;
     }
 
     public sealed class AudioClip : Object
     {
-        [SerializeField] private float m_Length;
-
         internal AudioClip() { }
-
-        public float length => m_Length;
     }
 
     public class Motion : Object
@@ -130,16 +74,19 @@ namespace UnityEngine
         internal Motion() { }
     }
 
+    public class RuntimeAnimatorController : Object
+    {
+        [SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+
+        internal RuntimeAnimatorController() { }
+
+        public AnimationClip[] animationClips => m_AnimationClips;
+    }
+
     public sealed class AnimationClip : Motion
     {
         [SerializeField] private float m_Length;
         public float length => m_Length;
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
-        internal RuntimeAnimatorController() { }
-        public AnimationClip[] animationClips => new AnimationClip[0];
     }
 
     // ---- renderers ----
@@ -149,14 +96,10 @@ namespace UnityEngine
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private string m_SortingLayerName = "Default";
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private Material m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value ?? "Default"; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public Material material { get { return m_Material; } set { m_Material = value; } }
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-        public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 
         // World-space box: the transform's position, sized by the drawn content.
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -167,12 +110,10 @@ namespace UnityEngine
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_FlipX;
-        [SerializeField] private bool m_FlipY;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
-        public bool flipY { get { return m_FlipY; } set { m_FlipY = value; } }
 
         public override Bounds bounds
         {
@@ -200,13 +141,8 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
-        public void SetPositions(Vector3[] positions) { m_Positions = (Vector3[])positions.Clone(); }
         public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
         public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool useWorldSpace { get; set; } = true;
     }
 
     // ---- camera and canvas ----
@@ -214,7 +150,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         [SerializeField] private RenderTexture m_TargetTexture;
         [NonSerialized] private readonly List<(CameraEvent, CommandBuffer)> commandBuffers = new List<(CameraEvent, CommandBuffer)>();
@@ -223,18 +158,13 @@ namespace UnityEngine
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
         public int pixelWidth => m_TargetTexture != null ? m_TargetTexture.width : Screen.width;
         public int pixelHeight => m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
         public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) => commandBuffers.Add((evt, buffer));
-        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer) => commandBuffers.Remove((evt, buffer));
-        public CommandBuffer[] GetCommandBuffers(CameraEvent evt) => commandBuffers.Where(c => c.Item1 == evt).Select(c => c.Item2).ToArray();
 
         // Orthographic projection: the view is 2*orthographicSize high, centred on the camera.
         public Vector3 ViewportToWorldPoint(Vector3 viewport)
@@ -260,11 +190,6 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(world);
             return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 screen) => new Vector3(screen.x / pixelWidth, screen.y / pixelHeight, screen.z);
-        public Vector3 ViewportToScreenPoint(Vector3 viewport) => new Vector3(viewport.x * pixelWidth, viewport.y * pixelHeight, viewport.z);
-
-        public Ray ScreenPointToRay(Vector3 screen) => new Ray(ScreenToWorldPoint(screen), transform.forward);
     }
 
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
@@ -273,10 +198,6 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool overrideSorting { get; set; }
 
         // Layout is not computed here; nothing to flush.
         public static void ForceUpdateCanvases() { }
@@ -302,24 +223,10 @@ namespace UnityEngine
         internal int m_FullPath;
         internal int m_Name;
         internal float m_Length;
-        internal float m_NormalizedTime;
 
         public int fullPathHash => m_FullPath;
-        public int shortNameHash => m_Name;
-        public int nameHash => m_FullPath;
         public float length => m_Length;
-        public float normalizedTime => m_NormalizedTime;
-        public float speed => 1f;
-        public bool loop => false;
-
-        public bool IsName(string name)
-        {
-            int h = Animator.StringToHash(name);
-            return h == m_FullPath || h == m_Name;
-        }
     }
-
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
     // State only: parameters and the current state's name; no clips are played.
     public class Animator : Behaviour
@@ -333,28 +240,19 @@ namespace UnityEngine
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public bool isInitialized => gameObject.activeInHierarchy;
-        public bool applyRootMotion { get; set; }
 
         public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-        public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
-        public void ResetTrigger(int id) => parameters[id] = false;
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => parameters[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => parameters.TryGetValue(id, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => parameters[id] = value;
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => parameters.TryGetValue(id, out object v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => parameters[id] = value;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => parameters.TryGetValue(id, out object v) && v is int i ? i : 0;
 
-        public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -381,8 +279,16 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    // ---- audio ----
+
+    // State only: no sound is made; the clips asked for are kept in order.
+    public sealed class AudioSource : Behaviour
+    {
+        [NonSerialized] internal readonly List<(AudioClip clip, float volume)> oneShots = new List<(AudioClip, float)>();
+
+        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add((clip, volumeScale));
     }
 
     // ---- particles ----
@@ -401,65 +307,15 @@ namespace UnityEngine
             public float radius { get { return system.m_ShapeRadius; } set { system.m_ShapeRadius = value; } }
         }
 
-        public struct MainModule
-        {
-            private readonly ParticleSystem system;
-            internal MainModule(ParticleSystem system) { this.system = system; }
-            public int maxParticles { get { return system.m_MaxParticles; } set { system.m_MaxParticles = value; } }
-            public bool playOnAwake { get { return system.m_PlayOnAwake; } set { system.m_PlayOnAwake = value; } }
-        }
-
         public ShapeModule shape => new ShapeModule(this);
-        public MainModule main => new MainModule(this);
         public int maxParticles { get { return m_MaxParticles; } set { m_MaxParticles = value; } }
 
         // Plays from the start when playOnAwake; Play/Pause/Stop change the state.
         public bool isPlaying => (playing ?? m_PlayOnAwake) && gameObject.activeInHierarchy;
-        public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
 
-        public void Play() { playing = true; isPaused = false; }
-        public void Play(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p.Play(); }
-        public void Pause() { playing = false; isPaused = true; }
-        public void Pause(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p.Pause(); }
-        public void Stop() { playing = false; isPaused = false; }
-        public void Stop(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p.Stop(); }
-        public void Clear() { }
-
-        private IEnumerable<ParticleSystem> Family(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-    }
-
-    // ---- audio ----
-
-    // State only.
-    public sealed class AudioSource : Behaviour
-    {
-        [SerializeField] private AudioClip m_Clip;
-        [SerializeField] private float m_Volume = 1f;
-        [SerializeField] private float m_Pitch = 1f;
-        [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
-        [SerializeField] private bool m_PlayOnAwake = true;
-        [NonSerialized] private bool playing;
-
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
-        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-        public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public float time { get; set; }
-        public bool isPlaying => playing && isActiveAndEnabled;
-
-        // The clips PlayOneShot was asked to play, in order.
-        internal readonly List<AudioClip> oneShots = new List<AudioClip>();
-
-        public void Play() { playing = true; time = 0f; }
-        public void Stop() { playing = false; time = 0f; }
+        public void Play() { playing = true; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
-        public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);
+        public void Stop() { playing = false; }
     }
 }
 
@@ -467,12 +323,8 @@ namespace UnityEngine.Rendering
 {
     public enum CameraEvent
     {
-        BeforeDepthTexture = 0,
-        AfterDepthTexture = 1,
         BeforeForwardOpaque = 4,
-        AfterForwardOpaque = 5,
         BeforeForwardAlpha = 18,
-        AfterForwardAlpha = 19,
         AfterEverything = 22
     }
 
@@ -482,12 +334,8 @@ namespace UnityEngine.Rendering
         public string name { get; set; } = "";
         internal readonly List<string> commands = new List<string>();
 
-        public int sizeInBytes => commands.Count;
-
         public void DrawRenderer(Renderer renderer, Material material) => commands.Add("DrawRenderer " + (renderer ? renderer.name : "null") + " " + (material ? material.name : "null"));
         public void SetGlobalColor(string name, Color value) => commands.Add("SetGlobalColor " + name + " " + value);
-        public void Clear() => commands.Clear();
-        public void Release() => commands.Clear();
     }
 
     public sealed class SortingGroup : Behaviour

@@ -14,12 +14,10 @@ namespace UnityEngine
     {
         [SerializeField] private string m_Text = "";
 
-        public TextAsset() { }
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text => m_Text;
         public byte[] bytes => Encoding.UTF8.GetBytes(m_Text);
-        public long dataSize => bytes.LongLength;
 
         public override string ToString() => m_Text;
     }
@@ -28,7 +26,8 @@ namespace UnityEngine
     // - a TextAsset is any file read as text;
     // - any other asset is a .json file of its serialized fields (an optional "$type" names the C# class); a field holding an
     //   engine object is written as the other asset's Resources path ("#child/path" points inside the same prefab);
-    // - a prefab (GameObject) is {"name", "active", "tag", "layer", "components":[{"type":"ClassName", fields...}], "children":[...]};
+    // - a prefab (GameObject) is {"name", "active", "tag", "layer", "components":[{"type":"ClassName", fields...}], "children":[...]}
+    //   (a component with a field named "type" names its class as "$type" instead);
     // - a Sprite, AudioClip, Texture, Material or prefab with no file is a blank placeholder named after the path.
     public static class Resources
     {
@@ -63,9 +62,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
-        public static Object Load(string path, Type systemTypeInstance)
+        internal static Object Load(string path, Type systemTypeInstance)
         {
             path = Normalize(path);
             string[] files = FilesAt(path).ToArray();
@@ -80,10 +77,8 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-
         // Every asset in the folder and its subfolders that loads as the type.
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        internal static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             path = Normalize(path);
             string dir = Path.Combine(Root, path);
@@ -95,15 +90,6 @@ namespace UnityEngine
                 if (o != null) found.Add(o);
             }
             return found.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
         }
 
         // ---- loading ----
@@ -177,8 +163,21 @@ namespace UnityEngine
             Object asset = (Object)Activator.CreateInstance(type, true);
             asset.RawName = name;
             Populate(asset, data, null);
+            EmptyCollections(asset);
             if (asset is ScriptableObject so) Lifecycle.ScriptableCreated(so);
             return asset;
+        }
+
+        // As the engine loads it, a serialized array or list that the file leaves out is empty, not null.
+        private static void EmptyCollections(Object asset)
+        {
+            foreach (FieldInfo f in Cloning.SerializedFields(asset.GetType()))
+            {
+                if (f.IsInitOnly || f.GetValue(asset) != null) continue;
+                Type t = f.FieldType;
+                if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(asset, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(asset, Activator.CreateInstance(t));
+            }
         }
 
         // A prefab: an inactive template hierarchy that Instantiate copies.
@@ -203,10 +202,11 @@ namespace UnityEngine
             {
                 foreach (JObject entry in comps.OfType<JObject>())
                 {
-                    Type t = TypeLookup.Find((string)entry["type"]);
+                    string typeName = (string)(entry["$type"] ?? entry["type"]);
+                    Type t = TypeLookup.Find(typeName);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
                     {
-                        Debug.LogWarning("Prefab " + go.RawName + ": unknown component type " + (string)entry["type"]);
+                        Debug.LogWarning("Prefab " + go.RawName + ": unknown component type " + typeName);
                         continue;
                     }
                     Component c;
@@ -234,7 +234,7 @@ namespace UnityEngine
             Type type = target.GetType();
             foreach (KeyValuePair<string, JToken> kv in data)
             {
-                if (kv.Key == "$type" || kv.Key == "type") continue;
+                if (kv.Key == "$type" || (kv.Key == "type" && data["$type"] == null)) continue;
                 FieldInfo field = FindField(type, kv.Key);
                 if (field != null)
                 {

@@ -19,8 +19,6 @@ namespace UnityEngine
     // Writes to standard output.
     public static class Debug
     {
-        public static bool isDebugBuild => true;
-
         private static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
@@ -30,43 +28,17 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
 
         public static void Assert(bool condition)
         {
             if (!condition) Write(LogType.Assert, "Assertion failed");
         }
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) Write(LogType.Assert, message);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
     }
 
     public static class Application
@@ -97,12 +69,7 @@ namespace UnityEngine
         }
 
         public static string productName => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "Game";
-        public static RuntimePlatform platform => Environment.OSVersion.Platform == PlatformID.Win32NT ? RuntimePlatform.WindowsPlayer
-            : Environment.OSVersion.Platform == PlatformID.MacOSX ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
 
         // Sets the flag the host reads (Host.QuitRequested) and raises quitting.
         public static void Quit()
@@ -110,8 +77,6 @@ namespace UnityEngine
             quitRequested = true;
             quitting?.Invoke();
         }
-
-        public static void Quit(int exitCode) => Quit();
 
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
     }

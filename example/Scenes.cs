@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's scenes as the host builds them (Host.SceneBuilder): each scene's root objects are
+/// copies of prefabs in src/Resources (JSON: components with their fields, children, references
+/// inside the prefab as "#Child/Path"; see stubs/UnityEngine/Resources.cs). A scene not listed
+/// loads empty.
+/// </summary>
+public static class Scenes
+{
+    private static readonly Dictionary<string, string[]> roots = new Dictionary<string, string[]>
+    {
+        // GameManager, with ScreenResolutionManager, InputConsolidated, the EventSystem and the
+        // SoundManager beside it; the persistent AchievementsManager and LoadingModal.
+        { GameSettings.StartScene, new[] { "Scenes/Start/GameManager", "Scenes/Start/AchievementsManager", "Scenes/Start/LoadingModal", "Scenes/Start/Overlay" } },
+        // The title map (TiledMap, AstarPath, player spawn points), TitleManager with its pool and
+        // runner, the camera (CameraSize), and the UI: the fading buttons, the tabbed MainMenu
+        // (children named after its Screen enum) and the ConfirmModal; the link buttons (Discord,
+        // community, bug report).
+        { GameSettings.TitleScene, new[] { "Scenes/Title/Map", "Scenes/Title/TitleManager", "Scenes/Title/Main Camera", "Scenes/Title/Canvas", "Scenes/Title/Links" } },
+        // The procedural arena: the battle's managers, ProceduralManager (tagged Mission Manager; it
+        // lays the rooms of the mission's room set out under itself), SpawnManager and PoolManager;
+        // the camera (CameraFollow, CameraSize) and the minimap with its map modal.
+        { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
+        // The home base: the Canvas with ScreenUIManager (login, then the panels of PanelScreenManager:
+        // objectives with the zone map and the loadouts, the area map, the merchant, the encounter);
+        // the character screens (CharacterScreensManager: inventory, level-up, stats, skills, customize).
+        { GameSettings.BaseScene, new[] { "Scenes/Base/Canvas", "Prefabs/Base/CharacterSheet/CharacterScreens" } },
+        // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
+        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD and the dialog
+        // window with the confirm modal.
+        // The convention demo (no menu leads there; LoadSceneEvent "Convention"): a map with the demo's
+        // spawn spots and camera route, the battle managers and TurretDemo; its camera.
+        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
+        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas" } },
+    };
+
+    public static void Build(string sceneName)
+    {
+        string[] paths;
+        if (!roots.TryGetValue(sceneName, out paths))
+        {
+            Debug.LogWarningFormat("scene {0} has no objects in the host's table", sceneName);
+            return;
+        }
+        foreach (string path in paths)
+        {
+            GameObject prefab = Resources.Load<GameObject>(path);
+            GameObject root = Object.Instantiate(prefab);
+            root.name = prefab.name;
+        }
+    }
+}

@@ -1,0 +1,222 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameEvents;
+using Tiled2Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// Launch a mission and set up the arena (issue 9, J11): the launch from the mission loadout, the
+/// procedural arena it builds, and the rules it rests on.
+/// The missions are built the plainest way from the shipped data (a facility's room set, theme and
+/// elements; the scenario from the encounter outcome), as the area map will once it makes them.
+/// </summary>
+public class ArenaSetupTests
+{
+    private readonly List<GameEvent> raised = new List<GameEvent>();
+
+    public ArenaSetupTests()
+    {
+        TestEnvironment.Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
+        {
+            File.Delete(file);
+        }
+        GameState.CurrentMission = null;
+        GameState.CurrentObjective = null;
+        Host.SceneBuilder = name =>
+        {
+            if (name == GameSettings.ArenaScene)
+            {
+                Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Arena"));
+            }
+        };
+        new GameObject("GameManager").AddComponent<GameManager>();
+        new GameObject("GameState").AddComponent<GameState>();
+        GameState.instance.NewGame(0, false);
+        Objective objective = new Objective();
+        objective.Inventory.AddTeam(GameState.BaseInventory.Team);
+        objective.Inventory.AddSub(new Sub { Asset = AssetFinder.AllSubs.First() });
+        GameState.CurrentObjective = objective;
+    }
+
+    // ---- the job, from the launch button ----
+
+    [Fact]
+    public void LaunchFromTheLoadoutBuildsTheArenaWithTheTeamAndTheEnemiesReadyForBattle()
+    {
+        Mission mission = currentMission(MissionEncounter.Outcome.Eliminate, 7);
+        listen<StartBattleEvent>();
+        listen<JoinBattleEvent>();
+
+        GameObject loadout = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission"));
+        loadout.SendMessage("SetMission", mission);
+        click(loadout.transform.Find("Launch").GetComponent<ButtonUI>());
+        Host.Frames(20);
+
+        Assert.Empty(Host.Exceptions);
+        Assert.Equal(GameSettings.ArenaScene, GameManager.CurrentSceneName);
+        ProceduralManager manager = Object.FindObjectOfType<ProceduralManager>();
+        ProceduralMap map = manager.RoomMap;
+        Assert.Equal(map.TotalRooms, Object.FindObjectsOfType<TiledMap>().Length);
+
+        Room entry = map.GetRoom(Room.Type.Entry);
+        Assert.All(GameState.Team, c => Assert.Same(entry, map.GetClosestRoomToWorldPosition(c.Object.transform.position)));
+        List<Character> enemies = ArenaManager.GetTeam("Enemy").Where(c => c.Object != null).ToList();
+        Assert.NotEmpty(enemies);
+        Assert.All(map.GetRooms(Room.Type.Enemy), r => Assert.True(r.HasEnemies));
+        Assert.DoesNotContain(enemies, e => map.GetClosestRoomToWorldPosition(e.Object.transform.position) == entry);
+
+        Assert.Single(raised.OfType<StartBattleEvent>());
+        Assert.Equal(GameState.Team, raised.OfType<JoinBattleEvent>().Select(e => e.Character));
+        Assert.True(raised.IndexOf(raised.OfType<StartBattleEvent>().First()) < raised.IndexOf(raised.OfType<JoinBattleEvent>().First()));
+        Assert.True(AstarPath.active.GetNearest(GameState.Team[0].Object.transform.position).node.Walkable);
+    }
+
+    // ---- the rules ----
+
+    [Fact]
+    public void EnemiesAndTurretsFollowTheScenariosSpawnPattern()
+    {
+        // Hostage: enemies near the cell, the second pod at the unlock.
+        Mission mission = currentMission(MissionEncounter.Outcome.Hostage, 11);
+        Assert.Equal(Scenario.SpawnPattern.NearCell, mission.Scenario.EnemySpawnPattern);
+
+        loadArena();
+
+        ProceduralMap map = Object.FindObjectOfType<ProceduralManager>().RoomMap;
+        Assert.True(map.GetRoom(Room.Type.Cell).HasEnemies);
+        Assert.True(map.GetRoom(Room.Type.Unlock).HasEnemies);
+        Assert.False(map.GetRoom(Room.Type.Loot).HasEnemies);
+        Assert.False(map.GetRoom(Room.Type.Entry).HasEnemies);
+    }
+
+    [Fact]
+    public void RetryIsOfferedAndReloadsTheArenaOnlyWhenBalancingAllowsIt()
+    {
+        currentMission(MissionEncounter.Outcome.Eliminate, 3);
+        Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Normal });
+        RestartMissionButton refused = new GameObject("Restart").AddComponent<RestartMissionButton>();
+        Assert.False(refused.gameObject.activeSelf);
+
+        Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Easy });
+        RestartMissionButton allowed = new GameObject("Restart").AddComponent<RestartMissionButton>();
+        Assert.True(allowed.gameObject.activeSelf);
+        listen<OpenConfirmEvent>();
+        click(allowed);
+        raised.OfType<OpenConfirmEvent>().Single().Action(true);
+        Host.Frames(20);
+
+        Assert.Equal(GameSettings.ArenaScene, GameManager.CurrentSceneName);
+        Assert.NotNull(Object.FindObjectOfType<ProceduralManager>().RoomMap);
+    }
+
+    [Fact]
+    public void ADifficultyTheFactionHasNoEnemiesForIsRefused()
+    {
+        // The shipped groupings cover every difficulty for every faction: this one loses one.
+        EnemyGroupingAsset grouping = enemyGrouping();
+        EnemyGroupingAsset removed = AssetFinder.AllEnemyGroupings.First(g => g.Faction == grouping.Faction && g.Difficulty != grouping.Difficulty);
+        Mission.Difficulty lacking = removed.Difficulty;
+        typeof(AssetFinder).GetField("allEnemyGroupings", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(null, AssetFinder.AllEnemyGroupings.Where(g => g != removed).ToArray());
+        Mission mission = currentMission(MissionEncounter.Outcome.Eliminate, 5);
+
+        GameObject loadout = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission"));
+        loadout.SendMessage("SetMission", mission);
+        DifficultyButton button = loadout.GetComponentsInChildren<DifficultyButton>().Single(b => difficultyOf(b) == lacking);
+        click(button);
+
+        Assert.False(button.Interactable);
+        Assert.Equal(grouping.Difficulty, mission.DifficultyLevel);
+        Assert.Equal(grouping.Pod, mission.EnemyRoomAssets);
+    }
+
+    [Fact]
+    public void TheSameLevelSeedGivesTheSameLayout()
+    {
+        Mission mission = currentMission(MissionEncounter.Outcome.ComputerHack, 42);
+
+        List<string> first = layout(mission);
+        List<string> again = layout(mission);
+        mission.Scenario.LevelSeed = 43;
+        List<string> other = layout(mission);
+
+        Assert.Equal(first, again);
+        Assert.NotEqual(first, other);
+    }
+
+    // ---- helpers ----
+
+    private static List<string> layout(Mission mission)
+    {
+        ProceduralMap map = ProceduralMap.New(mission);
+        map.Initialize();
+        return map.Rooms.Select(r => r.RoomType + " " + r.MapCoordinate).ToList();
+    }
+
+    private static EnemyGroupingAsset enemyGrouping()
+    {
+        return AssetFinder.AllEnemyGroupings.First(g => g.Faction != Character.Faction.Turrets);
+    }
+
+    /// <summary>
+    /// A mission of the shipped station facility against the first enemy grouping, made current.
+    /// </summary>
+    private static Mission currentMission(MissionEncounter.Outcome outcome, int seed)
+    {
+        EnemyGroupingAsset grouping = enemyGrouping();
+        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
+        Mission mission = new Mission
+        {
+            ID = "test",
+            CodeName = "Test Mission",
+            Faction = grouping.Faction,
+            DifficultyLevel = grouping.Difficulty,
+            Asset = AssetFinder.AllMissions.First(),
+            Facility = facility,
+            RoomSetAsset = facility.RoomSet,
+            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
+            LightColor = Color.white,
+            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome },
+            EnemyRoomAssets = grouping.Pod.ToList(),
+            SecondaryRoomAssets = grouping.LargePod.ToList(),
+            BossRoomAsset = grouping.Boss
+        };
+        new Scenario { Mission = mission }.LevelSeed = seed;
+        GameState.CurrentMission = mission;
+        return mission;
+    }
+
+    private static void loadArena()
+    {
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
+        Host.Frames(20);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    private static Mission.Difficulty difficultyOf(DifficultyButton button)
+    {
+        return (Mission.Difficulty)typeof(DifficultyButton).GetField("difficulty", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(button);
+    }
+
+    private void listen<T>() where T : GameEvent
+    {
+        Events.instance.AddListener<T>(onRaised);
+    }
+
+    private void onRaised<T>(T e) where T : GameEvent
+    {
+        raised.Add(e);
+    }
+
+    private static void click(ButtonUI button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+}

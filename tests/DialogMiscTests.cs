@@ -1,0 +1,412 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Dialog;
+using GameEvents;
+using Pathfinding;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and
+/// links (issue 12: J20, J21, J23-J26): each job from the scene or the event that starts it, then
+/// the rules they rest on. Scenes are built from the shipped prefabs as the example host builds them.
+/// </summary>
+public class DialogMiscTests : IDisposable
+{
+    private static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
+    {
+        { GameSettings.StartScene, new[] { "Scenes/Start/GameManager", "Scenes/Start/AchievementsManager", "Scenes/Start/Overlay" } },
+        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas" } },
+        { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
+        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
+    };
+
+    private readonly List<Action> cleanup = new List<Action>();
+
+    public DialogMiscTests()
+    {
+        TestEnvironment.Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        TutorialManager.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
+        {
+            File.Delete(file);
+        }
+        GameState.CurrentMission = null;
+        GameState.CurrentObjective = null;
+        GameState.FollowLeader = null;
+        GameState.FollowTrailer = null;
+        GameState.FollowModeEnabled = false;
+        AlertLevelManager.currentLevel = AlertLevel.None;
+        UnityEngine.Random.InitState(5);
+        Host.SceneBuilder = name =>
+        {
+            string[] paths;
+            if (scenes.TryGetValue(name, out paths))
+            {
+                foreach (string path in paths)
+                {
+                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path)).name = path.Split('/').Last();
+                }
+            }
+        };
+    }
+
+    public void Dispose()
+    {
+        foreach (Action action in cleanup)
+        {
+            action();
+        }
+        Host.Reset();
+    }
+
+    // ---- the jobs, from the start ----
+
+    [Fact]
+    public void J20_ANewGameWithThePrologPlaysTheIntroCutsceneAndGoesOnToTheTutorial()
+    {
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
+        Host.Frames(5);
+
+        Assert.Equal(GameSettings.PrologScene, GameManager.CurrentSceneName);
+        Cutscene intro = Cutscene.New(GameSettings.IntroAssetName);
+        Assert.Equal(intro.Lines[0].Dialog, text("Line"));
+        Host.Frames(Mathf.CeilToInt(intro.Lines[0].Delay * 60) + 5);
+        Assert.Equal(intro.Lines[1].Dialog, text("Line"));
+        Assert.Equal(GameState.Team.First().Name, text("Speaker"));
+
+        Host.Frames(Mathf.CeilToInt(intro.Lines.Sum(l => l.Delay) * 60));
+        Assert.Equal(GameSettings.TutorialScene, GameManager.CurrentSceneName);
+        Assert.True(GameState.CurrentMission.IsTutorial);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J21_TheTutorialSetsUpShowsTheSpeakersDialogAndEndingItStartsTheMissionStep()
+    {
+        List<MissionStepStartEvent> steps = record<MissionStepStartEvent>();
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
+        Host.Frames(600);
+
+        Assert.Equal(GameSettings.TutorialScene, GameManager.CurrentSceneName);
+        Assert.True(BattleManager.InBattle);
+        Assert.All(GameState.Team, c => Assert.NotNull(c.Object));
+        Assert.True(DialogDisplayUI.Open);
+        Assert.Equal("Commander Reyes", text("Speaker"));
+        Assert.StartsWith("Welcome aboard", text("Line"));
+
+        click(find("ExitTutorial"));
+        Assert.Equal("Are you sure you want to end the tutorial?", text("Message"));
+        click(find("ConfirmModal").transform.Find("Modal/OK").gameObject);
+        Host.Frames(2);
+
+        Assert.False(DialogDisplayUI.Open);
+        Assert.False(find("Dialog").transform.Find("Window").gameObject.activeSelf);
+        Assert.NotEmpty(steps);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J23_FollowModeTogglesSetTheLeaderAndTheSquadFollowsItOutsideBattle()
+    {
+        List<Character> squad = arenaSquad();
+        FollowModeUI form = new GameObject("Team").AddComponent<FollowModeUI>();
+        form.SendMessage("SetCharacter", squad[0]);
+
+        click(toggle(form, "followLeaderToggle").gameObject);
+        Assert.Same(squad[0], GameState.FollowLeader);
+        Assert.True(GameState.FollowModeEnabled);
+        Assert.Equal(FollowManager.State.On, FollowManager.CurrentState);
+        form.SendMessage("SetCharacter", squad[2]);
+        click(toggle(form, "followTrailerToggle").gameObject);
+        Assert.Same(squad[2], GameState.FollowTrailer);
+
+        List<MoveToLocationEvent> moves = record<MoveToLocationEvent>();
+        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = new Vector3(4.5f, 2.5f, 0f) });
+        Host.Frames(120);
+
+        Assert.Equal(new[] { squad[1], squad[2] }, moves.Select(m => m.Character).Where(c => c != squad[0]));
+        Assert.Contains(squad[0], moves.Select(m => m.Character));
+        Assert.Equal(new Vector3(4.5f, 2.5f, 0f), squad[0].Position);
+        Assert.True(Vector3.Distance(squad[1].Position, squad[0].Position) <= 1.5f);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J24_TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
+    {
+        List<MinimapReadyEvent> ready = record<MinimapReadyEvent>();
+        loadArena();
+
+        Assert.Empty(Host.Exceptions.Select(e => e.ToString()));
+        Assert.Equal(2, ready.Count);
+        click(find("Minimap").gameObject.transform.Find("Map UI/Minimap").gameObject);
+        GameObject modal = find("Minimap").transform.Find("Map UI/Map Modal/Modal").gameObject;
+        Assert.True(modal.activeSelf);
+        Assert.Same(ready.Single(r => !r.IsZoomed).Minimap, modal.transform.Find("Map").GetComponent<RawImage>().texture);
+
+        Camera map = find("Minimap Camera").GetComponent<Camera>();
+        Vector3 expected = map.ViewportToWorldPoint(new Vector2(0.5f, 0.5f));
+        click(modal.transform.Find("Map").gameObject);
+        Host.Frames(60);
+
+        Transform cam = Camera.main.transform;
+        Assert.Equal(expected.x, cam.position.x, 3);
+        Assert.Equal(expected.y, cam.position.y, 3);
+
+        Camera main = Camera.main;
+        float before = main.orthographicSize;
+        Events.instance.Raise(new ChangeCameraZoomEvent { Direction = -1 });
+        Assert.Equal(Screen.height / (2f * 32) * 0.5f, main.orthographicSize, 3);
+        Assert.NotEqual(before, main.orthographicSize);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J25_AchievementsAreSetAndStatsKeptFromTheGamesEvents()
+    {
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = false, SaveSlot = 0 });
+        Host.Frames(10);
+
+        Events.instance.Raise(new MissionSummaryEvent { Kills = 10, Damage = 40, Win = 1, PlayersSurvived = 1 });
+
+        StatsAndAchievements platform = platformStats();
+        Assert.Equal(10, platform.GetStatInt("enemy_kills"));
+        Assert.Equal(1, platform.GetStatInt("mission_wins"));
+        Assert.True(platform.GetAchievement("KILLS_10"));
+        Assert.True(platform.GetAchievement("SOLO_COMMANDO"));
+        Assert.False(platform.GetAchievement("KILLS_100"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J26_TheBugReportAndDiscordButtonsOpenTheLinksOfTheSettingsFile()
+    {
+        boot();
+        GameObject links = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Title/Links"));
+        StringWriter opened = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(opened);
+        try
+        {
+            click(links.transform.Find("BugReport").gameObject);
+            click(links.transform.Find("Discord").gameObject);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.Equal(new[] { "OpenURL: https://studio.example/bug-report?utm_source=game", "OpenURL: " + GameSettings.discord_url },
+            opened.ToString().Split('\n').Where(l => l.StartsWith("OpenURL")).Select(l => l.Trim()));
+    }
+
+    [Fact]
+    public void J26_TheTurretDemoStartsItsBattleAfterItsTrailerStep()
+    {
+        List<TrailerExecuteEvent> steps = record<TrailerExecuteEvent>();
+        boot();
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ConventionScene });
+        Host.Frames(70);
+
+        Assert.Single(steps);
+        Assert.False(BattleManager.InBattle);
+        Host.Frames(5 * 60 + 5);
+
+        Assert.True(BattleManager.InBattle);
+        Assert.Equal(3 + 2 + 1, BattleManager.Participants.Count);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // ---- the rules ----
+
+    [Fact]
+    public void ADialogBranchIsChosenByTheTagsOfTheGameState()
+    {
+        new GameObject("Game State").AddComponent<GameState>();
+        TextAsset yaml = new TextAsset(
+            "- id: briefed\n  required: met\n  dialog:\n    - line: \"Back again.\"\n" +
+            "- id: first\n  dialog:\n    - line: \"Who are you?\"\n");
+
+        Assert.Equal("Who are you?", new DialogTree { DialogAsset = yaml }.GetNextLine().Line);
+        Assert.Equal("Who are you?", new DialogTree { DialogAsset = yaml }.GetNextLine("briefed").Line);
+
+        GameState.instance.AddTag("met");
+        Assert.Equal("Back again.", new DialogTree { DialogAsset = yaml }.GetNextLine().Line);
+    }
+
+    [Fact]
+    public void ATutorialHintIsShownOnceForItsKey()
+    {
+        GameObject overlay = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/Overlay"));
+        GameObject hint = overlay.transform.Find("Hint").gameObject;
+
+        Events.instance.Raise(new ShowTutorialBoxEvent { Key = "AreaMap" });
+        Assert.True(hint.activeSelf);
+        Assert.Equal(TutorialBox.Get("AreaMap").Text, hint.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+        Assert.True(TutorialManager.IsTutorialLoading);
+        click(hint.transform.Find("OK").gameObject);
+        Assert.False(hint.activeSelf);
+
+        Events.instance.Raise(new ShowTutorialBoxEvent { Key = "AreaMap" });
+        Assert.False(hint.activeSelf);
+        Events.instance.Raise(new ShowTutorialBoxEvent { Key = "ReviveSub" });
+        Assert.True(hint.activeSelf);
+    }
+
+    [Fact]
+    public void AnAchievementIsSetByItsEventAndAnIdWithoutDataIsRefused()
+    {
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/AchievementsManager"));
+
+        Events.instance.Raise(new GameAchievementEvent { eventId = "last_one_standing" });
+        Events.instance.Raise(new GameAchievementEvent { eventId = "no_such_achievement" });
+
+        StatsAndAchievements platform = platformStats();
+        Assert.True(platform.GetAchievement("LAST_ONE_STANDING"));
+        Assert.False(platform.GetAchievement("NO_SUCH_ACHIEVEMENT"));
+    }
+
+    [Fact]
+    public void FollowersGoInAFileBehindTheLeadersDestinationTheTrailerLastAndNotInBattle()
+    {
+        List<Character> squad = arenaSquad();
+        GameState.FollowLeader = squad[0];
+        GameState.FollowTrailer = squad[1];
+        GameState.FollowModeEnabled = true;
+        List<MoveToLocationEvent> moves = record<MoveToLocationEvent>();
+
+        Vector3 to = squad[0].Position + new Vector3(4f, 0f, 0f);
+        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = to });
+        List<MoveToLocationEvent> followers = moves.Where(m => m.Character != squad[0]).ToList();
+        Assert.Equal(new[] { squad[2], squad[1] }, followers.Select(m => m.Character));
+        Assert.Equal(to - new Vector3(1f, 0f, 0f), followers[0].Location);
+        Assert.Equal(to - new Vector3(2f, 0f, 0f), followers[1].Location);
+
+        moves.Clear();
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = to });
+        Assert.Single(moves);
+    }
+
+    // ---- helpers ----
+
+    private void boot()
+    {
+        SceneManager.LoadScene(GameSettings.StartScene);
+        Host.Frames(3);
+    }
+
+    /// <summary>
+    /// A scanned 12x12 grid (cells on half units) with a game in play, the battle's managers, and
+    /// the squad of the new game placed on it; the alert is low.
+    /// </summary>
+    private List<Character> arenaSquad()
+    {
+        AstarPath astar = new GameObject("Pathfinding").AddComponent<AstarPath>();
+        GridGraph graph = astar.astarData.gridGraph;
+        graph.center = new Vector3(6f, 6f, 0f);
+        graph.width = 12;
+        graph.depth = 12;
+        graph.nodeSize = 1f;
+        graph.UpdateSizeFromWidthDepth();
+        astar.Scan();
+
+        new GameObject("Game State").AddComponent<GameState>();
+        GameState.instance.NewGame(0, false);
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        new GameObject("Board Manager").AddComponent<BoardManager>();
+        new GameObject("Follow Manager").AddComponent<FollowManager>();
+        AlertLevelManager.currentLevel = AlertLevel.Low;
+
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/Battle/player");
+        List<Character> squad = GameState.Team.Take(3).ToList();
+        for (int i = 0; i < squad.Count; i++)
+        {
+            ArenaManager.CreateCharacter(squad[i], new Vector3(1.5f, 1.5f + i, 0f), prefab, "Player");
+        }
+        return squad;
+    }
+
+    private void loadArena()
+    {
+        new GameObject("GameManager").AddComponent<GameManager>();
+        GameState.instance.NewGame(0, false);
+        Objective objective = new Objective();
+        objective.Inventory.AddTeam(GameState.BaseInventory.Team);
+        objective.Inventory.AddSub(new Sub { Asset = AssetFinder.AllSubs.First() });
+        GameState.CurrentObjective = objective;
+
+        EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Faction == Character.Faction.Raiders && g.Difficulty == Mission.Difficulty.Easy);
+        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
+        Mission mission = new Mission
+        {
+            ID = "minimap",
+            Faction = grouping.Faction,
+            DifficultyLevel = grouping.Difficulty,
+            Asset = AssetFinder.AllMissions.First(),
+            Facility = facility,
+            RoomSetAsset = facility.RoomSet,
+            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
+            LightColor = Color.white,
+            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = MissionEncounter.Outcome.Eliminate },
+            EnemyRoomAssets = grouping.Pod.ToList(),
+            SecondaryRoomAssets = grouping.LargePod.ToList(),
+            BossRoomAsset = grouping.Boss
+        };
+        new Scenario { Mission = mission }.LevelSeed = 3;
+        GameState.CurrentMission = mission;
+
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
+        Host.Frames(30);
+        Assert.Equal(GameSettings.ArenaScene, GameManager.CurrentSceneName);
+    }
+
+    private static StatsAndAchievements platformStats()
+    {
+        FieldInfo gog = typeof(AchievementsManager).GetField("gog", BindingFlags.Instance | BindingFlags.NonPublic);
+        return ((GalaxyManager)gog.GetValue(AchievementsManager.instance)).StatsAndAchievements;
+    }
+
+    private static Toggle toggle(FollowModeUI form, string field)
+    {
+        return (Toggle)typeof(FollowModeUI).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+    }
+
+    private List<T> record<T>() where T : GameEvent
+    {
+        List<T> events = new List<T>();
+        Events.EventDelegate<T> listener = e => events.Add(e);
+        Events.instance.AddListener(listener);
+        cleanup.Add(() => Events.instance.RemoveListener(listener));
+        return events;
+    }
+
+    private static GameObject find(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).First(g => g.name == name);
+    }
+
+    private static string text(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().First(t => t.gameObject.name == name).text;
+    }
+
+    private static void click(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+}

@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameEvents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// Level-up, the character sheet and equipment (issue 8, J17 J18): the level-up panel and the
+/// character screens built from their shipped prefabs, a new game's recruits, and the rules the
+/// jobs rest on.
+/// </summary>
+public class LevelUpEquipmentTests
+{
+    private const string Prefabs = "Prefabs/Base/CharacterSheet/";
+
+    private readonly List<GameEvent> raised = new List<GameEvent>();
+
+    public LevelUpEquipmentTests()
+    {
+        TestEnvironment.Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
+        {
+            File.Delete(file);
+        }
+        GameState.CurrentMission = null;
+        GameState.CurrentObjective = null;
+        new GameObject("GameState").AddComponent<GameState>();
+        GameState.instance.NewGame(0, false);
+    }
+
+    // ---- the jobs, from their entry points ----
+
+    [Fact]
+    public void TheLevelUpPanelShowsTheFirstCharacterDueAndSpendsItsPointsOnConfirm()
+    {
+        Character due = GameState.Team[1];
+        due.AddExperience(due.ExperienceGoal);
+        int level = due.Level;
+        int constitution = due.GetStatValue(PlayerStat.Type.Constitution);
+        listen<LevelUpEvent>();
+
+        GameObject panel = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "LevelUpScreen"));
+        Host.Frames(30);
+
+        Assert.Equal(due.Name, text(panel, "Character/Name"));
+        click(statPoint(panel.transform.Find("CharacterLevelUp"), PlayerStat.Type.Constitution, constitution + 2));
+        Host.Frames(2);
+        Assert.Equal("0", text(panel, "CharacterLevelUp/PointsLeft/Text"));
+        click(panel.transform.Find("CharacterLevelUp/Confirm").GetComponent<ButtonUI>());
+        Host.Frames(2);
+
+        Assert.Equal(level + 1, due.Level);
+        Assert.Equal(constitution + 2, due.GetStatValue(PlayerStat.Type.Constitution));
+        Assert.Same(due, raised.OfType<LevelUpEvent>().Single().Character);
+    }
+
+    [Fact]
+    public void TheCharacterSheetOpensOnInventoryAndEquipsFromTheSlotsUpdatingTheStatsShown()
+    {
+        startObjective();
+        // An SMG spreads an item's attack over its shots; the others add it whole.
+        Character character = GameState.Team.First(c => ((Weapon)c.Weapon).Class != Weapon.ClassType.SMG);
+        EquipmentAsset ammo = AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Item && a.AmmoType == character.Weapon.AmmoType);
+        IEquipment rounds = Utils.CreateEquipmentInstance(ammo, character.Gender);
+        GameState.BaseInventory.Equipment.Add(rounds);
+        int attackBefore = character.GetTotalStatValue(PlayerStat.Type.Attack);
+        GameObject sheet = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "CharacterScreens"));
+        Host.Frames(2);
+
+        Events.instance.Raise(new ShowCharacterEvent { Character = character });
+        Host.Frames(40);
+
+        Transform inventory = sheet.transform.Find("Content/Screens/Inventory");
+        Assert.True(inventory.gameObject.activeInHierarchy);
+        Assert.Equal(character.Name, text(sheet, "Content/Character/Name"));
+        EquipmentButton entry = inventory.Find("Equipment").GetComponentsInChildren<EquipmentButton>()
+            .Single(b => b.transform.Find("Name").GetComponent<TextMeshProUGUI>().text == ammo.Name);
+        click(entry);
+        Host.Frames(20);
+
+        Assert.True(character.HasEquipment(rounds));
+        Assert.Equal((attackBefore + ammo.Stats.Attack).ToString(), text(sheet, "Content/Screens/Inventory/AttackStat/Value"));
+    }
+
+    [Fact]
+    public void TheSheetsCustomizeTabSavesANewNameAndDefaultHair()
+    {
+        startObjective();
+        Character character = GameState.Team[0];
+        IEquipment hair = character.DefaultInventory.First(e => e.Type == EquipmentType.Hair);
+        GameObject sheet = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "CharacterScreens"));
+        Host.Frames(2);
+        Events.instance.Raise(new ShowCharacterEvent { Character = character });
+        Host.Frames(40);
+
+        click(sheet.transform.Find("Content/Tabs/Customize").GetComponent<ButtonUI>());
+        Host.Frames(20);
+        Transform customize = sheet.transform.Find("Content/Screens/Customize");
+        customize.Find("Fields/Name/Text").GetComponent<TextMeshProUGUI>().text = "Vera Tallis";
+        ExecuteEvents.Execute(customize.Find("Fields/Name").gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        click(customize.Find("Fields/Hair").GetComponent<ButtonUI>());
+        click(customize.Find("Save").GetComponent<ButtonUI>());
+        Host.Frames(20);
+
+        Assert.Equal("Vera Tallis", character.Name);
+        IEquipment newHair = character.DefaultInventory.Single(e => e.Type == EquipmentType.Hair);
+        Assert.NotEqual(hair.Asset, newHair.Asset);
+        Assert.Equal("Vera Tallis", text(sheet, "Content/Character/Name"));
+    }
+
+    // ---- the rules ----
+
+    [Fact]
+    public void AStatPointBeyondTheLevelsPointsOrTheStatCapIsRefused()
+    {
+        Character character = GameState.Team[0];
+        character.AddExperience(character.ExperienceGoal);
+        CharacterLevelUp levelUp = levelUpWidget(character);
+        int reaction = character.GetStatValue(PlayerStat.Type.Reaction);
+        listen<ChangeStatPointEvent>();
+
+        Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = reaction + GameSettings.SkillPointsLevelUp + 1 });
+        Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = (int)GameSettings.SkillPointsMax + 1 });
+        Assert.Empty(raised);
+
+        Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = reaction + GameSettings.SkillPointsLevelUp });
+        Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Speed, Value = character.GetStatValue(PlayerStat.Type.Speed) + 1 });
+        Assert.Equal(0, raised.OfType<ChangeStatPointEvent>().Single().PointsLeft);
+    }
+
+    [Fact]
+    public void ASkillUnlocksWhenItsStatReachesItsLevel()
+    {
+        Character character = GameState.Team[0];
+        SkillAsset skill = AssetFinder.AllSkills.First(s => s.Stat == PlayerStat.Type.Grit && s.Level > character.GetStatValue(PlayerStat.Type.Grit));
+        CharacterLevelUp levelUp = levelUpWidget(character);
+
+        while (character.GetStatValue(PlayerStat.Type.Grit) < skill.Level)
+        {
+            Assert.DoesNotContain(character.Skills, s => s.Asset == skill);
+            character.AddExperience(character.ExperienceGoal);
+            levelUp.SetCharacter(character);
+            int value = System.Math.Min(skill.Level, character.GetStatValue(PlayerStat.Type.Grit) + GameSettings.SkillPointsLevelUp);
+            Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Grit, Value = value });
+            click(levelUp.transform.Find("Confirm").GetComponent<ButtonUI>());
+        }
+
+        Assert.Contains(character.Skills, s => s.Asset == skill);
+    }
+
+    [Fact]
+    public void AHeavyWeaponIsRefusedToAClassWithoutIt()
+    {
+        IEquipment heavy = weapon(Weapon.ClassType.Heavy);
+        Character deadeye = characterOfClass(Character.ClassType.Deadeye);
+        Character warden = characterOfClass(Character.ClassType.Warden);
+
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = deadeye, ToAdd = heavy });
+        Assert.False(deadeye.HasEquipment(heavy));
+
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = warden, ToAdd = heavy });
+        Assert.True(warden.HasEquipment(heavy));
+        Assert.Same(heavy, warden.Weapon);
+    }
+
+    [Fact]
+    public void SpecialAmmoOfAnotherTypeIsDroppedOnAWeaponChange()
+    {
+        Character warden = characterOfClass(Character.ClassType.Warden);
+        IEquipment cannon = weapon(Weapon.ClassType.Heavy);
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = warden, ToAdd = cannon });
+        IEquipment cells = Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Item && a.AmmoType == cannon.Asset.AmmoType), warden.Gender);
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = warden, ToAdd = cells });
+        Assert.True(warden.HasEquipment(cells));
+
+        IEquipment other = Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Weapon && a.Class != Weapon.ClassType.Heavy && a.AmmoType != cannon.Asset.AmmoType), warden.Gender);
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = warden, ToAdd = other });
+
+        Assert.Same(other, warden.Weapon);
+        Assert.False(warden.HasEquipment(cells));
+    }
+
+    [Fact]
+    public void ANameAndEquipmentSavedFromTheSheetComeBackOnLoad()
+    {
+        Character character = GameState.Team[0];
+        string id = character.ID;
+        IEquipment vest = Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Armor), character.Gender);
+        EquipmentAsset longHair = AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Hair && a.Default && a.HasGender(character.Gender)
+                                                                     && a != character.DefaultInventory.First(e => e.Type == EquipmentType.Hair).Asset);
+        Events.instance.Raise(new ReplaceEquipmentEvent { Character = character, ToAdd = vest });
+        Events.instance.Raise(new UpdateCharacterNameEvent { Character = character, Name = "Ossian Reed" });
+        Events.instance.Raise(new UpdateDefaultEquipmentEvent { Character = character, Type = EquipmentType.Hair, Equipment = Utils.CreateEquipmentInstance(longHair, character.Gender) });
+        Events.instance.Raise(new SaveStateEvent());
+
+        GameState.instance.LoadGame(0);
+
+        Character loaded = GameState.BaseInventory.Team.Single(c => c.ID == id);
+        Assert.NotSame(character, loaded);
+        Assert.Equal("Ossian Reed", loaded.Name);
+        Assert.Contains(loaded.Inventory, e => e.Asset == vest.Asset);
+        Assert.Equal(longHair, loaded.DefaultInventory.Single(e => e.Type == EquipmentType.Hair).Asset);
+    }
+
+    // ---- helpers ----
+
+    private void listen<T>() where T : GameEvent
+    {
+        Events.instance.AddListener<T>(e => raised.Add(e));
+    }
+
+    private static void click(Component target)
+    {
+        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    private static string text(GameObject root, string path)
+    {
+        return root.transform.Find(path).GetComponent<TextMeshProUGUI>().text;
+    }
+
+    /// <summary>
+    /// The point of the stat's row that stands for the value.
+    /// </summary>
+    private static StatPoint statPoint(Transform levelUp, PlayerStat.Type stat, int value)
+    {
+        StatUpgrade row = levelUp.Find("Stats").GetComponentsInChildren<StatUpgrade>()[new[]
+        {
+            PlayerStat.Type.Constitution, PlayerStat.Type.Grit, PlayerStat.Type.Awareness, PlayerStat.Type.Reaction, PlayerStat.Type.Speed
+        }.ToList().IndexOf(stat)];
+        return row.GetComponentsInChildren<StatPoint>()[value - 1];
+    }
+
+    private static CharacterLevelUp levelUpWidget(Character character)
+    {
+        GameObject panel = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "LevelUpScreen"));
+        CharacterLevelUp levelUp = panel.transform.Find("CharacterLevelUp").GetComponent<CharacterLevelUp>();
+        levelUp.SetCharacter(character);
+        return levelUp;
+    }
+
+    private static void startObjective()
+    {
+        Objective objective = new Objective();
+        objective.Inventory.AddTeam(GameState.BaseInventory.Team);
+        GameState.CurrentObjective = objective;
+    }
+
+    private static IEquipment weapon(Weapon.ClassType klass)
+    {
+        return Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Weapon && a.Class == klass), CharacterBody.GenderType.None);
+    }
+
+    private static Character characterOfClass(Character.ClassType klass)
+    {
+        return new CharacterAssembly { Level = 1, Klass = klass, Team = new List<Character>() }.GetPlayerCharacter();
+    }
+}

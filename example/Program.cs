@@ -10,9 +10,14 @@ using UnityEngine.UI;
 /// <summary>
 /// Runs the game on the engine stand-in from the start scene and takes the player's actions from
 /// standard input, one a line:
-///   click NAME     a pointer click on the active object of that name (or holding a component of
-///                  that class)
+///   click NAME     a pointer click on the active object of that name or whose path (as printed)
+///                  ends with NAME ("A/B"), else holding a component of that class, else the
+///                  clickable object showing that text; "NAME#N" takes the N-th match (from 1)
+///   type NAME TEXT the text typed into the active object NAME (its text component), then submitted
 ///   press ACTION   an input button (e.g. UIShoulderNext, UICancel) down for one frame
+///   cell X Y       a click on the arena board at the world point X Y: the pointer rests there for
+///                  three frames (the path to it is drawn), then the left button goes down and what
+///                  takes clicks at the point (an enemy) is clicked
 ///   frames N       let N frames pass
 ///   quit           stop
 /// After each action a few frames pass and the texts on screen are printed. The game's log goes to
@@ -52,8 +57,14 @@ public static class Program
                 case "click":
                     click(argument);
                     break;
+                case "type":
+                    type(argument);
+                    break;
                 case "press":
                     Host.Press(argument);
+                    break;
+                case "cell":
+                    cell(argument);
                     break;
                 case "frames":
                     if (!int.TryParse(argument, out frames))
@@ -65,7 +76,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("unknown command " + command + " (click NAME, press ACTION, frames N, quit)");
+                    Console.WriteLine("unknown command " + command + " (click NAME, type NAME TEXT, press ACTION, cell X Y, frames N, quit)");
                     continue;
             }
             for (int i = 0; i < frames && !Host.QuitRequested; i++)
@@ -83,8 +94,28 @@ public static class Program
 
     private static void click(string name)
     {
-        GameObject target = activeObjects().FirstOrDefault(g => g.name == name)
-            ?? activeObjects().FirstOrDefault(g => g.GetComponents<Component>().Any(c => c.GetType().Name == name));
+        // "NAME#N" picks the N-th (from 1) of the active objects that match.
+        int nth = 1;
+        int hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0)
+        {
+            name = name.Substring(0, hash);
+        }
+        else
+        {
+            nth = 1;
+        }
+        List<GameObject> active = activeObjects();
+        List<GameObject> matches = active.Where(g => g.name == name || path(g.transform) == name || path(g.transform).EndsWith("/" + name)).ToList();
+        if (matches.Count == 0)
+        {
+            matches = active.Where(g => g.GetComponents<Component>().Any(c => c.GetType().Name == name)).ToList();
+        }
+        if (matches.Count == 0)
+        {
+            matches = clickablesShowing(name, active);
+        }
+        GameObject target = matches.Skip(nth - 1).FirstOrDefault();
         if (target == null)
         {
             Console.WriteLine("nothing active is called " + name);
@@ -99,6 +130,111 @@ public static class Program
         catch (Exception e)
         {
             // The engine logs what a click handler throws and goes on.
+            Debug.LogException(e);
+        }
+    }
+
+    /// <summary>
+    /// A click at a point of the arena board, as the mouse makes it: the pointer rests on the point
+    /// for three frames, then the left button goes down (the arena reads it as the MouseLeftClick
+    /// action) and every object there taking pointer clicks gets one.
+    /// </summary>
+    private static void cell(string argument)
+    {
+        string[] parts = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float x = 0f, y = 0f;
+        if (parts.Length != 2 ||
+            !float.TryParse(parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x) ||
+            !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y))
+        {
+            Console.WriteLine("cell takes two numbers (the world point X Y)");
+            return;
+        }
+        Vector3 world = new Vector3(x, y, 0f);
+        for (int i = 0; i < 3; i++)
+        {
+            pointAt(world);
+            Host.Step();
+        }
+        pointAt(world);
+        Host.Press("Mouse0");
+        Host.Press("MouseLeftClick");
+        foreach (GameObject target in Physics2D.OverlapPointAll(world).Select(c => c.gameObject).Distinct().ToList())
+        {
+            if (target.GetComponent<IPointerClickHandler>() == null)
+            {
+                continue;
+            }
+            try
+            {
+                ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Puts the mouse over the world point (through the main camera when there is one).
+    /// </summary>
+    private static void pointAt(Vector3 world)
+    {
+        Camera cam = Camera.main;
+        Host.MousePosition = cam != null ? cam.WorldToScreenPoint(world) : world;
+    }
+
+    /// <summary>
+    /// The nearest objects taking clicks at or above the active texts showing the words (map nodes,
+    /// list entries and options are copies of one prefab, told apart by what they show).
+    /// </summary>
+    private static List<GameObject> clickablesShowing(string words, List<GameObject> active)
+    {
+        List<GameObject> found = new List<GameObject>();
+        foreach (GameObject go in active)
+        {
+            TMP_Text tmp = go.GetComponent<TMP_Text>();
+            Text text = go.GetComponent<Text>();
+            string shown = tmp != null && tmp.enabled ? tmp.text : text != null && text.enabled ? text.text : null;
+            if (shown == null || shown.Trim() != words)
+            {
+                continue;
+            }
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                if (t.GetComponents<Component>().Any(c => c is IPointerClickHandler))
+                {
+                    found.Add(t.gameObject);
+                    break;
+                }
+            }
+        }
+        return found;
+    }
+
+    /// <summary>
+    /// "type NAME TEXT": the text goes into the first text component of the active object NAME, which
+    /// then gets a submit (as a typed field does on Enter).
+    /// </summary>
+    private static void type(string argument)
+    {
+        int space = argument.IndexOf(' ');
+        string name = space < 0 ? argument : argument.Substring(0, space);
+        GameObject target = activeObjects().FirstOrDefault(g => g.name == name);
+        TMP_Text field = target != null ? target.GetComponentInChildren<TMP_Text>() : null;
+        if (field == null)
+        {
+            Console.WriteLine("nothing active called " + name + " takes text");
+            return;
+        }
+        field.text = space < 0 ? "" : argument.Substring(space + 1);
+        try
+        {
+            ExecuteEvents.Execute(target, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        }
+        catch (Exception e)
+        {
             Debug.LogException(e);
         }
     }

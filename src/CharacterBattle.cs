@@ -220,6 +220,7 @@ public class CharacterBattle : MonoBehaviour, ICharacter
         character.IsNextToCover = cover.Type != CoverType.None;
         character.InCover = character.IsNextToCover && character.CanUseCover;
         character.SetLowProfile();
+        Debug.LogFormat("{0} is at {1}{2}", character.Name, character.Position, character.InCover ? ", in cover" : "");
         Events.instance.Raise(new EndMoveEvent());
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using GameEvents;
+using TMPro;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,7 @@ using UnityEngine;
 public class DefaultEquipmentButton : ButtonUI, ICharacter
 {
     [SerializeField] private EquipmentType type;
+    [SerializeField] private TextMeshProUGUI itemName;
 
     private Character character;
     private IEquipment current;
@@ -18,6 +20,7 @@ public class DefaultEquipmentButton : ButtonUI, ICharacter
     {
         character = details;
         current = character.DefaultInventory.FirstOrDefault(e => e.Type == type);
+        showName();
     }
 
     protected override void onClick()
@@ -39,8 +42,17 @@ public class DefaultEquipmentButton : ButtonUI, ICharacter
         IEquipment own = character.DefaultInventory.FirstOrDefault(e => e.Type == type);
         current = own != null && own.Asset == next ? own : Utils.CreateEquipmentInstance(next, character.Gender);
 
+        showName();
         Events.instance.Raise(new PreviewEquipmentEvent { Character = character, Equipment = current, Type = type });
 
         base.onClick();
+    }
+
+    void showName()
+    {
+        if (itemName)
+        {
+            itemName.text = current != null ? current.Asset.Name : "";
+        }
     }
 }

@@ -75,7 +75,7 @@ public class FollowManager : MonoBehaviour
             {
                 Character = followers[i],
                 Location = e.Location + back * (i + 1),
-                Speed = e.Speed
+                Speed = Settings.MovementSpeed
             });
         }
     }

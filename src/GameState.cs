@@ -197,8 +197,8 @@ public class GameState : MonoBehaviour
 
     /// <summary>
     /// Starts a new save in the slot, replacing what it held: the tutorial flag, the initial
-    /// recruits on the roster, a full pool of mercs for hire and the subs that cost no rent. It is
-    /// written at once.
+    /// recruits on the roster, a full pool of mercs for hire, the subs that cost no rent and the
+    /// objectives on offer. It is written at once.
     /// </summary>
     public void NewGame(int saveSlot, bool tutorial = true)
     {
@@ -219,6 +219,7 @@ public class GameState : MonoBehaviour
             sub.Reset();
             inventory.AddSub(sub);
         }
+        SaveData.WorldMap.AddObjectives();
 
         saveGame();
     }

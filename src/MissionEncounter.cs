@@ -8,11 +8,11 @@ using YamlDotNet.Serialization;
 /// ending in an outcome that decides the mission's scenario. The scripts are YAML text assets:
 /// Encounters/missions for ordinary missions (matched by the mission types they list, or for any
 /// mission when they list none) and Encounters/objectives for the final mission of an objective
-/// (the one named after the objective's asset, else any). A script file holds the body, its options
+/// (the one named after the objective's asset, else any). A script file holds a title, the body, its options
 /// (id, text, the class an option needs, the id of the outcome it leads to) and the outcomes (id,
 /// text, outcome).
 /// </summary>
-public class MissionEncounter
+public class MissionEncounter : IDisplay
 {
     /// <summary>
     /// How an encounter ends; each outcome has its own scenario steps (see Scenario.Steps).
@@ -82,6 +82,9 @@ public class MissionEncounter
         [YamlMember(Alias = "missionTypes")]
         public List<MissionType> MissionTypes { get; set; }
 
+        [YamlMember(Alias = "title")]
+        public string Title { get; set; }
+
         [YamlMember(Alias = "body")]
         public string Body { get; set; }
 
@@ -148,6 +151,38 @@ public class MissionEncounter
             });
         }
     }
+
+    #region IDisplay
+    public string NameDisplay
+    {
+        get { return file.Title; }
+    }
+
+    public string DescriptionDisplay
+    {
+        get { return CurrentScript.Body; }
+    }
+
+    public string HelpDisplay
+    {
+        get { return ""; }
+    }
+
+    public Sprite IconDisplay
+    {
+        get { return null; }
+    }
+
+    public Sprite IconLargeDisplay
+    {
+        get { return null; }
+    }
+
+    public Color ColorDisplay
+    {
+        get { return Color.white; }
+    }
+    #endregion
 
     /// <summary>
     /// Reads the encounter scripts.

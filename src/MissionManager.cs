@@ -120,6 +120,8 @@ public abstract class MissionManager : MonoBehaviour, IMission
         {
             Events.instance.Raise(new ScanPathfindingEvent());
         }
+        // The level is built: the scene's listeners (the minimap) start.
+        Events.instance.Raise(new SceneStartEvent());
 
         StartMonitoring();
         startBattle();

@@ -40,10 +40,11 @@ public class MissionsMapBuilder
     /// A new graph on every read: every grid cell holds a mission linked to its four neighbours.
     /// The Start mission sits in the middle of the side the squad comes from (against Direction),
     /// and the far side's middle holds the Final mission of the objective whose goal this area is,
-    /// or else the Exit to the next area. One other cell holds a Merchant; the rest get a random
-    /// kind. Every mission costs 1 fuel to reach but the Start, which costs none. Each mission gets
-    /// its facility (with the facility's room set and theme), its difficulty, a mission asset that
-    /// allows that difficulty, and a default scenario.
+    /// or else the Exit to the next area. The cell beside the Start on the entry side holds a
+    /// Merchant; the rest get a random kind and a random code name (the Start and the Exit are named
+    /// so). Every mission costs 1 fuel to reach but the Start, which costs none. Each mission gets its
+    /// facility (with the facility's room set and theme), its difficulty, a mission asset that allows
+    /// that difficulty, and a default scenario.
     /// </summary>
     public List<Mission> Missions
     {
@@ -76,7 +77,8 @@ public class MissionsMapBuilder
                     cells.Add(new Vector2(x, y));
                 }
             }
-            Vector2 merchant = cells.Where(c => c != start && c != end).GetRandom();
+            // The merchant trades next to the entry, on the entry side.
+            Vector2 merchant = Mathf.Abs(Direction.y) > Mathf.Abs(Direction.x) ? start + Vector2.right : start + Vector2.up;
 
             List<Mission> missions = new List<Mission>();
             foreach (Vector2 cell in cells)
@@ -102,7 +104,7 @@ public class MissionsMapBuilder
                 Mission mission = new Mission
                 {
                     ID = string.Format("{0}_{1}_{2}", MapArea != null ? MapArea.ID : "area", (int)cell.x, (int)cell.y),
-                    CodeName = RandomGenerator.GetMissionName(),
+                    CodeName = type == MissionType.Start ? "Entry" : type == MissionType.Exit ? "Exit" : RandomGenerator.GetMissionName(),
                     Faction = Faction,
                     MissionType = type,
                     FuelRequired = type == MissionType.Start ? 0 : 1,

@@ -42,7 +42,7 @@ public class ObjectiveDisplay : MonoBehaviour
 
         if (details)
         {
-            details.text = string.Format("{0} in {1}, {2} areas to the goal, {3} credits on setting out", objective.Difficulty, objective.Zone.NameDisplay, objective.Path.Count, objective.StartBonus);
+            details.text = string.Format("{0} in {1}, {2} areas to the goal, start bonus {3} credits", objective.Difficulty, objective.Zone.NameDisplay, objective.Path.Count, objective.StartBonus);
         }
     }
 }

@@ -134,7 +134,7 @@ public class DialogMiscTests : IDisposable
         Assert.Same(squad[2], GameState.FollowTrailer);
 
         List<MoveToLocationEvent> moves = record<MoveToLocationEvent>();
-        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = new Vector3(4.5f, 2.5f, 0f) });
+        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = new Vector3(4.5f, 2.5f, 0f), Speed = Settings.MovementSpeed });
         Host.Frames(120);
 
         Assert.Equal(new[] { squad[1], squad[2] }, moves.Select(m => m.Character).Where(c => c != squad[0]));
@@ -155,10 +155,11 @@ public class DialogMiscTests : IDisposable
         click(find("Minimap").gameObject.transform.Find("Map UI/Minimap").gameObject);
         GameObject modal = find("Minimap").transform.Find("Map UI/Map Modal/Modal").gameObject;
         Assert.True(modal.activeSelf);
-        Assert.Same(ready.Single(r => !r.IsZoomed).Minimap, modal.transform.Find("Map").GetComponent<RawImage>().texture);
+        Assert.Same(ready.Single(r => r.IsZoomed).Minimap, find("Inline").GetComponent<RawImage>().texture);
 
         Camera map = find("Minimap Camera").GetComponent<Camera>();
         Vector3 expected = map.ViewportToWorldPoint(new Vector2(0.5f, 0.5f));
+        Assert.True(Vector2.Distance(expected, Camera.main.transform.position) > 0.1f);
         click(modal.transform.Find("Map").gameObject);
         Host.Frames(60);
 
@@ -169,7 +170,10 @@ public class DialogMiscTests : IDisposable
         Camera main = Camera.main;
         float before = main.orthographicSize;
         Events.instance.Raise(new ChangeCameraZoomEvent { Direction = -1 });
-        Assert.Equal(Screen.height / (2f * 32) * 0.5f, main.orthographicSize, 3);
+        // The mouse's zoom table: multipliers 1-2 below 1080 lines, 2-3 at 1080, 3-5 above; one step in
+        // from the default (the second) is the first.
+        float first = Screen.height < 1080 ? 1f : Screen.height == 1080 ? 2f : 3f;
+        Assert.Equal(Screen.height / (first * 32) * 0.5f, main.orthographicSize, 3);
         Assert.NotEqual(before, main.orthographicSize);
         Assert.Empty(Host.Exceptions);
     }
@@ -189,6 +193,11 @@ public class DialogMiscTests : IDisposable
         Assert.True(platform.GetAchievement("KILLS_10"));
         Assert.True(platform.GetAchievement("SOLO_COMMANDO"));
         Assert.False(platform.GetAchievement("KILLS_100"));
+
+        // The repair pass brings the platform's casualties up to the save's.
+        GameState.BaseInventory.RemoveTeamMember(GameState.BaseInventory.Team[0]);
+        Events.instance.Raise(new RepairAchievementsEvent());
+        Assert.Equal(1, platform.GetStatInt("casualties"));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -119,12 +119,15 @@ public class HomeBaseTests
         Sub sub = objective.Inventory.Sub;
         int fuel = sub.Fuel;
         Mission next = area.Missions.First(m => m.ID == area.StartNode.NodeConnections.First());
+        ExecuteEvents.Execute(next.Object, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Assert.Single(nodes("Panels/Mission/Map/Hovered/Cards"));
         click(next.Object);
         Host.Frames(60);
 
         Assert.Same(next, area.CurrentMission);
         Assert.Same(next, GameState.CurrentMission);
         Assert.Equal(fuel - next.FuelRequired, sub.Fuel);
+        Assert.Equal(next.CodeName, text("Panels/Mission/Map/Selected/Cards/MissionCard(Clone)/Name"));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -261,6 +264,27 @@ public class HomeBaseTests
     }
 
     // ---- the rules ----
+
+    [Fact]
+    public void TheExitLeadsTheSquadIntoTheNextAreaOfTheObjectivesPath()
+    {
+        newGame(false);
+        Objective objective = launchFirstObjective();
+        loadBase();
+        Host.Frames(240);
+        MapArea area = objective.StartMapArea;
+        Mission exit = area.Missions.Single(m => m.MissionType == MissionType.Exit);
+        area.CurrentMission = area.Missions.First(m => m.NodeConnections.Contains(exit.ID));
+
+        click(exit.Object);
+        Host.Frames(120);
+
+        Assert.True(area.Completed);
+        Assert.Same(objective.Path[1], GameState.CurrentMapArea);
+        Assert.Equal(objective.Path[1].GridLocation - area.GridLocation, objective.Path[1].Direction);
+        Assert.Contains(nodes("Panels/Mission/Map/Nodes"), n => ReferenceEquals(n, objective.Path[1].StartNode.Object));
+        Assert.Empty(Host.Exceptions);
+    }
 
     [Fact]
     public void FuelToALinkedMissionIsItsOwnAndToAFartherOneTheHopsOfTheShortestPath()

@@ -98,12 +98,12 @@ public class LevelUpEquipmentTests
         Events.instance.Raise(new ShowCharacterEvent { Character = character });
         Host.Frames(40);
 
-        click(sheet.transform.Find("Content/Tabs/Customize").GetComponent<ButtonUI>());
+        click(sheet.transform.Find("Content/Tabs/CustomizeTab").GetComponent<ButtonUI>());
         Host.Frames(20);
         Transform customize = sheet.transform.Find("Content/Screens/Customize");
-        customize.Find("Fields/Name/Text").GetComponent<TextMeshProUGUI>().text = "Vera Tallis";
-        ExecuteEvents.Execute(customize.Find("Fields/Name").gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
-        click(customize.Find("Fields/Hair").GetComponent<ButtonUI>());
+        customize.Find("Fields/NameField/Text").GetComponent<TextMeshProUGUI>().text = "Vera Tallis";
+        ExecuteEvents.Execute(customize.Find("Fields/NameField").gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
+        click(customize.Find("Fields/HairButton").GetComponent<ButtonUI>());
         click(customize.Find("Save").GetComponent<ButtonUI>());
         Host.Frames(20);
 
@@ -186,7 +186,7 @@ public class LevelUpEquipmentTests
     }
 
     [Fact]
-    public void ANameAndEquipmentSavedFromTheSheetComeBackOnLoad()
+    public void ANameAndEquipmentSavedComeBackOnLoad()
     {
         Character character = GameState.Team[0];
         string id = character.ID;

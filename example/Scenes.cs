@@ -22,20 +22,21 @@ public static class Scenes
         // The procedural arena: the battle's managers, ProceduralManager (tagged Mission Manager; it
         // lays the rooms of the mission's room set out under itself), SpawnManager and PoolManager;
         // the camera (CameraFollow, CameraSize) and the minimap with its map modal; the battle HUD
-        // (alert level, action buttons on their hotkeys, usable skills, turn queue).
-        { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap", "Prefabs/Battle/HUD" } },
+        // (alert level, action buttons on their hotkeys, usable skills, turn queue); the follow mode
+        // badge and the menu (its Team screen holds the follow settings).
+        { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap", "Prefabs/Battle/HUD", "Scenes/Arena/Menu" } },
         // The home base: the Canvas with ScreenUIManager (login, then the panels of PanelScreenManager:
         // objectives with the zone map and the loadouts, the area map, the merchant, the encounter);
         // the character screens (CharacterScreensManager: inventory, level-up, stats, skills, customize).
         // The base's menu (saves-data): a Saves button opening the tabbed MainMenu (its Saves tab is the slot
         // grid; Settings shows the game mode), the game mode picker and the confirm modal.
         { GameSettings.BaseScene, new[] { "Scenes/Base/Canvas", "Prefabs/Base/CharacterSheet/CharacterScreens", "Scenes/Base/Menu" } },
-        // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
-        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD and the dialog
-        // window with the confirm modal.
         // The convention demo (no menu leads there; LoadSceneEvent "Convention"): a map with the demo's
         // spawn spots and camera route, the battle managers and TurretDemo; its camera.
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
+        // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
+        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD and the dialog
+        // window with the confirm modal.
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas" } },
     };

@@ -249,7 +249,7 @@ public class CharacterBattle : MonoBehaviour, ICharacter
             character.IsSelectingArea = false;
             character.WeaponType = EquipmentType.Weapon;
         }
-        else if (target != null)
+        else if (target != null && !weapon.AreaEffect)
         {
             character.Fire();
             Events.instance.Raise(new DamageEvent
@@ -262,7 +262,9 @@ public class CharacterBattle : MonoBehaviour, ICharacter
         }
         else
         {
-            // An area weapon fired at a location: the blast lands there when the shot hits.
+            // An area weapon fired at a location (or at the target's): the blast lands there when
+            // the shot hits.
+            Vector3 location = target != null ? target.Position : move.Target;
             HitChance hitChance = move.HitChance;
             character.Fire();
             if (Utils.PercentChance(hitChance.ChanceToHit))
@@ -271,12 +273,12 @@ public class CharacterBattle : MonoBehaviour, ICharacter
                 {
                     Attacker = new AreaDamage { Attacker = character, Weapon = weapon },
                     AttackLocation = character.Position,
-                    TargetLocation = move.Target
+                    TargetLocation = location
                 });
             }
             else
             {
-                Debug.LogFormat("{0}'s shot at {1} misses", character.Name, move.Target);
+                Debug.LogFormat("{0}'s shot at {1} misses", character.Name, location);
             }
             character.IsSelectingArea = false;
         }

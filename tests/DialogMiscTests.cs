@@ -55,7 +55,8 @@ public class DialogMiscTests : IDisposable
             {
                 foreach (string path in paths)
                 {
-                    UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path)).name = path.Split('/').Last();
+                    GameObject prefab = Resources.Load<GameObject>(path);
+                    UnityEngine.Object.Instantiate(prefab).name = prefab.name;
                 }
             }
         };
@@ -152,15 +153,15 @@ public class DialogMiscTests : IDisposable
 
         Assert.Empty(Host.Exceptions.Select(e => e.ToString()));
         Assert.Equal(2, ready.Count);
-        click(find("Minimap").gameObject.transform.Find("Map UI/Minimap").gameObject);
-        GameObject modal = find("Minimap").transform.Find("Map UI/Map Modal/Modal").gameObject;
+        click(find("Minimaps").transform.Find("Map UI/Minimap").gameObject);
+        GameObject modal = find("Minimaps").transform.Find("Map UI/Map Modal/Modal").gameObject;
         Assert.True(modal.activeSelf);
         Assert.Same(ready.Single(r => r.IsZoomed).Minimap, find("Inline").GetComponent<RawImage>().texture);
 
         Camera map = find("Minimap Camera").GetComponent<Camera>();
         Vector3 expected = map.ViewportToWorldPoint(new Vector2(0.5f, 0.5f));
         Assert.True(Vector2.Distance(expected, Camera.main.transform.position) > 0.1f);
-        click(modal.transform.Find("Map").gameObject);
+        click(modal.transform.Find("Expanded Map").gameObject);
         Host.Frames(60);
 
         Transform cam = Camera.main.transform;

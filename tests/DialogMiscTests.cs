@@ -108,6 +108,7 @@ public class DialogMiscTests : IDisposable
         Assert.Equal("Commander Reyes", text("Speaker"));
         Assert.StartsWith("Welcome aboard", text("Line"));
 
+        int stepsBefore = steps.Count;
         click(find("ExitTutorial"));
         Assert.Equal("Are you sure you want to end the tutorial?", text("Message"));
         click(find("ConfirmModal").transform.Find("Modal/OK").gameObject);
@@ -115,7 +116,7 @@ public class DialogMiscTests : IDisposable
 
         Assert.False(DialogDisplayUI.Open);
         Assert.False(find("Dialog").transform.Find("Window").gameObject.activeSelf);
-        Assert.NotEmpty(steps);
+        Assert.Equal(stepsBefore + 1, steps.Count);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -10,7 +10,8 @@ using UnityEngine;
 /// sets these; the rest of the game reads them through the static members.
 /// A battle starts on StartBattleEvent and characters (or whole pods) enter it on
 /// JoinBattleEvent. Each round the living participants act in initiative order (highest first,
-/// then in the order they joined); the current one's IUserInput is asked for a move
+/// then in the order they joined; one joining during a round takes its place among those still to
+/// act); the current one's IUserInput is asked for a move
 /// (GetBattleInput), the move its input raises (MoveReadyEvent) is carried out by its
 /// CharacterBattle, and input is asked again while moves are left, until the turn ends
 /// (ChooseEndTurnEvent, or no moves left) or is deferred (DeferTurnEvent). The battle ends when
@@ -206,7 +207,8 @@ public class BattleManager : MonoBehaviour
             participants.Add(character);
             character.IsInBattle = true;
             added = true;
-            Debug.LogFormat("{0} joins the battle", character.Name);
+            joinRound(character);
+            Debug.LogFormat("{0} joins the battle at {1}", character.Name, character.Position);
 
             if (character.IsTurret)
             {
@@ -219,6 +221,24 @@ public class BattleManager : MonoBehaviour
             refreshQueue();
             Events.instance.Raise(new UpdatedParticipantsEvent());
         }
+    }
+
+    /// <summary>
+    /// One joining during a round acts in it, in its initiative place among those still to act.
+    /// </summary>
+    private static void joinRound(Character character)
+    {
+        if (roundQueue.Count == 0)
+        {
+            return;
+        }
+        int initiative = character.GetTotalStatValue(PlayerStat.Type.Initiative);
+        int index = 1;
+        while (index < roundQueue.Count && roundQueue[index].GetTotalStatValue(PlayerStat.Type.Initiative) >= initiative)
+        {
+            index++;
+        }
+        roundQueue.Insert(index, character);
     }
 
     /// <summary>
@@ -329,8 +349,8 @@ public class BattleManager : MonoBehaviour
         refreshQueue();
         updateTargets();
 
-        Debug.LogFormat("Turn: {0} ({1}) health {2}/{3}, moves {4}, ammo {5}", character.Name, character.Tag,
-            character.Health, character.HealthMax, character.MovesLeft,
+        Debug.LogFormat("Turn: {0} ({1}) at {2}, health {3}/{4}, moves {5}, ammo {6}", character.Name, character.Tag,
+            character.Position, character.Health, character.HealthMax, character.MovesLeft,
             character.Weapon != null ? character.Weapon.AmmoLeft : 0);
         Events.instance.Raise(new StartTurnEvent { Character = character });
 
@@ -630,7 +650,8 @@ public class BattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A character brought to 0 health revives once if it can; otherwise it is dead for good.
+    /// A character brought to 0 health revives once if it can; otherwise it is dead for good and
+    /// leaves the battle.
     /// </summary>
     private void checkDeath(Character character)
     {
@@ -644,8 +665,11 @@ public class BattleManager : MonoBehaviour
             return;
         }
         character.ReallyDead = true;
+        // The dead leave the battle: they are no longer targets or turn takers.
+        character.IsInBattle = false;
+        participants.Remove(character);
         roundQueue.Remove(character);
-        Debug.LogFormat("{0} is down", character.Name);
+        Debug.LogFormat("{0} is down at {1}", character.Name, character.Position);
         Events.instance.Raise(new DeathEvent { Character = character });
         refreshQueue();
         Events.instance.Raise(new UpdatedParticipantsEvent());

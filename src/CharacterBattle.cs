@@ -216,7 +216,8 @@ public class CharacterBattle : MonoBehaviour, ICharacter
             character.InterruptRefund = 0;
         }
 
-        Cover cover = CoverGrouping.New(character, character.Position, false).GetSingleCover();
+        // Standing beside cover; whether it covers against a shot depends on where the shooter is.
+        Cover cover = CoverGrouping.New(character, character.Position, true).GetSingleCover();
         character.IsNextToCover = cover.Type != CoverType.None;
         character.InCover = character.IsNextToCover && character.CanUseCover;
         character.SetLowProfile();
@@ -288,17 +289,19 @@ public class CharacterBattle : MonoBehaviour, ICharacter
 
     /// <summary>
     /// The item works on its target (the user when none is given); a dead target is revived
-    /// first when the item can.
+    /// first when the item can, and rejoins the battle.
     /// </summary>
     private void useItem(Move move)
     {
         Character target = move.TargetCharacter as Character ?? character;
+        int health = target.Health;
         if (target.Dead && target.Revive(move.Item))
         {
             Events.instance.Raise(new ReviveEvent { Character = target });
+            Events.instance.Raise(new JoinBattleEvent { Character = target });
         }
         target.UseItem(move.Item);
-        Debug.LogFormat("{0} uses {1} on {2}: health {3}/{4}", character.Name, move.Item.ID, target.Name, target.Health, target.HealthMax);
+        Debug.LogFormat("{0} uses {1} on {2}: health {3} -> {4}/{5}", character.Name, move.Item.ID, target.Name, health, target.Health, target.HealthMax);
         Events.instance.Raise(new RefreshStatsEvent { Entity = target });
     }
 

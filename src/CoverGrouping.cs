@@ -5,9 +5,10 @@ using UnityEngine;
 /// <summary>
 /// The cover around one tile for one character, one entry per piece of cover found.
 /// A piece of cover is a collider on a cover layer (Layers.IsCover) or tagged Cover in one of the
-/// four cells beside the tile. Its type is its environment asset's (IDestructible), else Heavy for walls and
-/// ceilings and Medium for the rest of the environment. Cover counts from every side, so none is
-/// flanked.
+/// four cells beside the tile. Its type is its environment asset's (IDestructible), else Heavy for
+/// walls and ceilings and Medium for the rest of the environment. A piece is flanked when an
+/// opponent in the battle stands level with it or beyond the tile from it; flanked pieces are left
+/// out unless includeFlanked.
 /// </summary>
 public class CoverGrouping
 {
@@ -31,8 +32,16 @@ public class CoverGrouping
         Vector3 centre = BoardManager.instance != null ? BoardManager.instance.GetNormalizedNode(position).Position : position;
         float step = AstarPath.active != null ? AstarPath.active.astarData.gridGraph.nodeSize : 1f;
 
+        // Opponents in the battle that are not on a cover's side of the tile flank it.
+        List<Character> opponents = includeFlanked || character == null ? new List<Character>() :
+            ArenaManager.GetEnemies(character.Tag).Where(o => !o.Dead && o.IsInBattle).ToList();
+
         foreach (Vector3 side in sides)
         {
+            if (opponents.Any(o => Vector3.Dot(o.Position - centre, side) <= 0f))
+            {
+                continue;
+            }
             foreach (Collider2D collider in Physics2D.OverlapPointAll(centre + side * step))
             {
                 if (collider == null || !(Layers.IsCover(collider.gameObject.layer) || collider.gameObject.CompareTag(Tags.cover)))

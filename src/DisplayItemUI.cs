@@ -63,4 +63,12 @@ public class DisplayItemUI : MonoBehaviour
     {
         SetDisplayItem(klass);
     }
+
+    /// <summary>
+    /// A reward of the mission's haul (the summary's reward grid).
+    /// </summary>
+    public void SetMissionReward(MissionReward reward)
+    {
+        SetDisplayItem(reward);
+    }
 }

@@ -7,10 +7,10 @@ using UnityEngine;
 /// <summary>
 /// The computer opponent's battle input for an enemy character. Each time the battle asks, it
 /// picks one move: reload an empty weapon; when badly hurt, use a usable whose AIDecision is Heal;
-/// walk to the reachable tile that scores best (WalkOption,
-/// AIUtil.GetUtility) when it beats staying put, keeping a move to act with; attack the best target
-/// in range; otherwise overwatch (when Balancing lets enemies), reload, or end the turn. When its
-/// pod joins the battle it may disperse (Disperse).
+/// walk to the reachable tile that scores best (WalkOption, AIUtil.GetUtility) when it beats
+/// staying put, keeping a move to act with (all moves when no target is in reach otherwise);
+/// attack the best target in range; otherwise overwatch (when Balancing lets enemies), reload, or
+/// end the turn. When its pod joins the battle it may disperse (Disperse).
 /// </summary>
 [RequireComponent(typeof(CharacterBattle))]
 public class EnemyCommander : MonoBehaviour, IUserInput, ICharacter
@@ -76,9 +76,8 @@ public class EnemyCommander : MonoBehaviour, IUserInput, ICharacter
             if (walkMoves > 0)
             {
                 List<WalkOption> options = new List<WalkOption>();
-                int steps = Move.MovesToSteps(character, walkMoves);
                 int scored = 0;
-                foreach (Vector3 tile in reachableTiles(steps))
+                foreach (Vector3 tile in reachableTiles(Move.MovesToSteps(character, walkMoves)))
                 {
                     WalkOption option = WalkOption.New(character, tile, false);
                     if (option.IsValidTile)
@@ -88,6 +87,23 @@ public class EnemyCommander : MonoBehaviour, IUserInput, ICharacter
                     if (++scored % tilesPerFrame == 0)
                     {
                         yield return null;
+                    }
+                }
+                // With no target within reach of the kept-back walk, every move is walked to close in.
+                if (walkMoves < character.MovesLeft && !options.Any(o => o.IsInRange && o.ChanceOfHit > 0))
+                {
+                    options.Clear();
+                    foreach (Vector3 tile in reachableTiles(Move.MovesToSteps(character, character.MovesLeft)))
+                    {
+                        WalkOption option = WalkOption.New(character, tile, false);
+                        if (option.IsValidTile)
+                        {
+                            options.Add(option);
+                        }
+                        if (++scored % tilesPerFrame == 0)
+                        {
+                            yield return null;
+                        }
                     }
                 }
 

@@ -180,6 +180,7 @@ public class GameState : MonoBehaviour
         Events.instance.AddListener<UpdateDefaultEquipmentEvent>(onUpdateDefaultEquipment);
         Events.instance.AddListener<ReplaceEquipmentEvent>(onReplaceEquipment);
         Events.instance.AddListener<RemoveEquipmentEvent>(onRemoveEquipment);
+        Events.instance.AddListener<ObjectiveCompletedEvent>(onObjectiveCompleted);
     }
 
     private void OnDisable()
@@ -193,6 +194,7 @@ public class GameState : MonoBehaviour
         Events.instance.RemoveListener<UpdateDefaultEquipmentEvent>(onUpdateDefaultEquipment);
         Events.instance.RemoveListener<ReplaceEquipmentEvent>(onReplaceEquipment);
         Events.instance.RemoveListener<RemoveEquipmentEvent>(onRemoveEquipment);
+        Events.instance.RemoveListener<ObjectiveCompletedEvent>(onObjectiveCompleted);
     }
 
     /// <summary>
@@ -390,6 +392,42 @@ public class GameState : MonoBehaviour
             e.Character.RemoveItem(e.ToRemove);
             Events.instance.Raise(new RefreshStatsEvent { Entity = e.Character });
         }
+    }
+
+    #endregion
+
+    #region Objective end (issue 11)
+
+    /// <summary>
+    /// An objective ends (completed, aborted or failed): its complete bonus is earned when it was
+    /// completed, the base settles it (BaseInventory.ProcessObjective: equipment, losses, mercs,
+    /// credits), it goes to the previous objectives, the offer is topped up and no objective is
+    /// under way any more. The game is saved.
+    /// </summary>
+    private void onObjectiveCompleted(ObjectiveCompletedEvent e)
+    {
+        Objective objective = e.Objective;
+        if (objective == null || BaseInventory == null)
+        {
+            return;
+        }
+        objective.ObjectiveStatus = e.Status;
+        objective.Active = false;
+        if (e.Status == Objective.Status.Completed)
+        {
+            objective.Inventory.Credits += objective.CompleteBonus;
+        }
+        BaseInventory.ProcessObjective(objective);
+        SaveData.WorldMap.PreviousObjectives.Add(objective);
+        Objectives.Remove(objective);
+        if (CurrentObjective == objective)
+        {
+            CurrentObjective = null;
+            CurrentMapArea = null;
+            CurrentMission = null;
+        }
+        SaveData.WorldMap.AddObjectives();
+        saveGame();
     }
 
     #endregion

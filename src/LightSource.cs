@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -9,8 +8,11 @@ public class LightSource : MonoBehaviour
 {
     public bool Realtime;
 
+    /// <summary>
+    /// Fixes the light for the built level. Drawing the light and its shadows is the renderer's
+    /// work, which the engine stand-in does not do, so there is nothing to compute here.
+    /// </summary>
     public void Bake()
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
     }
 }

@@ -1,11 +1,19 @@
 using System.Collections.Generic;
+using GameEvents;
 using UnityEngine;
 
 /// <summary>
-/// A crate, locker or body in the arena holding loot for the squad to collect.
+/// A crate, locker or body in the arena holding loot for the squad to collect. A squad member
+/// within reach opens it (OpenContainerEvent: ContainerUI shows what it holds); once collected it
+/// holds nothing more.
 /// </summary>
-public class LootContainer : MonoBehaviour
+public class LootContainer : MonoBehaviour, IInteractable
 {
+    /// <summary>
+    /// How near (in world units) a squad member must stand to open it: the cells around it.
+    /// </summary>
+    public const float Reach = 1.5f;
+
     /// <summary>
     /// What a container holds.
     /// </summary>
@@ -21,5 +29,28 @@ public class LootContainer : MonoBehaviour
     public Vector3 Center
     {
         get { return transform.position; }
+    }
+
+    public bool CanInteract
+    {
+        get { return Loot != null && isWithinReach(ArenaManager.CurrentPlayer); }
+    }
+
+    public bool CanAutoInteract(Character actor)
+    {
+        return Loot != null && CharacterUtils.IsPlayerControlled(actor) && isWithinReach(actor);
+    }
+
+    public void Interact(Transform child = null)
+    {
+        if (Loot != null)
+        {
+            Events.instance.Raise(new OpenContainerEvent { Container = this });
+        }
+    }
+
+    private bool isWithinReach(Character actor)
+    {
+        return actor != null && actor.Object != null && !actor.Dead && Vector3.Distance(actor.Position, Center) <= Reach;
     }
 }

@@ -83,11 +83,13 @@ public abstract class MissionManager : MonoBehaviour, IMission
     protected virtual void OnEnable()
     {
         Events.instance.AddListener<SceneWasLoadedEvent>(onSceneWasLoaded);
+        addMissionListeners();
     }
 
     protected virtual void OnDisable()
     {
         Events.instance.RemoveListener<SceneWasLoadedEvent>(onSceneWasLoaded);
+        removeMissionListeners();
     }
 
     private void onSceneWasLoaded(SceneWasLoadedEvent e)
@@ -279,16 +281,539 @@ public abstract class MissionManager : MonoBehaviour, IMission
 
     public void Evac()
     {
-        throw new NotImplementedException("Arena interactions and the mission's end: loot, companions, nodes, evac, summary and rewards");
+        updateExits();
+        if (!CanEvac)
+        {
+            Debug.LogFormat("evac refused: {0}", mission != null && mission.Scenario != null ? mission.CurrentGoal : "no mission");
+            return;
+        }
+        endMission(Objective.Status.Completed);
     }
 
     public void Abort()
     {
-        throw new NotImplementedException("Arena interactions and the mission's end: loot, companions, nodes, evac, summary and rewards");
+        updateExits();
+        if (!CanAbort)
+        {
+            Debug.Log("abort refused");
+            return;
+        }
+        endMission(Objective.Status.Aborted);
     }
 
     public void Leave()
     {
-        throw new NotImplementedException("Arena interactions and the mission's end: loot, companions, nodes, evac, summary and rewards");
+        updateExits();
+        if (!CanLeave)
+        {
+            Debug.Log("leave refused");
+            return;
+        }
+        endMission(Objective.Status.Failed);
     }
+
+    #region Interactions and the mission's end (issue 11)
+
+    /// <summary>
+    /// The scenario's step, the squad's hits and kills, and how the mission ended: an evac
+    /// (Completed), an abort (Aborted) or the squad lost (Failed).
+    /// </summary>
+    private Scenario.Goal? lastStep;
+    private readonly HashSet<IActivateable> spotted = new HashSet<IActivateable>();
+    private readonly Dictionary<Character, int> hits = new Dictionary<Character, int>();
+    private readonly Dictionary<Character, List<Character>> kills = new Dictionary<Character, List<Character>>();
+    private readonly List<Character> companions = new List<Character>();
+    private int damageDealt;
+    private bool primaryLootCollected;
+    private bool ended;
+    private bool summaryShown;
+    private bool experienceApplied;
+    private bool settled;
+    private Objective.Status endStatus;
+
+    private void addMissionListeners()
+    {
+        Events.instance.AddListener<SceneWasLoadedEvent>(onMissionLoaded);
+        Events.instance.AddListener<SceneStartEvent>(onMissionStart);
+        Events.instance.AddListener<MoveCompletedEvent>(onMoveCompleted);
+        Events.instance.AddListener<CollectContainerEvent>(onCollectContainer);
+        Events.instance.AddListener<AddCompanionEvent>(onAddCompanion);
+        Events.instance.AddListener<MissionStepEvaluateEvent>(onMissionStepEvaluate);
+        Events.instance.AddListener<TacticalCompletedEvent>(onTacticalCompleted);
+        Events.instance.AddListener<DamageEvent>(onDamage);
+        Events.instance.AddListener<StartTurnEvent>(onStartTurn);
+        Events.instance.AddListener<DeathEvent>(onDeath);
+        Events.instance.AddListener<ReviveCompletedEvent>(onReviveCompleted);
+        Events.instance.AddListener<LoadSceneEvent>(onLoadScene);
+    }
+
+    private void removeMissionListeners()
+    {
+        Events.instance.RemoveListener<SceneWasLoadedEvent>(onMissionLoaded);
+        Events.instance.RemoveListener<SceneStartEvent>(onMissionStart);
+        Events.instance.RemoveListener<MoveCompletedEvent>(onMoveCompleted);
+        Events.instance.RemoveListener<CollectContainerEvent>(onCollectContainer);
+        Events.instance.RemoveListener<AddCompanionEvent>(onAddCompanion);
+        Events.instance.RemoveListener<MissionStepEvaluateEvent>(onMissionStepEvaluate);
+        Events.instance.RemoveListener<TacticalCompletedEvent>(onTacticalCompleted);
+        Events.instance.RemoveListener<DamageEvent>(onDamage);
+        Events.instance.RemoveListener<StartTurnEvent>(onStartTurn);
+        Events.instance.RemoveListener<DeathEvent>(onDeath);
+        Events.instance.RemoveListener<ReviveCompletedEvent>(onReviveCompleted);
+        Events.instance.RemoveListener<LoadSceneEvent>(onLoadScene);
+    }
+
+    /// <summary>
+    /// A mission played again (a retry) starts over: first step, no haul, no results.
+    /// </summary>
+    private void onMissionLoaded(SceneWasLoadedEvent e)
+    {
+        Mission current = GameState.CurrentMission;
+        if (current == null)
+        {
+            return;
+        }
+        current.TacticalCompleted = false;
+        current.LootPickedUp.Clear();
+        current.Experiences.Clear();
+        if (current.Scenario != null)
+        {
+            current.Scenario.StepIndex = 0;
+        }
+    }
+
+    /// <summary>
+    /// The level is built: what the squad already sees is spotted and the first step evaluated.
+    /// </summary>
+    private void onMissionStart(SceneStartEvent e)
+    {
+        if (mission == null || mission.Scenario == null || lastStep != null)
+        {
+            return;
+        }
+        lastStep = mission.CurrentStep;
+        spotNodes();
+        evaluateSteps();
+    }
+
+    /// <summary>
+    /// A squad member's walk ends: the scenario's objects coming into sight are announced, what is
+    /// within its reach is used (a container opens, a node is activated) and an exit point reached
+    /// means the sub is entered.
+    /// </summary>
+    private void onMoveCompleted(MoveCompletedEvent e)
+    {
+        if (ended || mission == null || !CharacterUtils.IsPlayerControlled(e.Character))
+        {
+            return;
+        }
+        spotNodes();
+        foreach (IInteractable interactable in FindObjectsOfType<MonoBehaviour>().OfType<IInteractable>().ToList())
+        {
+            if (interactable.CanAutoInteract(e.Character))
+            {
+                interactable.Interact();
+            }
+        }
+        if (exitPoints.Any(p => p != null && Vector3.Distance(p.transform.position, e.Character.Position) <= ScenarioNode.Reach))
+        {
+            Debug.LogFormat("{0} reaches the sub", e.Character.Name);
+            onEnterSubComplete();
+        }
+    }
+
+    private void spotNodes()
+    {
+        foreach (ScenarioNode node in FindObjectsOfType<ScenarioNode>())
+        {
+            if (!spotted.Contains(node) && mission.IsVisible(node.Position))
+            {
+                spotted.Add(node);
+                string message = mission.Scenario.GetNodeSpottedMessage(node);
+                Debug.Log(message);
+                Events.instance.Raise(new ShowMessageEvent
+                {
+                    Message = message,
+                    MessageType = ShowMessageEvent.Type.Notification,
+                    ReceivingObj = node.gameObject
+                });
+            }
+        }
+    }
+
+    /// <summary>
+    /// The container's rewards become the squad's haul (carried home when it leaves the arena);
+    /// taking them is heard by the turrets (CollectLootEvent). A dropped item's object goes.
+    /// </summary>
+    private void onCollectContainer(CollectContainerEvent e)
+    {
+        LootContainer container = e.Container;
+        if (ended || mission == null || container == null || container.Loot == null)
+        {
+            return;
+        }
+        foreach (MissionReward reward in container.Loot.Rewards.Where(r => r != null))
+        {
+            mission.LootPickedUp.Add(reward);
+            if (reward == primaryLoot)
+            {
+                primaryLootCollected = true;
+            }
+            Debug.LogFormat("collected {0} from {1}", reward.NameDisplay, container.Name);
+        }
+        Events.instance.Raise(new CollectLootEvent { Container = container });
+        container.Loot = null;
+        if (container is LootDrop)
+        {
+            Destroy(container.gameObject);
+        }
+        evaluateSteps();
+    }
+
+    /// <summary>
+    /// The companion talked to joins the squad: it fights with it and goes home with it.
+    /// </summary>
+    private void onAddCompanion(AddCompanionEvent e)
+    {
+        Character joining = e.Character;
+        if (ended || mission == null || joining == null || companions.Contains(joining))
+        {
+            return;
+        }
+        companions.Add(joining);
+        joining.IsCompanion = false;
+        joining.Tag = Tags.player;
+        mission.LootPickedUp.Add(primaryLoot != null && primaryLoot.Character == joining ? primaryLoot : new MissionReward { Type = MissionReward.RewardType.Character, Character = joining });
+        Debug.LogFormat("{0} joins the squad", joining.Name);
+        if (BattleManager.InBattle)
+        {
+            Events.instance.Raise(new JoinBattleEvent { Character = joining });
+        }
+        evaluateSteps();
+    }
+
+    private void onMissionStepEvaluate(MissionStepEvaluateEvent e)
+    {
+        evaluateSteps();
+    }
+
+    private void onTacticalCompleted(TacticalCompletedEvent e)
+    {
+        evaluateSteps();
+    }
+
+    /// <summary>
+    /// Moves the scenario past every step whose work is done; a new step gets its goal object and
+    /// is announced (MissionStepStartEvent). The ways out follow.
+    /// </summary>
+    private void evaluateSteps()
+    {
+        if (ended || mission == null || mission.Scenario == null)
+        {
+            return;
+        }
+        while (isStepDone(mission.CurrentStep))
+        {
+            mission.Scenario.IncrementStep();
+        }
+        updateExits();
+        if (lastStep != mission.CurrentStep)
+        {
+            lastStep = mission.CurrentStep;
+            Debug.LogFormat("mission step {0}: {1}", mission.CurrentStep, mission.CurrentGoal);
+            spawnGoalObject(mission.CurrentStep);
+            Events.instance.Raise(new MissionStepStartEvent { Mission = mission });
+        }
+    }
+
+    /// <summary>
+    /// Eliminate: no enemy left. Nodes: every node activated. Goal: the goal activated. Find,
+    /// Investigate: the primary loot collected or the companion joined (nothing to find, done).
+    /// Escort: the companion joined. FindSub is done by entering the sub (onEnterSubComplete);
+    /// Escape is the last step.
+    /// </summary>
+    private bool isStepDone(Scenario.Goal step)
+    {
+        ScenarioNode[] nodes = FindObjectsOfType<ScenarioNode>();
+        switch (step)
+        {
+            case Scenario.Goal.Eliminate:
+                return mission.TacticalCompleted || !ArenaManager.GetEnemies(Tags.player).Any(c => !c.Dead && c.IsEnemyCharacter);
+            case Scenario.Goal.Nodes:
+                return nodes.Where(n => !n.IsGoal && !n.IsLock).All(n => n.IsActivated);
+            case Scenario.Goal.Goal:
+                return nodes.Where(n => n.IsGoal).All(n => n.IsActivated);
+            case Scenario.Goal.Find:
+            case Scenario.Goal.Investigate:
+            case Scenario.Goal.InvestigateSignal:
+                return primaryLootCollected || companions.Count > 0 || (primaryLoot == null && companion == null);
+            case Scenario.Goal.Escort:
+                return companions.Any(c => !c.Dead) || companion == null;
+            default:
+                return false;
+        }
+    }
+
+    private void onStartTurn(StartTurnEvent e)
+    {
+        updateExits();
+    }
+
+    private void onDeath(DeathEvent e)
+    {
+        updateExits();
+    }
+
+    private bool isSquadAlive
+    {
+        get { return GameState.Team != null && GameState.Team.Any(c => !c.Dead); }
+    }
+
+    /// <summary>
+    /// Evac once the goal is done (the Escape step), abort before it, leave once the squad is
+    /// down; none once the mission has ended.
+    /// </summary>
+    private void updateExits()
+    {
+        bool running = !ended && mission != null && mission.Scenario != null;
+        CanEvac = running && isSquadAlive && mission.CurrentStep == Scenario.Goal.Escape;
+        CanAbort = running && isSquadAlive && !CanEvac && !mission.IsTutorial;
+        CanLeave = running && !isSquadAlive;
+    }
+
+    /// <summary>
+    /// The squad's hits and kills, and the damage it dealt, for the summary.
+    /// </summary>
+    private void onDamage(DamageEvent e)
+    {
+        Character attacker = e.Attacker as Character;
+        if (attacker == null && e.Attacker is AreaDamage)
+        {
+            attacker = ((AreaDamage)e.Attacker).Attacker as Character;
+        }
+        if (ended || attacker == null || !attacker.IsPlayerCharacter)
+        {
+            return;
+        }
+        foreach (KeyValuePair<IEntity, DamageEvent.DamageSummary> hit in e.Summaries)
+        {
+            Character target = hit.Key as Character;
+            if (target == null || !target.IsEnemyCharacter || !hit.Value.IsHit)
+            {
+                continue;
+            }
+            hits[attacker] = (hits.ContainsKey(attacker) ? hits[attacker] : 0) + 1;
+            damageDealt += hit.Value.Damage;
+            if (target.Dead && !kills.Values.Any(k => k.Contains(target)))
+            {
+                if (!kills.ContainsKey(attacker))
+                {
+                    kills[attacker] = new List<Character>();
+                }
+                kills[attacker].Add(target);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The mission is over: the sub revives whom it can (SubReviveUI, in the mission end modal),
+    /// then the summary shows (onReviveCompleted).
+    /// </summary>
+    private void endMission(Objective.Status status)
+    {
+        ended = true;
+        endStatus = status;
+        updateExits();
+        Debug.LogFormat("mission ended: {0}", status);
+
+        BattleSummaryModal summary = FindObjectOfType<BattleSummaryModal>();
+        SubReviveUI revive = summary != null ? summary.GetComponentsInChildren<SubReviveUI>(true).FirstOrDefault() : null;
+        if (revive != null && GameState.CurrentObjective != null)
+        {
+            revive.gameObject.SetActive(true);
+        }
+        else
+        {
+            onReviveCompleted(null);
+        }
+    }
+
+    /// <summary>
+    /// After the revives: what each squad member earned, the summary shown (BattleSummaryModal)
+    /// and the stats (MissionSummaryEvent). Experience goes to the characters at once unless the
+    /// mission may still be retried (then on leaving the arena).
+    /// </summary>
+    private void onReviveCompleted(ReviveCompletedEvent e)
+    {
+        if (!ended || summaryShown)
+        {
+            return;
+        }
+        summaryShown = true;
+        StartCoroutine(showSummary());
+    }
+
+    private IEnumerator showSummary()
+    {
+        // The revive screen closes first (it may have completed while it was being shown).
+        yield return null;
+        BattleSummaryModal summary = FindObjectOfType<BattleSummaryModal>();
+        SubReviveUI revive = summary != null ? summary.GetComponentsInChildren<SubReviveUI>(true).FirstOrDefault() : null;
+        if (revive != null)
+        {
+            revive.gameObject.SetActive(false);
+        }
+
+        buildSummary();
+        if (!Balancing.CanRetryMission)
+        {
+            applyExperience();
+        }
+        if (summary != null)
+        {
+            summary.SetMission(mission);
+        }
+    }
+
+    private List<Character> squad
+    {
+        get { return GameState.Team.Concat(companions).Distinct().ToList(); }
+    }
+
+    private void buildSummary()
+    {
+        bool evacuated = endStatus == Objective.Status.Completed;
+        mission.SummaryTitle = evacuated ? "Mission Complete" : endStatus == Objective.Status.Aborted ? "Mission Aborted" : "Mission Failed";
+        mission.SummaryTitleColor = evacuated ? GameColors.Green : GameColors.Red;
+        mission.SummarySubTitle = string.Format("{0}: {1}", mission.CodeName, mission.ScenarioName);
+        mission.ShowSummaryRewards = endStatus != Objective.Status.Failed;
+
+        mission.Experiences.Clear();
+        foreach (Character character in squad)
+        {
+            mission.Experiences[character] = getExperience(character);
+        }
+
+        List<Character> members = squad;
+        int killCount = kills.Values.Sum(k => k.Count);
+        Debug.LogFormat("summary: {0}, {1} kills, {2} lost, haul {3}", mission.SummaryTitle, killCount,
+            members.Count(c => c.Dead), string.Join(", ", mission.LootPickedUp.Select(r => r.NameDisplay).ToArray()));
+        foreach (KeyValuePair<Character, Mission.Experience> result in mission.Experiences)
+        {
+            Debug.LogFormat("{0}: base {1}, hits {2}, kills {3}, xp {4}{5}", result.Key.Name, result.Value.Base, result.Value.Hits,
+                result.Value.Kills.Count, result.Value.XP, result.Key.Dead ? " (dead)" : "");
+        }
+        Events.instance.Raise(new MissionSummaryEvent
+        {
+            Kills = killCount,
+            HatTricks = kills.Values.Count(k => k.Count >= 3),
+            PlayersLost = members.Count(c => c.Dead),
+            PlayersSurvived = members.Count(c => !c.Dead),
+            Damage = damageDealt,
+            Win = evacuated ? 1 : 0,
+            SkipStats = mission.IsTutorial
+        });
+    }
+
+    /// <summary>
+    /// What the character earned: a survivor of an evacuated mission gets the base award (the
+    /// mission's difficulty level times GameSettings.HitXpEarned), each hit GameSettings.HitXpEarned,
+    /// each kill the enemy's XpEarned (a boss's is double); the sum times the character's
+    /// XpMultiplier. The dead earn nothing.
+    /// </summary>
+    private Mission.Experience getExperience(Character character)
+    {
+        Mission.Experience experience = new Mission.Experience
+        {
+            Hits = hits.ContainsKey(character) ? hits[character] : 0,
+            Kills = kills.ContainsKey(character) ? kills[character].ToList() : new List<Character>()
+        };
+        if (character.Dead)
+        {
+            return experience;
+        }
+        if (endStatus == Objective.Status.Completed)
+        {
+            experience.Base = Mathf.Max(1, (int)mission.DifficultyLevel) * GameSettings.HitXpEarned;
+        }
+        int earned = experience.Base + experience.Hits * GameSettings.HitXpEarned + experience.Kills.Sum(k => k.XpEarned);
+        experience.XP = Mathf.RoundToInt(earned * character.XpMultiplier);
+        return experience;
+    }
+
+    private void applyExperience()
+    {
+        if (experienceApplied)
+        {
+            return;
+        }
+        experienceApplied = true;
+        foreach (KeyValuePair<Character, Mission.Experience> result in mission.Experiences)
+        {
+            result.Key.AddExperience(result.Value);
+        }
+    }
+
+    /// <summary>
+    /// Leaving the arena for the base settles the mission: the experience, the haul into the
+    /// objective's inventory (equipment, credits, fuel for the sub, companions into the squad),
+    /// the dead into its losses; an abort, a lost squad or the final mission's evac ends the
+    /// objective (ObjectiveCompletedEvent); an evac completes the mission for the area map.
+    /// </summary>
+    private void onLoadScene(LoadSceneEvent e)
+    {
+        if (!ended || settled || e.Name == GameSettings.ArenaScene)
+        {
+            return;
+        }
+        settled = true;
+        applyExperience();
+
+        Objective objective = GameState.CurrentObjective;
+        if (objective != null)
+        {
+            if (endStatus != Objective.Status.Failed)
+            {
+                foreach (MissionReward reward in mission.LootPickedUp)
+                {
+                    switch (reward.Type)
+                    {
+                        case MissionReward.RewardType.Equipment:
+                            objective.Inventory.Equipment.Add(reward.Equipment);
+                            break;
+                        case MissionReward.RewardType.Credits:
+                            objective.Inventory.Credits += reward.Credits;
+                            break;
+                        case MissionReward.RewardType.Fuel:
+                            if (objective.Inventory.Sub != null)
+                            {
+                                objective.Inventory.Sub.Fuel += reward.Fuel;
+                            }
+                            break;
+                        case MissionReward.RewardType.Character:
+                            objective.Inventory.AddTeam(new List<Character> { reward.Character });
+                            break;
+                    }
+                }
+            }
+            foreach (Character dead in objective.Inventory.Team.Where(c => c.Dead).ToList())
+            {
+                objective.Inventory.Team.Remove(dead);
+                dead.ClearInventory();
+                objective.Inventory.Lost.Add(dead);
+            }
+        }
+
+        if (endStatus == Objective.Status.Completed)
+        {
+            mission.TacticalCompleted = true;
+        }
+        if (objective != null && (endStatus != Objective.Status.Completed || mission.IsFinalMission))
+        {
+            Events.instance.Raise(new ObjectiveCompletedEvent { Objective = objective, Status = endStatus });
+        }
+        Events.instance.Raise(new SaveStateEvent());
+    }
+
+    #endregion
 }

@@ -249,10 +249,12 @@ public class SpawnManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A squad member placed at the position, on the Player team.
+    /// A squad member placed at the position, on the Player team, made ready for the mission as the
+    /// title's team is (Character.Initialize: moves, a loaded weapon, full health, fresh usables).
     /// </summary>
     public Character SpawnPlayer(Character character, Vector3 position)
     {
+        character.Initialize();
         ArenaManager.CreateCharacter(character, position, playerPrefab, "Player");
         Debug.LogFormat("player {0} at {1}", character.Name, position);
         return character;

@@ -66,7 +66,8 @@ public class Window : ISerializable
     /// </summary>
     public GameObject GetWindowPrefab(Type type)
     {
-        throw new NotImplementedException("Launch a mission and set up the arena");
+        var window = AssetFinder.AllWindows.FirstOrDefault(w => w.Type == type);
+        return window != null ? window.Prefab : null;
     }
 
     public void OnSerializing()

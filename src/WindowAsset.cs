@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Window definition, loaded from Themes/Windows/. No code reads its fields yet.
+/// A window of a room: the prefab a WindowManager shows for its window type.
 /// </summary>
 public class WindowAsset : ScriptableObject
 {
+    public Window.Type Type;
+    public GameObject Prefab;
 }

@@ -148,7 +148,7 @@ public static class AIUtil
 
     /// <summary>
     /// The score of a walk option; higher is better. Its hit chance (when in range) is weighed by
-    /// the character's AIOffense, its safety by AIDefense, and its distance to the target (or the
+    /// the character's AIOffense, its safety (for a tile with a target) by AIDefense, and its distance to the target (or the
     /// nearest opponent) against the distance AIPositioning keeps (Aggressive closes in, Medium
     /// keeps half its range, Safe its whole range); AIPriority doubles one of the three, AIPriority2
     /// adds half again. An occupied tile scores lowest.
@@ -189,8 +189,10 @@ public static class AIUtil
         float kept = positioningStrategy == Strategy.Safe ? character.Range :
             positioningStrategy == Strategy.Medium ? character.Range / 2f : 0f;
 
+        // Safety is only worked out for a tile with a target (WalkOption), so it counts only there.
         float hit = option.IsInRange ? option.ChanceOfHit : 0f;
-        return offense * hit + defense * option.ChanceOfSafety - positioning * Mathf.Abs(distance - kept);
+        float safety = option.Target != null ? option.ChanceOfSafety : 0f;
+        return offense * hit + defense * safety - positioning * Mathf.Abs(distance - kept);
     }
 
     private static float priority(CharacterAsset asset, StrategyType type)

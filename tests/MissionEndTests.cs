@@ -1,0 +1,300 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameEvents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// Arena interactions and the mission's end (issue 11, J13 J16): loot from a container into the
+/// squad's haul, evac once the goal is done with the summary, experience and credits settled, and
+/// the rules they rest on. The arena is the procedural one (ProceduralManager) with the loot window
+/// and the mission end modal beside it; the objective is one the new game offers.
+/// </summary>
+public class MissionEndTests
+{
+    private readonly List<GameEvent> raised = new List<GameEvent>();
+    private readonly Objective objective;
+
+    public MissionEndTests()
+    {
+        TestEnvironment.Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
+        {
+            File.Delete(file);
+        }
+        GameState.CurrentMission = null;
+        GameState.CurrentObjective = null;
+        Host.SceneBuilder = name =>
+        {
+            if (name == GameSettings.ArenaScene)
+            {
+                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Loot", "Prefabs/Arena/MissionEnd" })
+                {
+                    Object.Instantiate(Resources.Load<GameObject>(path));
+                }
+            }
+        };
+        new GameObject("GameManager").AddComponent<GameManager>();
+        new GameObject("GameState").AddComponent<GameState>();
+        GameState.instance.NewGame(0, false);
+        objective = GameState.Objectives.First();
+        objective.Inventory.AddTeam(GameState.BaseInventory.Team);
+        objective.Inventory.AddSub(GameState.BaseInventory.Subs.First());
+        objective.Active = true;
+        GameState.CurrentObjective = objective;
+    }
+
+    // ---- the jobs ----
+
+    [Fact]
+    public void ASquadMemberReachingAContainerOpensItAndCollectingPutsItsLootInTheSquadsHaul()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        listen<CollectLootEvent>();
+        LootContainer container = Object.FindObjectsOfType<LootContainer>().First(c => c.Loot != null);
+        MissionReward reward = container.Loot.Rewards.Single();
+        Character member = GameState.Team.First();
+
+        walkTo(member, container.Center + Vector3.right);
+        Transform window = root<ContainerUI>().Find("Container");
+        Assert.True(window.gameObject.activeSelf);
+        Assert.Equal(container.Name, window.Find("Name").GetComponent<TextMeshProUGUI>().text);
+        click(window.Find("Collect"));
+
+        Assert.False(window.gameObject.activeSelf);
+        Assert.Equal(new[] { reward }, mission.LootPickedUp);
+        Assert.Same(container, raised.OfType<CollectLootEvent>().Single().Container);
+        Assert.Null(container.Loot);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void EvacAfterTheGoalShowsTheSummaryAndSettlesExperienceAndCredits()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.Final);
+        int credits = GameState.BaseInventory.Credits;
+        objective.Inventory.Credits = objective.StartBonus;
+        Character member = GameState.Team.First();
+        int experience = member.Experience;
+        Character enemy = enemies().First();
+
+        winBattle(member);
+        Transform evac = root<BattleSummaryModal>().Find("Exits/Evac");
+        Assert.True(evac.gameObject.activeSelf);
+        click(evac);
+        Host.Frames(5);
+
+        Transform summary = root<BattleSummaryModal>().Find("Summary");
+        Assert.True(summary.gameObject.activeSelf);
+        Assert.Equal("Mission Complete", summary.Find("Title").GetComponent<TextMeshProUGUI>().text);
+        Mission.Experience earned = mission.Experiences[member];
+        Assert.Contains(enemy, earned.Kills);
+        Assert.True(earned.XP > 0);
+
+        click(summary.Find("Continue"));
+        Host.Frames(5);
+
+        Assert.Equal(GameSettings.BaseScene, GameManager.CurrentSceneName);
+        Assert.Equal(experience + earned.XP, member.Experience);
+        Assert.Equal(Objective.Status.Completed, objective.ObjectiveStatus);
+        Assert.Equal(credits + objective.StartBonus + objective.CompleteBonus, GameState.BaseInventory.Credits);
+        Assert.Null(GameState.CurrentObjective);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // ---- the rules ----
+
+    [Fact]
+    public void AnAbortForfeitsTheObjectivesStartBonus()
+    {
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        int credits = GameState.BaseInventory.Credits;
+        objective.Inventory.Credits = objective.StartBonus + 30;
+
+        Transform abort = root<BattleSummaryModal>().Find("Exits/Abort");
+        Assert.True(abort.gameObject.activeSelf);
+        click(abort);
+        Host.Frames(5);
+        click(root<BattleSummaryModal>().Find("Summary/Continue"));
+        Host.Frames(5);
+
+        Assert.Equal(Objective.Status.Aborted, objective.ObjectiveStatus);
+        Assert.Equal(credits + 30, GameState.BaseInventory.Credits);
+    }
+
+    [Fact]
+    public void ABossKilledGivesDoubleItsExperience()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Boss, MissionType.None);
+        Character member = GameState.Team.First();
+        Character boss = enemies().Single(e => e.IsBoss);
+
+        kill(member, boss);
+        winBattle(null);
+        click(root<BattleSummaryModal>().Find("Exits/Evac"));
+        Host.Frames(5);
+
+        Mission.Experience earned = mission.Experiences[member];
+        Assert.Equal(new[] { boss }, earned.Kills);
+        int baseAward = (int)mission.DifficultyLevel * GameSettings.HitXpEarned;
+        Assert.Equal(baseAward + GameSettings.HitXpEarned + 2 * boss.Asset.XP, earned.XP);
+    }
+
+    [Fact]
+    public void TheSubRevivesNoMoreOfTheDeadThanBalancingAllows()
+    {
+        Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Easy });
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        List<Character> team = GameState.Team.ToList();
+        team[1].SetStatValue(PlayerStat.Type.Health, 0);
+        team[2].SetStatValue(PlayerStat.Type.Health, 0);
+        Assert.Equal(1, Balancing.PlayerReviveCount);
+
+        winBattle(null);
+        click(root<BattleSummaryModal>().Find("Exits/Evac"));
+        Host.Frames(5);
+        Transform revive = root<BattleSummaryModal>().Find("Revive");
+        Assert.True(revive.gameObject.activeSelf);
+        Assert.Equal("1", revive.Find("Count").GetComponent<TextMeshProUGUI>().text);
+        click(revive.GetComponentsInChildren<ItemTargetButton>().First().transform);
+        click(revive.Find("Choose"));
+        Host.Frames(120);
+
+        Assert.False(revive.gameObject.activeSelf);
+        Assert.True(root<BattleSummaryModal>().Find("Summary").gameObject.activeSelf);
+        Assert.Equal(1, team.Count(c => c.Dead));
+        click(root<BattleSummaryModal>().Find("Summary/Continue"));
+        Host.Frames(5);
+        Assert.Equal(2, objective.Inventory.Team.Count);
+        Assert.Single(objective.Inventory.Lost);
+    }
+
+    [Fact]
+    public void EvacIsRefusedBeforeTheGoal()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        MissionManager manager = Object.FindObjectOfType<MissionManager>();
+
+        Assert.Equal(Scenario.Goal.Eliminate, mission.CurrentStep);
+        Assert.False(root<BattleSummaryModal>().Find("Exits/Evac").gameObject.activeSelf);
+        manager.Evac();
+        Host.Frames(5);
+
+        Assert.False(root<BattleSummaryModal>().Find("Summary").gameObject.activeSelf);
+        Assert.Empty(mission.Experiences);
+        Assert.True(manager.CanAbort);
+    }
+
+    // ---- helpers ----
+
+    /// <summary>
+    /// A mission of the shipped station facility against the first enemy grouping (with its
+    /// boss), made current and played in the arena.
+    /// </summary>
+    private Mission loadArena(MissionEncounter.Outcome outcome, MissionType type)
+    {
+        EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Faction != Character.Faction.Turrets);
+        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
+        Mission mission = new Mission
+        {
+            ID = "test",
+            CodeName = "Test Mission",
+            MissionType = type,
+            Objective = type == MissionType.Final ? objective : null,
+            Faction = grouping.Faction,
+            DifficultyLevel = grouping.Difficulty,
+            Asset = AssetFinder.AllMissions.First(),
+            Facility = facility,
+            RoomSetAsset = facility.RoomSet,
+            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
+            LightColor = Color.white,
+            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome },
+            EnemyRoomAssets = grouping.Pod.ToList(),
+            SecondaryRoomAssets = grouping.LargePod.ToList(),
+            BossRoomAsset = grouping.Boss
+        };
+        new Scenario { Mission = mission }.LevelSeed = 7;
+        GameState.CurrentMission = mission;
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
+        Host.Frames(20);
+        Assert.Empty(Host.Exceptions);
+        return mission;
+    }
+
+    private static List<Character> enemies()
+    {
+        return ArenaManager.GetTeam("Enemy").Where(c => c.Object != null).ToList();
+    }
+
+    /// <summary>
+    /// The member's shot kills the target (the battle has recorded the hit).
+    /// </summary>
+    private static void kill(Character attacker, Character target)
+    {
+        target.SetStatValue(PlayerStat.Type.Health, 0);
+        DamageEvent shot = new DamageEvent { Attacker = attacker, Target = target };
+        shot.Summaries[target] = new DamageEvent.DamageSummary { Result = AttackResult.Hit, Damage = 5 };
+        Events.instance.Raise(shot);
+    }
+
+    /// <summary>
+    /// The member (or no one) kills every enemy left, and the squad's turns end until the battle
+    /// is over.
+    /// </summary>
+    private static void winBattle(Character member)
+    {
+        foreach (Character enemy in ArenaManager.GetEnemies("Player").Where(c => c.IsEnemyCharacter && !c.Dead).ToList())
+        {
+            if (member != null)
+            {
+                kill(member, enemy);
+            }
+            enemy.SetStatValue(PlayerStat.Type.Health, 0);
+        }
+        for (int i = 0; i < 100 && BattleManager.InBattle; i++)
+        {
+            if (BattleManager.CurrentAttacker != null && BattleManager.CurrentAttacker.IsPlayerCharacter)
+            {
+                Events.instance.Raise(new ChooseEndTurnEvent { Character = BattleManager.CurrentAttacker });
+            }
+            Host.Frames(1);
+        }
+        Host.Frames(2);
+        Assert.False(BattleManager.InBattle);
+    }
+
+    /// <summary>
+    /// The member ends a walk at the point.
+    /// </summary>
+    private static void walkTo(Character member, Vector3 point)
+    {
+        member.Object.transform.position = point;
+        Events.instance.Raise(new MoveCompletedEvent { Character = member, Move = new Move() });
+        Host.Frames(2);
+    }
+
+    private static Transform root<T>() where T : Component
+    {
+        return Object.FindObjectOfType<T>().transform;
+    }
+
+    private void listen<T>() where T : GameEvent
+    {
+        Events.instance.AddListener<T>(onRaised);
+    }
+
+    private void onRaised<T>(T e) where T : GameEvent
+    {
+        raised.Add(e);
+    }
+
+    private static void click(Transform button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+}

@@ -325,6 +325,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
     private readonly List<Character> companions = new List<Character>();
     private int damageDealt;
     private bool primaryLootCollected;
+    private bool merchantFound;
     private bool ended;
     private bool summaryShown;
     private bool experienceApplied;
@@ -338,6 +339,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         Events.instance.AddListener<MoveCompletedEvent>(onMoveCompleted);
         Events.instance.AddListener<CollectContainerEvent>(onCollectContainer);
         Events.instance.AddListener<AddCompanionEvent>(onAddCompanion);
+        Events.instance.AddListener<ShowMerchantEvent>(onShowMerchant);
         Events.instance.AddListener<MissionStepEvaluateEvent>(onMissionStepEvaluate);
         Events.instance.AddListener<TacticalCompletedEvent>(onTacticalCompleted);
         Events.instance.AddListener<DamageEvent>(onDamage);
@@ -354,6 +356,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         Events.instance.RemoveListener<MoveCompletedEvent>(onMoveCompleted);
         Events.instance.RemoveListener<CollectContainerEvent>(onCollectContainer);
         Events.instance.RemoveListener<AddCompanionEvent>(onAddCompanion);
+        Events.instance.RemoveListener<ShowMerchantEvent>(onShowMerchant);
         Events.instance.RemoveListener<MissionStepEvaluateEvent>(onMissionStepEvaluate);
         Events.instance.RemoveListener<TacticalCompletedEvent>(onTacticalCompleted);
         Events.instance.RemoveListener<DamageEvent>(onDamage);
@@ -492,6 +495,15 @@ public abstract class MissionManager : MonoBehaviour, IMission
         evaluateSteps();
     }
 
+    /// <summary>
+    /// The merchant met in the arena opens the shop (MerchantDisplayMgr); finding it was the goal.
+    /// </summary>
+    private void onShowMerchant(ShowMerchantEvent e)
+    {
+        merchantFound = true;
+        evaluateSteps();
+    }
+
     private void onMissionStepEvaluate(MissionStepEvaluateEvent e)
     {
         evaluateSteps();
@@ -528,7 +540,8 @@ public abstract class MissionManager : MonoBehaviour, IMission
 
     /// <summary>
     /// Eliminate: no enemy left. Nodes: every node activated. Goal: the goal activated. Find,
-    /// Investigate: the primary loot collected or the companion joined (nothing to find, done).
+    /// Investigate: the merchant met (when the arena has one), else the primary loot collected or
+    /// the companion joined (nothing to find, done).
     /// Escort: the companion joined. FindSub is done by entering the sub (onEnterSubComplete);
     /// Escape is the last step.
     /// </summary>
@@ -546,6 +559,10 @@ public abstract class MissionManager : MonoBehaviour, IMission
             case Scenario.Goal.Find:
             case Scenario.Goal.Investigate:
             case Scenario.Goal.InvestigateSignal:
+                if (GameObject.FindGameObjectsWithTag(Tags.merchant).Length > 0)
+                {
+                    return merchantFound;
+                }
                 return primaryLootCollected || companions.Count > 0 || (primaryLoot == null && companion == null);
             case Scenario.Goal.Escort:
                 return companions.Any(c => !c.Dead) || companion == null;

@@ -46,6 +46,9 @@ public class BattleTests : IDisposable
             action();
         }
         Host.Reset();
+        // A fresh battle manager clears the battle's statics (no battle running) for the tests that follow.
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        Host.Reset();
     }
 
     private List<T> record<T>() where T : GameEvent

@@ -33,7 +33,7 @@ public class MissionEndTests
         {
             if (name == GameSettings.ArenaScene)
             {
-                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Loot", "Prefabs/Arena/MissionEnd" })
+                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd" })
                 {
                     Object.Instantiate(Resources.Load<GameObject>(path));
                 }

@@ -2,8 +2,8 @@ using GameEvents;
 
 /// <summary>
 /// Starts the objective of the loadout once it has a sub and a team: the objective becomes the one
-/// under way, the squad sets out from its start area (facing the next area of its path) with the
-/// sub refuelled, LaunchObjectiveEvent is raised and the home base opens its start screen, the area
+/// under way, its start bonus is paid, the squad sets out from its start area (facing the next area
+/// of its path) with the sub refuelled, LaunchObjectiveEvent is raised and the home base opens its start screen, the area
 /// map.
 /// </summary>
 public class LaunchObjectiveButton : ButtonUI
@@ -29,6 +29,8 @@ public class LaunchObjectiveButton : ButtonUI
         }
 
         objective.Active = true;
+        // The start bonus is paid into the objective's credits; an abort forfeits it again.
+        objective.Inventory.Credits += objective.StartBonus;
         objective.Inventory.Sub.Reset();
         if (objective.Path.Count > 1)
         {

@@ -401,8 +401,8 @@ public class GameState : MonoBehaviour
     /// <summary>
     /// An objective ends (completed, aborted or failed): its complete bonus is earned when it was
     /// completed, the base settles it (BaseInventory.ProcessObjective: equipment, losses, mercs,
-    /// credits), it goes to the previous objectives, the offer is topped up and no objective is
-    /// under way any more. The game is saved.
+    /// credits), the tutorial is over, it goes to the previous objectives, the offer is topped up
+    /// and no objective is under way any more. The game is saved.
     /// </summary>
     private void onObjectiveCompleted(ObjectiveCompletedEvent e)
     {
@@ -418,6 +418,8 @@ public class GameState : MonoBehaviour
             objective.Inventory.Credits += objective.CompleteBonus;
         }
         BaseInventory.ProcessObjective(objective);
+        // The first objective to end finishes the tutorial, so later new games may skip it.
+        SaveData.DoTutorial = false;
         SaveData.WorldMap.PreviousObjectives.Add(objective);
         Objectives.Remove(objective);
         if (CurrentObjective == objective)

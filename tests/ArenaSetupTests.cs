@@ -1,12 +1,11 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameEvents;
 using Tiled2Unity;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// Launch a mission and set up the arena (issue 9, J11): the launch from the mission loadout, the
@@ -20,15 +19,7 @@ public class ArenaSetupTests
 
     public ArenaSetupTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        AssetFinder.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
-        {
-            File.Delete(file);
-        }
-        GameState.CurrentMission = null;
-        GameState.CurrentObjective = null;
+        TestEnvironment.ResetWorld();
         Host.SceneBuilder = name =>
         {
             if (name == GameSettings.ArenaScene)
@@ -51,12 +42,12 @@ public class ArenaSetupTests
     public void LaunchFromTheLoadoutBuildsTheArenaWithTheTeamAndTheEnemiesReadyForBattle()
     {
         Mission mission = currentMission(MissionEncounter.Outcome.Eliminate, 7);
-        listen<StartBattleEvent>();
-        listen<JoinBattleEvent>();
+        Listen<StartBattleEvent>(raised);
+        Listen<JoinBattleEvent>(raised);
 
         GameObject loadout = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission"));
         loadout.SendMessage("SetMission", mission);
-        click(loadout.transform.Find("Launch").GetComponent<ButtonUI>());
+        Click(loadout.transform.Find("Launch").GetComponent<ButtonUI>().gameObject);
         Host.Frames(20);
 
         Assert.Empty(Host.Exceptions);
@@ -107,8 +98,8 @@ public class ArenaSetupTests
         Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Easy });
         RestartMissionButton allowed = new GameObject("Restart").AddComponent<RestartMissionButton>();
         Assert.True(allowed.gameObject.activeSelf);
-        listen<OpenConfirmEvent>();
-        click(allowed);
+        Listen<OpenConfirmEvent>(raised);
+        Click(allowed.gameObject);
         raised.OfType<OpenConfirmEvent>().Single().Action(true);
         Host.Frames(20);
 
@@ -130,7 +121,7 @@ public class ArenaSetupTests
         GameObject loadout = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission"));
         loadout.SendMessage("SetMission", mission);
         DifficultyButton button = loadout.GetComponentsInChildren<DifficultyButton>().Single(b => difficultyOf(b) == lacking);
-        click(button);
+        Click(button.gameObject);
 
         Assert.False(button.Interactable);
         Assert.Equal(grouping.Difficulty, mission.DifficultyLevel);
@@ -170,27 +161,7 @@ public class ArenaSetupTests
     /// </summary>
     private static Mission currentMission(MissionEncounter.Outcome outcome, int seed)
     {
-        EnemyGroupingAsset grouping = enemyGrouping();
-        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
-        Mission mission = new Mission
-        {
-            ID = "test",
-            CodeName = "Test Mission",
-            Faction = grouping.Faction,
-            DifficultyLevel = grouping.Difficulty,
-            Asset = AssetFinder.AllMissions.First(),
-            Facility = facility,
-            RoomSetAsset = facility.RoomSet,
-            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
-            LightColor = Color.white,
-            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome },
-            EnemyRoomAssets = grouping.Pod.ToList(),
-            SecondaryRoomAssets = grouping.LargePod.ToList(),
-            BossRoomAsset = grouping.Boss
-        };
-        new Scenario { Mission = mission }.LevelSeed = seed;
-        GameState.CurrentMission = mission;
-        return mission;
+        return StationMission(new Mission { ID = "test", CodeName = "Test Mission" }, enemyGrouping(), outcome, seed);
     }
 
     private static void loadArena()
@@ -203,20 +174,5 @@ public class ArenaSetupTests
     private static Mission.Difficulty difficultyOf(DifficultyButton button)
     {
         return (Mission.Difficulty)typeof(DifficultyButton).GetField("difficulty", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(button);
-    }
-
-    private void listen<T>() where T : GameEvent
-    {
-        Events.instance.AddListener<T>(onRaised);
-    }
-
-    private void onRaised<T>(T e) where T : GameEvent
-    {
-        raised.Add(e);
-    }
-
-    private static void click(ButtonUI button)
-    {
-        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }

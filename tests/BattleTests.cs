@@ -5,6 +5,7 @@ using GameEvents;
 using Pathfinding;
 using UnityEngine;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// The battle on a 12x12 scanned grid (cells 1 unit, centres on half units), with characters made
@@ -25,13 +26,7 @@ public class BattleTests : IDisposable
         AlertLevelManager.currentLevel = AlertLevel.None;
         UnityEngine.Random.InitState(7);
 
-        AstarPath astar = new GameObject("Pathfinding").AddComponent<AstarPath>();
-        GridGraph graph = astar.astarData.gridGraph;
-        graph.center = new Vector3(6f, 6f, 0f);
-        graph.width = 12;
-        graph.depth = 12;
-        graph.nodeSize = 1f;
-        graph.UpdateSizeFromWidthDepth();
+        Grid12();
 
         new GameObject("Game State").AddComponent<GameState>();
         GameState.instance.NewGame(0);
@@ -49,15 +44,6 @@ public class BattleTests : IDisposable
         // A fresh battle manager clears the battle's statics (no battle running) for the tests that follow.
         new GameObject("Battle Manager").AddComponent<BattleManager>();
         Host.Reset();
-    }
-
-    private List<T> record<T>() where T : GameEvent
-    {
-        List<T> events = new List<T>();
-        Events.EventDelegate<T> listener = e => events.Add(e);
-        Events.instance.AddListener(listener);
-        cleanup.Add(() => Events.instance.RemoveListener(listener));
-        return events;
     }
 
     private static Character recruit(float x, float y)
@@ -139,7 +125,7 @@ public class BattleTests : IDisposable
         startBattle(player);
         Assert.True(gunner.IsInBattle);
         Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
-        List<MoveReadyEvent> moves = record<MoveReadyEvent>();
+        List<MoveReadyEvent> moves = Record<MoveReadyEvent>(cleanup);
 
         execute(Interaction.EndTurn);
 
@@ -158,7 +144,7 @@ public class BattleTests : IDisposable
         new GameObject("Alert Level Manager").AddComponent<AlertLevelManager>();
         Character player = recruit(1.5f, 1.5f);
         Character gunner = enemy("enemy_raider_gunner", 6.5f, 1.5f);
-        List<AlertLevelChangedEvent> changes = record<AlertLevelChangedEvent>();
+        List<AlertLevelChangedEvent> changes = Record<AlertLevelChangedEvent>(cleanup);
 
         startBattle(player);
 
@@ -233,7 +219,7 @@ public class BattleTests : IDisposable
         startBattle(player);
         Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         player.Weapon.AmmoLeft = 0;
-        List<DamageEvent> damage = record<DamageEvent>();
+        List<DamageEvent> damage = Record<DamageEvent>(cleanup);
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, Target = gunner, TargetLocation = gunner.Position });
         Host.Frames(30);
@@ -268,7 +254,7 @@ public class BattleTests : IDisposable
         Assert.True(gunner.IsInBattle);
         Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         gunner.Overwatch = true;
-        List<DamageEvent> shots = record<DamageEvent>();
+        List<DamageEvent> shots = Record<DamageEvent>(cleanup);
 
         Events.instance.Raise(new MoveReadyEvent { Character = player, Move = walk(player, new Vector3(7.5f, 5.5f, 0f)) });
 
@@ -305,7 +291,7 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 4.5f, 2.5f);
         gunner.SetStatValue(PlayerStat.Type.Health, 1);
         sure(player);
-        List<TacticalCompletedEvent> won = record<TacticalCompletedEvent>();
+        List<TacticalCompletedEvent> won = Record<TacticalCompletedEvent>(cleanup);
         startBattle(player);
         Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
 

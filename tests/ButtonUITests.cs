@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestEnvironment;
 
 public class ButtonUITests
 {
@@ -19,11 +20,6 @@ public class ButtonUITests
         return new GameObject("Button").AddComponent<CountingButton>();
     }
 
-    private static void pointerClick(ButtonUI button)
-    {
-        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
     private static void submit(ButtonUI button)
     {
         ExecuteEvents.Execute(button.gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
@@ -34,7 +30,7 @@ public class ButtonUITests
     {
         CountingButton button = createButton();
 
-        pointerClick(button);
+        Click(button.gameObject);
         submit(button);
 
         Assert.Equal(2, button.Clicks);
@@ -46,12 +42,12 @@ public class ButtonUITests
         CountingButton button = createButton();
         button.Interactable = false;
 
-        pointerClick(button);
+        Click(button.gameObject);
         submit(button);
         Assert.Equal(0, button.Clicks);
 
         button.Interactable = true;
-        pointerClick(button);
+        Click(button.gameObject);
         Assert.Equal(1, button.Clicks);
     }
 
@@ -62,9 +58,9 @@ public class ButtonUITests
         int clicks = 0;
         button.OnClick = () => clicks++;
 
-        pointerClick(button);
+        Click(button.gameObject);
         button.Interactable = false;
-        pointerClick(button);
+        Click(button.gameObject);
 
         Assert.Equal(1, clicks);
     }

@@ -5,13 +5,12 @@ using System.Linq;
 using System.Reflection;
 using Dialog;
 using GameEvents;
-using Pathfinding;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and
@@ -33,16 +32,8 @@ public class DialogMiscTests : IDisposable
 
     public DialogMiscTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        AssetFinder.Reset();
+        TestEnvironment.ResetWorld();
         TutorialManager.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
-        {
-            File.Delete(file);
-        }
-        GameState.CurrentMission = null;
-        GameState.CurrentObjective = null;
         GameState.FollowLeader = null;
         GameState.FollowTrailer = null;
         GameState.FollowModeEnabled = false;
@@ -96,7 +87,7 @@ public class DialogMiscTests : IDisposable
     [Fact]
     public void J21_TheTutorialSetsUpShowsTheSpeakersDialogAndEndingItStartsTheMissionStep()
     {
-        List<MissionStepStartEvent> steps = record<MissionStepStartEvent>();
+        List<MissionStepStartEvent> steps = Record<MissionStepStartEvent>(cleanup);
         boot();
         Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
         Host.Frames(600);
@@ -109,9 +100,9 @@ public class DialogMiscTests : IDisposable
         Assert.StartsWith("Welcome aboard", text("Line"));
 
         int stepsBefore = steps.Count;
-        click(find("ExitTutorial"));
+        Click(find("ExitTutorial"));
         Assert.Equal("Are you sure you want to end the tutorial?", text("Message"));
-        click(find("ConfirmModal").transform.Find("Modal/OK").gameObject);
+        Click(find("ConfirmModal").transform.Find("Modal/OK").gameObject);
         Host.Frames(2);
 
         Assert.False(DialogDisplayUI.Open);
@@ -127,15 +118,15 @@ public class DialogMiscTests : IDisposable
         FollowModeUI form = new GameObject("Team").AddComponent<FollowModeUI>();
         form.SendMessage("SetCharacter", squad[0]);
 
-        click(toggle(form, "followLeaderToggle").gameObject);
+        Click(toggle(form, "followLeaderToggle").gameObject);
         Assert.Same(squad[0], GameState.FollowLeader);
         Assert.True(GameState.FollowModeEnabled);
         Assert.Equal(FollowManager.State.On, FollowManager.CurrentState);
         form.SendMessage("SetCharacter", squad[2]);
-        click(toggle(form, "followTrailerToggle").gameObject);
+        Click(toggle(form, "followTrailerToggle").gameObject);
         Assert.Same(squad[2], GameState.FollowTrailer);
 
-        List<MoveToLocationEvent> moves = record<MoveToLocationEvent>();
+        List<MoveToLocationEvent> moves = Record<MoveToLocationEvent>(cleanup);
         Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = new Vector3(4.5f, 2.5f, 0f), Speed = Settings.MovementSpeed });
         Host.Frames(120);
 
@@ -149,12 +140,12 @@ public class DialogMiscTests : IDisposable
     [Fact]
     public void J24_TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
     {
-        List<MinimapReadyEvent> ready = record<MinimapReadyEvent>();
+        List<MinimapReadyEvent> ready = Record<MinimapReadyEvent>(cleanup);
         loadArena();
 
         Assert.Empty(Host.Exceptions.Select(e => e.ToString()));
         Assert.Equal(2, ready.Count);
-        click(find("Minimaps").transform.Find("Map UI/Minimap").gameObject);
+        Click(find("Minimaps").transform.Find("Map UI/Minimap").gameObject);
         GameObject modal = find("Minimaps").transform.Find("Map UI/Map Modal/Modal").gameObject;
         Assert.True(modal.activeSelf);
         Assert.Same(ready.Single(r => r.IsZoomed).Minimap, find("Inline").GetComponent<RawImage>().texture);
@@ -162,7 +153,7 @@ public class DialogMiscTests : IDisposable
         Camera map = find("Minimap Camera").GetComponent<Camera>();
         Vector3 expected = map.ViewportToWorldPoint(new Vector2(0.5f, 0.5f));
         Assert.True(Vector2.Distance(expected, Camera.main.transform.position) > 0.1f);
-        click(modal.transform.Find("Expanded Map").gameObject);
+        Click(modal.transform.Find("Expanded Map").gameObject);
         Host.Frames(60);
 
         Transform cam = Camera.main.transform;
@@ -213,8 +204,8 @@ public class DialogMiscTests : IDisposable
         Console.SetOut(opened);
         try
         {
-            click(links.transform.Find("BugReport").gameObject);
-            click(links.transform.Find("Discord").gameObject);
+            Click(links.transform.Find("BugReport").gameObject);
+            Click(links.transform.Find("Discord").gameObject);
         }
         finally
         {
@@ -228,7 +219,7 @@ public class DialogMiscTests : IDisposable
     [Fact]
     public void J26_TheTurretDemoStartsItsBattleAfterItsTrailerStep()
     {
-        List<TrailerExecuteEvent> steps = record<TrailerExecuteEvent>();
+        List<TrailerExecuteEvent> steps = Record<TrailerExecuteEvent>(cleanup);
         boot();
         Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ConventionScene });
         Host.Frames(70);
@@ -269,7 +260,7 @@ public class DialogMiscTests : IDisposable
         Assert.True(hint.activeSelf);
         Assert.Equal(TutorialBox.Get("AreaMap").Text, hint.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
         Assert.True(TutorialManager.IsTutorialLoading);
-        click(hint.transform.Find("OK").gameObject);
+        Click(hint.transform.Find("OK").gameObject);
         Assert.False(hint.activeSelf);
 
         Events.instance.Raise(new ShowTutorialBoxEvent { Key = "AreaMap" });
@@ -298,7 +289,7 @@ public class DialogMiscTests : IDisposable
         GameState.FollowLeader = squad[0];
         GameState.FollowTrailer = squad[1];
         GameState.FollowModeEnabled = true;
-        List<MoveToLocationEvent> moves = record<MoveToLocationEvent>();
+        List<MoveToLocationEvent> moves = Record<MoveToLocationEvent>(cleanup);
 
         Vector3 to = squad[0].Position + new Vector3(4f, 0f, 0f);
         Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = to });
@@ -327,14 +318,7 @@ public class DialogMiscTests : IDisposable
     /// </summary>
     private List<Character> arenaSquad()
     {
-        AstarPath astar = new GameObject("Pathfinding").AddComponent<AstarPath>();
-        GridGraph graph = astar.astarData.gridGraph;
-        graph.center = new Vector3(6f, 6f, 0f);
-        graph.width = 12;
-        graph.depth = 12;
-        graph.nodeSize = 1f;
-        graph.UpdateSizeFromWidthDepth();
-        astar.Scan();
+        Grid12().Scan();
 
         new GameObject("Game State").AddComponent<GameState>();
         GameState.instance.NewGame(0, false);
@@ -362,24 +346,7 @@ public class DialogMiscTests : IDisposable
         GameState.CurrentObjective = objective;
 
         EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Faction == Character.Faction.Raiders && g.Difficulty == Mission.Difficulty.Easy);
-        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
-        Mission mission = new Mission
-        {
-            ID = "minimap",
-            Faction = grouping.Faction,
-            DifficultyLevel = grouping.Difficulty,
-            Asset = AssetFinder.AllMissions.First(),
-            Facility = facility,
-            RoomSetAsset = facility.RoomSet,
-            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
-            LightColor = Color.white,
-            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = MissionEncounter.Outcome.Eliminate },
-            EnemyRoomAssets = grouping.Pod.ToList(),
-            SecondaryRoomAssets = grouping.LargePod.ToList(),
-            BossRoomAsset = grouping.Boss
-        };
-        new Scenario { Mission = mission }.LevelSeed = 3;
-        GameState.CurrentMission = mission;
+        StationMission(new Mission { ID = "minimap" }, grouping, MissionEncounter.Outcome.Eliminate, 3);
 
         Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
         Host.Frames(30);
@@ -397,15 +364,6 @@ public class DialogMiscTests : IDisposable
         return (Toggle)typeof(FollowModeUI).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
     }
 
-    private List<T> record<T>() where T : GameEvent
-    {
-        List<T> events = new List<T>();
-        Events.EventDelegate<T> listener = e => events.Add(e);
-        Events.instance.AddListener(listener);
-        cleanup.Add(() => Events.instance.RemoveListener(listener));
-        return events;
-    }
-
     private static GameObject find(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).First(g => g.name == name);
@@ -414,10 +372,5 @@ public class DialogMiscTests : IDisposable
     private static string text(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>().First(t => t.gameObject.name == name).text;
-    }
-
-    private static void click(GameObject target)
-    {
-        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameEvents;
 using TMPro;
@@ -7,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// The home base (issue 7): the hub (J8), the zone and area maps and the objective choice (J9),
@@ -19,21 +19,13 @@ public class HomeBaseTests
 
     public HomeBaseTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
+        TestEnvironment.ResetWorld();
         Host.SceneBuilder = null;
-        AssetFinder.Reset();
         RandomGenerator.Reset();
         GameState.instance = null;
-        GameState.CurrentObjective = null;
-        GameState.CurrentMission = null;
         GameState.CurrentMapArea = null;
         GameState.CurrentZone = null;
         GameState.Objectives.Clear();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
-        {
-            File.Delete(file);
-        }
     }
 
     // ---- the jobs, from the scene ----
@@ -55,12 +47,12 @@ public class HomeBaseTests
         Assert.True(screen("Panels/Objectives/LoadoutTutorial").activeSelf);
         Assert.NotEmpty(GameState.Objectives);
 
-        click(screen("Panels/Database"));
+        Click(screen("Panels/Database"));
         Host.Frames(10);
         Assert.True(screen("Panels/Equipment").activeSelf);
         Assert.False(screen("Panels/Objectives").activeSelf);
 
-        click(screen("Panels/Database"));
+        Click(screen("Panels/Database"));
         Host.Frames(10);
         Assert.True(screen("Panels/Objectives").activeSelf);
         Assert.False(screen("Panels/Equipment").activeSelf);
@@ -97,7 +89,7 @@ public class HomeBaseTests
 
         GameObject goalNode = nodes("Panels/Objectives/Chooser/Nodes").First(n => n.transform.Find("Objective").gameObject.activeSelf);
         Objective objective = GameState.Objectives.First(o => ReferenceEquals(o.GoalMapArea.Object, goalNode));
-        click(goalNode);
+        Click(goalNode);
         Host.Frames(10);
 
         Assert.True(screen("Panels/Objectives/Loadout").activeSelf);
@@ -107,7 +99,7 @@ public class HomeBaseTests
         Events.instance.Raise(new ShowScreenEvent<ObjectiveLoadoutPanel.Screen> { Screen = ObjectiveLoadoutPanel.Screen.Loadout });
         Host.Frames(10);
 
-        click(screen("Panels/Objectives/Loadout/Loadout/Launch"));
+        Click(screen("Panels/Objectives/Loadout/Loadout/Launch"));
         Host.Frames(60);
 
         Assert.Same(objective, GameState.CurrentObjective);
@@ -121,7 +113,7 @@ public class HomeBaseTests
         Mission next = area.Missions.First(m => m.ID == area.StartNode.NodeConnections.First());
         ExecuteEvents.Execute(next.Object, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
         Assert.Single(nodes("Panels/Mission/Map/Hovered/Cards"));
-        click(next.Object);
+        Click(next.Object);
         Host.Frames(60);
 
         Assert.Same(next, area.CurrentMission);
@@ -141,18 +133,18 @@ public class HomeBaseTests
         string loadout = "Panels/Objectives/LoadoutTutorial";
         Objective objective = GameState.Objectives.First();
 
-        click(screen(loadout + "/Loadout/Slots/Slot1"));
+        Click(screen(loadout + "/Loadout/Slots/Slot1"));
         Host.Frames(10);
         Assert.True(screen(loadout + "/Characters").activeSelf);
 
         Character recruit = GameState.BaseInventory.Team.First();
         GameObject recruitEntry = entry(loadout + "/Characters/Roster", recruit);
-        click(recruitEntry);
-        click(recruitEntry);
+        Click(recruitEntry);
+        Click(recruitEntry);
         Character merc = GameState.BaseInventory.Mercs.First(m => !m.IsLocked);
         GameObject mercEntry = entry(loadout + "/Characters/Mercs", merc);
-        click(mercEntry);
-        click(mercEntry);
+        Click(mercEntry);
+        Click(mercEntry);
         Host.Frames(10);
 
         Assert.Equal(new[] { recruit, merc }, objective.Inventory.Team);
@@ -161,12 +153,12 @@ public class HomeBaseTests
 
         Events.instance.Raise(new ShowScreenEvent<ObjectiveLoadoutPanel.Screen> { Screen = ObjectiveLoadoutPanel.Screen.Loadout });
         Host.Frames(10);
-        click(screen(loadout + "/Loadout/Sub"));
+        Click(screen(loadout + "/Loadout/Sub"));
         Host.Frames(10);
         Assert.True(screen(loadout + "/Subs").activeSelf);
         GameObject subEntry = nodes(loadout + "/Subs/List").First();
-        click(subEntry);
-        click(subEntry);
+        Click(subEntry);
+        Click(subEntry);
         Host.Frames(10);
 
         Assert.Same(GameState.BaseInventory.Subs.First(), objective.Inventory.Sub);
@@ -190,7 +182,7 @@ public class HomeBaseTests
 
         GameObject line = nodes("Merchant/Modal/Wares").First();
         string offer = line.GetComponentInChildren<TextMeshProUGUI>().text;
-        click(line);
+        Click(line);
         Host.Frames(2);
         IEquipment bought = objective.Inventory.Equipment.Single();
         int price = Mathf.RoundToInt(((IPurchaseable)bought).Cost * objective.StartMapArea.BuyMult);
@@ -198,12 +190,12 @@ public class HomeBaseTests
         Assert.Equal(2000 - price, GameState.BaseInventory.Credits);
 
         GameObject sellLine = nodes("Merchant/Modal/Wares").Last();
-        click(sellLine);
+        Click(sellLine);
         Host.Frames(2);
         Assert.Empty(objective.Inventory.Equipment);
         Assert.Equal(2000 - price + Mathf.RoundToInt(((IPurchaseable)bought).Cost * objective.StartMapArea.SellMult), GameState.BaseInventory.Credits);
 
-        click(screen("Merchant/Modal/Leave"));
+        Click(screen("Merchant/Modal/Leave"));
         Host.Frames(10);
         Assert.False(screen("Merchant/Modal").activeSelf);
         Assert.True(screen("Panels/Mission").activeSelf);
@@ -212,12 +204,12 @@ public class HomeBaseTests
         Sub sub = objective.Inventory.Sub;
         sub.Fuel = 0;
         MapArea area = objective.StartMapArea;
-        click(area.Missions.First(m => m.ID == area.StartNode.NodeConnections.First()).Object);
+        Click(area.Missions.First(m => m.ID == area.StartNode.NodeConnections.First()).Object);
         Host.Frames(2);
         Assert.True(screen("Panels/Mission/Map/OutOfFuel").activeSelf);
         Assert.Same(area.StartNode, area.CurrentNode);
 
-        click(nodes("Panels/Mission/Map/OutOfFuel/Options").Last()); // 1 fuel
+        Click(nodes("Panels/Mission/Map/OutOfFuel/Options").Last()); // 1 fuel
         Host.Frames(2);
         Assert.Equal(1, sub.Fuel);
         Assert.Equal(credits - StatCalculator.GetFuelUnitCost(true), GameState.BaseInventory.Credits);
@@ -241,11 +233,11 @@ public class HomeBaseTests
 
         Assert.Equal(encounter.CurrentScript.Body, text("Encounter/Panel/Message"));
         MissionEncounter.ScriptOption option = encounter.CurrentScript.Options.First(o => !o.Locked);
-        click(nodes("Encounter/Panel/Options")[encounter.CurrentScript.Options.IndexOf(option)]);
+        Click(nodes("Encounter/Panel/Options")[encounter.CurrentScript.Options.IndexOf(option)]);
         Host.Frames(2);
         Assert.Equal(encounter.FinalScriptOutcome.Text, text("Encounter/Panel/Message"));
 
-        click(nodes("Encounter/Panel/Options").Single());
+        Click(nodes("Encounter/Panel/Options").Single());
         Host.Frames(10);
 
         Assert.False(screen("Encounter/Panel").activeSelf);
@@ -276,7 +268,7 @@ public class HomeBaseTests
         Mission exit = area.Missions.Single(m => m.MissionType == MissionType.Exit);
         area.CurrentMission = area.Missions.First(m => m.NodeConnections.Contains(exit.ID));
 
-        click(exit.Object);
+        Click(exit.Object);
         Host.Frames(120);
 
         Assert.True(area.Completed);
@@ -417,7 +409,7 @@ public class HomeBaseTests
         objective.Inventory.AddTeam(GameState.BaseInventory.Team.Take(1).ToList());
         LaunchObjectiveButton launch = new GameObject("Launch").AddComponent<LaunchObjectiveButton>();
         launch.SetObjective(objective);
-        click(launch.gameObject);
+        Click(launch.gameObject);
         Object.DestroyImmediate(launch.gameObject);
         return objective;
     }
@@ -469,10 +461,5 @@ public class HomeBaseTests
     private GameObject entry(string list, Character character)
     {
         return nodes(list).First(n => n.GetComponent<CharacterDisplay>().character == character);
-    }
-
-    private static void click(GameObject target)
-    {
-        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }

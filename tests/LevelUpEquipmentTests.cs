@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameEvents;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// Level-up, the character sheet and equipment (issue 8, J17 J18): the level-up panel and the
@@ -20,15 +20,7 @@ public class LevelUpEquipmentTests
 
     public LevelUpEquipmentTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        AssetFinder.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
-        {
-            File.Delete(file);
-        }
-        GameState.CurrentMission = null;
-        GameState.CurrentObjective = null;
+        TestEnvironment.ResetWorld();
         new GameObject("GameState").AddComponent<GameState>();
         GameState.instance.NewGame(0, false);
     }
@@ -42,16 +34,16 @@ public class LevelUpEquipmentTests
         due.AddExperience(due.ExperienceGoal);
         int level = due.Level;
         int constitution = due.GetStatValue(PlayerStat.Type.Constitution);
-        listen<LevelUpEvent>();
+        Listen<LevelUpEvent>(raised);
 
         GameObject panel = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "LevelUpScreen"));
         Host.Frames(30);
 
         Assert.Equal(due.Name, text(panel, "Character/Name"));
-        click(statPoint(panel.transform.Find("CharacterLevelUp"), PlayerStat.Type.Constitution, constitution + 2));
+        Click(statPoint(panel.transform.Find("CharacterLevelUp"), PlayerStat.Type.Constitution, constitution + 2).gameObject);
         Host.Frames(2);
         Assert.Equal("0", text(panel, "CharacterLevelUp/PointsLeft/Text"));
-        click(panel.transform.Find("CharacterLevelUp/Confirm").GetComponent<ButtonUI>());
+        Click(panel.transform.Find("CharacterLevelUp/Confirm").GetComponent<ButtonUI>().gameObject);
         Host.Frames(2);
 
         Assert.Equal(level + 1, due.Level);
@@ -80,7 +72,7 @@ public class LevelUpEquipmentTests
         Assert.Equal(character.Name, text(sheet, "Content/Character/Name"));
         EquipmentButton entry = inventory.Find("Equipment").GetComponentsInChildren<EquipmentButton>()
             .Single(b => b.transform.Find("Name").GetComponent<TextMeshProUGUI>().text == ammo.Name);
-        click(entry);
+        Click(entry.gameObject);
         Host.Frames(20);
 
         Assert.True(character.HasEquipment(rounds));
@@ -98,13 +90,13 @@ public class LevelUpEquipmentTests
         Events.instance.Raise(new ShowCharacterEvent { Character = character });
         Host.Frames(40);
 
-        click(sheet.transform.Find("Content/Tabs/CustomizeTab").GetComponent<ButtonUI>());
+        Click(sheet.transform.Find("Content/Tabs/CustomizeTab").GetComponent<ButtonUI>().gameObject);
         Host.Frames(20);
         Transform customize = sheet.transform.Find("Content/Screens/Customize");
         customize.Find("Fields/NameField/Text").GetComponent<TextMeshProUGUI>().text = "Vera Tallis";
         ExecuteEvents.Execute(customize.Find("Fields/NameField").gameObject, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
-        click(customize.Find("Fields/HairButton").GetComponent<ButtonUI>());
-        click(customize.Find("Save").GetComponent<ButtonUI>());
+        Click(customize.Find("Fields/HairButton").GetComponent<ButtonUI>().gameObject);
+        Click(customize.Find("Save").GetComponent<ButtonUI>().gameObject);
         Host.Frames(20);
 
         Assert.Equal("Vera Tallis", character.Name);
@@ -122,7 +114,7 @@ public class LevelUpEquipmentTests
         character.AddExperience(character.ExperienceGoal);
         CharacterLevelUp levelUp = levelUpWidget(character);
         int reaction = character.GetStatValue(PlayerStat.Type.Reaction);
-        listen<ChangeStatPointEvent>();
+        Listen<ChangeStatPointEvent>(raised);
 
         Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = reaction + GameSettings.SkillPointsLevelUp + 1 });
         Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = (int)GameSettings.SkillPointsMax + 1 });
@@ -147,7 +139,7 @@ public class LevelUpEquipmentTests
             levelUp.SetCharacter(character);
             int value = System.Math.Min(skill.Level, character.GetStatValue(PlayerStat.Type.Grit) + GameSettings.SkillPointsLevelUp);
             Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Grit, Value = value });
-            click(levelUp.transform.Find("Confirm").GetComponent<ButtonUI>());
+            Click(levelUp.transform.Find("Confirm").GetComponent<ButtonUI>().gameObject);
         }
 
         Assert.Contains(character.Skills, s => s.Asset == skill);
@@ -208,16 +200,6 @@ public class LevelUpEquipmentTests
     }
 
     // ---- helpers ----
-
-    private void listen<T>() where T : GameEvent
-    {
-        Events.instance.AddListener<T>(e => raised.Add(e));
-    }
-
-    private static void click(Component target)
-    {
-        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
 
     private static string text(GameObject root, string path)
     {

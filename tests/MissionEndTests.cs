@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GameEvents;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// Arena interactions and the mission's end (issue 11, J13 J16): loot from a container into the
@@ -20,15 +19,7 @@ public class MissionEndTests
 
     public MissionEndTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        AssetFinder.Reset();
-        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
-        {
-            File.Delete(file);
-        }
-        GameState.CurrentMission = null;
-        GameState.CurrentObjective = null;
+        TestEnvironment.ResetWorld();
         Host.SceneBuilder = name =>
         {
             if (name == GameSettings.ArenaScene)
@@ -55,7 +46,7 @@ public class MissionEndTests
     public void ASquadMemberReachingAContainerOpensItAndCollectingPutsItsLootInTheSquadsHaul()
     {
         Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
-        listen<CollectLootEvent>();
+        Listen<CollectLootEvent>(raised);
         LootContainer container = Object.FindObjectsOfType<LootContainer>().First(c => c.Loot != null);
         MissionReward reward = container.Loot.Rewards.Single();
         Character member = GameState.Team.First();
@@ -64,7 +55,7 @@ public class MissionEndTests
         Transform window = root<ContainerUI>().Find("Container");
         Assert.True(window.gameObject.activeSelf);
         Assert.Equal(container.Name, window.Find("Name").GetComponent<TextMeshProUGUI>().text);
-        click(window.Find("Collect"));
+        Click(window.Find("Collect").gameObject);
 
         Assert.False(window.gameObject.activeSelf);
         Assert.Equal(new[] { reward }, mission.LootPickedUp);
@@ -86,7 +77,7 @@ public class MissionEndTests
         winBattle(member);
         Transform evac = root<BattleSummaryModal>().Find("Exits/Evac");
         Assert.True(evac.gameObject.activeSelf);
-        click(evac);
+        Click(evac.gameObject);
         Host.Frames(5);
 
         Transform summary = root<BattleSummaryModal>().Find("Summary");
@@ -96,7 +87,7 @@ public class MissionEndTests
         Assert.Contains(enemy, earned.Kills);
         Assert.True(earned.XP > 0);
 
-        click(summary.Find("Continue"));
+        Click(summary.Find("Continue").gameObject);
         Host.Frames(5);
 
         Assert.Equal(GameSettings.BaseScene, GameManager.CurrentSceneName);
@@ -118,9 +109,9 @@ public class MissionEndTests
 
         Transform abort = root<BattleSummaryModal>().Find("Exits/Abort");
         Assert.True(abort.gameObject.activeSelf);
-        click(abort);
+        Click(abort.gameObject);
         Host.Frames(5);
-        click(root<BattleSummaryModal>().Find("Summary/Continue"));
+        Click(root<BattleSummaryModal>().Find("Summary/Continue").gameObject);
         Host.Frames(5);
 
         Assert.Equal(Objective.Status.Aborted, objective.ObjectiveStatus);
@@ -136,7 +127,7 @@ public class MissionEndTests
 
         kill(member, boss);
         winBattle(null);
-        click(root<BattleSummaryModal>().Find("Exits/Evac"));
+        Click(root<BattleSummaryModal>().Find("Exits/Evac").gameObject);
         Host.Frames(5);
 
         Mission.Experience earned = mission.Experiences[member];
@@ -156,19 +147,19 @@ public class MissionEndTests
         Assert.Equal(1, Balancing.PlayerReviveCount);
 
         winBattle(null);
-        click(root<BattleSummaryModal>().Find("Exits/Evac"));
+        Click(root<BattleSummaryModal>().Find("Exits/Evac").gameObject);
         Host.Frames(5);
         Transform revive = root<BattleSummaryModal>().Find("Revive");
         Assert.True(revive.gameObject.activeSelf);
         Assert.Equal("1", revive.Find("Count").GetComponent<TextMeshProUGUI>().text);
-        click(revive.GetComponentsInChildren<ItemTargetButton>().First().transform);
-        click(revive.Find("Choose"));
+        Click(revive.GetComponentsInChildren<ItemTargetButton>().First().gameObject);
+        Click(revive.Find("Choose").gameObject);
         Host.Frames(120);
 
         Assert.False(revive.gameObject.activeSelf);
         Assert.True(root<BattleSummaryModal>().Find("Summary").gameObject.activeSelf);
         Assert.Equal(1, team.Count(c => c.Dead));
-        click(root<BattleSummaryModal>().Find("Summary/Continue"));
+        Click(root<BattleSummaryModal>().Find("Summary/Continue").gameObject);
         Host.Frames(5);
         Assert.Equal(2, objective.Inventory.Team.Count);
         Assert.Single(objective.Inventory.Lost);
@@ -199,27 +190,13 @@ public class MissionEndTests
     private Mission loadArena(MissionEncounter.Outcome outcome, MissionType type)
     {
         EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Faction != Character.Faction.Turrets);
-        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
-        Mission mission = new Mission
+        Mission mission = StationMission(new Mission
         {
             ID = "test",
             CodeName = "Test Mission",
             MissionType = type,
-            Objective = type == MissionType.Final ? objective : null,
-            Faction = grouping.Faction,
-            DifficultyLevel = grouping.Difficulty,
-            Asset = AssetFinder.AllMissions.First(),
-            Facility = facility,
-            RoomSetAsset = facility.RoomSet,
-            Theme = new Theme { Asset = facility.Theme, Window = new Window() },
-            LightColor = Color.white,
-            EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome },
-            EnemyRoomAssets = grouping.Pod.ToList(),
-            SecondaryRoomAssets = grouping.LargePod.ToList(),
-            BossRoomAsset = grouping.Boss
-        };
-        new Scenario { Mission = mission }.LevelSeed = 7;
-        GameState.CurrentMission = mission;
+            Objective = type == MissionType.Final ? objective : null
+        }, grouping, outcome, 7);
         Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
         Host.Frames(20);
         Assert.Empty(Host.Exceptions);
@@ -281,20 +258,5 @@ public class MissionEndTests
     private static Transform root<T>() where T : Component
     {
         return Object.FindObjectOfType<T>().transform;
-    }
-
-    private void listen<T>() where T : GameEvent
-    {
-        Events.instance.AddListener<T>(onRaised);
-    }
-
-    private void onRaised<T>(T e) where T : GameEvent
-    {
-        raised.Add(e);
-    }
-
-    private static void click(Transform button)
-    {
-        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 }

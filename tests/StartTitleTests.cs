@@ -4,10 +4,10 @@ using System.Linq;
 using GameEvents;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestEnvironment;
 
 /// <summary>
 /// The start and the title screen's jobs, run from the start scene as the example host builds it
@@ -53,7 +53,7 @@ public class StartTitleTests
 
     private static void click(string name)
     {
-        ExecuteEvents.Execute(find(name), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(find(name));
         Host.Frames(10);
     }
 

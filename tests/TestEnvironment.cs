@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using GameEvents;
+using UnityEngine;
+using UnityEngine.EventSystems;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Points the engine stand-in's persistent data (PlayerPrefs, saves) at a fresh temporary folder.
+/// Points the engine stand-in's persistent data (PlayerPrefs, saves) at a fresh temporary folder,
+/// and holds the set-up and helpers the test classes share.
 /// </summary>
 public static class TestEnvironment
 {
@@ -18,5 +24,93 @@ public static class TestEnvironment
         var dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+    }
+
+    /// <summary>
+    /// A fresh world: no objects, the assets reloaded, no save files, and no mission or objective
+    /// under way.
+    /// </summary>
+    public static void ResetWorld()
+    {
+        Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        DeleteSaves();
+        GameState.CurrentMission = null;
+        GameState.CurrentObjective = null;
+    }
+
+    public static void DeleteSaves()
+    {
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, GameSettings.GameSaveFile + "*"))
+        {
+            File.Delete(file);
+        }
+    }
+
+    /// <summary>
+    /// A pointer click on the object, as a mouse click on it would send.
+    /// </summary>
+    public static void Click(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>
+    /// Adds the events of the type raised from now on to the list.
+    /// </summary>
+    public static void Listen<T>(List<GameEvent> raised) where T : GameEvent
+    {
+        Events.instance.AddListener<T>(e => raised.Add(e));
+    }
+
+    /// <summary>
+    /// Records the events of the type raised from now on; the listener is removed by the cleanup.
+    /// </summary>
+    public static List<T> Record<T>(List<Action> cleanup) where T : GameEvent
+    {
+        List<T> events = new List<T>();
+        Events.EventDelegate<T> listener = e => events.Add(e);
+        Events.instance.AddListener(listener);
+        cleanup.Add(() => Events.instance.RemoveListener(listener));
+        return events;
+    }
+
+    /// <summary>
+    /// Fills in the mission as one of the shipped station facility against the enemy grouping,
+    /// gives its scenario the level seed and makes it current.
+    /// </summary>
+    public static Mission StationMission(Mission mission, EnemyGroupingAsset grouping, MissionEncounter.Outcome outcome, int seed)
+    {
+        FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
+        mission.Faction = grouping.Faction;
+        mission.DifficultyLevel = grouping.Difficulty;
+        mission.Asset = AssetFinder.AllMissions.First();
+        mission.Facility = facility;
+        mission.RoomSetAsset = facility.RoomSet;
+        mission.Theme = new Theme { Asset = facility.Theme, Window = new Window() };
+        mission.LightColor = Color.white;
+        mission.EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome };
+        mission.EnemyRoomAssets = grouping.Pod.ToList();
+        mission.SecondaryRoomAssets = grouping.LargePod.ToList();
+        mission.BossRoomAsset = grouping.Boss;
+        new Scenario { Mission = mission }.LevelSeed = seed;
+        GameState.CurrentMission = mission;
+        return mission;
+    }
+
+    /// <summary>
+    /// A 12x12 grid graph of unit cells from (0,0) to (12,12), not yet scanned.
+    /// </summary>
+    public static AstarPath Grid12()
+    {
+        AstarPath astar = new GameObject("Pathfinding").AddComponent<AstarPath>();
+        Pathfinding.GridGraph graph = astar.astarData.gridGraph;
+        graph.center = new Vector3(6f, 6f, 0f);
+        graph.width = 12;
+        graph.depth = 12;
+        graph.nodeSize = 1f;
+        graph.UpdateSizeFromWidthDepth();
+        return astar;
     }
 }

@@ -246,6 +246,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
     protected void setExitPoints()
     {
         exitPoints = Utils.FindWithTag(levelParent, Tags.Exit).ToList();
+        Debug.LogFormat("exit points: {0}", string.Join(", ", exitPoints.Select(p => p.transform.position.ToString()).ToArray()));
     }
 
     protected void destroyExitPoints()

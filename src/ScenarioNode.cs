@@ -24,6 +24,11 @@ public class ScenarioNode : MonoBehaviour, IActivateable, IInteractable, IUnlock
         get { return GameState.CurrentMission; }
     }
 
+    private void Start()
+    {
+        Debug.LogFormat("{0} at {1}", name, Position);
+    }
+
     public bool IsGoal
     {
         get { return CompareTag(Tags.MissionGoal); }

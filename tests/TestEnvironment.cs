@@ -16,6 +16,15 @@ public static class TestEnvironment
 {
     static bool done;
 
+    /// <summary>
+    /// Runs when the test assembly loads, before any test can reach the persistent data folder.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void InitOnLoad()
+    {
+        Init();
+    }
+
     public static void Init()
     {
         if (done)

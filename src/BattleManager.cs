@@ -333,6 +333,12 @@ public class BattleManager : MonoBehaviour
 
     private IEnumerator runTurn(Character character)
     {
+        // A pod member still dispersing starts its turn where it stops, not mid-path: a walk
+        // picked before then would start a second path while the first still runs.
+        while (character.IsMoving)
+        {
+            yield return null;
+        }
         CurrentAttacker = character;
         turnEnded = false;
         turnDeferred = false;

@@ -302,4 +302,26 @@ public class BattleTests : IDisposable
         Assert.Single(won);
         Assert.Equal(AlertLevel.Low, BattleManager.AlertLevel);
     }
+
+    // A pod member whose turn comes while it still disperses takes the turn where it stops, and the turn ends.
+    [Fact]
+    public void EnemyStillDispersingWhenItsTurnComesFinishesTheTurn()
+    {
+        GameState.CurrentMission = new Mission { DifficultyLevel = Mission.Difficulty.Hard, MissionType = MissionType.Start };
+        cleanup.Add(() => GameState.CurrentMission = null);
+        Character player = recruit(1.5f, 1.5f);
+        Character scout = enemy("enemy_raider_scout", 6.5f, 2.5f);
+        List<DisperseEvent> disperses = Record<DisperseEvent>(cleanup);
+        startBattle(player);
+        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Host.Frames(12);
+        Assert.True(scout.IsMoving);
+
+        execute(Interaction.EndTurn);
+
+        Assert.True(runUntil(() => BattleManager.IsTurn(scout), 60));
+        Assert.True(runUntil(() => BattleManager.IsTurn(player), 300));
+        Assert.Equal(disperses.Single().Location, scout.Position);
+        Assert.Empty(Host.Exceptions);
+    }
 }

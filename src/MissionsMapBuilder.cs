@@ -122,6 +122,12 @@ public class MissionsMapBuilder
                 // Until an encounter decides its outcome, a mission shows the default scenario,
                 // Eliminate (MissionDisplay reads its name).
                 mission.Scenario = new Scenario { MissionType = type, Difficulty = mission.DifficultyLevel, EncounterOutcome = MissionEncounter.Outcome.Eliminate };
+                // A hostage mission (and an objective's hostage finale) holds the one to free: a
+                // companion (Characters/Companions), spawned by the arena as a Character reward.
+                if (type == MissionType.Hostage || (mission.Objective != null && mission.Objective.Asset.FinalOutcome == MissionEncounter.Outcome.Hostage))
+                {
+                    mission.Rewards.Add(new MissionReward { Type = MissionReward.RewardType.Character, Character = new CharacterAssembly { Asset = AssetFinder.AllCompanions.GetRandom(), Level = 1 }.GetPlayerCharacter() });
+                }
                 missions.Add(mission);
             }
 

@@ -306,6 +306,11 @@ public class PlayerInput : MonoBehaviour, IUserInput, ICharacter
 
     public void GetWorldMoveInput()
     {
+        if (!following && ArenaInput.IsClicked() && character == GameState.FollowLeader && FollowManager.CurrentState == FollowManager.State.On)
+        {
+            following = true;
+            StartCoroutine(followWalkMode());
+        }
     }
 
     /// <summary>

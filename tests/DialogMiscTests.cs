@@ -304,6 +304,24 @@ public class DialogMiscTests : IDisposable
         Assert.Single(moves);
     }
 
+    [Fact]
+    public void AWorldClickOutsideBattleWalksTheLeaderAndTheSquadFollows()
+    {
+        List<Character> squad = arenaSquad();
+        GameState.CurrentMission = new Mission();
+        cleanup.Add(() => GameState.CurrentMission = null);
+        GameState.FollowLeader = squad[0];
+        GameState.FollowModeEnabled = true;
+
+        Host.MousePosition = new Vector3(4.5f, 1.5f, 0f);
+        Host.Press("MouseLeftClick");
+        Host.Frames(120);
+
+        Assert.Equal(new Vector3(4.5f, 1.5f, 0f), squad[0].Position);
+        Assert.True(Vector3.Distance(squad[1].Position, squad[0].Position) <= 1.5f);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // ---- helpers ----
 
     private void boot()

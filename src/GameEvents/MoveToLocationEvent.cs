@@ -9,6 +9,7 @@ namespace GameEvents
         public Vector3 Location;
         public Action OnComplete;
         public Pathfinding.Path Path;
-        public float Speed;
+        // Raisers that give no speed (PlayerInput's follow walk) move at the player's movement speed setting.
+        public float Speed = Settings.MovementSpeed;
     }
 }

@@ -18,6 +18,7 @@ using UnityEngine.UI;
 ///   cell X Y       a click on the arena board at the world point X Y: the pointer rests there for
 ///                  three frames (the path to it is drawn), then the left button goes down and what
 ///                  takes clicks at the point (an enemy) is clicked
+///   map X Y R      the arena board within R cells of X Y (walls, squad, enemies, objects)
 ///   frames N       let N frames pass
 ///   quit           stop
 /// After each action a few frames pass and the texts on screen are printed. The game's log goes to
@@ -66,6 +67,9 @@ public static class Program
                 case "cell":
                     cell(argument);
                     break;
+                case "map":
+                    map(argument);
+                    continue;
                 case "frames":
                     if (!int.TryParse(argument, out frames))
                     {
@@ -76,7 +80,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("unknown command " + command + " (click NAME, type NAME TEXT, press ACTION, cell X Y, frames N, quit)");
+                    Console.WriteLine("unknown command " + command + " (click NAME, type NAME TEXT, press ACTION, cell X Y, map X Y R, frames N, quit)");
                     continue;
             }
             for (int i = 0; i < frames && !Host.QuitRequested; i++)
@@ -90,6 +94,47 @@ public static class Program
             Console.WriteLine("(the game quit)");
         }
         return 0;
+    }
+
+    /// <summary>
+    /// "map X Y R": the board's cells within R of X,Y, north up: '.' walkable, '#' blocked, 'P' a
+    /// squad member, 'E' another character, 'n' one to talk to, 'o' an interactable object.
+    /// </summary>
+    private static void map(string argument)
+    {
+        string[] parts = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 3 || AstarPath.active == null)
+        {
+            Console.WriteLine("map X Y R, in the arena");
+            return;
+        }
+        float x0 = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+        float y0 = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+        int r = int.Parse(parts[2]);
+        Dictionary<(int, int), char> marks = new Dictionary<(int, int), char>();
+        foreach (Collider2D c in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.gameObject.activeInHierarchy && c.gameObject.layer == LayerMask.NameToLayer("Interactable")))
+        {
+            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = 'o';
+        }
+        foreach (CharacterDialog c in UnityEngine.Object.FindObjectsOfType<CharacterDialog>().Where(c => c.gameObject.activeInHierarchy))
+        {
+            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = 'n';
+        }
+        foreach (CharacterBattle c in UnityEngine.Object.FindObjectsOfType<CharacterBattle>().Where(c => c.gameObject.activeInHierarchy))
+        {
+            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = c.GetComponentInParent<PlayerInput>() != null || c.gameObject.tag == "Player" ? 'P' : 'E';
+        }
+        for (int y = (int)Math.Floor(y0) + r; y >= (int)Math.Floor(y0) - r; y--)
+        {
+            System.Text.StringBuilder row = new System.Text.StringBuilder(string.Format("{0,5} ", y));
+            for (int x = (int)Math.Floor(x0) - r; x <= (int)Math.Floor(x0) + r; x++)
+            {
+                Pathfinding.GraphNode node = AstarPath.active.GetNearest(new Vector3(x + 0.5f, y + 0.5f, 0f)).node;
+                row.Append(marks.TryGetValue((x, y), out char m) ? m : node != null && node.Walkable ? '.' : '#');
+            }
+            Console.WriteLine(row);
+        }
+        Console.WriteLine("      x from " + ((int)Math.Floor(x0) - r) + " to " + ((int)Math.Floor(x0) + r));
     }
 
     private static void click(string name)

@@ -49,7 +49,8 @@ namespace DG.Tweening
                     continue;
                 }
                 float dt = tween.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-                // As DOTween's safe mode: what a tween's callback throws is logged, and the other tweens go on.
+                // As DOTween's safe mode: what a tween's callback throws is logged, that tween is killed, and the
+                // other tweens go on.
                 try
                 {
                     tween.Goto(tween.position + dt);
@@ -58,6 +59,8 @@ namespace DG.Tweening
                 {
                     Host.Exceptions.Add(e);
                     Debug.LogException(e);
+                    tween.active = false;
+                    tween.isPlaying = false;
                 }
             }
             tweens.RemoveAll(t => !t.active || t.isSequenced);

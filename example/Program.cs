@@ -102,39 +102,47 @@ public static class Program
     /// </summary>
     private static void map(string argument)
     {
-        string[] parts = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (parts.Length < 3 || AstarPath.active == null)
+        string[] parts = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        System.Globalization.CultureInfo invariant = System.Globalization.CultureInfo.InvariantCulture;
+        float x0 = 0f, y0 = 0f;
+        int r = 0;
+        if (parts.Length != 3 || AstarPath.active == null ||
+            !float.TryParse(parts[0], System.Globalization.NumberStyles.Float, invariant, out x0) ||
+            !float.TryParse(parts[1], System.Globalization.NumberStyles.Float, invariant, out y0) ||
+            !int.TryParse(parts[2], out r))
         {
-            Console.WriteLine("map X Y R, in the arena");
+            Console.WriteLine("map takes three numbers (X Y R), in the arena");
             return;
         }
-        float x0 = float.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
-        float y0 = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
-        int r = int.Parse(parts[2]);
         Dictionary<(int, int), char> marks = new Dictionary<(int, int), char>();
+        void mark(Component c, char m)
+        {
+            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = m;
+        }
         foreach (Collider2D c in UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.gameObject.activeInHierarchy && c.gameObject.layer == LayerMask.NameToLayer("Interactable")))
         {
-            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = 'o';
+            mark(c, 'o');
         }
         foreach (CharacterDialog c in UnityEngine.Object.FindObjectsOfType<CharacterDialog>().Where(c => c.gameObject.activeInHierarchy))
         {
-            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = 'n';
+            mark(c, 'n');
         }
         foreach (CharacterBattle c in UnityEngine.Object.FindObjectsOfType<CharacterBattle>().Where(c => c.gameObject.activeInHierarchy))
         {
-            marks[((int)Math.Floor(c.transform.position.x), (int)Math.Floor(c.transform.position.y))] = c.GetComponentInParent<PlayerInput>() != null || c.gameObject.tag == "Player" ? 'P' : 'E';
+            mark(c, c.GetComponentInParent<PlayerInput>() != null || c.gameObject.tag == "Player" ? 'P' : 'E');
         }
-        for (int y = (int)Math.Floor(y0) + r; y >= (int)Math.Floor(y0) - r; y--)
+        int left = (int)Math.Floor(x0) - r, top = (int)Math.Floor(y0) + r;
+        for (int y = top; y >= top - 2 * r; y--)
         {
             System.Text.StringBuilder row = new System.Text.StringBuilder(string.Format("{0,5} ", y));
-            for (int x = (int)Math.Floor(x0) - r; x <= (int)Math.Floor(x0) + r; x++)
+            for (int x = left; x <= left + 2 * r; x++)
             {
                 Pathfinding.GraphNode node = AstarPath.active.GetNearest(new Vector3(x + 0.5f, y + 0.5f, 0f)).node;
                 row.Append(marks.TryGetValue((x, y), out char m) ? m : node != null && node.Walkable ? '.' : '#');
             }
             Console.WriteLine(row);
         }
-        Console.WriteLine("      x from " + ((int)Math.Floor(x0) - r) + " to " + ((int)Math.Floor(x0) + r));
+        Console.WriteLine("      x from " + left + " to " + (left + 2 * r));
     }
 
     private static void click(string name)

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The equipment a character can change on the inventory screen: the items it wears that can be
-/// taken off, then the base's items no one wears that it can equip (Equipment.CanEquip). Each entry
-/// receives the character and its item.
+/// taken off, then the items of the base and of the squad's objective under way that no one wears
+/// and it can equip (Equipment.CanEquip). Each entry receives the character and its item.
 /// </summary>
 public class CharacterInventoryGrid : ItemGrid, ICharacter
 {
@@ -18,7 +18,8 @@ public class CharacterInventoryGrid : ItemGrid, ICharacter
         if (GameState.BaseInventory != null)
         {
             IEnumerable<Character> wearers = GameState.BaseInventory.Team.Concat(GameState.Team ?? new List<Character>());
-            items.AddRange(GameState.BaseInventory.Equipment.Where(e => e != null && !wearers.Any(c => c.HasEquipment(e)) && e.CanEquip(character)));
+            IEnumerable<IEquipment> stock = GameState.CurrentObjective != null ? GameState.BaseInventory.Equipment.Concat(GameState.CurrentObjective.Inventory.Equipment) : GameState.BaseInventory.Equipment;
+            items.AddRange(stock.Where(e => e != null && !wearers.Any(c => c.HasEquipment(e)) && e.CanEquip(character)));
         }
 
         foreach (IEquipment item in items)

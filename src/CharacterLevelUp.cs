@@ -30,7 +30,7 @@ public class CharacterLevelUp : MonoBehaviour, ICharacter
 
     private int pointsLeft
     {
-        get { return GameSettings.SkillPointsLevelUp - pointsSpent; }
+        get { return character != null && character.IsLevelUp ? GameSettings.SkillPointsLevelUp - pointsSpent : 0; }
     }
 
     void Awake()

@@ -168,6 +168,17 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The Toggle Debug action switches debug mode on and off.
+    /// </summary>
+    private void Update()
+    {
+        if (InputConsolidated.IsButtonDown(GameActions.ToggleDebug, InputConsolidated.InputLayer.Game, false))
+        {
+            debugMode = !debugMode;
+        }
+    }
+
+    /// <summary>
     /// A new game goes to the prologue when the player chose it, else to the base; a saved game
     /// goes to the base.
     /// </summary>

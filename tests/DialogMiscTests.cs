@@ -138,6 +138,22 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
+    public void EachFollowerIsSentToItsOwnFreeCellInAFileBehindADiagonalMove()
+    {
+        List<Character> squad = arenaSquad();
+        GameState.FollowLeader = squad[0];
+        GameState.FollowModeEnabled = true;
+        List<MoveToLocationEvent> moves = Record<MoveToLocationEvent>(cleanup);
+
+        Events.instance.Raise(new MoveToLocationEvent { Character = squad[0], Location = new Vector3(5.5f, 5.5f, 0f), Speed = Settings.MovementSpeed });
+        Host.Frames(120);
+
+        Assert.Equal(new[] { new Vector3(4.5f, 4.5f, 0f), new Vector3(3.5f, 3.5f, 0f) }, moves.Where(m => m.Character != squad[0]).Select(m => m.Location));
+        Assert.Equal(3, squad.Select(c => c.Position).Distinct().Count());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void J24_TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
     {
         List<MinimapReadyEvent> ready = Record<MinimapReadyEvent>(cleanup);

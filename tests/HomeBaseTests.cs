@@ -60,6 +60,28 @@ public class HomeBaseTests
     }
 
     [Fact]
+    public void TheToggleDebugActionShowsTheDebugOverlayAndOpensTheDebugKeys()
+    {
+        newGame(false);
+        loadBase();
+        GameObject overlay = Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/Overlay"));
+        int credits = GameState.BaseInventory.Credits;
+        Host.Press(GameActions.DebugGetCredits);
+        Host.Frames(2);
+        Assert.Equal(credits, GameState.BaseInventory.Credits);
+
+        Host.Press(GameActions.ToggleDebug);
+        Host.Frames(2);
+        Host.Press(GameActions.DebugGetCredits);
+        Host.Frames(2);
+
+        Assert.True(GameManager.DebugMode);
+        Assert.True(overlay.transform.Find("Debug/Display").gameObject.activeSelf);
+        Assert.Equal(credits + 1000, GameState.BaseInventory.Credits);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void BackFromAMissionTheAreaMapCompletesIt()
     {
         newGame(false);

@@ -59,7 +59,8 @@ public class LevelUpEquipmentTests
         Character character = GameState.Team.First(c => ((Weapon)c.Weapon).Class != Weapon.ClassType.SMG);
         EquipmentAsset ammo = AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Item && a.AmmoType == character.Weapon.AmmoType);
         IEquipment rounds = Utils.CreateEquipmentInstance(ammo, character.Gender);
-        GameState.BaseInventory.Equipment.Add(rounds);
+        // Bought at the merchant while the objective is under way: it goes with the squad, not to the base.
+        GameState.CurrentObjective.Inventory.Equipment.Add(rounds);
         int attackBefore = character.GetTotalStatValue(PlayerStat.Type.Attack);
         GameObject sheet = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "CharacterScreens"));
         Host.Frames(2);
@@ -123,6 +124,20 @@ public class LevelUpEquipmentTests
         Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Reaction, Value = reaction + GameSettings.SkillPointsLevelUp });
         Events.instance.Raise(new ClickStatPointEvent { Type = PlayerStat.Type.Speed, Value = character.GetStatValue(PlayerStat.Type.Speed) + 1 });
         Assert.Equal(0, raised.OfType<ChangeStatPointEvent>().Single().PointsLeft);
+    }
+
+    [Fact]
+    public void ACharacterNotDueALevelHasNoPointsLeft()
+    {
+        Character character = GameState.Team[0];
+        Assert.False(character.IsLevelUp);
+        Listen<ChangeStatPointEvent>(raised);
+
+        CharacterLevelUp levelUp = levelUpWidget(character);
+        Host.Frames(2);
+
+        Assert.Equal(0, raised.OfType<ChangeStatPointEvent>().Single().PointsLeft);
+        Assert.Equal("0", levelUp.transform.Find("PointsLeft/Text").GetComponent<TextMeshProUGUI>().text);
     }
 
     [Fact]

@@ -36,10 +36,10 @@ public static class Scenes
         // spawn spots and camera route, the battle managers and TurretDemo; its camera.
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
         // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
-        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD and the dialog
-        // window with the confirm modal.
+        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD, the dialog
+        // window, and the arena's menu with the confirm modal.
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
-        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
     };
 
     public static void Build(string sceneName)

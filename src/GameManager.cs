@@ -30,6 +30,8 @@ public class GameManager : MonoBehaviour
 
     private static readonly List<Action> unPauseEvents = new List<Action>();
 
+    private LaunchObjectiveEvent objectiveLaunched;
+
     public static bool IsPaused { get; private set; }
 
     public static bool CanAcceptInput
@@ -140,6 +142,7 @@ public class GameManager : MonoBehaviour
         Events.instance.AddListener<HideMenuEvent>(onHideMenu);
         Events.instance.AddListener<ShowCreditsEvent>(onShowCredits);
         Events.instance.AddListener<OpenBugReportEvent>(onOpenBugReport);
+        Events.instance.AddListener<LaunchObjectiveEvent>(onLaunchObjective);
     }
 
     private void OnDisable()
@@ -154,6 +157,7 @@ public class GameManager : MonoBehaviour
         Events.instance.RemoveListener<HideMenuEvent>(onHideMenu);
         Events.instance.RemoveListener<ShowCreditsEvent>(onShowCredits);
         Events.instance.RemoveListener<OpenBugReportEvent>(onOpenBugReport);
+        Events.instance.RemoveListener<LaunchObjectiveEvent>(onLaunchObjective);
     }
 
     /// <summary>
@@ -187,8 +191,13 @@ public class GameManager : MonoBehaviour
         StartCoroutine(AssetFinder.LoadSerializedAssets());
     }
 
+    /// <summary>
+    /// A scene the game asks for ends a retry: the retried mission is left, or launched again from
+    /// its loadout.
+    /// </summary>
     private void onLoadScene(LoadSceneEvent e)
     {
+        GameState.instance.IsRetry = false;
         loadScene(e.Name);
     }
 
@@ -197,6 +206,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private void onRetryMission(RetryMissionEvent e)
     {
+        GameState.instance.IsRetry = true;
         loadScene(e.Mission != null && e.Mission.IsTutorial ? GameSettings.TutorialScene : GameSettings.ArenaScene);
     }
 
@@ -223,6 +233,11 @@ public class GameManager : MonoBehaviour
         }
         IsPaused = true;
         menu.gameObject.SetActive(true);
+        if (objectiveLaunched != null)
+        {
+            menu.SendMessage("onLaunchObjective", objectiveLaunched);
+            objectiveLaunched = null;
+        }
         Events.instance.Raise(new ShowScreenEvent<MainMenu.Screen> { Screen = e.Screen, Character = e.Character });
     }
 
@@ -245,6 +260,15 @@ public class GameManager : MonoBehaviour
     private void onOpenBugReport(OpenBugReportEvent e)
     {
         Application.OpenURL(GameState.instance.GetSetting(WebSettings.bug_report_link, GameSettings.community_url));
+    }
+
+    /// <summary>
+    /// The menu, closed, does not hear a launch: it is told when it opens next, so that its tabs follow
+    /// the objective.
+    /// </summary>
+    private void onLaunchObjective(LaunchObjectiveEvent e)
+    {
+        objectiveLaunched = e;
     }
 
     private void onShowCredits(ShowCreditsEvent e)

@@ -109,7 +109,10 @@ public class GameState : MonoBehaviour
         return AssetFinder.AllCharacterClasses.Where(c => c.Class != Character.ClassType.None && !c.Locked);
     }
 
-    public bool IsRetry { get; private set; }
+    /// <summary>
+    /// Set when a retry of the mission is confirmed, until the game asks for another scene.
+    /// </summary>
+    public bool IsRetry { get; set; }
 
     public bool DoTutorial
     {

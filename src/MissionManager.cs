@@ -122,7 +122,9 @@ public abstract class MissionManager : MonoBehaviour, IMission
         {
             Events.instance.Raise(new ScanPathfindingEvent());
         }
-        // The level is built: the scene's listeners (the minimap) start.
+        // The level is built: the loading screen (a retry's) clears and the scene's listeners (the
+        // minimap) start.
+        Events.instance.Raise(new ClearLoadingEvent());
         Events.instance.Raise(new SceneStartEvent());
 
         StartMonitoring();

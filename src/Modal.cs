@@ -36,6 +36,15 @@ public class Modal : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A modal starts hidden once its Awake has found what lies under it; a subclass with a Start of
+    /// its own keeps its modal as the layout left it.
+    /// </summary>
+    private void Start()
+    {
+        modalVisible = false;
+    }
+
     protected virtual void OnEnable()
     {
     }

@@ -23,7 +23,7 @@ public class DialogMiscTests : IDisposable
     {
         { GameSettings.StartScene, new[] { "Scenes/Start/GameManager", "Scenes/Start/AchievementsManager", "Scenes/Start/Overlay" } },
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
-        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
         { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
     };

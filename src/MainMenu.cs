@@ -260,6 +260,8 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 			// Clearing the cache forces getScreens to re-read the scene and objective.
 			_screens = null;
 			panels = new Dictionary<Screen, UIPanel>();
+			// The new panels hold no open screen, so the screen asked for next is shown anew.
+			open = Screen.None;
 			buttonParent.ClearChildren();
 			buttons = new Dictionary<Screen, ButtonUI>();
 			var screens = getScreens();

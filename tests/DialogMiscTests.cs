@@ -172,6 +172,34 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
+    public void J24_TheMapModalStartsClosedAndItsCloseButtonClosesIt()
+    {
+        loadArena();
+        GameObject modal = find("Minimaps").transform.Find("Map UI/Map Modal/Modal").gameObject;
+        Assert.False(modal.activeSelf);
+
+        Click(find("Minimaps").transform.Find("Map UI/Minimap").gameObject);
+        Assert.True(modal.activeSelf);
+        Click(modal.transform.Find("Close").gameObject);
+        Assert.False(modal.activeSelf);
+    }
+
+    [Fact]
+    public void J21_TheTutorialArenasMenuHasTheTutorialsTabsAndShowsItsMission()
+    {
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
+        Host.Frames(600);
+
+        Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Mission });
+        Host.Frames(5);
+        Transform menu = find("MainMenu").transform;
+        Assert.Equal(new[] { "Mission", "Help", "Settings", "Gameplay", "Saves", "Enemies" }, menu.Find("Tabs").Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
+        Assert.Equal(GameState.CurrentMission.ScenarioName, menu.Find("Mission/Scenario").GetComponent<TextMeshProUGUI>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void J25_AchievementsAreSetAndStatsKeptFromTheGamesEvents()
     {
         boot();

@@ -60,6 +60,35 @@ public class HomeBaseTests
     }
 
     [Fact]
+    public void TheMenuOpenedBeforeSettingOutShowsTheObjectivesTabsAfterItAndItsGoalArea()
+    {
+        newGame(false);
+        GameObject menu = null;
+        Host.SceneBuilder = name =>
+        {
+            canvas = Object.Instantiate(Resources.Load<GameObject>("Scenes/Base/Canvas"));
+            menu = Object.Instantiate(Resources.Load<GameObject>("Scenes/Base/Menu"));
+        };
+        SceneManager.LoadScene(GameSettings.BaseScene);
+        Host.Frames(2);
+        Transform tabs = menu.transform.Find("MainMenu/Tabs");
+
+        Click(menu.transform.Find("SavesButton").gameObject);
+        Host.Frames(5);
+        Assert.Equal(new[] { "Menu", "Settings", "Gameplay", "Saves" }, tabs.Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
+        Click(menu.transform.Find("MainMenu/CloseMenu").gameObject);
+
+        Objective objective = launchFirstObjective();
+        Click(menu.transform.Find("SavesButton").gameObject);
+        Host.Frames(10);
+        Assert.Equal(new[] { "Objective", "Settings", "Gameplay", "Saves", "Enemies" }, tabs.Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
+        Click(tabs.GetChild(0).gameObject);
+        Host.Frames(5);
+        Assert.Equal(objective.GoalMapArea.Name, menu.transform.Find("MainMenu/Objective/Area").GetComponent<TextMeshProUGUI>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void BackFromAMissionTheAreaMapCompletesIt()
     {
         newGame(false);

@@ -24,7 +24,7 @@ public class MissionEndTests
         {
             if (name == GameSettings.ArenaScene)
             {
-                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd" })
+                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd", "Scenes/Arena/Menu" })
                 {
                     Object.Instantiate(Resources.Load<GameObject>(path));
                 }
@@ -95,6 +95,54 @@ public class MissionEndTests
         Assert.Equal(Objective.Status.Completed, objective.ObjectiveStatus);
         Assert.Equal(credits + objective.StartBonus + objective.CompleteBonus, GameState.BaseInventory.Credits);
         Assert.Null(GameState.CurrentObjective);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheArenasMenuShowsTheMissionTheSettingsAndTheSaveSlots()
+    {
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Mission });
+        Host.Frames(10);
+
+        Transform menu = root<MainMenu>();
+        List<Transform> tabs = menu.Find("Tabs").Cast<Transform>().ToList();
+        Assert.Equal(new[] { "Mission", "Team", "Help", "Settings", "Gameplay", "Saves", "Enemies" }, tabs.Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
+        Assert.Equal("Test Mission", menu.Find("Mission/Name").GetComponent<TextMeshProUGUI>().text);
+
+        Click(tabs[3].gameObject);
+        Host.Frames(10);
+        Assert.True(menu.Find("Settings").gameObject.activeSelf);
+        Assert.Equal(Settings.DoScreenshake, menu.Find("Settings/Screenshake").GetComponent<UnityEngine.UI.Toggle>().isOn);
+
+        Click(tabs[5].gameObject);
+        Host.Frames(10);
+        Assert.Equal(GameState.instance.SaveSlots.Length, menu.Find("Saves/Slots").childCount);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RestartAsksFirstThenLoadsTheArenaAgainWithTheSameSeed()
+    {
+        Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/LoadingModal"));
+        Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Easy });
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        Vector2? entry = Object.FindObjectOfType<ProceduralManager>().RoomMap.GetRoom(Room.Type.Entry).MapCoordinate;
+        Click(root<BattleSummaryModal>().Find("Exits/Abort").gameObject);
+        Host.Frames(5);
+
+        GameObject summary = root<BattleSummaryModal>().gameObject;
+        Click(summary.transform.Find("Summary/Restart").gameObject);
+        Transform confirm = root<ConfirmModal>();
+        Assert.Equal("Are you sure you want to restart the mission? All progress will be lost.", confirm.Find("Modal/Message").GetComponent<TextMeshProUGUI>().text);
+        Click(confirm.Find("Modal/OK").gameObject);
+        Assert.True(GameState.instance.IsRetry);
+        Host.Frames(20);
+
+        Assert.True(summary == null);
+        Assert.Same(mission, GameState.CurrentMission);
+        Assert.Equal(entry, Object.FindObjectOfType<ProceduralManager>().RoomMap.GetRoom(Room.Type.Entry).MapCoordinate);
+        Assert.False(root<LoadingModal>().Find("Loading").gameObject.activeSelf);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -23,7 +23,7 @@ public class DialogMiscTests : IDisposable
     {
         { GameSettings.StartScene, new[] { "Scenes/Start/GameManager", "Scenes/Start/AchievementsManager", "Scenes/Start/Overlay" } },
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
-        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
         { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
     };
@@ -184,6 +184,34 @@ public class DialogMiscTests : IDisposable
         float first = Screen.height < 1080 ? 1f : Screen.height == 1080 ? 2f : 3f;
         Assert.Equal(Screen.height / (first * 32) * 0.5f, main.orthographicSize, 3);
         Assert.NotEqual(before, main.orthographicSize);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void J24_TheMapModalStartsClosedAndItsCloseButtonClosesIt()
+    {
+        loadArena();
+        GameObject modal = find("Minimaps").transform.Find("Map UI/Map Modal/Modal").gameObject;
+        Assert.False(modal.activeSelf);
+
+        Click(find("Minimaps").transform.Find("Map UI/Minimap").gameObject);
+        Assert.True(modal.activeSelf);
+        Click(modal.transform.Find("Close").gameObject);
+        Assert.False(modal.activeSelf);
+    }
+
+    [Fact]
+    public void J21_TheTutorialArenasMenuHasTheTutorialsTabsAndShowsItsMission()
+    {
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
+        Host.Frames(600);
+
+        Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Mission });
+        Host.Frames(5);
+        Transform menu = find("MainMenu").transform;
+        Assert.Equal(new[] { "Mission", "Help", "Settings", "Gameplay", "Saves", "Enemies" }, menu.Find("Tabs").Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
+        Assert.Equal(GameState.CurrentMission.ScenarioName, menu.Find("Mission/Scenario").GetComponent<TextMeshProUGUI>().text);
         Assert.Empty(Host.Exceptions);
     }
 

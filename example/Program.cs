@@ -329,13 +329,24 @@ public static class Program
     }
 
     /// <summary>
-    /// The texts of the active text components, with the state of the active toggles and sliders.
+    /// The texts of the active text components, with the state of the active toggles and sliders,
+    /// and each row of coloured icons (health dots, pips, cards) as its colours in order. What a
+    /// canvas group makes transparent is not shown.
     /// </summary>
     private static void printScreen()
     {
         Console.WriteLine("----- screen: " + SceneManager.GetActiveScene().name + " -----");
         foreach (GameObject go in activeObjects())
         {
+            if (transparent(go.transform))
+            {
+                continue;
+            }
+            string icons = iconRow(go.transform);
+            if (icons != null)
+            {
+                Console.WriteLine("  " + owner(go.transform) + path(go.transform) + ": " + icons);
+            }
             foreach (Component c in go.GetComponents<Component>())
             {
                 string shown = null;
@@ -361,10 +372,84 @@ public static class Program
                 }
                 if (shown != null)
                 {
-                    Console.WriteLine("  " + path(go.transform) + ": " + shown.Trim().Replace("\n", "\n      "));
+                    Console.WriteLine("  " + owner(go.transform) + path(go.transform) + ": " + shown.Trim().Replace("\n", "\n      "));
                 }
             }
         }
         Console.WriteLine("-----");
+    }
+
+    /// <summary>
+    /// "[NAME X,Y] " for what is shown over a character in the arena (its root is the character's
+    /// object), else nothing.
+    /// </summary>
+    private static string owner(Transform t)
+    {
+        Transform root = t.root;
+        Character c = ArenaManager.GetTeam("Player").Concat(ArenaManager.GetEnemies("Player")).FirstOrDefault(x => x.Object == root.gameObject);
+        return c == null ? "" : string.Format(System.Globalization.CultureInfo.InvariantCulture, "[{0} {1:0.#},{2:0.#}] ", c.Name, root.position.x, root.position.y);
+    }
+
+    private static bool transparent(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// The children of t that show only a coloured image (not the default white), as runs of the
+    /// same colour: "3 GreenBright, 2 Gray2". A colour is named after the game's palette
+    /// (GameColors) where it is one of it; an image whose colour is tweening is "blinking".
+    /// </summary>
+    private static string iconRow(Transform t)
+    {
+        List<string> colours = new List<string>();
+        foreach (Transform child in t)
+        {
+            Image image = child.GetComponent<Image>();
+            if (!child.gameObject.activeInHierarchy || transparent(child) || image == null || !image.enabled || child.childCount > 0 || image.color == Color.white)
+            {
+                continue;
+            }
+            colours.Add(DG.Tweening.DOTween.IsTweening(image) ? "blinking" : colourName(image.color));
+        }
+        if (colours.Count == 0)
+        {
+            return null;
+        }
+        List<string> runs = new List<string>();
+        for (int i = 0, n; i < colours.Count; i += n)
+        {
+            for (n = 1; i + n < colours.Count && colours[i + n] == colours[i]; n++)
+            {
+            }
+            runs.Add(n + " " + colours[i]);
+        }
+        return string.Join(", ", runs);
+    }
+
+    private static string colourName(Color c)
+    {
+        string hex = rgba(c);
+        foreach (System.Reflection.FieldInfo f in typeof(GameColors).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+        {
+            if (f.FieldType == typeof(Color) && rgba((Color)f.GetValue(null)) == hex)
+            {
+                return f.Name;
+            }
+        }
+        return "#" + hex;
+    }
+
+    private static string rgba(Color c)
+    {
+        return string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => Mathf.RoundToInt(Mathf.Clamp01(v) * 255).ToString("X2")));
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Tracks what lies under the cursor each frame: the colliders hit there, the pathfinding node
-/// nearest to it and its board position, and whether the cursor is moving.
+/// nearest to it and its board position, and whether the cursor is moving. The area marker goes
+/// where an area attack is shown.
 /// </summary>
 public class CursorDisplay : MonoBehaviour
 {
@@ -34,7 +35,30 @@ public class CursorDisplay : MonoBehaviour
     /// </summary>
     public static Vector3 CurrentBoardPosition { get; private set; }
 
+    [SerializeField]
+    private AreaSelectionUI areaSelection;
+
     private Vector3 lastMousePosition;
+
+    private void OnEnable()
+    {
+        GameEvents.Events.instance.AddListener<GameEvents.AreaAttackDisplayEvent>(onAreaAttackDisplay);
+    }
+
+    private void OnDisable()
+    {
+        GameEvents.Events.instance.RemoveListener<GameEvents.AreaAttackDisplayEvent>(onAreaAttackDisplay);
+    }
+
+    private void onAreaAttackDisplay(GameEvents.AreaAttackDisplayEvent e)
+    {
+        if (areaSelection)
+        {
+            areaSelection.transform.position = e.Location;
+            areaSelection.gameObject.SetActive(true);
+            areaSelection.ShowUI();
+        }
+    }
 
     private void Update()
     {

@@ -71,4 +71,12 @@ public class DisplayItemUI : MonoBehaviour
     {
         SetDisplayItem(reward);
     }
+
+    /// <summary>
+    /// A status effect on a character (a row of the context panel's buffs grid).
+    /// </summary>
+    public void SetUsableItem(IUsable usable)
+    {
+        SetDisplayItem(usable as IDisplay);
+    }
 }

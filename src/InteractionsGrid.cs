@@ -143,6 +143,8 @@ public class InteractionsGrid : ItemGrid
         {
             interactionIndexes = new Dictionary<Interaction, int>();
         }
+        buttons.Clear();
+        interactionIndexes.Clear();
         
         // Skill buttons are added before the standard interactions, so they come first in the
         // cycling order.
@@ -181,8 +183,7 @@ public class InteractionsGrid : ItemGrid
             button.SendMessage("SetCharacter", character);
         }
         buttons.Add(button.GetComponent<ActionButton>());
-        // Dictionary.Add throws on a repeated key, so two assets of the same type, or a rebuild
-        // that keeps old entries, would fail here.
+        // Dictionary.Add throws on a repeated key, so two assets of the same type would fail here.
         interactionIndexes.Add(interaction.Type, button.transform.GetSiblingIndex());
     }
 

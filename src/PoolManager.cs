@@ -12,7 +12,8 @@ public class PoolManager : MonoBehaviour
     public enum Object
     {
         None,
-        SelectionOutline
+        SelectionOutline,
+        InteractionButton
     }
 
     [Serializable]

@@ -41,6 +41,21 @@ namespace DG.Tweening
             }
             return count;
         }
+
+        /// <summary>
+        /// Whether a tween whose id or target is targetOrId is running.
+        /// </summary>
+        public static bool IsTweening(object targetOrId)
+        {
+            foreach (Tween tween in TweenManager.Running())
+            {
+                if (targetOrId != null && (Equals(tween.id, targetOrId) || Equals(tween.target, targetOrId)))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     internal static class Lerp

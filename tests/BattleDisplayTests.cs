@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameEvents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static TestEnvironment;
+
+/// <summary>
+/// What the battle shows, through the layouts: the context panels over the characters, the turn
+/// cards and the HUD's Player canvas and target cards, for a member of the new game's squad and a
+/// raider gunner placed by ArenaManager.CreateCharacter on a 12x12 grid.
+/// </summary>
+public class BattleDisplayTests : IDisposable
+{
+    public BattleDisplayTests()
+    {
+        TestEnvironment.Init();
+        Host.Reset();
+        // The arena scene: the characters hand themselves to their panels only there.
+        Host.SceneBuilder = null;
+        UnityEngine.SceneManagement.SceneManager.LoadScene(GameSettings.ArenaScene);
+        Host.Frames(1);
+        AlertLevelManager.currentLevel = AlertLevel.None;
+        UnityEngine.Random.InitState(7);
+
+        Grid12();
+
+        new GameObject("Game State").AddComponent<GameState>();
+        GameState.instance.NewGame(0);
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        new GameObject("Board Manager").AddComponent<BoardManager>();
+        new GameObject("Pool Manager").AddComponent<PoolManager>();
+    }
+
+    public void Dispose()
+    {
+        GameState.CurrentMission = null;
+        Host.Reset();
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        Host.Reset();
+    }
+
+    private static List<Image> shown(Transform row)
+    {
+        return row.Cast<Transform>()
+            .Where(t => t.GetComponent<CanvasGroup>() == null || t.GetComponent<CanvasGroup>().alpha > 0f)
+            .Select(t => t.GetComponent<Image>()).ToList();
+    }
+
+    // J12: on the squad member's turn its panel shows its health, ammo and moves, the target's panel
+    // its hit chance and the damage the shot would do, the turn card its health, the HUD its weapon
+    // slot (swapped by the Switch Weapon key) and a card for the target.
+    [Fact]
+    public void SquadMembersTurnShowsItsStatsTheTargetsAndTheSlots()
+    {
+        GameObject hud = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/HUD"));
+        Character player = ArenaManager.CreateCharacter(GameState.Team.First(),
+            new Vector3(2.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
+        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
+        ArenaManager.CreateCharacter(gunner, new Vector3(5.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
+        ArenaManager.AddPod(new List<Character> { gunner });
+        player.Stats.SetStatValue(PlayerStat.Type.Health, player.HealthMax - 2);
+
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
+        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Host.Frames(5);
+
+        Transform context = player.Object.transform.Find("Context");
+        Assert.Equal(1f, context.GetComponent<CanvasGroup>().alpha);
+        List<Image> dots = shown(context.Find("Health"));
+        Assert.Equal(player.HealthMax, dots.Count);
+        Assert.Equal(player.Health, dots.Count(d => d.color == GameColors.HealthDotFull));
+        Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count);
+
+        // A reload (one move) refreshes the panel: every round ready, one of two moves left.
+        player.Weapon.AmmoLeft = 0;
+        InteractionAsset reload = ScriptableObject.CreateInstance<InteractionAsset>();
+        reload.Type = Interaction.Reload;
+        reload.ExecuteAction();
+        for (int i = 0; i < 300 && !(player.MovesLeft == 1 && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Host.Frames(5);
+        Assert.Equal(player.Weapon.AmmoCount, player.Weapon.AmmoLeft);
+        Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count(p => p.color != GameColors.disabledColor));
+        List<Image> moves = shown(context.Find("Moves"));
+        Assert.Equal(new[] { true, false }, moves.Select(p => p.color != GameColors.disabledColor));
+
+        Transform target = gunner.Object.transform.Find("Context");
+        int chance = new HitChance { Attacker = player, Defender = gunner }.ChanceToHit;
+        Assert.True(chance > 0);
+        Assert.Equal(chance + "%", target.Find("Hit/Value").GetComponent<TextMeshProUGUI>().text);
+        List<Image> targetDots = shown(target.Find("Health"));
+        int blinking = targetDots.Count(d => DG.Tweening.DOTween.IsTweening(d));
+        Assert.InRange(blinking, 1, gunner.Health);
+        Assert.Equal(gunner.Health, blinking + targetDots.Count(d => d.color == GameColors.HealthDotFull && !DG.Tweening.DOTween.IsTweening(d)));
+
+        Assert.Contains(hud.transform.Find("Queue").GetComponentsInChildren<Slider>(), s => (int)s.value == player.Health && (int)s.maxValue == player.HealthMax);
+        Image card = shown(hud.transform.Find("Targets")).Count == 1 ? hud.transform.Find("Targets").GetChild(0).Find("Icon").GetComponent<Image>() : null;
+        Assert.Equal(chance >= 65 ? GameColors.Yellow : GameColors.Red, card.color);
+
+        Transform primary = hud.transform.Find("Player/Primary"), secondary = hud.transform.Find("Player/Secondary");
+        Func<Transform, Transform> weapon = slot => slot.Cast<Transform>().First(t => t.GetComponent<AmmoGrid>() != null);
+        Assert.Equal(1f, weapon(primary).GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(player.Weapon.AmmoCount, shown(weapon(primary).Find("Ammo")).Count);
+        GameState.CurrentMission = new Mission();
+        Host.Press("Switch Weapon");
+        Host.Frames(2);
+        Assert.Equal(0f, weapon(primary).GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(1f, weapon(secondary).GetComponent<CanvasGroup>().alpha);
+        Assert.Empty(Host.Exceptions);
+    }
+}
+
+

@@ -118,6 +118,43 @@ public class BattleDisplayTests : IDisposable
         Assert.Equal(1f, weapon(secondary).GetComponent<CanvasGroup>().alpha);
         Assert.Empty(Host.Exceptions);
     }
+
+    // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
+    // puts the arena's area marker there, showing the hit chance; a click on it chooses the attack.
+    [Fact]
+    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance()
+    {
+        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Arena").transform.Find("Cursor").gameObject);
+        Character player = ArenaManager.CreateCharacter(GameState.Team.First(),
+            new Vector3(2.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
+        player.ReplaceItem(Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.ID == "cannon-t1"), player.Gender), (IEquipment)player.Weapon);
+        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
+        ArenaManager.CreateCharacter(gunner, new Vector3(6.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
+        ArenaManager.AddPod(new List<Character> { gunner });
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
+        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        List<ChooseAttackEvent> chosen = new List<ChooseAttackEvent>();
+        Events.EventDelegate<ChooseAttackEvent> listener = e => chosen.Add(e);
+        Events.instance.AddListener(listener);
+        player.IsSelectingArea = true;
+
+        Vector3 location = new Vector3(6.5f, 3.5f, 0f);
+        Events.instance.Raise(new AreaAttackDisplayEvent { Character = player, Location = location });
+        Host.Frames(2);
+
+        Transform marker = cursor.transform.Find("Area Selection");
+        Assert.True(marker.gameObject.activeInHierarchy);
+        Assert.Equal(location, marker.position);
+        int chance = new HitChance { Attacker = player, DefendLocation = location }.ChanceToHit;
+        Assert.True(chance > 0);
+        Assert.Equal(chance + "%", marker.Find("Context/Value").GetComponent<TextMeshProUGUI>().text);
+        Click(marker.gameObject);
+        Events.instance.RemoveListener(listener);
+        Assert.Equal(location, Assert.Single(chosen).TargetLocation);
+        Assert.Empty(Host.Exceptions);
+    }
 }
-
-

@@ -79,8 +79,11 @@ public class BattleDisplayTests : IDisposable
         Assert.Equal(player.Health, dots.Count(d => d.color == GameColors.HealthDotFull));
         Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count);
 
-        // A reload (one move) refreshes the panel: every round ready, one of two moves left.
+        // A reload (one move) refreshes the panel: every round ready, one of two moves left, and a
+        // row for the status effect taken meanwhile.
         player.Weapon.AmmoLeft = 0;
+        CharacterStatus poison = new CharacterStatus { Asset = AssetFinder.AllStatusEffects.First(a => a.Status == CharacterStatus.Effect.Poisoned) };
+        player.ApplyStatusEffect(poison);
         InteractionAsset reload = ScriptableObject.CreateInstance<InteractionAsset>();
         reload.Type = Interaction.Reload;
         reload.ExecuteAction();
@@ -93,6 +96,7 @@ public class BattleDisplayTests : IDisposable
         Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count(p => p.color != GameColors.disabledColor));
         List<Image> moves = shown(context.Find("Moves"));
         Assert.Equal(new[] { true, false }, moves.Select(p => p.color != GameColors.disabledColor));
+        Assert.Equal(poison.NameDisplay, Assert.Single(context.Find("Buffs").Cast<Transform>()).Find("Name").GetComponent<TextMeshProUGUI>().text);
 
         Transform target = gunner.Object.transform.Find("Context");
         int chance = new HitChance { Attacker = player, Defender = gunner }.ChanceToHit;

@@ -31,6 +31,11 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     private static readonly List<Character> roundQueue = new List<Character>();
 
+    /// <summary>
+    /// The shots and blasts whose hits were worked out when they landed, until their damage comes.
+    /// </summary>
+    private readonly HashSet<DamageEvent> landedShots = new HashSet<DamageEvent>();
+
     public static Character CurrentAttacker { get; private set; }
 
     public static bool InBattle { get; private set; }
@@ -134,6 +139,7 @@ public class BattleManager : MonoBehaviour
         Events.instance.AddListener<ChooseEndTurnEvent>(onChooseEndTurn);
         Events.instance.AddListener<DeferTurnEvent>(onDeferTurn);
         Events.instance.AddListener<DamageEvent>(onDamage);
+        Events.instance.AddListener<DamageImpactEvent>(onDamageImpact);
         Events.instance.AddListener<ReloadEvent>(onReload);
         Events.instance.AddListener<MoveWaypointReachedEvent>(onMoveWaypointReached);
         Events.instance.AddListener<ClearFogEvent>(onClearFog);
@@ -150,6 +156,7 @@ public class BattleManager : MonoBehaviour
         Events.instance.RemoveListener<ChooseEndTurnEvent>(onChooseEndTurn);
         Events.instance.RemoveListener<DeferTurnEvent>(onDeferTurn);
         Events.instance.RemoveListener<DamageEvent>(onDamage);
+        Events.instance.RemoveListener<DamageImpactEvent>(onDamageImpact);
         Events.instance.RemoveListener<ReloadEvent>(onReload);
         Events.instance.RemoveListener<MoveWaypointReachedEvent>(onMoveWaypointReached);
         Events.instance.RemoveListener<ClearFogEvent>(onClearFog);
@@ -544,18 +551,15 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     private void onDamage(DamageEvent e)
     {
-        if (e.Attacker == null || e.Summaries.Count > 0)
+        bool landed = landedShots.Remove(e);
+        if (e.Attacker == null || (!landed && e.Summaries.Count > 0))
         {
             return;
         }
 
-        if (e.Target != null)
+        if (!landed)
         {
-            resolveAttack(e);
-        }
-        else
-        {
-            resolveArea(e);
+            resolve(e);
         }
 
         foreach (IEntity hit in e.Summaries.Keys.ToList())
@@ -574,6 +578,32 @@ public class BattleManager : MonoBehaviour
         }
 
         hearShot(e.Attacker);
+    }
+
+    /// <summary>
+    /// A shot or blast lands before its damage is raised: the hits are worked out at the impact,
+    /// so that the impact's listeners (the blood) see them, and the damage that follows reads
+    /// them.
+    /// </summary>
+    private void onDamageImpact(DamageImpactEvent e)
+    {
+        DamageEvent damage = e.DamageEvent;
+        if (damage.Attacker != null && damage.Summaries.Count == 0 && landedShots.Add(damage))
+        {
+            resolve(damage);
+        }
+    }
+
+    private void resolve(DamageEvent e)
+    {
+        if (e.Target != null)
+        {
+            resolveAttack(e);
+        }
+        else
+        {
+            resolveArea(e);
+        }
     }
 
     private void resolveAttack(DamageEvent e)

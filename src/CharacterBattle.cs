@@ -250,41 +250,72 @@ public class CharacterBattle : MonoBehaviour, ICharacter
             character.IsSelectingArea = false;
             character.WeaponType = EquipmentType.Weapon;
         }
-        else if (target != null && !weapon.AreaEffect)
-        {
-            character.Fire();
-            Events.instance.Raise(new DamageEvent
-            {
-                Attacker = character,
-                Target = target,
-                AttackLocation = character.Position,
-                TargetLocation = target.Position
-            });
-        }
         else
         {
-            // An area weapon fired at a location (or at the target's): the blast lands there when
-            // the shot hits.
+            // The shot flies to the target, or to the location an area weapon is fired at (the
+            // target's when it has one). A shell's blast lands and deals its damage where it
+            // explodes; a single shot deals its damage when it reaches the target.
             Vector3 location = target != null ? target.Position : move.Target;
-            HitChance hitChance = move.HitChance;
             character.Fire();
-            if (Utils.PercentChance(hitChance.ChanceToHit))
+            yield return StartCoroutine(shoot((Weapon)weapon, location));
+            if (target != null && !weapon.AreaEffect)
             {
-                Events.instance.Raise(new DamageEvent
+                DamageEvent damage = new DamageEvent
                 {
-                    Attacker = new AreaDamage { Attacker = character, Weapon = weapon },
+                    Attacker = character,
+                    Target = target,
                     AttackLocation = character.Position,
-                    TargetLocation = location
-                });
-            }
-            else
-            {
-                Debug.LogFormat("{0}'s shot at {1} misses", character.Name, location);
+                    TargetLocation = target.Position
+                };
+                Events.instance.Raise(new DamageImpactEvent { DamageEvent = damage });
+                Events.instance.Raise(damage);
             }
             character.IsSelectingArea = false;
         }
         character.IsFiring = false;
         character.Aiming = false;
+    }
+
+    /// <summary>
+    /// Fires the weapon's shot from the character to the location: the muzzle flash (MaskPrefab)
+    /// beside the ammo (AmmoPrefab: a path, a fan of paths, a beam, or a shell that explodes where
+    /// it lands), and waits for the ammo to get there.
+    /// </summary>
+    private IEnumerator shoot(Weapon weapon, Vector3 location)
+    {
+        Debug.LogFormat("{0} shoots {1} at {2}", character.Name, weapon.AmmoPrefab != null ? weapon.AmmoPrefab.name : "nothing", location);
+        GameObject mask = spawnShot(weapon.MaskPrefab, weapon, location);
+        GameObject ammo = spawnShot(weapon.AmmoPrefab, weapon, location);
+        if (mask != null)
+        {
+            StartCoroutine(mask.GetComponent<IProjectile>().Fire(location, weapon.EmissionDuration));
+        }
+        if (ammo != null)
+        {
+            yield return StartCoroutine(ammo.GetComponent<IProjectile>().Fire(location, weapon.EmissionDuration));
+            Debug.LogFormat("{0}'s shot reaches {1}", character.Name, location);
+        }
+        // A shell destroys itself once its blast has shown; the rest are put away here.
+        Destroy(mask);
+        if (ammo != null && ammo.GetComponent<Projectile>() == null)
+        {
+            Destroy(ammo);
+        }
+    }
+
+    private GameObject spawnShot(GameObject prefab, Weapon weapon, Vector3 location)
+    {
+        if (prefab == null)
+        {
+            return null;
+        }
+        Vector3 direction = location - transform.position;
+        GameObject shot = UIUtils.InstantiatePrefab(prefab, null, transform.position);
+        shot.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg, Vector3.forward);
+        IProjectile projectile = shot.GetComponent<IProjectile>();
+        projectile.SetEquipment(weapon);
+        projectile.SetEntity(character);
+        return shot;
     }
 
     /// <summary>

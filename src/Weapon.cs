@@ -104,4 +104,28 @@ public class Weapon : Equipment, IWeapon
     {
         get { return Asset.ReloadClip; }
     }
+
+    /// <summary>
+    /// The shot drawn from the muzzle to the target (a path, a fan of paths, a beam or a shell).
+    /// </summary>
+    public GameObject AmmoPrefab
+    {
+        get { return Asset.AmmoPrefab; }
+    }
+
+    /// <summary>
+    /// The flash shown at the muzzle while the shot flies.
+    /// </summary>
+    public GameObject MaskPrefab
+    {
+        get { return Asset.MaskPrefab; }
+    }
+
+    /// <summary>
+    /// How long the shot takes to reach the target, in seconds.
+    /// </summary>
+    public float EmissionDuration
+    {
+        get { return Asset.EmissionDuration; }
+    }
 }

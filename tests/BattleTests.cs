@@ -23,6 +23,7 @@ public class BattleTests : IDisposable
     {
         TestEnvironment.Init();
         Host.Reset();
+        AssetFinder.Reset();
         AlertLevelManager.currentLevel = AlertLevel.None;
         UnityEngine.Random.InitState(7);
 

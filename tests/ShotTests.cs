@@ -83,7 +83,8 @@ public class ShotTests : IDisposable
         return impacts;
     }
 
-    // J12: the weapon's shot (its AmmoPrefab) flies to the target; the hit lands with the impact.
+    // J12: the weapon's shot (its AmmoPrefab) flies to the target; the hit lands with the impact,
+    // which leaves blood.
     [Fact]
     public void WeaponShotFliesToTheTargetAndHitsWhenItLands()
     {
@@ -98,6 +99,7 @@ public class ShotTests : IDisposable
         Assert.Equal(new[] { health - 1 }, impacts);
         Assert.Equal(health - 1, gunner.Health);
         Assert.Null(UnityEngine.Object.FindObjectOfType<ProjectilePath>());
+        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
         Assert.Empty(Host.Exceptions);
     }
 

@@ -115,7 +115,15 @@ public class MissionsMapBuilder
                     Position = new Vector2(cell.x + 1, cell.y + 1) * NodeSpacing - gridArea / 2f
                 };
                 mission.RoomSetAsset = mission.Facility != null ? mission.Facility.RoomSet : null;
-                mission.Theme = new Theme { Asset = mission.Facility != null ? mission.Facility.Theme : null };
+                mission.Theme = new Theme
+                {
+                    Asset = mission.Facility != null ? mission.Facility.Theme : null,
+                    Window = new Window
+                    {
+                        RubbleAsset = AssetFinder.AllWindowRubble.FirstOrDefault(),
+                        EffectsAsset = MissionUtils.GetWindowEffect(type, MapArea != null ? MapArea.MapAreaType : MapAreaType.None)
+                    }
+                };
                 mission.LightColor = Color.white;
                 mission.DifficultyLevel = getDifficulty(mission);
                 mission.Asset = AssetFinder.AllMissions.Where(a => a.Difficulty == Mission.Difficulty.None || a.Difficulty == mission.DifficultyLevel).GetRandom();

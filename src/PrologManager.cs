@@ -116,7 +116,7 @@ public class PrologManager : MonoBehaviour
             DifficultyLevel = difficulty,
             Facility = facility,
             RoomSetAsset = facility != null ? facility.RoomSet : null,
-            Theme = new Theme { Asset = facility != null ? facility.Theme : null, Window = new Window() },
+            Theme = new Theme { Asset = facility != null ? facility.Theme : null, Window = new Window { EffectsAsset = MissionUtils.GetWindowEffect(MissionType.Tutorial, MapAreaType.None) } },
             LightColor = Color.white,
             EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome }
         };

@@ -69,6 +69,17 @@ public class ArenaSetupTests
         Assert.True(AstarPath.active.GetNearest(GameState.Team[0].Object.transform.position).node.Walkable);
     }
 
+    // J26: the arena's window shows the mission's view, with fish swimming behind it.
+    [Fact]
+    public void TheArenasWindowSpawnsTheFishOfTheMissionsView()
+    {
+        currentMission(MissionEncounter.Outcome.Eliminate, 3);
+
+        loadArena();
+
+        Assert.InRange(Object.FindObjectsOfType<FishMovement>().Length, 3, 9);
+    }
+
     // ---- the rules ----
 
     [Fact]

@@ -97,7 +97,7 @@ public static class TestEnvironment
         mission.Asset = AssetFinder.AllMissions.First();
         mission.Facility = facility;
         mission.RoomSetAsset = facility.RoomSet;
-        mission.Theme = new Theme { Asset = facility.Theme, Window = new Window() };
+        mission.Theme = new Theme { Asset = facility.Theme, Window = new Window { EffectsAsset = MissionUtils.GetWindowEffect(MissionType.None, MapAreaType.None) } };
         mission.LightColor = Color.white;
         mission.EncounterOutcome = new MissionEncounter.ScriptOutcome { Outcome = outcome };
         mission.EnemyRoomAssets = grouping.Pod.ToList();

@@ -231,7 +231,8 @@ namespace UnityEngine
     {
         [ThreadStatic] private static int depth;
 
-        internal static void Fill(Component c)
+        // A field the layout names as null stays null, as the engine leaves an unassigned reference.
+        internal static void Fill(Component c, ICollection<string> keepNull = null)
         {
             if (depth > 0) return;
             depth++;
@@ -243,7 +244,7 @@ namespace UnityEngine
                     {
                         if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                        if (f.GetValue(c) != null) continue;
+                        if (f.GetValue(c) != null || (keepNull != null && keepNull.Contains(f.Name))) continue;
                         object value = Make(f, c);
                         if (value != null) f.SetValue(c, value);
                     }

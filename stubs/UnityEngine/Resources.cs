@@ -186,7 +186,7 @@ namespace UnityEngine
             List<(Component, JObject)> pending = new List<(Component, JObject)>();
             GameObject root = BuildNode(data, null, pending, fileName);
             foreach ((Component c, JObject fields) in pending) Populate(c, fields, root);
-            foreach ((Component c, JObject _) in pending) Placeholders.Fill(c);
+            foreach ((Component c, JObject fields) in pending) Placeholders.Fill(c, fields.Properties().Where(p => p.Value.Type == JTokenType.Null).Select(p => p.Name).ToList());
             return root;
         }
 

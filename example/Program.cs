@@ -34,7 +34,8 @@ public static class Program
         // The game's assembly is loaded before the prefabs name its classes.
         System.Reflection.Assembly.Load(typeof(GameManager).Assembly.GetName());
         Host.SceneBuilder = Scenes.Build;
-        SceneManager.LoadScene(GameSettings.StartScene);
+        // The first scene is the start scene, unless another is named (a scene no game code loads).
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : GameSettings.StartScene);
         Host.Frames(BootFrames);
         printScreen();
 

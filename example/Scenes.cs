@@ -35,10 +35,14 @@ public static class Scenes
         // The convention demo (no menu leads there; LoadSceneEvent "Convention"): a map with the demo's
         // spawn spots and camera route, the battle managers and TurretDemo; its camera.
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
-        // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
+        // The prologue (PrologManager: the intro cutscene, then the tutorial) and its camera (CameraSizeCutscene); the tutorial arena (its
         // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD and the dialog
         // window with the confirm modal.
-        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
+        // The trailer (no game code loads it: the host starts there when asked, as a trailer build would):
+        // the start scene's managers, a map with the trailer's spawn spots and camera route, the battle
+        // managers and TrailerIntro; its camera.
+        { GameSettings.IntroScene, new[] { "Scenes/Start/GameManager", "Scenes/Intro/Trailer", "Scenes/Arena/Main Camera" } },
+        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog", "Scenes/Prolog/Main Camera" } },
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas" } },
     };
 

@@ -34,8 +34,13 @@ public static class Program
         // The game's assembly is loaded before the prefabs name its classes.
         System.Reflection.Assembly.Load(typeof(GameManager).Assembly.GetName());
         Host.SceneBuilder = Scenes.Build;
-        // The first scene is the start scene, unless another is named (a scene no game code loads).
-        SceneManager.LoadScene(args.Length > 0 ? args[0] : GameSettings.StartScene);
+        // The build's scenes: "static-arena" puts the static arena in place of the procedural one;
+        // the first scene is the start scene, unless another is named (a scene no game code loads).
+        if (args.Contains("static-arena"))
+        {
+            Scenes.UseStaticArena();
+        }
+        SceneManager.LoadScene(args.FirstOrDefault(a => a != "static-arena") ?? GameSettings.StartScene);
         Host.Frames(BootFrames);
         printScreen();
 

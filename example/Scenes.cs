@@ -46,6 +46,16 @@ public static class Scenes
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas" } },
     };
 
+    /// <summary>
+    /// A build whose arena is the static map (SubBattleManager: the room, the rewards, the sub at the
+    /// set-piece spot, the mission's enemies at the enemy spots) in place of the procedural one; like
+    /// the tutorial arena it has no minimap (which reads the procedural map).
+    /// </summary>
+    public static void UseStaticArena()
+    {
+        roots[GameSettings.ArenaScene] = new[] { "Scenes/Arena/Static", "Scenes/Arena/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena/Menu", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd" };
+    }
+
     public static void Build(string sceneName)
     {
         string[] paths;

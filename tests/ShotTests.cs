@@ -10,7 +10,7 @@ using static TestEnvironment;
 /// <summary>
 /// Shots in the arena, on the 12x12 grid of the battle tests: a weapon's shot and a thrown item
 /// fly from the shooter to the target through their projectile prefabs, and the damage comes when
-/// they land. The squad member is a level-0 recruit (revolver) made sure to hit; the raider gunner
+/// they land; the characters' objects draw their layers. The squad member is a level-0 recruit (revolver) made sure to hit; the raider gunner
 /// stands three cells east.
 /// </summary>
 public class ShotTests : IDisposable
@@ -81,6 +81,21 @@ public class ShotTests : IDisposable
         Events.instance.AddListener(onImpact);
         cleanup.Add(() => Events.instance.RemoveListener(onImpact));
         return impacts;
+    }
+
+    // J12: the character's object draws one layer per worn part with sprites, the last in the layer
+    // order first.
+    [Fact]
+    public void CharacterDrawsALayerPerPartWithSprites()
+    {
+        EquipmentType[] order = CharacterUtils.GetCharacterLayerOrder();
+        IEnumerable<string> expected = player.Parts.Where(p => !string.IsNullOrEmpty(p.SpriteID)).Select(p => p.Type).Distinct()
+            .OrderByDescending(t => Array.IndexOf(order, t)).Select(t => t.ToString());
+
+        List<string> layers = player.Object.transform.Find("animators").Cast<Transform>().Select(t => t.name).ToList();
+
+        Assert.NotEmpty(layers);
+        Assert.Equal(expected, layers);
     }
 
     // J12: the weapon's shot (its AmmoPrefab) flies to the target; the hit lands with the impact,

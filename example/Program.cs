@@ -8,8 +8,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Runs the game on the engine stand-in from the start scene and takes the player's actions from
-/// standard input, one a line:
+/// Runs the game on the engine stand-in from the start scene (or the scene named as an argument;
+/// "static-arena" makes the static map the arena) and takes the player's actions from standard
+/// input, one a line:
 ///   click NAME     a pointer click on the active object of that name or whose path (as printed)
 ///                  ends with NAME ("A/B"), else holding a component of that class, else the
 ///                  clickable object showing that text; "NAME#N" takes the N-th match (from 1)

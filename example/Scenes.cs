@@ -35,12 +35,26 @@ public static class Scenes
         // The convention demo (no menu leads there; LoadSceneEvent "Convention"): a map with the demo's
         // spawn spots and camera route, the battle managers and TurretDemo; its camera.
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
-        // The prologue (PrologManager: the intro cutscene, then the tutorial); the tutorial arena (its
+        // The prologue (PrologManager: the intro cutscene, then the tutorial) and its camera (CameraSizeCutscene); the tutorial arena (its
         // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD, the dialog
         // window, and the arena's menu with the confirm modal.
-        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
+        // The trailer (no game code loads it: the host starts there when asked, as a trailer build would):
+        // the start scene's managers, a map with the trailer's spawn spots and camera route, the battle
+        // managers and TrailerIntro; its camera.
+        { GameSettings.IntroScene, new[] { "Scenes/Start/GameManager", "Scenes/Intro/Trailer", "Scenes/Arena/Main Camera" } },
+        { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog", "Scenes/Prolog/Main Camera" } },
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
     };
+
+    /// <summary>
+    /// A build whose arena is the static map (SubBattleManager: the room, the rewards, the sub at the
+    /// set-piece spot, the mission's enemies at the enemy spots) in place of the procedural one; like
+    /// the tutorial arena it has no minimap (which reads the procedural map).
+    /// </summary>
+    public static void UseStaticArena()
+    {
+        roots[GameSettings.ArenaScene] = new[] { "Scenes/Arena/Static", "Scenes/Arena/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena/Menu", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd" };
+    }
 
     public static void Build(string sceneName)
     {

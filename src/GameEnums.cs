@@ -6,10 +6,12 @@ public class GameEnums
 {
     /// <summary>
     /// Where a scenario wants a room placed on the procedural map. Anywhere (the default) leaves
-    /// the choice to the map layout.
+    /// the choice to the map layout; OwnRoom gives the scenario's primary loot a room of its own
+    /// (the cell for a character).
     /// </summary>
     public enum RoomLocation
     {
-        Anywhere
+        Anywhere,
+        OwnRoom
     }
 }

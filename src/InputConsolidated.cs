@@ -44,9 +44,12 @@ public class InputConsolidated : MonoBehaviour
         get { return currentInputType == InputType.Controller; }
     }
 
+    /// <summary>
+    /// The top panel that is shown; a hidden one takes no input.
+    /// </summary>
     public static UIPanel CurrentPanel
     {
-        get { return panels.Count > 0 ? panels[panels.Count - 1] : null; }
+        get { return panels.LastOrDefault(p => p != null && p.gameObject.activeInHierarchy); }
     }
 
     /// <summary>

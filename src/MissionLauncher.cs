@@ -7,7 +7,8 @@ using UnityEngine;
 /// enemy factions and difficulties that have an enemy grouping (AssetFinder.AllEnemyGroupings),
 /// selects the mission's own, and gives the mission the enemies of the grouping picked: the pod for
 /// the enemy rooms, the large pod for the other rooms, the boss, and the turrets of the turret
-/// grouping at Balancing.MissionTurretLevel. A pick no grouping has is refused.
+/// grouping at Balancing.MissionTurretLevel. A pick no grouping has, or that the mission's asset
+/// does not allow, is refused. A scenario that hides a thing to find gets one (a level drop).
 /// </summary>
 public class MissionLauncher : MonoBehaviour
 {
@@ -31,6 +32,11 @@ public class MissionLauncher : MonoBehaviour
     public void SetMission(Mission mission)
     {
         this.mission = mission;
+        // A scenario that gives its primary loot a room of its own (the thing to find) needs one.
+        if (mission.Scenario != null && mission.Scenario.LootRoomLocation != GameEnums.RoomLocation.Anywhere && mission.Rewards.Count == 0)
+        {
+            mission.Rewards.Add(MissionRewardUtils.GetLevelDrop());
+        }
 
         // Turret groupings give a mission its turrets, not its enemy faction.
         factionGrid.SetFactions(AssetFinder.AllFactions.Where(f => f.Faction != Character.Faction.Turrets &&
@@ -61,9 +67,10 @@ public class MissionLauncher : MonoBehaviour
     private void applyGrouping(Character.Faction faction, Mission.Difficulty difficulty)
     {
         EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.FirstOrDefault(g => g.Faction == faction && g.Difficulty == difficulty);
-        if (grouping == null)
+        // A mission asset with a difficulty of its own refuses any other (as DifficultyButton shows).
+        if (grouping == null || (mission.Asset != null && mission.Asset.Difficulty != Mission.Difficulty.None && mission.Asset.Difficulty != difficulty))
         {
-            Debug.LogFormat("no enemies of {0} at {1}: kept {2} at {3}", faction, difficulty, mission.Faction, mission.DifficultyLevel);
+            Debug.LogFormat("{0} at {1} refused: kept {2} at {3}", faction, difficulty, mission.Faction, mission.DifficultyLevel);
             return;
         }
 

@@ -776,7 +776,8 @@ public abstract class MissionManager : MonoBehaviour, IMission
     /// Leaving the arena for the base settles the mission: the experience, the haul into the
     /// objective's inventory (equipment, credits, fuel for the sub, companions into the squad),
     /// the dead into its losses; an abort, a lost squad or the final mission's evac ends the
-    /// objective (ObjectiveCompletedEvent); an evac completes the mission for the area map.
+    /// objective (ObjectiveCompletedEvent); an evac completes the mission for the area map. The
+    /// mission counts among those played (PlayerStats.Missions).
     /// </summary>
     private void onLoadScene(LoadSceneEvent e)
     {
@@ -826,6 +827,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         {
             mission.TacticalCompleted = true;
         }
+        GameState.instance.SaveData.Inventory.Stats.Missions++;
         if (objective != null && (endStatus != Objective.Status.Completed || mission.IsFinalMission))
         {
             Events.instance.Raise(new ObjectiveCompletedEvent { Objective = objective, Status = endStatus });

@@ -54,10 +54,17 @@ public class MissionMapManager : MapManager
         Events.instance.RemoveListener<ResourceChangedEvent>(onResourceChanged);
     }
 
+    /// <summary>
+    /// Until the map is drawn a move is taken as the squad's placement (MapManager.onMovePlayer),
+    /// so none is paid for.
+    /// </summary>
+    private bool isDrawn;
+
     public void SetMapArea(MapArea area)
     {
         if (area != null)
         {
+            isDrawn = false;
             SetMap(area);
         }
     }
@@ -69,7 +76,7 @@ public class MissionMapManager : MapManager
     protected override void onSelectNode(SelectMapNodeEvent e)
     {
         Mission mission = e.Node as Mission;
-        if (mission == null || isMovementLocked || !map.CurrentNode.NodeConnections.Contains(mission.NodeName))
+        if (mission == null || !isDrawn || isMovementLocked || !map.CurrentNode.NodeConnections.Contains(mission.NodeName))
         {
             return;
         }
@@ -114,6 +121,7 @@ public class MissionMapManager : MapManager
 
     protected override void mapDrawCompleted()
     {
+        isDrawn = true;
         showNode(map.CurrentNode);
     }
 
@@ -217,6 +225,7 @@ public class MissionMapManager : MapManager
         if (e.Mission != null)
         {
             completeMission(e.Mission);
+            Events.instance.Raise(new SaveStateEvent());
         }
     }
 

@@ -118,7 +118,7 @@ public class MissionsMapBuilder
                 mission.Theme = new Theme { Asset = mission.Facility != null ? mission.Facility.Theme : null };
                 mission.LightColor = Color.white;
                 mission.DifficultyLevel = getDifficulty(mission);
-                mission.Asset = AssetFinder.AllMissions.Where(a => a.Difficulty == Mission.Difficulty.None || a.Difficulty == mission.DifficultyLevel).GetRandom();
+                mission.Asset = AssetFinder.AllMissions.Where(a => a.name != GameSettings.TutorialAssetName && (a.Difficulty == Mission.Difficulty.None || a.Difficulty == mission.DifficultyLevel)).GetRandom();
                 // Until an encounter decides its outcome, a mission shows the default scenario,
                 // Eliminate (MissionDisplay reads its name).
                 mission.Scenario = new Scenario { MissionType = type, Difficulty = mission.DifficultyLevel, EncounterOutcome = MissionEncounter.Outcome.Eliminate };

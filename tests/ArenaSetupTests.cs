@@ -129,6 +129,37 @@ public class ArenaSetupTests
     }
 
     [Fact]
+    public void AMissionAssetOfOneDifficultyRefusesAnotherAndAnAreaMapGivesNoneTheTutorials()
+    {
+        Mission mission = currentMission(MissionEncounter.Outcome.Eliminate, 5);
+        mission.Asset = AssetFinder.AllMissions.Single(a => a.name == GameSettings.TutorialAssetName);
+        Mission.Difficulty own = mission.Asset.Difficulty;
+
+        GameObject loadout = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission"));
+        loadout.SendMessage("SetMission", mission);
+        DifficultyButton other = loadout.GetComponentsInChildren<DifficultyButton>().First(b => difficultyOf(b) != own);
+        Click(other.gameObject);
+
+        Assert.False(other.Interactable);
+        Assert.Equal(own, mission.DifficultyLevel);
+        Assert.All(Enumerable.Range(0, 10).SelectMany(i => new MapArea { ID = "area" + i, MapAreaType = MapAreaType.Hostile, Direction = Vector2.right }.Missions),
+            m => Assert.NotEqual(GameSettings.TutorialAssetName, m.Asset.name));
+    }
+
+    [Fact]
+    public void TheHostageWaitsInTheCell()
+    {
+        Mission mission = currentMission(MissionEncounter.Outcome.Hostage, 11);
+        Character hostage = new CharacterAssembly { Asset = AssetFinder.AllCompanions.First(), Level = 1 }.GetPlayerCharacter();
+        mission.Rewards.Add(new MissionReward { Type = MissionReward.RewardType.Character, Character = hostage });
+
+        loadArena();
+
+        ProceduralMap map = Object.FindObjectOfType<ProceduralManager>().RoomMap;
+        Assert.Same(map.GetRoom(Room.Type.Cell), map.GetClosestRoomToWorldPosition(hostage.Object.transform.position));
+    }
+
+    [Fact]
     public void TheSameLevelSeedGivesTheSameLayout()
     {
         Mission mission = currentMission(MissionEncounter.Outcome.ComputerHack, 42);

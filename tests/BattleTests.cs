@@ -267,6 +267,25 @@ public class BattleTests : IDisposable
         Assert.Equal(new Vector3(2.5f, 5.5f, 0f), player.Position);
     }
 
+    // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it.
+    [Fact]
+    public void AnActionButtonSelectedThenConfirmedByThePointerRunsTheAction()
+    {
+        Character player = recruit(1.5f, 1.5f);
+        enemy("enemy_raider_gunner", 11.5f, 11.5f);
+        startBattle(player);
+        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        List<ChooseDefendEvent> chosen = TestEnvironment.Record<ChooseDefendEvent>(cleanup);
+        GameObject button = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/action_button"));
+        button.SendMessage("SetInteraction", Resources.Load<InteractionAsset>("Interactions/defend"));
+
+        TestEnvironment.Click(button);
+        Assert.True(button.GetComponent<InteractionsButton>().Selected);
+        Assert.Empty(chosen);
+        TestEnvironment.Click(button.transform.Find("Confirm").gameObject);
+        Assert.Same(player, chosen.Single().Character);
+    }
+
     [Fact]
     public void DeferHandsTheTurnToTheNextSquadMember()
     {

@@ -76,6 +76,31 @@ public class HomeBaseTests
         Assert.True(mission.Completed);
         Assert.All(mission.NodeConnections, id => Assert.False(objective.StartMapArea.Missions.First(m => m.ID == id).Locked));
         Assert.Empty(Host.Exceptions);
+
+        GameState.instance.LoadGame(0);
+        Assert.True(GameState.CurrentMapArea.Missions.Single(m => m.ID == mission.ID).Completed);
+    }
+
+    [Fact]
+    public void AMoveClickedWhileTheAreaMapIsDrawnCostsNoFuel()
+    {
+        newGame(false);
+        Objective objective = launchFirstObjective();
+        loadBase();
+        Host.Frames(240);
+        MapArea area = objective.StartMapArea;
+        Events.instance.Raise(new ShowMerchantEvent { Mission = area.CurrentMission });
+        Host.Frames(10);
+        Click(screen("Merchant/Modal/Leave"));
+        Host.Frames(2);
+
+        Sub sub = objective.Inventory.Sub;
+        int fuel = sub.Fuel;
+        Click(area.Missions.First(m => m.ID == area.StartNode.NodeConnections.First()).Object);
+        Host.Frames(240);
+
+        Assert.Equal(fuel, sub.Fuel);
+        Assert.Same(area.StartNode, area.CurrentNode);
     }
 
     [Fact]
@@ -200,6 +225,7 @@ public class HomeBaseTests
         Assert.False(screen("Merchant/Modal").activeSelf);
         Assert.True(screen("Panels/Mission").activeSelf);
 
+        Host.Frames(240); // the map is drawn again
         int credits = GameState.BaseInventory.Credits;
         Sub sub = objective.Inventory.Sub;
         sub.Fuel = 0;

@@ -119,6 +119,55 @@ public class MissionEndTests
     }
 
     [Fact]
+    public void AfterTheLootWindowIsCancelledTheBoardTakesClicksAgain()
+    {
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        new GameObject("Input").AddComponent<InputConsolidated>();
+        LootContainer container = Object.FindObjectsOfType<LootContainer>().First(c => c.Loot != null);
+        walkTo(GameState.Team.First(), container.Center + Vector3.right);
+        Transform window = root<ContainerUI>().Find("Container");
+        Assert.True(window.gameObject.activeSelf);
+
+        Host.Press(GameActions.UICancel);
+        Host.Frames(2);
+        Assert.False(window.gameObject.activeSelf);
+        // No panel takes the input: the game layer (the board's clicks) listens.
+        Assert.Null(InputConsolidated.CurrentPanel);
+    }
+
+    [Fact]
+    public void AFindItemMissionWaitsUntilItsItemIsCollected()
+    {
+        EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Faction != Character.Faction.Turrets);
+        Mission mission = StationMission(new Mission { ID = "test", CodeName = "Test Mission" }, grouping, MissionEncounter.Outcome.FindItem, 7);
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/LoadoutMission")).SendMessage("SetMission", mission);
+        MissionReward item = mission.Rewards.Single();
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ArenaScene });
+        Host.Frames(20);
+        Assert.Equal(Scenario.Goal.Investigate, mission.CurrentStep);
+
+        LootContainer container = Object.FindObjectsOfType<LootContainer>().Single(c => c.Loot != null && c.Loot.Rewards.Contains(item));
+        walkTo(GameState.Team.First(), container.Center + Vector3.right);
+        Click(root<ContainerUI>().Find("Container/Collect").gameObject);
+
+        Assert.Equal(Scenario.Goal.Escape, mission.CurrentStep);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AMissionEndedCountsAmongThosePlayedInTheSave()
+    {
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        Click(root<BattleSummaryModal>().Find("Exits/Abort").gameObject);
+        Host.Frames(5);
+        Click(root<BattleSummaryModal>().Find("Summary/Continue").gameObject);
+        Host.Frames(5);
+
+        GameState.instance.LoadGame(0);
+        Assert.Equal(1, GameState.BaseInventory.Stats.Missions);
+    }
+
+    [Fact]
     public void ABossKilledGivesDoubleItsExperience()
     {
         Mission mission = loadArena(MissionEncounter.Outcome.Boss, MissionType.None);

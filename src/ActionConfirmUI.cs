@@ -21,8 +21,15 @@ public class ActionConfirmUI : MonoBehaviour
 
     public GameAction Action { get; set; }
 
+    /// <summary>
+    /// The action button beside this confirm (InteractionsButton), when the confirm is a button of
+    /// its own: the confirm is usable while the action is.
+    /// </summary>
+    private ActionButton actionButton;
+
     protected virtual void Awake()
     {
+        actionButton = GetComponent<ActionButton>();
         if (button)
         {
             button.OnClick = onClick;
@@ -44,6 +51,10 @@ public class ActionConfirmUI : MonoBehaviour
 
     protected virtual void Update()
     {
+        if (actionButton && button && actionButton != button)
+        {
+            button.Interactable = actionButton.Interactable;
+        }
         if (!IsOpen && Action != null && Action.HasValue && button && button.Interactable &&
             ArenaInput.IsActionTriggered(Action.Name))
         {

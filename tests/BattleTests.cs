@@ -267,17 +267,19 @@ public class BattleTests : IDisposable
         Assert.Equal(new Vector3(2.5f, 5.5f, 0f), player.Position);
     }
 
-    // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it.
+    // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it. The
+    // button is made before the battle (as the HUD's are), when no one can act yet.
     [Fact]
     public void AnActionButtonSelectedThenConfirmedByThePointerRunsTheAction()
     {
+        GameObject button = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/action_button"));
+        button.SendMessage("SetInteraction", Resources.Load<InteractionAsset>("Interactions/defend"));
         Character player = recruit(1.5f, 1.5f);
         enemy("enemy_raider_gunner", 11.5f, 11.5f);
         startBattle(player);
         Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Host.Step();
         List<ChooseDefendEvent> chosen = TestEnvironment.Record<ChooseDefendEvent>(cleanup);
-        GameObject button = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/action_button"));
-        button.SendMessage("SetInteraction", Resources.Load<InteractionAsset>("Interactions/defend"));
 
         TestEnvironment.Click(button);
         Assert.True(button.GetComponent<InteractionsButton>().Selected);

@@ -94,7 +94,7 @@ public static class TestEnvironment
         FacilityAsset facility = AssetFinder.AllFacilities.First(f => f.ID == "station_storage");
         mission.Faction = grouping.Faction;
         mission.DifficultyLevel = grouping.Difficulty;
-        mission.Asset = AssetFinder.AllMissions.First();
+        mission.Asset = AssetFinder.AllMissions.First(a => a.name != GameSettings.TutorialAssetName);
         mission.Facility = facility;
         mission.RoomSetAsset = facility.RoomSet;
         mission.Theme = new Theme { Asset = facility.Theme, Window = new Window() };

@@ -212,6 +212,7 @@ public class DialogMiscTests : IDisposable
         Transform menu = find("MainMenu").transform;
         Assert.Equal(new[] { "Mission", "Help", "Settings", "Gameplay", "Saves", "Enemies" }, menu.Find("Tabs").Cast<Transform>().Select(t => t.GetComponentInChildren<TextMeshProUGUI>().text));
         Assert.Equal(GameState.CurrentMission.ScenarioName, menu.Find("Mission/Scenario").GetComponent<TextMeshProUGUI>().text);
+        Events.instance.Raise(new HideMenuEvent());
         Assert.Empty(Host.Exceptions);
     }
 

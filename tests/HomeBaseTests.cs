@@ -107,6 +107,7 @@ public class HomeBaseTests
         Click(tabs.GetChild(0).gameObject);
         Host.Frames(5);
         Assert.Equal(objective.GoalMapArea.Name, menu.transform.Find("MainMenu/Objective/Area").GetComponent<TextMeshProUGUI>().text);
+        Events.instance.Raise(new HideMenuEvent());
         Assert.Empty(Host.Exceptions);
     }
 

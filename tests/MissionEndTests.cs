@@ -118,6 +118,7 @@ public class MissionEndTests
         Click(tabs[5].gameObject);
         Host.Frames(10);
         Assert.Equal(GameState.instance.SaveSlots.Length, menu.Find("Saves/Slots").childCount);
+        Events.instance.Raise(new HideMenuEvent());
         Assert.Empty(Host.Exceptions);
     }
 

@@ -61,7 +61,8 @@ namespace UnityEngine
         // For tests: destroys every object (scene, kept and templates), clears the Resources cache, resets Time and Input (Tick handlers stay).
         public static void Reset()
         {
-            foreach (GameObject go in Registry.AllGameObjects().Where(g => g.transform.parentInternal == null).ToList())
+            // Loaded assets (templates) are not destroyed: game code may still hold them.
+            foreach (GameObject go in Registry.AllGameObjects().Where(g => g.transform.parentInternal == null && !g.isTemplate).ToList())
             {
                 Lifecycle.DestroyNow(go);
             }

@@ -13,8 +13,6 @@ public class DebuggingUI : ItemGrid {
     [SerializeField]
     TextMeshProUGUI stackTrace = null;
 
-    const int maxLines = 50;
-
     void OnEnable() {
         Application.logMessageReceived += onLogMessage;
         Events.instance.AddListener<ShowDebugLogChangedEvent>(onShowDebugLogChanged);
@@ -31,12 +29,6 @@ public class DebuggingUI : ItemGrid {
     }
 
     void onLogMessage(string message, string trace, LogType type) {
-        // The oldest line makes room past maxLines.
-        if (parent.childCount >= maxLines) {
-            Transform oldest = parent.GetChild(0);
-            oldest.SetParent(null);
-            Destroy(oldest.gameObject);
-        }
         addToGrid().GetComponent<DebugLogLine>().SetDebugLine(message, trace, type);
     }
 

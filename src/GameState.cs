@@ -396,7 +396,7 @@ public class GameState : MonoBehaviour
 
     #endregion
 
-    #region Objective end (issue 11)
+    #region Objective end
 
     /// <summary>
     /// An objective ends (completed, aborted or failed): its complete bonus is earned when it was

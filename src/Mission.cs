@@ -12,7 +12,7 @@ using UnityEngine;
 /// </summary>
 [Serializable]
 [fsObject(Processor = typeof(SerializableProcessor))]
-public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
+public class Mission : IScreenNode, IDisplay, ISerializable
 {
     /// <summary>
     /// Ordered from easiest to hardest; Balancing compares the integer values.
@@ -349,7 +349,7 @@ public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
     }
     #endregion
 
-    #region IRoomElements
+    #region Room elements
     /// <summary>
     /// The prefabs of the facility's element sets of this type that are meant for the room type;
     /// none without a facility.
@@ -367,64 +367,9 @@ public class Mission : IScreenNode, IDisplay, IRoomElements, ISerializable
             .ToArray();
     }
 
-    public GameObject[] GetCoverPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.Cover, roomType);
-    }
-
-    public GameObject[] GetClutterPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.Clutter, roomType);
-    }
-
-    public GameObject[] GetExplosivePrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.Explosive, roomType);
-    }
-
-    public GameObject[] GetSetPiecePrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.SetPiece, roomType);
-    }
-
-    public GameObject[] GetCeilingLightingPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.CeilingLighting, roomType);
-    }
-
-    public GameObject[] GetFloorLightingPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.FloorLighting, roomType);
-    }
-
-    public GameObject[] GetWallLightingPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.WallLighting, roomType);
-    }
-
     public GameObject[] GetLootPrefabs(Room.Type roomType)
     {
         return GetElements(RoomElementsAsset.Type.Loot, roomType);
-    }
-
-    public GameObject[] GetWindowPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.Window, roomType);
-    }
-
-    public GameObject[] GetWindowLargePrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.WindowLarge, roomType);
-    }
-
-    public GameObject[] GetDoorPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.Door, roomType);
-    }
-
-    public GameObject[] GetDoorVertPrefabs(Room.Type roomType)
-    {
-        return GetElements(RoomElementsAsset.Type.DoorVert, roomType);
     }
     #endregion
 

@@ -313,7 +313,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         endMission(Objective.Status.Failed);
     }
 
-    #region Interactions and the mission's end (issue 11)
+    #region Interactions and the mission's end
 
     /// <summary>
     /// The scenario's step, the squad's hits and kills, and how the mission ended: an evac

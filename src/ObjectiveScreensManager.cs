@@ -152,7 +152,7 @@ public class ObjectiveScreensManager : ScreenManager<ObjectiveScreensManager.Scr
 					objectives = GameState.Objectives;
 				}
 
-				openScreen.SendMessage("SetObjective", objective);
+				openScreen.SendMessage("SetObjectives", objectives);
 				return;
 			case Screen.Loadout:
 			case Screen.LoadoutTutorial:				

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameEvents;
 
@@ -8,18 +9,15 @@ using GameEvents;
 /// </summary>
 public class ZoneMapManager : MapManager
 {
-    /// <summary>
-    /// Shows the objective's zone; with no objective, the zone the squad is in, else the zone of
-    /// the first objective on offer.
-    /// </summary>
-    public void SetObjective(Objective objective)
-    {
-        Zone zone = objective != null ? objective.Zone : GameState.CurrentZone;
-        if (zone == null && GameState.Objectives.Count > 0)
-        {
-            zone = GameState.Objectives.First().Zone;
-        }
+    private List<Objective> objectives = new List<Objective>();
 
+    /// <summary>
+    /// Shows the zone of the first objective on offer; with none, the zone the squad is in.
+    /// </summary>
+    public void SetObjectives(List<Objective> objectives)
+    {
+        this.objectives = objectives;
+        Zone zone = objectives.Count > 0 ? objectives.First().Zone : GameState.CurrentZone;
         if (zone != null)
         {
             SetMap(zone);
@@ -29,7 +27,7 @@ public class ZoneMapManager : MapManager
     protected override void onSelectNode(SelectMapNodeEvent e)
     {
         Objective objective = e.Node != null ? e.Node.Objective : null;
-        if (objective != null && GameState.Objectives.Contains(objective))
+        if (objective != null && objectives.Contains(objective))
         {
             Events.instance.Raise(new ShowScreenEvent<ObjectiveScreensManager.Screen>
             {

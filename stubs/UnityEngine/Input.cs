@@ -58,7 +58,7 @@ namespace UnityEngine
         public override string ToString() => string.Format("{0} x {1} @ {2}Hz", width, height, refreshRate);
     }
 
-    // State only; defaults 1920x1080 full screen.
+    // State only: 1920x1080 full screen at the first launch; the mode and size last set are kept in the PlayerPrefs for the next.
     public static class Screen
     {
         private static readonly Resolution[] available =
@@ -69,9 +69,9 @@ namespace UnityEngine
             new Resolution { width = 2560, height = 1440, refreshRate = 60 }
         };
 
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        public static int width { get; private set; } = PlayerPrefs.GetInt("Screen width", 1920);
+        public static int height { get; private set; } = PlayerPrefs.GetInt("Screen height", 1080);
+        public static bool fullScreen { get; private set; } = PlayerPrefs.GetInt("Screen full", 1) == 1;
         public static Resolution[] resolutions => (Resolution[])available.Clone();
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
 
@@ -80,6 +80,9 @@ namespace UnityEngine
             width = w;
             height = h;
             fullScreen = full;
+            PlayerPrefs.SetInt("Screen width", w);
+            PlayerPrefs.SetInt("Screen height", h);
+            PlayerPrefs.SetInt("Screen full", full ? 1 : 0);
         }
     }
 

@@ -28,15 +28,6 @@ public class TutorialManager : Modal
 
     private readonly Queue<TutorialBox> waiting = new Queue<TutorialBox>();
 
-    /// <summary>
-    /// Forgets which hints were shown (a new run).
-    /// </summary>
-    public static void Reset()
-    {
-        shown.Clear();
-        IsTutorialLoading = false;
-    }
-
     protected override void Awake()
     {
         if (instance != null && instance != this)

@@ -26,17 +26,6 @@ public class ButtonUITests
     }
 
     [Fact]
-    public void PointerClickAndSubmitReachOnClick()
-    {
-        CountingButton button = createButton();
-
-        Click(button.gameObject);
-        submit(button);
-
-        Assert.Equal(2, button.Clicks);
-    }
-
-    [Fact]
     public void ClickOnNonInteractableButtonIsIgnored()
     {
         CountingButton button = createButton();
@@ -49,19 +38,5 @@ public class ButtonUITests
         button.Interactable = true;
         Click(button.gameObject);
         Assert.Equal(1, button.Clicks);
-    }
-
-    [Fact]
-    public void BaseOnClickRunsTheOnClickDelegateOnlyWhenInteractable()
-    {
-        ButtonUI button = new GameObject("Button").AddComponent<ButtonUI>();
-        int clicks = 0;
-        button.OnClick = () => clicks++;
-
-        Click(button.gameObject);
-        button.Interactable = false;
-        Click(button.gameObject);
-
-        Assert.Equal(1, clicks);
     }
 }

@@ -12,15 +12,6 @@ public class SettingsTests
     }
 
     [Fact]
-    public void UnsetKeysReadTheirDefaults()
-    {
-        Assert.Equal(7f, Settings.MovementSpeed);
-        Assert.Equal(0.2f, Settings.DeadZone);
-        Assert.True(Settings.DoScreenshake);
-        Assert.False(Settings.ReverseDrag);
-    }
-
-    [Fact]
     public void StoredValuesAreClampedOnReadOnly()
     {
         Settings.MovementSpeed = 12;

@@ -33,7 +33,6 @@ public class DialogMiscTests : IDisposable
     public DialogMiscTests()
     {
         TestEnvironment.ResetWorld();
-        TutorialManager.Reset();
         GameState.FollowLeader = null;
         GameState.FollowTrailer = null;
         GameState.FollowModeEnabled = false;

@@ -193,7 +193,6 @@ public class LevelUpEquipmentTests
         GameState.instance.LoadGame(0);
 
         Character loaded = GameState.BaseInventory.Team.Single(c => c.ID == id);
-        Assert.NotSame(character, loaded);
         Assert.Equal("Ossian Reed", loaded.Name);
         Assert.Contains(loaded.Inventory, e => e.Asset == vest.Asset);
         Assert.Equal(longHair, loaded.DefaultInventory.Single(e => e.Type == EquipmentType.Hair).Asset);

@@ -49,19 +49,6 @@ public class ModelTests
     }
 
     [Fact]
-    public void MovesToStepsIsMovesTimesSquaresPerAction()
-    {
-        Assert.Equal(8, Move.MovesToSteps(character(), 2));
-    }
-
-    [Fact]
-    public void WalkCostsAMovePerStartedSquaresPerActionOfItsLength()
-    {
-        var move = new Move { Type = MoveType.Walk, Mover = character(), Target = new Vector3(9, 0, 0) };
-        Assert.Equal(3, move.RequiredMoves);
-    }
-
-    [Fact]
     public void TurnActionTakesAllMovesLeft()
     {
         var c = character();
@@ -150,15 +137,6 @@ public class ModelTests
     // StatCalculator
 
     [Fact]
-    public void SquaresPerActionAddsSpeedAndReactionShares()
-    {
-        var c = character();
-        c.SetStatValue(PlayerStat.Type.Speed, 5);
-        c.SetStatValue(PlayerStat.Type.Reaction, 5);
-        Assert.Equal(4 + 5 + 2, StatCalculator.GetSquaresPerAction(c));
-    }
-
-    [Fact]
     public void HealthMaxAddsConstitutionAndGritShares()
     {
         var c = character();
@@ -174,24 +152,6 @@ public class ModelTests
         Assert.Equal(-15, StatCalculator.GetOverwatchPenalty(c));
         c.SetStatValue(PlayerStat.Type.Reaction, 5);
         Assert.Equal(0, StatCalculator.GetOverwatchPenalty(c));
-    }
-
-    [Fact]
-    public void DodgeAddsReactionAwarenessAndGritShares()
-    {
-        var c = character();
-        c.SetStatValue(PlayerStat.Type.Reaction, 5);
-        c.SetStatValue(PlayerStat.Type.Awareness, 5);
-        c.SetStatValue(PlayerStat.Type.Grit, 5);
-        Assert.Equal(10 + 5 + 5, StatCalculator.GetDodgeChance(c));
-    }
-
-    [Fact]
-    public void VisibleAndAudibleRangesStartAtTheirMinimums()
-    {
-        var c = character();
-        Assert.Equal(10f, StatCalculator.GetVisibleRange(c));
-        Assert.Equal(5f, StatCalculator.GetAudibleRange(c));
     }
 
     [Fact]

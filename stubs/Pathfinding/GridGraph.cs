@@ -18,8 +18,8 @@ namespace Pathfinding
     /// A width x depth grid of square cells of side nodeSize, centred on center and lying in the
     /// XY plane (depth runs along +Y). Cell (x, z) has its node at
     /// center + ((x + 0.5 - width/2) * nodeSize, (z + 0.5 - depth/2) * nodeSize, 0).
-    /// Walkability is decided per node when the graph is scanned: by walkableTest if set, otherwise
-    /// a node is blocked when a collider on one of BlockingLayers lies under its centre
+    /// Walkability is decided per node when the graph is scanned: a node is blocked when a collider
+    /// on one of BlockingLayers lies under its centre
     /// (Physics2D.RaycastAll with a zero direction). The graph scans itself at the first query
     /// after it was made or resized (UpdateSizeFromWidthDepth); Scan() redoes it.
     /// Moves go to the 8 neighbours; straight steps cost 1, diagonal steps sqrt(2); a diagonal
@@ -47,12 +47,6 @@ namespace Pathfinding
         public int width = 10;
         public int depth = 10;
         public float nodeSize = 1f;
-
-        /// <summary>
-        /// Decides whether the node at a world position is walkable; null uses the collider test.
-        /// </summary>
-        [NonSerialized]
-        public Func<Vector3, bool> walkableTest;
 
         [NonSerialized]
         private GraphNode[] nodes;
@@ -88,7 +82,7 @@ namespace Pathfinding
                 for (int x = 0; x < scannedWidth; x++)
                 {
                     Vector3 position = center + new Vector3((x + 0.5f - scannedWidth / 2f) * nodeSize, (z + 0.5f - scannedDepth / 2f) * nodeSize, 0f);
-                    bool walkable = walkableTest != null ? walkableTest(position) : isClear(position, blockingMask);
+                    bool walkable = isClear(position, blockingMask);
                     int index = z * scannedWidth + x;
                     nodes[index] = new GraphNode(index, (Int3)position, walkable);
                 }

@@ -19,11 +19,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_CurrentSelected; }
-        }
-
         /// <summary>
         /// Sends deselect to the previously selected object and select to the new one.
         /// </summary>

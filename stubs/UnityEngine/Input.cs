@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input, Screen and Cursor (state fed by the host), written for this project.
+// Stand-in for the Unity engine's Input and Screen (state fed by the host), written for this project.
 using System;
 using System.Collections.Generic;
 
@@ -9,35 +9,26 @@ namespace UnityEngine
     {
         private static readonly HashSet<string> pending = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private static readonly HashSet<string> down = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        private static readonly Dictionary<string, float> pendingAxes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
-        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
         internal static Vector3 mousePositionValue;
 
         internal static void Press(string button) => pending.Add(button);
-        internal static void SetAxis(string axisName, float value) => pendingAxes[axisName] = value;
 
         internal static void BeginFrame()
         {
             down.Clear();
             down.UnionWith(pending);
             pending.Clear();
-            axes.Clear();
-            foreach (KeyValuePair<string, float> kv in pendingAxes) axes[kv.Key] = kv.Value;
-            pendingAxes.Clear();
         }
 
         internal static void EndFrame()
         {
             down.Clear();
-            axes.Clear();
         }
 
         internal static void Reset()
         {
             pending.Clear();
             down.Clear();
-            pendingAxes.Clear();
-            axes.Clear();
             mousePositionValue = Vector3.zero;
         }
 
@@ -45,7 +36,8 @@ namespace UnityEngine
         public static bool simulateMouseWithTouches { get; set; }
         // A press lasts one frame: the button is down, and went down, during that frame.
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
-        public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+        // The host feeds no axis: every axis reads 0.
+        public static float GetAxis(string axisName) => 0f;
         public static bool GetMouseButton(int button) => down.Contains("Mouse" + button);
         public static bool GetMouseButtonDown(int button) => down.Contains("Mouse" + button);
     }
@@ -83,24 +75,6 @@ namespace UnityEngine
             PlayerPrefs.SetInt("Screen width", w);
             PlayerPrefs.SetInt("Screen height", h);
             PlayerPrefs.SetInt("Screen full", full ? 1 : 0);
-        }
-    }
-
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-
-    // State only.
-    public static class Cursor
-    {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
-        internal static Texture2D texture;
-        internal static Vector2 hotspot;
-
-        public static void SetCursor(Texture2D tex, Vector2 hotspotPoint, CursorMode cursorMode)
-        {
-            texture = tex;
-            hotspot = hotspotPoint;
         }
     }
 }

@@ -220,28 +220,21 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int m_FullPath;
-        internal int m_Name;
-        internal float m_Length;
-
-        public int fullPathHash => m_FullPath;
-        public float length => m_Length;
+        public int fullPathHash { get; }
+        public float length { get; }
     }
 
-    // State only: parameters and the current state's name; no clips are played.
+    // State only: parameters; no clips are played.
     public class Animator : Behaviour
     {
         [NonSerialized] private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         [SerializeField] private float m_Speed = 1f;
         [SerializeField] private RuntimeAnimatorController m_Controller;
-        [SerializeField] private string m_State = "";
-        [SerializeField] private string m_LayerName = "Base Layer";
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public bool isInitialized => gameObject.activeInHierarchy;
 
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => parameters[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
@@ -253,15 +246,6 @@ namespace UnityEngine
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => parameters.TryGetValue(id, out object v) && v is int i ? i : 0;
 
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo
-            {
-                m_Name = StringToHash(m_State),
-                m_FullPath = StringToHash(m_LayerName + "." + m_State)
-            };
-        }
 
         // The engine's name hash: CRC-32 of the UTF-8 name.
         public static int StringToHash(string name)

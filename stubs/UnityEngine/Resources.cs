@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -17,7 +16,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text => m_Text;
-        public byte[] bytes => Encoding.UTF8.GetBytes(m_Text);
 
         public override string ToString() => m_Text;
     }

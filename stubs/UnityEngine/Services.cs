@@ -113,21 +113,10 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(key, new JValue(value));
         public static void SetFloat(string key, float value) => Set(key, new JValue(value));
-        public static void SetString(string key, string value) => Set(key, new JValue(value));
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out JToken v) && v.Type == JTokenType.Integer ? v.Value<int>() : defaultValue;
         public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out JToken v) && (v.Type == JTokenType.Float) ? v.Value<float>() : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out JToken v) && v.Type == JTokenType.String ? v.Value<string>() : defaultValue;
-
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
 
         public static void DeleteAll()
         {

@@ -7,16 +7,10 @@ namespace TMPro
     {
         public class OptionData
         {
-            private string m_Text;
+            public string text;
 
             public OptionData()
             {
-            }
-
-            public string text
-            {
-                get { return m_Text; }
-                set { m_Text = value; }
             }
         }
     }

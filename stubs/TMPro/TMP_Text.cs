@@ -5,26 +5,14 @@ namespace TMPro
 {
     public abstract class TMP_Text : MaskableGraphic
     {
-        private string m_text = "";
-        private float m_fontSize = 36f;
-        private float m_fontSizeMax = 72f;
+        private string textValue = "";
+        public float fontSize = 36f;
+        public float fontSizeMax = 72f;
 
         public virtual string text
         {
-            get { return m_text; }
-            set { m_text = value; }
-        }
-
-        public float fontSize
-        {
-            get { return m_fontSize; }
-            set { m_fontSize = value; }
-        }
-
-        public float fontSizeMax
-        {
-            get { return m_fontSizeMax; }
-            set { m_fontSizeMax = value; }
+            get { return textValue; }
+            set { textValue = value; }
         }
     }
 

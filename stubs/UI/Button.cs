@@ -12,13 +12,7 @@ namespace UnityEngine.UI
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
         private void Press()
         {
@@ -26,7 +20,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            m_OnClick.Invoke();
+            onClick.Invoke();
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)

@@ -5,12 +5,6 @@ namespace UnityEngine.UI
 {
     public class CanvasScaler : UIBehaviour
     {
-        private float m_ScaleFactor = 1f;
-
-        public float scaleFactor
-        {
-            get { return m_ScaleFactor; }
-            set { m_ScaleFactor = value; }
-        }
+        public float scaleFactor = 1f;
     }
 }

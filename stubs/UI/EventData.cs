@@ -7,11 +7,11 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
+        private readonly EventSystem eventSystem;
 
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
+            this.eventSystem = eventSystem;
         }
     }
 

@@ -5,17 +5,17 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
     {
-        private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
+        private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-        private GameObject m_CurrentSelected;
+        private GameObject currentSelected;
 
         public static EventSystem current
         {
-            get { return s_EventSystems.Count > 0 ? s_EventSystems[0] : null; }
+            get { return systems.Count > 0 ? systems[0] : null; }
             set
             {
-                s_EventSystems.Remove(value);
-                s_EventSystems.Insert(0, value);
+                systems.Remove(value);
+                systems.Insert(0, value);
             }
         }
 
@@ -24,24 +24,24 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public void SetSelectedGameObject(GameObject selected)
         {
-            if (selected == m_CurrentSelected)
+            if (selected == currentSelected)
             {
                 return;
             }
             BaseEventData data = new BaseEventData(this);
-            ExecuteEvents.Execute(m_CurrentSelected, data, ExecuteEvents.deselectHandler);
-            m_CurrentSelected = selected;
-            ExecuteEvents.Execute(m_CurrentSelected, data, ExecuteEvents.selectHandler);
+            ExecuteEvents.Execute(currentSelected, data, ExecuteEvents.deselectHandler);
+            currentSelected = selected;
+            ExecuteEvents.Execute(currentSelected, data, ExecuteEvents.selectHandler);
         }
 
         protected virtual void OnEnable()
         {
-            s_EventSystems.Add(this);
+            systems.Add(this);
         }
 
         protected virtual void OnDisable()
         {
-            s_EventSystems.Remove(this);
+            systems.Remove(this);
         }
     }
 }

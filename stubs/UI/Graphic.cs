@@ -5,19 +5,19 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        private Color m_Color = Color.white;
-        private Material m_Material;
+        private Color colorValue = Color.white;
+        private Material materialValue;
 
         public virtual Color color
         {
-            get { return m_Color; }
-            set { m_Color = value; }
+            get { return colorValue; }
+            set { colorValue = value; }
         }
 
         public virtual Material material
         {
-            get { return m_Material; }
-            set { m_Material = value; }
+            get { return materialValue; }
+            set { materialValue = value; }
         }
     }
 

@@ -3,13 +3,7 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        private Sprite m_Sprite;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
+        public Sprite sprite;
 
         /// <summary>
         /// Sizes the rect to the sprite's pixel size (at the canvas' default 100 reference pixels per unit).
@@ -17,12 +11,12 @@ namespace UnityEngine.UI
         public void SetNativeSize()
         {
             RectTransform rt = transform as RectTransform;
-            if (m_Sprite == null || rt == null)
+            if (sprite == null || rt == null)
             {
                 return;
             }
-            float scale = 100f / m_Sprite.pixelsPerUnit;
-            rt.sizeDelta = new Vector2(m_Sprite.rect.width * scale, m_Sprite.rect.height * scale);
+            float scale = 100f / sprite.pixelsPerUnit;
+            rt.sizeDelta = new Vector2(sprite.rect.width * scale, sprite.rect.height * scale);
         }
     }
 }

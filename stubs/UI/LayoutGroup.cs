@@ -5,13 +5,7 @@ namespace UnityEngine.UI
 {
     public abstract class LayoutGroup : UIBehaviour
     {
-        private RectOffset m_Padding = new RectOffset();
-
-        public RectOffset padding
-        {
-            get { return m_Padding; }
-            set { m_Padding = value; }
-        }
+        public RectOffset padding = new RectOffset();
     }
 
     public class GridLayoutGroup : LayoutGroup
@@ -23,33 +17,9 @@ namespace UnityEngine.UI
             FixedRowCount
         }
 
-        private Vector2 m_CellSize = new Vector2(100, 100);
-        private Vector2 m_Spacing = Vector2.zero;
-        private Constraint m_Constraint = Constraint.Flexible;
-        private int m_ConstraintCount = 2;
-
-        public Vector2 cellSize
-        {
-            get { return m_CellSize; }
-            set { m_CellSize = value; }
-        }
-
-        public Vector2 spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
-
-        public Constraint constraint
-        {
-            get { return m_Constraint; }
-            set { m_Constraint = value; }
-        }
-
-        public int constraintCount
-        {
-            get { return m_ConstraintCount; }
-            set { m_ConstraintCount = value; }
-        }
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing = Vector2.zero;
+        public Constraint constraint = Constraint.Flexible;
+        public int constraintCount = 2;
     }
 }

@@ -3,12 +3,6 @@ namespace UnityEngine.UI
 {
     public class RawImage : MaskableGraphic
     {
-        private Texture m_Texture;
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set { m_Texture = value; }
-        }
+        public Texture texture;
     }
 }

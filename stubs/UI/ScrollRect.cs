@@ -5,12 +5,6 @@ namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour
     {
-        private float m_ScrollSensitivity = 1f;
-
-        public float scrollSensitivity
-        {
-            get { return m_ScrollSensitivity; }
-            set { m_ScrollSensitivity = value; }
-        }
+        public float scrollSensitivity = 1f;
     }
 }

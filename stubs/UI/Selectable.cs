@@ -11,41 +11,11 @@ namespace UnityEngine.UI
             ColorTint
         }
 
-        private bool m_Interactable = true;
-        private Navigation m_Navigation;
-        private ColorBlock m_Colors;
-        private Graphic m_TargetGraphic;
-        private Transition m_Transition = Transition.ColorTint;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public Navigation navigation
-        {
-            get { return m_Navigation; }
-            set { m_Navigation = value; }
-        }
-
-        public ColorBlock colors
-        {
-            get { return m_Colors; }
-            set { m_Colors = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
-        public Transition transition
-        {
-            get { return m_Transition; }
-            set { m_Transition = value; }
-        }
+        public bool interactable = true;
+        public Navigation navigation;
+        public ColorBlock colors;
+        public Graphic targetGraphic;
+        public Transition transition = Transition.ColorTint;
 
         /// <summary>
         /// Interactable when its own flag is set and no enabled CanvasGroup on it or its parents
@@ -53,7 +23,7 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable)
+            if (!interactable)
             {
                 return false;
             }

@@ -11,42 +11,42 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_MinValue = 0f;
-        private float m_MaxValue = 1f;
-        private bool m_WholeNumbers = false;
-        private float m_Value = 0f;
-        private SliderEvent m_OnValueChanged = new SliderEvent();
+        private float minimum = 0f;
+        private float maximum = 1f;
+        private bool wholeNumbersValue = false;
+        private float current = 0f;
+        public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue
         {
-            get { return m_MinValue; }
+            get { return minimum; }
             set
             {
-                if (m_MinValue == value) return;
-                m_MinValue = value;
-                Set(m_Value);
+                if (minimum == value) return;
+                minimum = value;
+                Set(current);
             }
         }
 
         public float maxValue
         {
-            get { return m_MaxValue; }
+            get { return maximum; }
             set
             {
-                if (m_MaxValue == value) return;
-                m_MaxValue = value;
-                Set(m_Value);
+                if (maximum == value) return;
+                maximum = value;
+                Set(current);
             }
         }
 
         public bool wholeNumbers
         {
-            get { return m_WholeNumbers; }
+            get { return wholeNumbersValue; }
             set
             {
-                if (m_WholeNumbers == value) return;
-                m_WholeNumbers = value;
-                Set(m_Value);
+                if (wholeNumbersValue == value) return;
+                wholeNumbersValue = value;
+                Set(current);
             }
         }
 
@@ -56,20 +56,14 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return wholeNumbersValue ? Mathf.Round(current) : current; }
             set { Set(value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         private float ClampValue(float input)
         {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
+            float v = Mathf.Clamp(input, minimum, maximum);
+            if (wholeNumbersValue)
             {
                 v = Mathf.Round(v);
             }
@@ -79,12 +73,12 @@ namespace UnityEngine.UI
         private void Set(float input)
         {
             float newValue = ClampValue(input);
-            if (m_Value == newValue)
+            if (current == newValue)
             {
                 return;
             }
-            m_Value = newValue;
-            m_OnValueChanged.Invoke(newValue);
+            current = newValue;
+            onValueChanged.Invoke(newValue);
         }
     }
 }

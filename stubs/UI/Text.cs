@@ -3,12 +3,12 @@ namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic
     {
-        private string m_Text = "";
+        private string textValue = "";
 
         public virtual string text
         {
-            get { return m_Text; }
-            set { m_Text = value; }
+            get { return textValue; }
+            set { textValue = value; }
         }
     }
 }

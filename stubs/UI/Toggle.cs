@@ -12,7 +12,7 @@ namespace UnityEngine.UI
         {
         }
 
-        private bool m_IsOn;
+        private bool isOnValue;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
@@ -21,15 +21,15 @@ namespace UnityEngine.UI
         /// </summary>
         public bool isOn
         {
-            get { return m_IsOn; }
+            get { return isOnValue; }
             set
             {
-                if (m_IsOn == value)
+                if (isOnValue == value)
                 {
                     return;
                 }
-                m_IsOn = value;
-                onValueChanged.Invoke(m_IsOn);
+                isOnValue = value;
+                onValueChanged.Invoke(isOnValue);
             }
         }
 

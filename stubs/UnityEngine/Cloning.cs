@@ -16,7 +16,7 @@ namespace UnityEngine
             if (original is GameObject go) return CloneGameObject(go, parent, worldSpace, position, rotation);
             if (original is Component c)
             {
-                GameObject copy = CloneGameObject(c.m_GameObject, parent, worldSpace, position, rotation, out Dictionary<object, object> map);
+                GameObject copy = CloneGameObject(c.gameObjectValue, parent, worldSpace, position, rotation, out Dictionary<object, object> map);
                 return (Component)map[c];
             }
             return CloneAsset(original);
@@ -35,17 +35,17 @@ namespace UnityEngine
             root.RawName = original.RawName + "(Clone)";
             foreach ((Component src, Component dst) in pairs) CopySerializedFields(src, dst, map);
 
-            Vector3 worldPos = position ?? original.m_Transform.position;
-            Quaternion worldRot = rotation ?? original.m_Transform.rotation;
+            Vector3 worldPos = position ?? original.transformValue.position;
+            Quaternion worldRot = rotation ?? original.transformValue.rotation;
             if (parent != null)
             {
-                root.m_Transform.parentInternal = parent;
-                parent.children.Add(root.m_Transform);
+                root.transformValue.parentInternal = parent;
+                parent.children.Add(root.transformValue);
             }
             if (position.HasValue || (parent != null && worldSpace) || parent == null)
             {
-                root.m_Transform.position = worldPos;
-                root.m_Transform.rotation = worldRot;
+                root.transformValue.position = worldPos;
+                root.transformValue.rotation = worldRot;
             }
 
             // The copy joins the scene: Awake/OnEnable for everything active in it.
@@ -62,17 +62,17 @@ namespace UnityEngine
             dst.tag = src.tag;
             dst.layer = src.layer;
             map[src] = dst;
-            if (src.m_Transform is RectTransform srcRt)
+            if (src.transformValue is RectTransform srcRt)
             {
                 RectTransform rt = Transform.ReplaceWithRectTransform(dst);
                 rt.CopyRectFrom(srcRt);
             }
-            dst.m_Transform.CopyLocalFrom(src.m_Transform);
-            map[src.m_Transform] = dst.m_Transform;
+            dst.transformValue.CopyLocalFrom(src.transformValue);
+            map[src.transformValue] = dst.transformValue;
             if (parent != null)
             {
-                dst.m_Transform.parentInternal = parent;
-                parent.children.Add(dst.m_Transform);
+                dst.transformValue.parentInternal = parent;
+                parent.children.Add(dst.transformValue);
                 dst.isTemplate = false;
             }
             foreach (Component c in src.components)
@@ -84,9 +84,9 @@ namespace UnityEngine
                 map[c] = copy;
                 pairs.Add((c, copy));
             }
-            foreach (Transform child in src.m_Transform.children)
+            foreach (Transform child in src.transformValue.children)
             {
-                if (!child.isDestroyed) BuildCopy(child.gameObject, dst.m_Transform, map, pairs);
+                if (!child.isDestroyed) BuildCopy(child.gameObject, dst.transformValue, map, pairs);
             }
             return dst;
         }
@@ -266,13 +266,13 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(f.Name);
                 go.SetActiveRaw(false);
-                go.transform.SetParent(owner.m_GameObject.transform, false);
+                go.transform.SetParent(owner.gameObjectValue.transform, false);
                 return go;
             }
             if (typeof(Component).IsAssignableFrom(t))
             {
                 GameObject go = new GameObject(f.Name);
-                go.transform.SetParent(owner.m_GameObject.transform, false);
+                go.transform.SetParent(owner.gameObjectValue.transform, false);
                 return go.AddComponent(t);
             }
             return Resources.BlankAsset(t, f.Name);

@@ -120,7 +120,7 @@ namespace UnityEngine
 
         internal static bool InTemplate(GameObject go)
         {
-            for (Transform t = go.m_Transform; t != null; t = t.parentInternal)
+            for (Transform t = go.transformValue; t != null; t = t.parentInternal)
             {
                 if (t.gameObject.isTemplate) return true;
             }
@@ -130,7 +130,7 @@ namespace UnityEngine
         // Scene objects: alive and not part of a template (loaded prefab).
         internal static IEnumerable<GameObject> LiveSceneObjects() => gameObjects.Where(g => !g.isDestroyed && !InTemplate(g)).ToList();
 
-        internal static List<GameObject> Roots() => LiveSceneObjects().Where(g => g.m_Transform.parentInternal == null).ToList();
+        internal static List<GameObject> Roots() => LiveSceneObjects().Where(g => g.transformValue.parentInternal == null).ToList();
 
         internal static int RootIndex(GameObject go) => Roots().IndexOf(go);
 
@@ -147,7 +147,7 @@ namespace UnityEngine
             if (go.isDestroyed) return;
             if (!includeInactive && !go.activeInHierarchy) return;
             list.Add(go);
-            foreach (Transform c in go.m_Transform.children.ToList()) Collect(c.gameObject, includeInactive, list);
+            foreach (Transform c in go.transformValue.children.ToList()) Collect(c.gameObject, includeInactive, list);
         }
     }
 
@@ -215,7 +215,7 @@ namespace UnityEngine
             try
             {
                 Component c = (Component)Activator.CreateInstance(type, true);
-                c.m_GameObject = owner;
+                c.gameObjectValue = owner;
                 if (c is MonoBehaviour mb) Registry.Add(mb);
                 return c;
             }
@@ -233,7 +233,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             Placeholders.Fill(c);
-            if (c is MonoBehaviour mb && c.m_GameObject.activeInHierarchy) Activate(mb);
+            if (c is MonoBehaviour mb && c.gameObjectValue.activeInHierarchy) Activate(mb);
         }
 
         internal static void ScriptableCreated(ScriptableObject so)
@@ -250,7 +250,7 @@ namespace UnityEngine
             {
                 mb.awoken = true;
                 Call(mb, "Awake");
-                if (mb.isDestroyed || !mb.m_GameObject.activeInHierarchy) return;
+                if (mb.isDestroyed || !mb.gameObjectValue.activeInHierarchy) return;
             }
             if (mb.EnabledRaw && !mb.onEnableCalled)
             {
@@ -300,7 +300,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (!(b is MonoBehaviour mb) || !mb.m_GameObject.activeInHierarchy) return;
+            if (!(b is MonoBehaviour mb) || !mb.gameObjectValue.activeInHierarchy) return;
             if (mb.EnabledRaw) Activate(mb);
             else Deactivate(mb);
         }
@@ -314,7 +314,7 @@ namespace UnityEngine
                 mb.started = true;
                 pendingStart.Remove(mb);
                 object result = Call(mb, "Start");
-                if (result is IEnumerator routine && !mb.isDestroyed && mb.m_GameObject.activeInHierarchy) Coroutines.Start(mb, routine, null);
+                if (result is IEnumerator routine && !mb.isDestroyed && mb.gameObjectValue.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
         }
 
@@ -376,8 +376,8 @@ namespace UnityEngine
                         if (mb.awoken && !mb.isDestroyed) Call(mb, "OnDestroy");
                     }
                 }
-                Transform parent = go.m_Transform.parentInternal;
-                if (parent != null) parent.children.Remove(go.m_Transform);
+                Transform parent = go.transformValue.parentInternal;
+                if (parent != null) parent.children.Remove(go.transformValue);
                 foreach (GameObject g in subtree)
                 {
                     foreach (Component c in g.components.ToList()) Dispose(c);
@@ -395,10 +395,10 @@ namespace UnityEngine
                 }
                 if (comp is MonoBehaviour mb)
                 {
-                    if (mb.m_GameObject.activeInHierarchy) Deactivate(mb);
+                    if (mb.gameObjectValue.activeInHierarchy) Deactivate(mb);
                     if (mb.awoken) Call(mb, "OnDestroy");
                 }
-                comp.m_GameObject.components.Remove(comp);
+                comp.gameObjectValue.components.Remove(comp);
                 Dispose(comp);
                 return;
             }
@@ -455,9 +455,9 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            if (owner.isDestroyed || !owner.m_GameObject.activeInHierarchy)
+            if (owner.isDestroyed || !owner.gameObjectValue.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.m_GameObject.RawName + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.gameObjectValue.RawName + "' is inactive!");
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, methodName = methodName };
@@ -545,7 +545,7 @@ namespace UnityEngine
             foreach (Coroutine co in running.ToList())
             {
                 if (co.finished) continue;
-                if (co.owner.isDestroyed || !co.owner.m_GameObject.activeInHierarchy) { Finish(co); continue; }
+                if (co.owner.isDestroyed || !co.owner.gameObjectValue.activeInHierarchy) { Finish(co); continue; }
                 if (Ready(co)) Resume(co);
             }
         }
@@ -555,7 +555,7 @@ namespace UnityEngine
             foreach (Coroutine co in running.ToList())
             {
                 if (co.finished || co.wait != Coroutine.Wait.EndOfFrame) continue;
-                if (co.owner.isDestroyed || !co.owner.m_GameObject.activeInHierarchy) { Finish(co); continue; }
+                if (co.owner.isDestroyed || !co.owner.gameObjectValue.activeInHierarchy) { Finish(co); continue; }
                 Resume(co);
             }
         }
@@ -638,7 +638,7 @@ namespace UnityEngine
                     Lifecycle.Report(e.InnerException ?? e);
                     continue;
                 }
-                if (result is IEnumerator routine && mb.m_GameObject.activeInHierarchy) Coroutines.Start(mb, routine, null);
+                if (result is IEnumerator routine && mb.gameObjectValue.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
             return any;
         }

@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         private static int nextInstanceId = 1;
         private readonly int instanceId = nextInstanceId++;
-        private string m_Name = "";
+        private string nameValue = "";
 
         // Set once the object is destroyed; a destroyed object compares equal to null, as in the engine.
         internal bool isDestroyed;
@@ -26,8 +26,8 @@ namespace UnityEngine
 
         public virtual string name
         {
-            get { CheckAlive(); return m_Name; }
-            set { CheckAlive(); m_Name = value ?? ""; }
+            get { CheckAlive(); return nameValue; }
+            set { CheckAlive(); nameValue = value ?? ""; }
         }
 
         internal void CheckAlive()
@@ -35,9 +35,9 @@ namespace UnityEngine
             if (isDestroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
         }
 
-        internal string RawName { get { return m_Name; } set { m_Name = value ?? ""; } }
+        internal string RawName { get { return nameValue; } set { nameValue = value ?? ""; } }
 
-        public override string ToString() => isDestroyed ? "null" : m_Name + " (" + GetType().FullName + ")";
+        public override string ToString() => isDestroyed ? "null" : nameValue + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && isDestroyed);
         public override int GetHashCode() => instanceId;
 
@@ -113,10 +113,10 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal Transform m_Transform;
-        private bool m_ActiveSelf = true;
-        private string m_Tag = "Untagged";
-        private int m_Layer;
+        internal Transform transformValue;
+        private bool activeSelfValue = true;
+        private string tagValue = "Untagged";
+        private int layerValue;
         // A template (prefab loaded from Resources, or an object being built by Instantiate) lives outside the scene.
         internal bool isTemplate;
         internal bool keptOnLoad;
@@ -128,25 +128,25 @@ namespace UnityEngine
         {
             RawName = name;
             isTemplate = template;
-            m_Transform = (Transform)Lifecycle.CreateComponent(typeof(Transform), this);
-            components.Add(m_Transform);
+            transformValue = (Transform)Lifecycle.CreateComponent(typeof(Transform), this);
+            components.Add(transformValue);
             Registry.Add(this);
         }
 
         public GameObject gameObject => this;
 
-        public Transform transform { get { CheckAlive(); return m_Transform; } }
+        public Transform transform { get { CheckAlive(); return transformValue; } }
 
-        public bool activeSelf => m_ActiveSelf;
+        public bool activeSelf => activeSelfValue;
 
         public bool activeInHierarchy
         {
             get
             {
                 if (isDestroyed || isTemplate) return false;
-                for (Transform t = m_Transform; t != null; t = t.parentInternal)
+                for (Transform t = transformValue; t != null; t = t.parentInternal)
                 {
-                    if (!t.gameObject.m_ActiveSelf || t.gameObject.isTemplate) return false;
+                    if (!t.gameObject.activeSelfValue || t.gameObject.isTemplate) return false;
                 }
                 return true;
             }
@@ -155,30 +155,30 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             CheckAlive();
-            if (m_ActiveSelf == value) return;
+            if (activeSelfValue == value) return;
             List<GameObject> before = Lifecycle.ActiveSubtree(this);
-            m_ActiveSelf = value;
+            activeSelfValue = value;
             Lifecycle.ActivationChanged(before, this);
         }
 
         // Used by the cloner and loader to set the flag without running lifecycle messages.
-        internal void SetActiveRaw(bool value) { m_ActiveSelf = value; }
+        internal void SetActiveRaw(bool value) { activeSelfValue = value; }
 
         public string tag
         {
-            get { CheckAlive(); return m_Tag; }
-            set { CheckAlive(); m_Tag = value ?? "Untagged"; }
+            get { CheckAlive(); return tagValue; }
+            set { CheckAlive(); tagValue = value ?? "Untagged"; }
         }
 
-        public bool CompareTag(string tag) => m_Tag == tag;
+        public bool CompareTag(string tag) => tagValue == tag;
 
         public int layer
         {
-            get { return m_Layer; }
+            get { return layerValue; }
             set
             {
                 if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
-                m_Layer = value;
+                layerValue = value;
             }
         }
 
@@ -189,16 +189,16 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             CheckAlive();
-            if (componentType == typeof(Transform)) return m_Transform;
+            if (componentType == typeof(Transform)) return transformValue;
             if (componentType == typeof(RectTransform))
             {
-                if (m_Transform is RectTransform) return m_Transform;
+                if (transformValue is RectTransform) return transformValue;
                 return Transform.ReplaceWithRectTransform(this);
             }
             // [RequireComponent] types missing on the object are added first.
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                Type needed = req.m_Type0;
+                Type needed = req.requiredType;
                 if (needed != null && !needed.IsAbstract && !needed.IsInterface && typeof(Component).IsAssignableFrom(needed) && GetComponent(needed) == null) AddComponent(needed);
             }
             Component c = Lifecycle.CreateComponent(componentType, this);
@@ -294,22 +294,22 @@ namespace UnityEngine
 
         // ---- scene lookups ----
 
-        public static GameObject FindGameObjectWithTag(string tag) => Registry.LiveSceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.m_Tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Registry.LiveSceneObjects().Where(g => g.activeInHierarchy && g.m_Tag == tag).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => Registry.LiveSceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tagValue == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Registry.LiveSceneObjects().Where(g => g.activeInHierarchy && g.tagValue == tag).ToArray();
 
     }
 
     public class Component : Object
     {
-        internal GameObject m_GameObject;
+        internal GameObject gameObjectValue;
 
         protected Component()
         {
-            m_GameObject = Lifecycle.PendingOwner;
+            gameObjectValue = Lifecycle.PendingOwner;
         }
 
-        public GameObject gameObject { get { CheckAlive(); return m_GameObject; } }
-        public Transform transform { get { CheckAlive(); return m_GameObject.transform; } }
+        public GameObject gameObject { get { CheckAlive(); return gameObjectValue; } }
+        public Transform transform { get { CheckAlive(); return gameObjectValue.transform; } }
 
         public override string name
         {
@@ -339,23 +339,23 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool m_Enabled = true;
+        private bool enabledValue = true;
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get { return enabledValue; }
             set
             {
                 CheckAlive();
-                if (m_Enabled == value) return;
-                m_Enabled = value;
+                if (enabledValue == value) return;
+                enabledValue = value;
                 Lifecycle.EnabledChanged(this);
             }
         }
 
-        internal bool EnabledRaw { get { return m_Enabled; } set { m_Enabled = value; } }
+        internal bool EnabledRaw { get { return enabledValue; } set { enabledValue = value; } }
 
-        public bool isActiveAndEnabled => !isDestroyed && m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => !isDestroyed && enabledValue && gameObjectValue != null && gameObjectValue.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

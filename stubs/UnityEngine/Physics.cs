@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        [SerializeField] private Vector2 m_Offset;
+        private Vector2 offset;
 
 
         // The local size of the shape before the transform's scale.
@@ -20,7 +20,7 @@ namespace UnityEngine
             {
                 Vector3 scale = transform.lossyScale;
                 Vector2 size = LocalSize;
-                return new Bounds(transform.TransformPoint(m_Offset), new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), 0f));
+                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), 0f));
             }
         }
 
@@ -33,16 +33,15 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        [SerializeField] private Vector2 m_Size = Vector2.one;
-        internal override Vector2 LocalSize => m_Size;
+        private Vector2 size = Vector2.one;
+        internal override Vector2 LocalSize => size;
     }
 
     // Moves by its velocity each frame (no gravity, no collision response).
     public sealed class Rigidbody2D : Component
     {
-        [SerializeField] private Vector2 m_Velocity;
+        public Vector2 velocity;
 
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         private Vector2 position
         {
@@ -57,8 +56,8 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (Rigidbody2D rb in go.components.OfType<Rigidbody2D>())
                 {
-                    if (rb.m_Velocity == Vector2.zero) continue;
-                    rb.position = rb.position + rb.m_Velocity * dt;
+                    if (rb.velocity == Vector2.zero) continue;
+                    rb.position = rb.position + rb.velocity * dt;
                 }
             }
         }
@@ -66,13 +65,11 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        internal Collider2D m_Collider;
-        internal float m_Distance;
+        public Collider2D collider;
+        public float distance;
 
-        public Collider2D collider => m_Collider;
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
 
-        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     // Queries test the boxes (Collider2D.bounds) of enabled colliders on active objects.
@@ -114,8 +111,8 @@ namespace UnityEngine
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax) return false;
             }
-            hit.m_Collider = c;
-            hit.m_Distance = tMin;
+            hit.collider = c;
+            hit.distance = tMin;
             return true;
         }
 

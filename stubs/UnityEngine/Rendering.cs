@@ -11,11 +11,11 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        [SerializeField] private int m_Width;
-        [SerializeField] private int m_Height;
+        private int widthValue;
+        private int heightValue;
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public virtual int width { get { return widthValue; } set { widthValue = value; } }
+        public virtual int height { get { return heightValue; } set { heightValue = value; } }
     }
 
     public class Texture2D : Texture
@@ -39,21 +39,19 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        [SerializeField] private Rect m_Rect;
-        [SerializeField] private Vector2 m_Pivot;
-        [SerializeField] private float m_PixelsPerUnit = 100f;
+        public Rect rect;
+        private Vector2 pivot;
+        public float pixelsPerUnit = 100f;
 
         internal Sprite() { }
 
-        public Rect rect => m_Rect;
-        public float pixelsPerUnit => m_PixelsPerUnit;
 
         public Bounds bounds
         {
             get
             {
-                Vector3 size = new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f);
-                Vector3 center = new Vector3((m_Rect.width / 2f - m_Pivot.x) / m_PixelsPerUnit, (m_Rect.height / 2f - m_Pivot.y) / m_PixelsPerUnit, 0f);
+                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
+                Vector3 center = new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit, 0f);
                 return new Bounds(center, size);
             }
         }
@@ -76,30 +74,26 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
-        [SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+        public AnimationClip[] animationClips = new AnimationClip[0];
 
         internal RuntimeAnimatorController() { }
-
-        public AnimationClip[] animationClips => m_AnimationClips;
     }
 
     public sealed class AnimationClip : Motion
     {
-        [SerializeField] private float m_Length;
-        public float length => m_Length;
+        public float length;
     }
 
     // ---- renderers ----
 
     public class Renderer : Component
     {
-        [SerializeField] private bool m_Enabled = true;
-        [SerializeField] private string m_SortingLayerName = "Default";
-        [SerializeField] private int m_SortingOrder;
+        public bool enabled = true;
+        private string sortingLayerNameValue = "Default";
+        private int sortingOrderValue;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value ?? "Default"; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public string sortingLayerName { get { return sortingLayerNameValue; } set { sortingLayerNameValue = value ?? "Default"; } }
+        public int sortingOrder { get { return sortingOrderValue; } set { sortingOrderValue = value; } }
 
         // World-space box: the transform's position, sized by the drawn content.
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -107,20 +101,17 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
-        [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_FlipX;
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
-        public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
 
         public override Bounds bounds
         {
             get
             {
-                if (m_Sprite == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds local = m_Sprite.bounds;
+                if (sprite == null) return new Bounds(transform.position, Vector3.zero);
+                Bounds local = sprite.bounds;
                 Vector3 scale = transform.lossyScale;
                 Vector3 size = Vector3.Scale(local.size, new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), 1f));
                 return new Bounds(transform.TransformPoint(local.center), size);
@@ -130,38 +121,33 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        [SerializeField] private Vector3[] m_Positions = new Vector3[0];
-        [SerializeField] private Color m_StartColor = Color.white;
-        [SerializeField] private Color m_EndColor = Color.white;
+        private Vector3[] positions = new Vector3[0];
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
 
         public int positionCount
         {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
+            get { return positions.Length; }
+            set { Array.Resize(ref positions, Math.Max(0, value)); }
         }
 
-        public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Color startColor { get { return m_StartColor; } set { m_StartColor = value; } }
-        public Color endColor { get { return m_EndColor; } set { m_EndColor = value; } }
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
     // ---- camera and canvas ----
 
     public sealed class Camera : Behaviour
     {
-        [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        [SerializeField] private RenderTexture m_TargetTexture;
+        public float orthographicSize = 5f;
+        public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+        public RenderTexture targetTexture;
         [NonSerialized] private readonly List<(CameraEvent, CommandBuffer)> commandBuffers = new List<(CameraEvent, CommandBuffer)>();
 
         // The first enabled camera tagged "MainCamera" in the scene.
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
-        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-        public int pixelWidth => m_TargetTexture != null ? m_TargetTexture.width : Screen.width;
-        public int pixelHeight => m_TargetTexture != null ? m_TargetTexture.height : Screen.height;
+        public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
+        public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
         public float aspect => pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
 
         public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer) => commandBuffers.Add((evt, buffer));
@@ -170,7 +156,7 @@ namespace UnityEngine
         public Vector3 ViewportToWorldPoint(Vector3 viewport)
         {
             Vector3 p = transform.position;
-            float h = m_OrthographicSize * 2f;
+            float h = orthographicSize * 2f;
             float w = h * aspect;
             return new Vector3(p.x + (viewport.x - 0.5f) * w, p.y + (viewport.y - 0.5f) * h, p.z + viewport.z);
         }
@@ -178,7 +164,7 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 world)
         {
             Vector3 p = transform.position;
-            float h = m_OrthographicSize * 2f;
+            float h = orthographicSize * 2f;
             float w = h * aspect;
             return new Vector3((world.x - p.x) / w + 0.5f, (world.y - p.y) / h + 0.5f, world.z - p.z);
         }
@@ -205,15 +191,12 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField] private float m_Alpha = 1f;
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
+        private float alphaValue = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
 
-        public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
-        public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
+        public float alpha { get { return alphaValue; } set { alphaValue = Mathf.Clamp01(value); } }
     }
 
     // ---- animation ----
@@ -228,11 +211,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         [NonSerialized] private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        [SerializeField] private float m_Speed = 1f;
-        [SerializeField] private RuntimeAnimatorController m_Controller;
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
 
-        public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
         public bool isInitialized => gameObject.activeInHierarchy;
 
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
@@ -279,23 +260,22 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        [SerializeField] private int m_MaxParticles = 1000;
-        [SerializeField] private float m_ShapeRadius = 1f;
-        [SerializeField] private bool m_PlayOnAwake = true;
+        public int maxParticles = 1000;
+        private float shapeRadius = 1f;
+        private bool playOnAwake = true;
         [NonSerialized] private bool? playing;
 
         public struct ShapeModule
         {
             private readonly ParticleSystem system;
             internal ShapeModule(ParticleSystem system) { this.system = system; }
-            public float radius { get { return system.m_ShapeRadius; } set { system.m_ShapeRadius = value; } }
+            public float radius { get { return system.shapeRadius; } set { system.shapeRadius = value; } }
         }
 
         public ShapeModule shape => new ShapeModule(this);
-        public int maxParticles { get { return m_MaxParticles; } set { m_MaxParticles = value; } }
 
         // Plays from the start when playOnAwake; Play/Pause/Stop change the state.
-        public bool isPlaying => (playing ?? m_PlayOnAwake) && gameObject.activeInHierarchy;
+        public bool isPlaying => (playing ?? playOnAwake) && gameObject.activeInHierarchy;
 
         public void Play() { playing = true; }
         public void Pause() { playing = false; }
@@ -324,10 +304,10 @@ namespace UnityEngine.Rendering
 
     public sealed class SortingGroup : Behaviour
     {
-        [SerializeField] private string m_SortingLayerName = "Default";
-        [SerializeField] private int m_SortingOrder;
+        private string sortingLayerNameValue = "Default";
+        private int sortingOrderValue;
 
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value ?? "Default"; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+        public string sortingLayerName { get { return sortingLayerNameValue; } set { sortingLayerNameValue = value ?? "Default"; } }
+        public int sortingOrder { get { return sortingOrderValue; } set { sortingOrderValue = value; } }
     }
 }

@@ -11,13 +11,11 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        [SerializeField] private string m_Text = "";
+        public string text = "";
 
-        public TextAsset(string text) { m_Text = text ?? ""; }
+        public TextAsset(string text) { this.text = text ?? ""; }
 
-        public string text => m_Text;
-
-        public override string ToString() => m_Text;
+        public override string ToString() => text;
     }
 
     // Files under AppContext.BaseDirectory/Resources, addressed by path without extension:
@@ -191,7 +189,7 @@ namespace UnityEngine
         private static GameObject BuildNode(JObject node, Transform parent, List<(Component, JObject)> pending, string fallbackName)
         {
             GameObject go = new GameObject((string)node["name"] ?? fallbackName, parent == null);
-            if (parent != null) { go.m_Transform.parentInternal = parent; parent.children.Add(go.m_Transform); }
+            if (parent != null) { go.transformValue.parentInternal = parent; parent.children.Add(go.transformValue); }
             if (node["active"] != null) go.SetActiveRaw((bool)node["active"]);
             if (node["tag"] != null) go.tag = (string)node["tag"];
             JToken layer = node["layer"];
@@ -208,8 +206,8 @@ namespace UnityEngine
                         continue;
                     }
                     Component c;
-                    if (t == typeof(Transform)) c = go.m_Transform;
-                    else if (t == typeof(RectTransform)) c = go.m_Transform as RectTransform ?? Transform.ReplaceWithRectTransform(go);
+                    if (t == typeof(Transform)) c = go.transformValue;
+                    else if (t == typeof(RectTransform)) c = go.transformValue as RectTransform ?? Transform.ReplaceWithRectTransform(go);
                     else
                     {
                         c = Lifecycle.CreateComponent(t, go);
@@ -220,7 +218,7 @@ namespace UnityEngine
             }
             if (node["children"] is JArray children)
             {
-                foreach (JObject child in children.OfType<JObject>()) BuildNode(child, go.m_Transform, pending, "GameObject");
+                foreach (JObject child in children.OfType<JObject>()) BuildNode(child, go.transformValue, pending, "GameObject");
             }
             return go;
         }
@@ -249,7 +247,7 @@ namespace UnityEngine
             IEnumerable<FieldInfo> fields = typeof(Object).IsAssignableFrom(type) ? Cloning.SerializedFields(type) : SerializableClassFields(type);
             foreach (FieldInfo f in fields)
             {
-                if (f.Name == key || f.Name == "m_" + char.ToUpperInvariant(key[0]) + key.Substring(1)) return f;
+                if (f.Name == key || f.Name == key + "Value") return f;
                 foreach (Serialization.FormerlySerializedAsAttribute a in f.GetCustomAttributes<Serialization.FormerlySerializedAsAttribute>())
                 {
                     if (a.oldName == key) return f;
@@ -304,7 +302,7 @@ namespace UnityEngine
             if (value.StartsWith("#") && prefabRoot != null)
             {
                 string inner = value.Substring(1).Trim('/');
-                Transform t = inner.Length == 0 ? prefabRoot.m_Transform : prefabRoot.m_Transform.Find(inner);
+                Transform t = inner.Length == 0 ? prefabRoot.transformValue : prefabRoot.transformValue.Find(inner);
                 if (t == null) return null;
                 if (type == typeof(GameObject)) return t.gameObject;
                 return t.gameObject.GetComponent(type);

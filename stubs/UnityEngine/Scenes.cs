@@ -8,22 +8,20 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        internal string m_Name;
-
-        public string name => m_Name;
+        public string name;
 
         // The scene's root objects (those kept by DontDestroyOnLoad belong to no scene).
         public GameObject[] GetRootGameObjects() => Registry.Roots().Where(g => !g.keptOnLoad).ToArray();
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Name == b.m_Name;
+        public static bool operator ==(Scene a, Scene b) => a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
         public override bool Equals(object obj) => obj is Scene s && s == this;
-        public override int GetHashCode() => m_Name?.GetHashCode() ?? 0;
+        public override int GetHashCode() => name?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager
     {
-        private static Scene active = new Scene { m_Name = "" };
+        private static Scene active = new Scene { name = "" };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -34,14 +32,14 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName)
         {
             foreach (GameObject root in Registry.Roots().Where(g => !g.keptOnLoad).ToList()) Lifecycle.DestroyNow(root);
-            active = new Scene { m_Name = sceneName };
+            active = new Scene { name = sceneName };
             Host.SceneBuilder?.Invoke(sceneName);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }
 
         internal static void ResetScene()
         {
-            active = new Scene { m_Name = "" };
+            active = new Scene { name = "" };
         }
     }
 }

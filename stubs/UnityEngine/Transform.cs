@@ -9,9 +9,9 @@ namespace UnityEngine
     {
         internal Transform parentInternal;
         internal readonly List<Transform> children = new List<Transform>();
-        private Vector3 m_LocalPosition = Vector3.zero;
-        private Quaternion m_LocalRotation = Quaternion.identity;
-        private Vector3 m_LocalScale = Vector3.one;
+        private Vector3 localPositionValue = Vector3.zero;
+        private Quaternion localRotation = Quaternion.identity;
+        private Vector3 localScaleValue = Vector3.one;
 
         protected Transform() { }
 
@@ -55,7 +55,7 @@ namespace UnityEngine
             {
                 rotation = worldRot;
                 Vector3 ps = p != null ? p.lossyScale : Vector3.one;
-                m_LocalScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
+                localScaleValue = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
                 position = worldPos;
             }
             Lifecycle.ActivationChanged(before, gameObject);
@@ -110,45 +110,45 @@ namespace UnityEngine
 
         // ---- local state ----
 
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
+        public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
 
         // ---- world state ----
 
         public Vector3 position
         {
-            get { return parentInternal == null ? m_LocalPosition : parentInternal.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = parentInternal == null ? value : parentInternal.InverseTransformPoint(value); }
+            get { return parentInternal == null ? localPositionValue : parentInternal.TransformPoint(localPositionValue); }
+            set { localPositionValue = parentInternal == null ? value : parentInternal.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentInternal == null ? m_LocalRotation : parentInternal.rotation * m_LocalRotation; }
-            set { m_LocalRotation = parentInternal == null ? value : Quaternion.Inverse(parentInternal.rotation) * value; }
+            get { return parentInternal == null ? localRotation : parentInternal.rotation * localRotation; }
+            set { localRotation = parentInternal == null ? value : Quaternion.Inverse(parentInternal.rotation) * value; }
         }
 
         public Vector3 lossyScale
         {
-            get { return parentInternal == null ? m_LocalScale : Vector3.Scale(parentInternal.lossyScale, m_LocalScale); }
+            get { return parentInternal == null ? localScaleValue : Vector3.Scale(parentInternal.lossyScale, localScaleValue); }
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            Vector3 local = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition;
+            Vector3 local = localRotation * Vector3.Scale(localScaleValue, p) + localPositionValue;
             return parentInternal == null ? local : parentInternal.TransformPoint(local);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 inParent = parentInternal == null ? p : parentInternal.InverseTransformPoint(p);
-            Vector3 v = Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition);
-            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
+            Vector3 v = Quaternion.Inverse(localRotation) * (inParent - localPositionValue);
+            return new Vector3(Div(v.x, localScaleValue.x), Div(v.y, localScaleValue.y), Div(v.z, localScaleValue.z));
         }
 
         // Turns about the axis given in the object's own space.
-        public void Rotate(Vector3 axis, float angle) => m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
+        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
@@ -163,11 +163,11 @@ namespace UnityEngine
         // AddComponent<RectTransform> on a GameObject swaps its Transform for a RectTransform, keeping hierarchy and local state.
         internal static RectTransform ReplaceWithRectTransform(GameObject go)
         {
-            Transform old = go.m_Transform;
+            Transform old = go.transformValue;
             RectTransform rt = (RectTransform)Lifecycle.CreateComponent(typeof(RectTransform), go);
-            rt.m_LocalPosition = old.m_LocalPosition;
-            rt.m_LocalRotation = old.m_LocalRotation;
-            rt.m_LocalScale = old.m_LocalScale;
+            rt.localPositionValue = old.localPositionValue;
+            rt.localRotation = old.localRotation;
+            rt.localScaleValue = old.localScaleValue;
             rt.parentInternal = old.parentInternal;
             if (old.parentInternal != null)
             {
@@ -181,32 +181,32 @@ namespace UnityEngine
             }
             int ci = go.components.IndexOf(old);
             go.components[ci] = rt;
-            go.m_Transform = rt;
+            go.transformValue = rt;
             old.isDestroyed = true;
             return rt;
         }
 
         internal void CopyLocalFrom(Transform other)
         {
-            m_LocalPosition = other.m_LocalPosition;
-            m_LocalRotation = other.m_LocalRotation;
-            m_LocalScale = other.m_LocalScale;
+            localPositionValue = other.localPositionValue;
+            localRotation = other.localRotation;
+            localScaleValue = other.localScaleValue;
         }
     }
 
     public sealed class RectTransform : Transform
     {
-        private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        private Vector2 m_SizeDelta = new Vector2(100f, 100f);
+        private Vector2 anchorMinValue = new Vector2(0.5f, 0.5f);
+        private Vector2 anchorMaxValue = new Vector2(0.5f, 0.5f);
+        private Vector2 pivotValue = new Vector2(0.5f, 0.5f);
+        private Vector2 sizeDeltaValue = new Vector2(100f, 100f);
 
         private RectTransform() { }
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { Vector2 a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { Vector2 a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
+        public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
+        public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
+        public Vector2 pivot { get { return pivotValue; } set { pivotValue = value; } }
+        public Vector2 sizeDelta { get { return sizeDeltaValue; } set { sizeDeltaValue = value; } }
 
         private Rect ParentRect => parentInternal is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
 
@@ -216,8 +216,8 @@ namespace UnityEngine
             get
             {
                 Rect pr = ParentRect;
-                float ax = m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x;
-                float ay = m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y;
+                float ax = anchorMinValue.x + (anchorMaxValue.x - anchorMinValue.x) * pivotValue.x;
+                float ay = anchorMinValue.y + (anchorMaxValue.y - anchorMinValue.y) * pivotValue.y;
                 return new Vector2(pr.x + pr.width * ax, pr.y + pr.height * ay);
             }
         }
@@ -233,40 +233,40 @@ namespace UnityEngine
             get
             {
                 Rect pr = ParentRect;
-                float w = m_SizeDelta.x + (m_AnchorMax.x - m_AnchorMin.x) * pr.width;
-                float h = m_SizeDelta.y + (m_AnchorMax.y - m_AnchorMin.y) * pr.height;
-                return new Rect(-m_Pivot.x * w, -m_Pivot.y * h, w, h);
+                float w = sizeDeltaValue.x + (anchorMaxValue.x - anchorMinValue.x) * pr.width;
+                float h = sizeDeltaValue.y + (anchorMaxValue.y - anchorMinValue.y) * pr.height;
+                return new Rect(-pivotValue.x * w, -pivotValue.y * h, w, h);
             }
         }
 
         public Vector2 offsetMin
         {
-            get { Vector2 a = anchoredPosition; return new Vector2(a.x - m_SizeDelta.x * m_Pivot.x, a.y - m_SizeDelta.y * m_Pivot.y); }
+            get { Vector2 a = anchoredPosition; return new Vector2(a.x - sizeDeltaValue.x * pivotValue.x, a.y - sizeDeltaValue.y * pivotValue.y); }
             set
             {
                 Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
-                anchoredPosition += new Vector2(offset.x * (1f - m_Pivot.x), offset.y * (1f - m_Pivot.y));
+                sizeDeltaValue -= offset;
+                anchoredPosition += new Vector2(offset.x * (1f - pivotValue.x), offset.y * (1f - pivotValue.y));
             }
         }
 
         public Vector2 offsetMax
         {
-            get { Vector2 a = anchoredPosition; return new Vector2(a.x + m_SizeDelta.x * (1f - m_Pivot.x), a.y + m_SizeDelta.y * (1f - m_Pivot.y)); }
+            get { Vector2 a = anchoredPosition; return new Vector2(a.x + sizeDeltaValue.x * (1f - pivotValue.x), a.y + sizeDeltaValue.y * (1f - pivotValue.y)); }
             set
             {
                 Vector2 offset = value - offsetMax;
-                m_SizeDelta += offset;
-                anchoredPosition += new Vector2(offset.x * m_Pivot.x, offset.y * m_Pivot.y);
+                sizeDeltaValue += offset;
+                anchoredPosition += new Vector2(offset.x * pivotValue.x, offset.y * pivotValue.y);
             }
         }
 
         internal void CopyRectFrom(RectTransform other)
         {
-            m_AnchorMin = other.m_AnchorMin;
-            m_AnchorMax = other.m_AnchorMax;
-            m_Pivot = other.m_Pivot;
-            m_SizeDelta = other.m_SizeDelta;
+            anchorMinValue = other.anchorMinValue;
+            anchorMaxValue = other.anchorMaxValue;
+            pivotValue = other.pivotValue;
+            sizeDeltaValue = other.sizeDeltaValue;
         }
     }
 

@@ -247,7 +247,8 @@ namespace UnityEngine
             IEnumerable<FieldInfo> fields = typeof(Object).IsAssignableFrom(type) ? Cloning.SerializedFields(type) : SerializableClassFields(type);
             foreach (FieldInfo f in fields)
             {
-                if (f.Name == key || f.Name == key + "Value") return f;
+                // A stand-in property with logic of its own keeps its value in a field named after it plus "Value".
+                if (f.Name == key || (Cloning.IsStubsType(f.DeclaringType) && f.Name == key + "Value")) return f;
                 foreach (Serialization.FormerlySerializedAsAttribute a in f.GetCustomAttributes<Serialization.FormerlySerializedAsAttribute>())
                 {
                     if (a.oldName == key) return f;

@@ -52,9 +52,6 @@ namespace UnityEngine
         // Makes the button (a KeyCode name such as "Space", "Mouse0", or a virtual button name) down for the next frame only.
         public static void Press(string button) => Input.Press(button);
 
-        // Gives the axis (e.g. "Mouse ScrollWheel") this value for the next frame only; otherwise it reads 0.
-        public static void Axis(string axisName, float value) => Input.SetAxis(axisName, value);
-
         // Where Input.mousePosition points (screen pixels).
         public static Vector3 MousePosition { get { return Input.mousePosition; } set { Input.mousePositionValue = value; } }
 
@@ -86,7 +83,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
 
 
         internal static void Advance(float dt)
@@ -96,12 +92,11 @@ namespace UnityEngine
             deltaTime = dt * timeScale;
             time += deltaTime;
             unscaledTime += dt;
-            realtimeSinceStartup += dt;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
         }
@@ -126,7 +121,7 @@ namespace UnityEngine
 
         internal static bool InTemplate(GameObject go)
         {
-            for (Transform t = go.m_Transform; t != null; t = t.parentInternal)
+            for (Transform t = go.transformValue; t != null; t = t.parentInternal)
             {
                 if (t.gameObject.isTemplate) return true;
             }
@@ -136,7 +131,7 @@ namespace UnityEngine
         // Scene objects: alive and not part of a template (loaded prefab).
         internal static IEnumerable<GameObject> LiveSceneObjects() => gameObjects.Where(g => !g.isDestroyed && !InTemplate(g)).ToList();
 
-        internal static List<GameObject> Roots() => LiveSceneObjects().Where(g => g.m_Transform.parentInternal == null).ToList();
+        internal static List<GameObject> Roots() => LiveSceneObjects().Where(g => g.transformValue.parentInternal == null).ToList();
 
         internal static int RootIndex(GameObject go) => Roots().IndexOf(go);
 
@@ -153,7 +148,7 @@ namespace UnityEngine
             if (go.isDestroyed) return;
             if (!includeInactive && !go.activeInHierarchy) return;
             list.Add(go);
-            foreach (Transform c in go.m_Transform.children.ToList()) Collect(c.gameObject, includeInactive, list);
+            foreach (Transform c in go.transformValue.children.ToList()) Collect(c.gameObject, includeInactive, list);
         }
     }
 
@@ -221,7 +216,7 @@ namespace UnityEngine
             try
             {
                 Component c = (Component)Activator.CreateInstance(type, true);
-                c.m_GameObject = owner;
+                c.gameObjectValue = owner;
                 if (c is MonoBehaviour mb) Registry.Add(mb);
                 return c;
             }
@@ -239,7 +234,7 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             Placeholders.Fill(c);
-            if (c is MonoBehaviour mb && c.m_GameObject.activeInHierarchy) Activate(mb);
+            if (c is MonoBehaviour mb && c.gameObjectValue.activeInHierarchy) Activate(mb);
         }
 
         internal static void ScriptableCreated(ScriptableObject so)
@@ -256,7 +251,7 @@ namespace UnityEngine
             {
                 mb.awoken = true;
                 Call(mb, "Awake");
-                if (mb.isDestroyed || !mb.m_GameObject.activeInHierarchy) return;
+                if (mb.isDestroyed || !mb.gameObjectValue.activeInHierarchy) return;
             }
             if (mb.EnabledRaw && !mb.onEnableCalled)
             {
@@ -306,7 +301,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (!(b is MonoBehaviour mb) || !mb.m_GameObject.activeInHierarchy) return;
+            if (!(b is MonoBehaviour mb) || !mb.gameObjectValue.activeInHierarchy) return;
             if (mb.EnabledRaw) Activate(mb);
             else Deactivate(mb);
         }
@@ -320,7 +315,7 @@ namespace UnityEngine
                 mb.started = true;
                 pendingStart.Remove(mb);
                 object result = Call(mb, "Start");
-                if (result is IEnumerator routine && !mb.isDestroyed && mb.m_GameObject.activeInHierarchy) Coroutines.Start(mb, routine, null);
+                if (result is IEnumerator routine && !mb.isDestroyed && mb.gameObjectValue.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
         }
 
@@ -382,8 +377,8 @@ namespace UnityEngine
                         if (mb.awoken && !mb.isDestroyed) Call(mb, "OnDestroy");
                     }
                 }
-                Transform parent = go.m_Transform.parentInternal;
-                if (parent != null) parent.children.Remove(go.m_Transform);
+                Transform parent = go.transformValue.parentInternal;
+                if (parent != null) parent.children.Remove(go.transformValue);
                 foreach (GameObject g in subtree)
                 {
                     foreach (Component c in g.components.ToList()) Dispose(c);
@@ -401,10 +396,10 @@ namespace UnityEngine
                 }
                 if (comp is MonoBehaviour mb)
                 {
-                    if (mb.m_GameObject.activeInHierarchy) Deactivate(mb);
+                    if (mb.gameObjectValue.activeInHierarchy) Deactivate(mb);
                     if (mb.awoken) Call(mb, "OnDestroy");
                 }
-                comp.m_GameObject.components.Remove(comp);
+                comp.gameObjectValue.components.Remove(comp);
                 Dispose(comp);
                 return;
             }
@@ -440,49 +435,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0f) until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < until) return true;
-                until = -1f;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool finished;
@@ -501,12 +456,12 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            if (owner.isDestroyed || !owner.m_GameObject.activeInHierarchy)
+            if (owner.isDestroyed || !owner.gameObjectValue.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.m_GameObject.RawName + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.gameObjectValue.RawName + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             running.Add(co);
             Resume(co);
@@ -591,7 +546,7 @@ namespace UnityEngine
             foreach (Coroutine co in running.ToList())
             {
                 if (co.finished) continue;
-                if (co.owner.isDestroyed || !co.owner.m_GameObject.activeInHierarchy) { Finish(co); continue; }
+                if (co.owner.isDestroyed || !co.owner.gameObjectValue.activeInHierarchy) { Finish(co); continue; }
                 if (Ready(co)) Resume(co);
             }
         }
@@ -601,19 +556,9 @@ namespace UnityEngine
             foreach (Coroutine co in running.ToList())
             {
                 if (co.finished || co.wait != Coroutine.Wait.EndOfFrame) continue;
-                if (co.owner.isDestroyed || !co.owner.m_GameObject.activeInHierarchy) { Finish(co); continue; }
+                if (co.owner.isDestroyed || !co.owner.gameObjectValue.activeInHierarchy) { Finish(co); continue; }
                 Resume(co);
             }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.Where(c => c.owner == (object)owner && c.routine == routine).ToList()) Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.owner == (object)owner) Finish(routine);
         }
 
         internal static void Stop(MonoBehaviour owner, string methodName)
@@ -694,7 +639,7 @@ namespace UnityEngine
                     Lifecycle.Report(e.InnerException ?? e);
                     continue;
                 }
-                if (result is IEnumerator routine && mb.m_GameObject.activeInHierarchy) Coroutines.Start(mb, routine, null);
+                if (result is IEnumerator routine && mb.gameObjectValue.activeInHierarchy) Coroutines.Start(mb, routine, null);
             }
             return any;
         }

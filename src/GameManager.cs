@@ -168,6 +168,26 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The menu, help and settings keys, while no panel takes the input: the menu opens on its first
+    /// screen or on Help, the settings modal on ShowSettingsEvent.
+    /// </summary>
+    private void Update()
+    {
+        if (InputConsolidated.IsButtonDown(GameActions.OpenMenu, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowMenuEvent());
+        }
+        else if (InputConsolidated.IsButtonDown(GameActions.OpenHelp, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Help });
+        }
+        else if (InputConsolidated.IsButtonDown(GameActions.OpenSettings, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowSettingsEvent());
+        }
+    }
+
+    /// <summary>
     /// A new game goes to the prologue when the player chose it, else to the base; a saved game
     /// goes to the base.
     /// </summary>

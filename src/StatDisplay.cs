@@ -4,7 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One stat with its name, icon and current value as text.
+/// One stat with its name, icon and current value as text; also a row of a StatsGrid, which sends it
+/// the stat type and then the stats to read it from.
 /// </summary>
 public class StatDisplay : MonoBehaviour
 {
@@ -52,5 +53,15 @@ public class StatDisplay : MonoBehaviour
                 valueDisplay.text = value;
             }
         }
+    }
+
+    public void SetStatType(PlayerStat.Type type)
+    {
+        Stat = type;
+    }
+
+    public void SetStats(IStats stats)
+    {
+        CurrentValue = stats.GetTotalStatDisplayValue(stat);
     }
 }

@@ -116,6 +116,29 @@ public class BattleTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
+    // J12: a usable's button lists its stats.
+    [Fact]
+    public void AUsablesButtonShowsItsStats()
+    {
+        Character player = recruit(2.5f, 2.5f);
+        enemy("enemy_raider_gunner", 8.5f, 2.5f);
+        sure(player);
+        startBattle(player);
+        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        IUsable item = (IUsable)Utils.CreateSkillInstance(AssetFinder.AllSkills.First(s => s.Active && s.Self));
+        IStats stats = (IStats)item;
+        GameObject button = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/usable_button"));
+        Host.Frames(1);
+
+        button.GetComponent<UsableConfirmUI>().SetUsableItem(item);
+
+        StatDisplay[] rows = button.transform.Find("Stats").GetComponentsInChildren<StatDisplay>();
+        Assert.NotEmpty(rows);
+        Assert.All(rows, r => Assert.NotEqual(0, stats.GetStatValue(r.Stat)));
+        Assert.All(rows, r => Assert.Equal(stats.GetTotalStatDisplayValue(r.Stat), r.CurrentValue));
+        Assert.Empty(Host.Exceptions);
+    }
+
     // J14: an enemy's turn chooses a move and carries it out.
     [Fact]
     public void EnemyTurnWalksIntoRangeAndShoots()

@@ -138,6 +138,57 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
+    public void J23_TheBadgeWithNoLeaderOpensTheTeamScreenWhoseFollowRowsPickTheLeader()
+    {
+        new GameObject("GameManager").AddComponent<GameManager>();
+        List<Character> squad = arenaSquad();
+        GameObject menu = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Arena/Menu"));
+        Host.Frames(2);
+
+        Click(menu.transform.Find("Follow").gameObject);
+        Host.Frames(5);
+        Transform team = menu.transform.Find("MainMenu/Team");
+        FollowSelectCharacterButton[] rows = team.Find("Characters").GetComponentsInChildren<FollowSelectCharacterButton>();
+        Assert.Equal(GameState.Team.Count, rows.Length);
+        Click(rows[1].gameObject);
+        Host.Frames(2);
+        Assert.Equal(GameState.Team[1].Health.ToString(), team.Find("Health").GetComponent<TextMeshProUGUI>().text);
+        Click(team.Find("Leader").gameObject);
+        Host.Frames(2);
+
+        Assert.Same(GameState.Team[1], GameState.FollowLeader);
+        Assert.True(GameState.FollowModeEnabled);
+        Assert.Equal("ON", menu.transform.Find("Follow/State").GetComponent<TextMeshProUGUI>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheMenusEnemiesScreenShowsTheEnemysPortraitHealthStatsEffectsAndFaction()
+    {
+        new GameObject("GameManager").AddComponent<GameManager>();
+        GameState.instance.NewGame(0, false);
+        EnemyGroupingAsset grouping = AssetFinder.AllEnemyGroupings.First(g => g.Pod.Length > 0);
+        Character enemy = new CharacterAssembly { Asset = grouping.Pod[0] }.GetEnemyCharacter();
+        GameObject menu = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Arena/Menu"));
+        Host.Frames(2);
+
+        Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Enemies, Character = enemy });
+        Host.Frames(5);
+
+        Transform tab = menu.transform.Find("MainMenu/Enemies");
+        Assert.NotEmpty(tab.Find("Portrait").GetComponentsInChildren<PortraitPart>());
+        Assert.Equal(enemy.Health.ToString(), tab.Find("Health").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(enemy.HealthMax.ToString(), tab.Find("HealthMax").GetComponent<TextMeshProUGUI>().text);
+        StatDisplay[] stats = tab.Find("Stats").GetComponentsInChildren<StatDisplay>();
+        Assert.Contains(stats, r => r.Stat == PlayerStat.Type.Health);
+        Assert.All(stats, r => Assert.Equal(enemy.GetTotalStatDisplayValue(r.Stat), r.CurrentValue));
+        Assert.Equal(enemy.GetAllEffects().Length + enemy.GetAllSpecials().Length, tab.Find("Stats").GetComponentsInChildren<EffectDisplay>().Length);
+        Assert.Equal(enemy.GetAllSpecials().Length, tab.Find("Effects").GetComponentsInChildren<EffectDisplay>().Length);
+        Assert.Equal(AssetFinder.AllFactions.First(f => f.Faction == grouping.Faction).Name, tab.Find("Faction").GetComponent<TextMeshProUGUI>().text);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void J24_TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
     {
         List<MinimapReadyEvent> ready = Record<MinimapReadyEvent>(cleanup);

@@ -80,6 +80,31 @@ public class LevelUpEquipmentTests
     }
 
     [Fact]
+    public void TheSheetsWeaponSlotShowsTheWeaponsAttackRangeAndAmmoAndFollowsAnotherWeapon()
+    {
+        startObjective();
+        Character character = GameState.Team[0];
+        IStats current = (IStats)character.Weapon;
+        IEquipment other = AssetFinder.AllEquipment.Where(a => a.Type == EquipmentType.Weapon && a != ((IEquipment)current).Asset)
+            .Select(a => Utils.CreateEquipmentInstance(a, character.Gender))
+            .First(w => w.CanEquip(character) && ((IStats)w).GetStatValue(PlayerStat.Type.Range) != current.GetStatValue(PlayerStat.Type.Range));
+        GameState.BaseInventory.Equipment.Add(other);
+        GameObject sheet = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "CharacterScreens"));
+        Host.Frames(2);
+        Events.instance.Raise(new ShowCharacterEvent { Character = character });
+        Host.Frames(40);
+        Transform inventory = sheet.transform.Find("Content/Screens/Inventory");
+        Assert.Equal(statRows(current), statRows(inventory.Find("Weapon/Stats")));
+
+        Click(inventory.Find("Equipment").GetComponentsInChildren<EquipmentButton>()
+            .Single(b => b.transform.Find("Name").GetComponent<TextMeshProUGUI>().text == other.Asset.Name).gameObject);
+        Host.Frames(20);
+
+        Assert.Same(other, character.Weapon);
+        Assert.Equal(statRows((IStats)other), statRows(inventory.Find("Weapon/Stats")));
+    }
+
+    [Fact]
     public void TheSheetsCustomizeTabSavesANewNameAndDefaultHair()
     {
         startObjective();
@@ -224,6 +249,20 @@ public class LevelUpEquipmentTests
         CharacterLevelUp levelUp = panel.transform.Find("CharacterLevelUp").GetComponent<CharacterLevelUp>();
         levelUp.SetCharacter(character);
         return levelUp;
+    }
+
+    /// <summary>
+    /// The rows of a weapon's StatsGrid as the weapon gives them, or as a grid shows them.
+    /// </summary>
+    private static string statRows(IStats weapon)
+    {
+        return string.Join(", ", new[] { PlayerStat.Type.Attack, PlayerStat.Type.Range, PlayerStat.Type.Ammo }
+            .Select(s => AssetFinder.AllStats.First(a => a.StatType == s).NameDisplay + " " + weapon.GetStatDisplayValue(s)));
+    }
+
+    private static string statRows(Transform grid)
+    {
+        return string.Join(", ", grid.GetComponentsInChildren<StatDisplay>().Select(r => r.transform.Find("Name").GetComponent<TextMeshProUGUI>().text + " " + r.CurrentValue));
     }
 
     private static void startObjective()

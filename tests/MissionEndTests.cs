@@ -65,6 +65,26 @@ public class MissionEndTests
     }
 
     [Fact]
+    public void AContainersWindowShowsTheTierStatsOfTheEquipmentItHolds()
+    {
+        GameObject interactions = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Interactions"));
+        IEquipment weapon = Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Weapon), CharacterBody.GenderType.None);
+        LootContainer container = new GameObject("Locker").AddComponent<LootContainer>();
+        container.Name = "Locker";
+        container.Loot = new LootContainer.LootContents();
+        container.Loot.Rewards.Add(new MissionReward { Type = MissionReward.RewardType.Equipment, Equipment = weapon });
+
+        Events.instance.Raise(new OpenContainerEvent { Container = container });
+        Host.Frames(2);
+
+        StatDisplay[] rows = interactions.transform.Find("Container/Tier").GetComponentsInChildren<StatDisplay>();
+        PlayerStat.Type[] shown = { PlayerStat.Type.Attack, PlayerStat.Type.Range, PlayerStat.Type.Ammo };
+        Assert.Equal(shown, rows.Select(r => r.Stat));
+        Assert.Equal(shown.Select(s => ((IStats)weapon).GetStatDisplayValue(s)), rows.Select(r => r.CurrentValue));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void EvacAfterTheGoalShowsTheSummaryAndSettlesExperienceAndCredits()
     {
         Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.Final);

@@ -97,6 +97,26 @@ public class StartTitleTests
     }
 
     [Fact]
+    public void J4_TheMenuKeyOpensTheMenuAndTheSettingsKeyTheSettingsModal()
+    {
+        GameObject overlay = Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/Overlay"));
+        Events.instance.Raise(new HideMenuEvent());
+        Host.Frames(2);
+
+        press(GameActions.OpenMenu);
+        Assert.True(MainMenu.IsOpen);
+        Assert.Equal("Saves", menuHeading);
+        press(GameActions.UICancel);
+        press(GameActions.OpenSettings);
+
+        Transform modal = overlay.transform.Find("Settings/Modal");
+        Assert.True(modal.gameObject.activeSelf);
+        Assert.Equal(Settings.ShowHelp, modal.Find("Help").GetComponent<Toggle>().isOn);
+        Click(modal.gameObject);
+        Assert.False(modal.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void J5_TheCreditsButtonOpensTheCreditsTabWithTheCreditsText()
     {
         click("CloseMenu");

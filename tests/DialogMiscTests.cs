@@ -210,6 +210,10 @@ public class DialogMiscTests : IDisposable
         Transform cam = Camera.main.transform;
         Assert.Equal(expected.x, cam.position.x, 3);
         Assert.Equal(expected.y, cam.position.y, 3);
+        // The minimap's view box rides on the camera and covers what it sees.
+        Transform box = UnityEngine.Object.FindObjectOfType<MinimapCamBox>().transform;
+        Assert.Equal((Vector2)cam.position, (Vector2)box.position);
+        Assert.Equal(Camera.main.orthographicSize * 2, box.localScale.y, 3);
 
         Camera main = Camera.main;
         float before = main.orthographicSize;
@@ -219,6 +223,7 @@ public class DialogMiscTests : IDisposable
         float first = Screen.height < 1080 ? 1f : Screen.height == 1080 ? 2f : 3f;
         Assert.Equal(Screen.height / (first * 32) * 0.5f, main.orthographicSize, 3);
         Assert.NotEqual(before, main.orthographicSize);
+        Assert.Equal(main.orthographicSize * 2, box.localScale.y, 3);
         Assert.Empty(Host.Exceptions);
     }
 

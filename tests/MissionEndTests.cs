@@ -85,6 +85,27 @@ public class MissionEndTests
     }
 
     [Fact]
+    public void TheLoadingScreenOfARetriedMissionShowsTheToughestEnemySpotted()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        GameObject loading = Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/LoadingModal"));
+        List<Character> spotted = mission.EnemyRoomAssets.Take(2).Select(a => new CharacterAssembly { Asset = a }.GetEnemyCharacter()).ToList();
+        spotted[1].GameStats.Level = spotted[0].Level + 1;
+        GameState.instance.EnemiesSpotted.AddRange(spotted);
+
+        Events.instance.Raise(new ShowLoadingEvent());
+        Events.instance.Raise(new RetryMissionEvent { Mission = mission });
+        Host.Frames(30);
+
+        Transform enemy = loading.transform.Find("Loading/Enemy");
+        Assert.True(enemy.gameObject.activeInHierarchy);
+        Assert.Equal(spotted[1].Name, enemy.Find("Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(AssetFinder.AllFactions.First(f => f.Faction == mission.Faction).Name, enemy.Find("Faction").GetComponent<TextMeshProUGUI>().text);
+        Assert.NotEmpty(enemy.Find("Portrait").GetComponentsInChildren<PortraitPart>());
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void EvacAfterTheGoalShowsTheSummaryAndSettlesExperienceAndCredits()
     {
         Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.Final);

@@ -158,6 +158,8 @@ public class HomeBaseTests
         Assert.True(screen(loadout + "/Subs").activeSelf);
         GameObject subEntry = nodes(loadout + "/Subs/List").First();
         Click(subEntry);
+        // The preview shows the sub's hull as one dot a point of health.
+        Assert.Equal(GameState.BaseInventory.Subs.First().HealthMax, screen(loadout + "/Subs/Preview/Display/Hull").transform.childCount);
         Click(subEntry);
         Host.Frames(10);
 

@@ -102,6 +102,11 @@ public class LevelUpEquipmentTests
 
         Assert.Same(other, character.Weapon);
         Assert.Equal(statRows((IStats)other), statRows(inventory.Find("Weapon/Stats")));
+        // Hovering the slot shows the item's details.
+        Transform hover = inventory.Find("Weapon/Hover");
+        ExecuteEvents.Execute(inventory.Find("Weapon").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Assert.True(hover.gameObject.activeSelf);
+        Assert.Equal(other.Asset.Name, hover.Find("Name").GetComponent<TextMeshProUGUI>().text);
     }
 
     [Fact]

@@ -191,6 +191,21 @@ public class LevelUpEquipmentTests
     }
 
     [Fact]
+    public void AClassChoiceRatesTheClassPointsOfItsCharacter()
+    {
+        Character warden = characterOfClass(Character.ClassType.Warden);
+        warden.Stats.ClassPoints = 2;
+        GameObject choice = Object.Instantiate(Resources.Load<GameObject>(Prefabs + "ClassSelect"));
+        Host.Frames(1);
+
+        // As the class list sends it: the character first, then the class.
+        choice.SendMessage("SetCharacter", warden);
+        choice.SendMessage("SetClass", warden.ClassAsset);
+
+        Assert.Equal(2, choice.transform.Find("Rating").childCount);
+    }
+
+    [Fact]
     public void SpecialAmmoOfAnotherTypeIsDroppedOnAWeaponChange()
     {
         Character warden = characterOfClass(Character.ClassType.Warden);

@@ -109,7 +109,7 @@ public class StartTitleTests
         press(GameActions.UICancel);
         press(GameActions.OpenSettings);
 
-        Transform modal = overlay.transform.Find("Settings/Modal");
+        Transform modal = overlay.transform.Find("Settings Modal/Modal");
         Assert.True(modal.gameObject.activeSelf);
         Assert.Equal(Settings.ShowHelp, modal.Find("Help").GetComponent<Toggle>().isOn);
         Click(modal.gameObject);

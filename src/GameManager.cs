@@ -172,13 +172,27 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The Toggle Debug action switches debug mode on and off.
+    /// The menu, help and settings keys, while no panel takes the input: the menu opens on its first
+    /// screen or on Help, the settings modal on ShowSettingsEvent. The Toggle Debug action switches
+    /// debug mode on and off.
     /// </summary>
     private void Update()
     {
         if (InputConsolidated.IsButtonDown(GameActions.ToggleDebug, InputConsolidated.InputLayer.Game, false))
         {
             debugMode = !debugMode;
+        }
+        if (InputConsolidated.IsButtonDown(GameActions.OpenMenu, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowMenuEvent());
+        }
+        else if (InputConsolidated.IsButtonDown(GameActions.OpenHelp, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Help });
+        }
+        else if (InputConsolidated.IsButtonDown(GameActions.OpenSettings, InputConsolidated.InputLayer.Game))
+        {
+            Events.instance.Raise(new ShowSettingsEvent());
         }
     }
 

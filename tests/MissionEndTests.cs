@@ -65,6 +65,49 @@ public class MissionEndTests
     }
 
     [Fact]
+    public void AContainersWindowShowsTheTierStatsOfTheEquipmentItHolds()
+    {
+        GameObject interactions = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Interactions"));
+        IEquipment weapon = Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.Type == EquipmentType.Weapon), CharacterBody.GenderType.None);
+        LootContainer container = new GameObject("Locker").AddComponent<LootContainer>();
+        container.Name = "Locker";
+        container.Loot = new LootContainer.LootContents();
+        container.Loot.Rewards.Add(new MissionReward { Type = MissionReward.RewardType.Equipment, Equipment = weapon });
+
+        Events.instance.Raise(new OpenContainerEvent { Container = container });
+        Host.Frames(2);
+
+        StatDisplay[] rows = interactions.transform.Find("Container/Tier").GetComponentsInChildren<StatDisplay>();
+        PlayerStat.Type[] shown = { PlayerStat.Type.Attack, PlayerStat.Type.Range, PlayerStat.Type.Ammo };
+        Assert.Equal(shown, rows.Select(r => r.Stat));
+        Assert.Equal(shown.Select(s => ((IStats)weapon).GetStatDisplayValue(s)), rows.Select(r => r.CurrentValue));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void TheLoadingScreenOfARetriedMissionShowsTheToughestEnemySpotted()
+    {
+        Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        GameObject loading = Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/LoadingModal"));
+        List<Character> spotted = mission.EnemyRoomAssets.Take(2).Select(a => new CharacterAssembly { Asset = a }.GetEnemyCharacter()).ToList();
+        spotted[1].GameStats.Level = spotted[0].Level + 1;
+        GameState.instance.EnemiesSpotted.AddRange(spotted);
+
+        Events.instance.Raise(new ShowLoadingEvent());
+        Host.Frames(15);
+
+        Transform enemy = loading.transform.Find("Loading/Enemy");
+        Assert.True(enemy.gameObject.activeInHierarchy);
+        Assert.Equal(spotted[1].Name, enemy.Find("Name").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(AssetFinder.AllFactions.First(f => f.Faction == mission.Faction).Name, enemy.Find("Faction").GetComponent<TextMeshProUGUI>().text);
+        Assert.NotEmpty(enemy.Find("Portrait").GetComponentsInChildren<PortraitPart>());
+        Events.instance.Raise(new RetryMissionEvent { Mission = mission });
+        Host.Frames(30);
+        Assert.False(loading.transform.Find("Loading").gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void EvacAfterTheGoalShowsTheSummaryAndSettlesExperienceAndCredits()
     {
         Mission mission = loadArena(MissionEncounter.Outcome.Eliminate, MissionType.Final);

@@ -8,7 +8,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// Launch a mission and set up the arena (issue 9, J11): the launch from the mission loadout, the
+/// Launch a mission and set up the arena (J11): the launch from the mission loadout, the
 /// procedural arena it builds, and the rules it rests on.
 /// The missions are built the plainest way from the shipped data (a facility's room set, theme and
 /// elements; the scenario from the encounter outcome), as the area map will once it makes them.

@@ -14,7 +14,7 @@ using static TestEnvironment;
 
 /// <summary>
 /// Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and
-/// links (issue 12: J20, J21, J23-J26): each job from the scene or the event that starts it, then
+/// links (J20, J21, J23-J26): each job from the scene or the event that starts it, then
 /// the rules they rest on. Scenes are built from the shipped prefabs as the example host builds them.
 /// </summary>
 public class DialogMiscTests : IDisposable

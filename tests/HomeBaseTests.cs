@@ -9,7 +9,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// The home base (issue 7): the hub (J8), the zone and area maps and the objective choice (J9),
+/// The home base: the hub (J8), the zone and area maps and the objective choice (J9),
 /// the loadout (J10), the merchant and fuel (J19) and the encounters (J22), in the Base scene as
 /// the game ships it (Scenes/Base/Canvas) after a new game; then the rules they rest on.
 /// </summary>

@@ -17,30 +17,13 @@ public class BattleDisplayTests : IDisposable
 {
     public BattleDisplayTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        // The arena scene: the characters hand themselves to their panels only there.
-        Host.SceneBuilder = null;
-        UnityEngine.SceneManagement.SceneManager.LoadScene(GameSettings.ArenaScene);
-        Host.Frames(1);
-        AlertLevelManager.currentLevel = AlertLevel.None;
-        UnityEngine.Random.InitState(7);
-
-        Grid12();
-
-        new GameObject("Game State").AddComponent<GameState>();
-        GameState.instance.NewGame(0);
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        new GameObject("Board Manager").AddComponent<BoardManager>();
+        StartBattleWorld(true);
         new GameObject("Pool Manager").AddComponent<PoolManager>();
     }
 
     public void Dispose()
     {
-        GameState.CurrentMission = null;
-        Host.Reset();
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        Host.Reset();
+        EndBattleWorld(new List<Action>());
     }
 
     private static List<Image> shown(Transform row)

@@ -21,30 +21,12 @@ public class BattleTests : IDisposable
 
     public BattleTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        AssetFinder.Reset();
-        AlertLevelManager.currentLevel = AlertLevel.None;
-        UnityEngine.Random.InitState(7);
-
-        Grid12();
-
-        new GameObject("Game State").AddComponent<GameState>();
-        GameState.instance.NewGame(0);
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        new GameObject("Board Manager").AddComponent<BoardManager>();
+        TestEnvironment.StartBattleWorld(false);
     }
 
     public void Dispose()
     {
-        foreach (Action action in cleanup)
-        {
-            action();
-        }
-        Host.Reset();
-        // A fresh battle manager clears the battle's statics (no battle running) for the tests that follow.
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        Host.Reset();
+        TestEnvironment.EndBattleWorld(cleanup);
     }
 
     private static Character recruit(float x, float y)

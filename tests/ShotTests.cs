@@ -21,19 +21,7 @@ public class ShotTests : IDisposable
 
     public ShotTests()
     {
-        TestEnvironment.Init();
-        Host.Reset();
-        Host.SceneBuilder = null;
-        AssetFinder.Reset();
-        SceneManager.LoadScene(GameSettings.ArenaScene);
-        AlertLevelManager.currentLevel = AlertLevel.None;
-        UnityEngine.Random.InitState(7);
-
-        Grid12();
-        new GameObject("Game State").AddComponent<GameState>();
-        GameState.instance.NewGame(0);
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        new GameObject("Board Manager").AddComponent<BoardManager>();
+        StartBattleWorld(true);
 
         player = ArenaManager.CreateCharacter(new CharacterAssembly { Level = 0 }.GetPlayerCharacter(), new Vector3(2.5f, 2.5f, 0f),
             Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
@@ -52,13 +40,7 @@ public class ShotTests : IDisposable
 
     public void Dispose()
     {
-        foreach (Action action in cleanup)
-        {
-            action();
-        }
-        Host.Reset();
-        new GameObject("Battle Manager").AddComponent<BattleManager>();
-        Host.Reset();
+        EndBattleWorld(cleanup);
     }
 
     private static bool runUntil(Func<bool> condition, int frames = 900)

@@ -109,6 +109,47 @@ public static class TestEnvironment
     }
 
     /// <summary>
+    /// A fresh battle world on the 12x12 grid (Grid12): the game state of a new game, the battle and
+    /// board managers, no alert, a fixed random seed; in the arena scene when inArena (the characters
+    /// hand themselves to their panels only there).
+    /// </summary>
+    public static void StartBattleWorld(bool inArena)
+    {
+        Init();
+        Host.Reset();
+        AssetFinder.Reset();
+        if (inArena)
+        {
+            Host.SceneBuilder = null;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(GameSettings.ArenaScene);
+        }
+        AlertLevelManager.currentLevel = AlertLevel.None;
+        UnityEngine.Random.InitState(7);
+
+        Grid12();
+        new GameObject("Game State").AddComponent<GameState>();
+        GameState.instance.NewGame(0);
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        new GameObject("Board Manager").AddComponent<BoardManager>();
+    }
+
+    /// <summary>
+    /// Runs the cleanup, then clears the world; a fresh battle manager clears the battle's statics (no
+    /// battle running) for the tests that follow.
+    /// </summary>
+    public static void EndBattleWorld(List<Action> cleanup)
+    {
+        foreach (Action action in cleanup)
+        {
+            action();
+        }
+        GameState.CurrentMission = null;
+        Host.Reset();
+        new GameObject("Battle Manager").AddComponent<BattleManager>();
+        Host.Reset();
+    }
+
+    /// <summary>
     /// A 12x12 grid graph of unit cells from (0,0) to (12,12), not yet scanned.
     /// </summary>
     public static AstarPath Grid12()

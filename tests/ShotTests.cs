@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameEvents;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static TestEnvironment;
 

@@ -84,7 +84,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
-
         internal static void Advance(float dt)
         {
             frameCount++;

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         private Vector2 offset;
 
-
         // The local size of the shape before the transform's scale.
         internal virtual Vector2 LocalSize => Vector2.one;
 
@@ -42,7 +41,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
 
-
         private Vector2 position
         {
             get { return transform.position; }
@@ -67,7 +65,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }

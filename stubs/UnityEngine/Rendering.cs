@@ -45,7 +45,6 @@ namespace UnityEngine
 
         internal Sprite() { }
 
-
         public Bounds bounds
         {
             get
@@ -104,7 +103,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public bool flipX;
-
 
         public override Bounds bounds
         {
@@ -226,7 +224,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => parameters.TryGetValue(id, out object v) && v is int i ? i : 0;
-
 
         // The engine's name hash: CRC-32 of the UTF-8 name.
         public static int StringToHash(string name)

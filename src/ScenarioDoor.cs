@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The door of a cell (ScenarioAsset's DoorPrefab): locked until the scenario's unlock is
-/// activated, then open (hidden).
+/// activated, then open (hidden): its colliders close the cell to the board until then.
 /// </summary>
 public class ScenarioDoor : MonoBehaviour, IUnlockable
 {
@@ -18,5 +18,6 @@ public class ScenarioDoor : MonoBehaviour, IUnlockable
         unlocked = true;
         Debug.LogFormat("{0} opens at {1}", name, transform.position);
         gameObject.SetActive(false);
+        GameEvents.Events.instance.Raise(new GameEvents.ScanPathfindingEvent());
     }
 }

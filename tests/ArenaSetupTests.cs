@@ -168,6 +168,11 @@ public class ArenaSetupTests
 
         ProceduralMap map = Object.FindObjectOfType<ProceduralManager>().RoomMap;
         Assert.Same(map.GetRoom(Room.Type.Cell), map.GetClosestRoomToWorldPosition(hostage.Object.transform.position));
+
+        // The cell's door keeps the squad out of talking reach until the cell lock opens it.
+        Assert.True(Vector3.Distance(walkEnd(hostage), hostage.Position) > 1.5f);
+        Object.FindObjectsOfType<ScenarioNode>().Single(n => n.IsLock).Activate();
+        Assert.True(Vector3.Distance(walkEnd(hostage), hostage.Position) <= 1.5f);
     }
 
     [Fact]
@@ -191,6 +196,16 @@ public class ArenaSetupTests
         ProceduralMap map = ProceduralMap.New(mission);
         map.Initialize();
         return map.Rooms.Select(r => r.RoomType + " " + r.MapCoordinate).ToList();
+    }
+
+    /// <summary>
+    /// Where the board's path from the first squad member towards the character ends.
+    /// </summary>
+    private static Vector3 walkEnd(Character target)
+    {
+        Pathfinding.ABPath path = Pathfinding.ABPath.Construct(GameState.Team.First().Position, target.Position);
+        AstarPath.StartPath(path);
+        return path.vectorPath.Last();
     }
 
     private static EnemyGroupingAsset enemyGrouping()

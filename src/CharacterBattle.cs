@@ -240,12 +240,14 @@ public class CharacterBattle : MonoBehaviour, ICharacter
         if (weapon is UsableItem)
         {
             // Thrown: UsableController throws it and completes the move once it has landed.
+            Debug.LogFormat("{0} throws {1} at {2}", character.Name, weapon, move.Target);
             float waited = 0f;
             while (!move.Completed && waited < walkTimeout)
             {
                 waited += Time.deltaTime;
                 yield return null;
             }
+            Debug.LogFormat("{0}'s {1} has landed", character.Name, weapon);
             ((IUsable)weapon).Use();
             character.IsSelectingArea = false;
             character.WeaponType = EquipmentType.Weapon;

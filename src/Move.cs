@@ -118,8 +118,8 @@ public class Move
     /// A move needs a living mover with at least the required moves left (and at least one
     /// required), and, by type:
     /// - Walk: the mover can move;
-    /// - Attack and Area: the mover can attack and fire, the target is in range and the chance to
-    ///   hit is above 0;
+    /// - Attack and Area: the mover can attack and fire (a thrown item while it can be used), the
+    ///   target is in range and the chance to hit is above 0;
     /// - Reload: the mover can reload;
     /// - Overwatch: the mover can attack and is not restricted to moving or firing only;
     /// - Defend, Equip and Taunt: the mover is not restricted;
@@ -147,7 +147,8 @@ public class Move
                     return Mover.CanMove;
                 case MoveType.Attack:
                 case MoveType.Area:
-                    return Mover.CanAttack && Mover.CanFire() && !OutOfRange && HitChance.ChanceToHit > 0;
+                    return Mover.CanAttack && Mover.CanFire() && !OutOfRange && HitChance.ChanceToHit > 0 &&
+                           (!(Mover.Weapon is IUsable) || ((IUsable)Mover.Weapon).CanUse());
                 case MoveType.Reload:
                     return Mover.CanReload;
                 case MoveType.Overwatch:

@@ -82,6 +82,21 @@ public class ModelTests
         Assert.True(near.IsValid);
     }
 
+    [Fact]
+    public void ThrowIsInvalidOnceTheItemsUsesAreSpent()
+    {
+        var c = placed(Vector3.zero);
+        c.IsInBattle = true;
+        c.SetStatValue(PlayerStat.Type.MovesLeft, 2);
+        var grenade = equip<UsableItem>(c, EquipmentType.Usable, new Stats { HitChance = 70, Range = 6, Area = 1, Uses = 1 });
+        c.WeaponType = EquipmentType.Usable;
+        grenade.Reset();
+        var throwAt = new Move { Type = MoveType.Attack, Mover = c, Target = new Vector3(3, 0, 0) };
+        Assert.True(throwAt.IsValid);
+        grenade.Use();
+        Assert.False(throwAt.IsValid);
+    }
+
     // HitChance
 
     [Fact]

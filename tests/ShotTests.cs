@@ -124,6 +124,7 @@ public class ShotTests : IDisposable
     {
         UsableItem grenade = (UsableItem)Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.ID == "grenade-t1"), player.Gender);
         player.AddDefaultEquipment(grenade);
+        grenade.Reset();
         List<int> impacts = recordImpacts();
         int health = gunner.Health;
 

@@ -124,11 +124,14 @@ public class BattleDisplayTests : IDisposable
     }
 
     // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
-    // puts the arena's area marker there, showing the hit chance; a click on it chooses the attack.
-    [Fact]
-    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance()
+    // puts the arena's area marker there (the procedural or the static arena's), showing the hit
+    // chance; a click there reaches the marker and chooses the attack.
+    [Theory]
+    [InlineData("Prefabs/Arena/Arena")]
+    [InlineData("Scenes/Arena/Static")]
+    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance(string arena)
     {
-        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Arena").transform.Find("Cursor").gameObject);
+        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(arena).transform.Find("Cursor").gameObject);
         Character player = ArenaManager.CreateCharacter(GameState.Team.First(),
             new Vector3(2.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
         player.ReplaceItem(Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.ID == "cannon-t1"), player.Gender), (IEquipment)player.Weapon);
@@ -156,7 +159,7 @@ public class BattleDisplayTests : IDisposable
         int chance = new HitChance { Attacker = player, DefendLocation = location }.ChanceToHit;
         Assert.True(chance > 0);
         Assert.Equal(chance + "%", marker.Find("Context/Value").GetComponent<TextMeshProUGUI>().text);
-        Click(marker.gameObject);
+        Click(Physics2D.OverlapPointAll(location).Single().gameObject);
         Events.instance.RemoveListener(listener);
         Assert.Equal(location, Assert.Single(chosen).TargetLocation);
         Assert.Empty(Host.Exceptions);

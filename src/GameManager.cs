@@ -227,12 +227,13 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The mission's arena is loaded again.
+    /// The base opens the retried mission's loadout (PanelScreenManager), whose Launch plays it again;
+    /// the tutorial, which the base does not launch, loads its own scene again.
     /// </summary>
     private void onRetryMission(RetryMissionEvent e)
     {
         GameState.instance.IsRetry = true;
-        loadScene(e.Mission != null && e.Mission.IsTutorial ? GameSettings.TutorialScene : GameSettings.ArenaScene);
+        loadScene(e.Mission != null && e.Mission.IsTutorial ? GameSettings.TutorialScene : GameSettings.BaseScene);
     }
 
     private void onQuit(QuitEvent e)

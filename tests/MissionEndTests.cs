@@ -29,6 +29,10 @@ public class MissionEndTests
                     Object.Instantiate(Resources.Load<GameObject>(path));
                 }
             }
+            else if (name == GameSettings.BaseScene)
+            {
+                Object.Instantiate(Resources.Load<GameObject>("Scenes/Base/Canvas"));
+            }
         };
         new GameObject("GameManager").AddComponent<GameManager>();
         new GameObject("GameState").AddComponent<GameState>();
@@ -166,7 +170,7 @@ public class MissionEndTests
     }
 
     [Fact]
-    public void RestartAsksFirstThenLoadsTheArenaAgainWithTheSameSeed()
+    public void RestartAsksFirstThenOpensTheMissionsLoadoutInTheBaseWhoseLaunchPlaysItAgainWithTheSameSeed()
     {
         Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/LoadingModal"));
         Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Easy });
@@ -181,12 +185,18 @@ public class MissionEndTests
         Assert.Equal("Are you sure you want to restart the mission? All progress will be lost.", confirm.Find("Modal/Message").GetComponent<TextMeshProUGUI>().text);
         Click(confirm.Find("Modal/OK").gameObject);
         Assert.True(GameState.instance.IsRetry);
-        Host.Frames(20);
+        Host.Frames(240);
 
         Assert.True(summary == null);
         Assert.Same(mission, GameState.CurrentMission);
-        Assert.Equal(entry, Object.FindObjectOfType<ProceduralManager>().RoomMap.GetRoom(Room.Type.Entry).MapCoordinate);
         Assert.False(root<LoadingModal>().Find("Loading").gameObject.activeSelf);
+        Transform loadout = root<MissionLauncher>();
+        Assert.True(loadout.gameObject.activeInHierarchy);
+        Click(loadout.Find("Launch").gameObject);
+        Assert.False(GameState.instance.IsRetry);
+        Host.Frames(20);
+
+        Assert.Equal(entry, Object.FindObjectOfType<ProceduralManager>().RoomMap.GetRoom(Room.Type.Entry).MapCoordinate);
         Assert.Empty(Host.Exceptions);
     }
 

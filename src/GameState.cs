@@ -251,7 +251,8 @@ public class GameState : MonoBehaviour
         CurrentMapArea = save.CurrentMapArea;
         CurrentZone = save.CurrentZone;
         GameMode = save.GameMode;
-        CurrentMission = null;
+        // The squad's node in its area: an unfinished tactical encounter opens its loadout again.
+        CurrentMission = CurrentMapArea != null ? CurrentMapArea.CurrentMission : null;
         CompletedObjective = null;
     }
 

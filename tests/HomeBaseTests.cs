@@ -335,6 +335,30 @@ public class HomeBaseTests
         Assert.Empty(Host.Exceptions);
     }
 
+    [Fact]
+    public void ASaveTakenInAMissionsLoadoutLoadsBackIntoThatLoadoutWhoseLaunchStartsTheArena()
+    {
+        newGame(false);
+        Objective objective = launchFirstObjective();
+        loadBase();
+        Host.Frames(240);
+        MapArea area = objective.StartMapArea;
+        area.CurrentMission = area.Missions.First(m => m.MissionType != MissionType.Start && m.MissionType != MissionType.Exit);
+        Events.instance.Raise(new ExecuteEncounterOutcomeEvent { Mission = area.CurrentMission, Encounter = outcome(MissionEncounter.Outcome.Eliminate) });
+        Events.instance.Raise(new SaveStateEvent());
+
+        GameState.instance.LoadGame(0);
+        loadBase();
+        Host.Frames(240);
+
+        Assert.Equal(area.CurrentMission.ID, GameState.CurrentMission.ID);
+        Assert.True(screen("Panels/LoadoutMission").activeSelf);
+        Click(screen("Panels/LoadoutMission/Launch"));
+        Host.Frames(2);
+        Assert.Equal(GameSettings.ArenaScene, GameManager.CurrentSceneName);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // ---- the rules ----
 
     [Fact]

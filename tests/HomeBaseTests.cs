@@ -383,6 +383,24 @@ public class HomeBaseTests
     }
 
     [Fact]
+    public void AnObjectiveSetOutAfterAnAbortedOneStartsTheirSharedStartAreaOnFreshMissions()
+    {
+        newGame(false);
+        Host.Frames(1);
+        Objective aborted = launchFirstObjective();
+        MapArea area = aborted.StartMapArea;
+        Mission played = area.Missions.First(m => m.MissionType != MissionType.Start && m.MissionType != MissionType.Exit);
+        area.CurrentMission = played;
+        Events.instance.Raise(new ObjectiveCompletedEvent { Objective = aborted, Status = Objective.Status.Aborted });
+
+        Objective next = launchFirstObjective();
+
+        Assert.Same(area, next.StartMapArea);
+        Assert.DoesNotContain(played, area.Missions);
+        Assert.Equal(MissionType.Start, area.CurrentMission.MissionType);
+    }
+
+    [Fact]
     public void FuelToALinkedMissionIsItsOwnAndToAFartherOneTheHopsOfTheShortestPath()
     {
         MapArea area = new MapArea { ID = "area", MapAreaType = MapAreaType.Hostile, Direction = Vector2.right };

@@ -99,7 +99,7 @@ public class ArenaSetupTests
     }
 
     [Fact]
-    public void RetryIsOfferedAndReloadsTheArenaOnlyWhenBalancingAllowsIt()
+    public void RetryIsOfferedAndLeadsBackToTheBaseOnlyWhenBalancingAllowsIt()
     {
         currentMission(MissionEncounter.Outcome.Eliminate, 3);
         Events.instance.Raise(new SetGameModeEvent { GameMode = GameMode.Normal });
@@ -114,8 +114,8 @@ public class ArenaSetupTests
         raised.OfType<OpenConfirmEvent>().Single().Action(true);
         Host.Frames(20);
 
-        Assert.Equal(GameSettings.ArenaScene, GameManager.CurrentSceneName);
-        Assert.NotNull(Object.FindObjectOfType<ProceduralManager>().RoomMap);
+        Assert.Equal(GameSettings.BaseScene, GameManager.CurrentSceneName);
+        Assert.True(GameState.instance.IsRetry);
     }
 
     [Fact]

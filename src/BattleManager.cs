@@ -352,6 +352,7 @@ public class BattleManager : MonoBehaviour
 
         character.IncrementTurn();
         character.SetStatValue(PlayerStat.Type.MovesLeft, character.Moves);
+        Events.instance.Raise(new RefreshStatsEvent { Entity = character });
         // Overwatch and defence last until the character's own next turn.
         character.Overwatch = false;
         character.OverwatchAttacks = 0;

@@ -106,6 +106,38 @@ public class BattleDisplayTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
+    // J12: the moves pips over the squad member whose turn it is show its moves from the turn's start: on the
+    // battle's first turn, and on the turn of the member deferred to.
+    [Fact]
+    public void MovesPipsShowTheTurnsMovesOnTheFirstTurnAndAfterADefer()
+    {
+        List<Character> squad = GameState.Team.Take(2).Select((c, i) => ArenaManager.CreateCharacter(c,
+            new Vector3(2.5f, 2.5f + 2 * i, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player)).ToList();
+        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
+        ArenaManager.CreateCharacter(gunner, new Vector3(11.5f, 11.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
+        ArenaManager.AddPod(new List<Character> { gunner });
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new JoinBattleEvent { Pod = squad });
+        Func<Character, List<bool>> pips = c => shown(c.Object.transform.Find("Context/Moves")).Select(p => p.color != GameColors.disabledColor).ToList();
+        for (int i = 0; i < 900 && !(BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Host.Frames(5);
+        Character first = BattleManager.CurrentAttacker, second = squad.Single(c => c != first);
+        Assert.Equal(new[] { true, true }, pips(first));
+
+        Events.instance.Raise(new DeferTurnEvent { Character = first });
+        for (int i = 0; i < 900 && !(BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Host.Frames(5);
+        Assert.Equal(2, second.MovesLeft);
+        Assert.Equal(new[] { true, true }, pips(second));
+        Assert.Empty(Host.Exceptions);
+    }
+
     // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
     // puts the arena's area marker there (the procedural or the static arena's), showing the hit
     // chance; a click there reaches the marker and chooses the attack.

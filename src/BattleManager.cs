@@ -114,6 +114,7 @@ public class BattleManager : MonoBehaviour
     private bool cardsPreloaded;
     private bool turnEnded;
     private bool turnDeferred;
+    private int overwatchShots;
 
     private void Awake()
     {
@@ -389,6 +390,11 @@ public class BattleManager : MonoBehaviour
                 Move move = pendingMove;
                 pendingMove = null;
                 yield return StartCoroutine(battle.CarryOut(move));
+                // The move goes on once the overwatch shots it drew have landed.
+                while (overwatchShots > 0)
+                {
+                    yield return null;
+                }
                 AIUtil.BustHitChanceCaches();
                 updateSight();
                 updateTargets();
@@ -737,7 +743,8 @@ public class BattleManager : MonoBehaviour
 
     /// <summary>
     /// Each opponent on overwatch that sees the waypoint, has it in range and a hit chance of at
-    /// least GameSettings.OverwatchMinFirePct stops the walk there and shoots once.
+    /// least GameSettings.OverwatchMinFirePct stops the walk there and attacks once: its shot flies to
+    /// the mover and hits when it lands.
     /// </summary>
     private void onMoveWaypointReached(MoveWaypointReachedEvent e)
     {
@@ -762,16 +769,17 @@ public class BattleManager : MonoBehaviour
 
             Debug.LogFormat("{0} fires on overwatch at {1}", watcher.Name, mover.Name);
             Events.instance.Raise(new InterruptMovementEvent());
-            watcher.Fire();
-            Events.instance.Raise(new DamageEvent
-            {
-                Attacker = watcher,
-                Target = mover,
-                AttackLocation = watcher.Position,
-                TargetLocation = e.Waypoint
-            });
+            StartCoroutine(overwatchShot(watcher.Object.GetComponent<CharacterBattle>(),
+                new Move { Type = MoveType.Attack, Mover = watcher, TargetCharacter = mover, Target = e.Waypoint }));
             watcher.OverwatchAttacks++;
         }
+    }
+
+    private IEnumerator overwatchShot(CharacterBattle battle, Move move)
+    {
+        overwatchShots++;
+        yield return StartCoroutine(battle.Attack(move));
+        overwatchShots--;
     }
 
     #endregion

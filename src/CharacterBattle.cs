@@ -149,7 +149,7 @@ public class CharacterBattle : MonoBehaviour, ICharacter
                 break;
             case MoveType.Attack:
             case MoveType.Area:
-                yield return StartCoroutine(attack(move));
+                yield return StartCoroutine(Attack(move));
                 break;
             case MoveType.Reload:
                 Events.instance.Raise(new ReloadEvent { Character = character });
@@ -205,7 +205,9 @@ public class CharacterBattle : MonoBehaviour, ICharacter
 
         if (character.IsMovementInterrupted)
         {
-            // Stopped on a waypoint: stand on its cell, and take back the moves not walked.
+            // Stopped on a waypoint: the path's tween ends, the character stands on its cell and takes
+            // back the moves not walked.
+            DG.Tweening.DOTween.Kill(GetComponent<Movement>());
             if (AstarPath.active != null && AstarPath.active.GetNearest(transform.position).node != null)
             {
                 transform.position = (Vector3)AstarPath.active.GetNearest(transform.position).node.position;
@@ -225,7 +227,10 @@ public class CharacterBattle : MonoBehaviour, ICharacter
         Events.instance.Raise(new EndMoveEvent());
     }
 
-    private IEnumerator attack(Move move)
+    /// <summary>
+    /// The attack on the move's target or location, also fired off the turn on overwatch.
+    /// </summary>
+    public IEnumerator Attack(Move move)
     {
         IWeapon weapon = character.Weapon;
         IEntity target = move.TargetCharacter;

@@ -273,6 +273,31 @@ public class BattleTests : IDisposable
         Assert.Equal(new Vector3(2.5f, 5.5f, 0f), player.Position);
     }
 
+    // J12: the overwatch shot is an attack: its shot (the weapon's ammo prefab) flies to the walker, and the hit
+    // lands with the impact, which leaves blood; the walker is asked for its next move only then.
+    [Fact]
+    public void OverwatchShotFliesToTheWalkerAndHitsWithTheImpact()
+    {
+        Character player = recruit(1.5f, 5.5f);
+        Character gunner = enemy("enemy_raider_gunner", 8.5f, 5.5f);
+        sure(gunner);
+        startBattle(player);
+        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        gunner.Overwatch = true;
+        List<DamageImpactEvent> impacts = Record<DamageImpactEvent>(cleanup);
+
+        Events.instance.Raise(new MoveReadyEvent { Character = player, Move = walk(player, new Vector3(7.5f, 5.5f, 0f)) });
+        List<StartMoveEvent> asked = Record<StartMoveEvent>(cleanup);
+
+        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null, 300));
+        Assert.Empty(impacts);
+        Assert.True(runUntil(() => impacts.Count > 0 || asked.Count > 0, 300));
+        Assert.Empty(asked);
+        Assert.Same(gunner, impacts[0].DamageEvent.Attacker);
+        Assert.True(impacts[0].DamageEvent.IsDamaged(player));
+        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
+    }
+
     // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it. The
     // button is made before the battle (as the HUD's are), when no one can act yet.
     [Fact]

@@ -33,9 +33,9 @@ public class BattleDisplayTests : IDisposable
             .Select(t => t.GetComponent<Image>()).ToList();
     }
 
-    // J12: on the squad member's turn its panel shows its health, ammo and moves, the target's panel
-    // its hit chance and the damage the shot would do, the turn card its health, the HUD its weapon
-    // slot (swapped by the Switch Weapon key) and a card for the target.
+    // J12: on the squad member's turn its panel shows its health, ammo and moves and its weapon slot
+    // (swapped by the Switch Weapon key), the target's panel its hit chance and the damage the shot
+    // would do, the turn card its health, the HUD a card for the target.
     [Fact]
     public void SquadMembersTurnShowsItsStatsTheTargetsAndTheSlots()
     {
@@ -94,7 +94,7 @@ public class BattleDisplayTests : IDisposable
         Image card = shown(hud.transform.Find("Targets")).Count == 1 ? hud.transform.Find("Targets").GetChild(0).Find("Icon").GetComponent<Image>() : null;
         Assert.Equal(chance >= 65 ? GameColors.Yellow : GameColors.Red, card.color);
 
-        Transform primary = hud.transform.Find("Player/Primary"), secondary = hud.transform.Find("Player/Secondary");
+        Transform primary = context.Find("Primary"), secondary = context.Find("Secondary");
         Func<Transform, Transform> weapon = slot => slot.Cast<Transform>().First(t => t.GetComponent<AmmoGrid>() != null);
         Assert.Equal(1f, weapon(primary).GetComponent<CanvasGroup>().alpha);
         Assert.Equal(player.Weapon.AmmoCount, shown(weapon(primary).Find("Ammo")).Count);
@@ -103,6 +103,43 @@ public class BattleDisplayTests : IDisposable
         Host.Frames(2);
         Assert.Equal(0f, weapon(primary).GetComponent<CanvasGroup>().alpha);
         Assert.Equal(1f, weapon(secondary).GetComponent<CanvasGroup>().alpha);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    // J12: each squad member's panel holds its own weapon and item slots: on the second member's turn they show
+    // its ammo, and the Switch Weapon key swaps its slots alone.
+    [Fact]
+    public void EachSquadMembersTurnShowsItsOwnSlotsAndSwitchWeaponSwapsThem()
+    {
+        List<Character> squad = GameState.Team.Take(2).Select((c, i) => ArenaManager.CreateCharacter(c,
+            new Vector3(2.5f, 2.5f + 2 * i, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player)).ToList();
+        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
+        ArenaManager.CreateCharacter(gunner, new Vector3(11.5f, 11.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
+        ArenaManager.AddPod(new List<Character> { gunner });
+        squad.ForEach(c => c.Weapon.AmmoLeft = squad.IndexOf(c) + 1);
+        Events.instance.Raise(new StartBattleEvent());
+        Events.instance.Raise(new JoinBattleEvent { Pod = squad });
+        Func<Character, string, Transform> weapon = (c, slot) => c.Object.transform.Find("Context/" + slot).Cast<Transform>().First(t => t.GetComponent<AmmoGrid>() != null);
+        for (int i = 0; i < 900 && !(BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Character first = BattleManager.CurrentAttacker, second = squad.Single(c => c != first);
+        Events.instance.Raise(new ChooseEndTurnEvent { Character = first });
+        for (int i = 0; i < 900 && !(BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput); i++)
+        {
+            Host.Step();
+        }
+        Host.Frames(5);
+
+        Assert.Equal(1f, weapon(second, "Primary").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(second.Weapon.AmmoLeft, shown(weapon(second, "Primary").Find("Ammo")).Count(p => p.color != GameColors.disabledColor));
+        GameState.CurrentMission = new Mission();
+        Host.Press("Switch Weapon");
+        Host.Frames(2);
+        Assert.Equal(0f, weapon(second, "Primary").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(1f, weapon(second, "Secondary").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(1f, weapon(first, "Primary").GetComponent<CanvasGroup>().alpha);
         Assert.Empty(Host.Exceptions);
     }
 

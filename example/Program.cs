@@ -12,8 +12,9 @@ using UnityEngine.UI;
 /// "static-arena" makes the static map the arena) and takes the player's actions from standard
 /// input, one a line:
 ///   click NAME     a pointer click on the active object of that name or whose path (as printed)
-///                  ends with NAME ("A/B"), else holding a component of that class, else the
-///                  clickable object showing that text; "NAME#N" takes the N-th match (from 1)
+///                  ends with NAME ("A/B") or, after its root's name, is NAME ("Root/A"), else
+///                  holding a component of that class, else the clickable object showing that
+///                  text; "NAME#N" takes the N-th match (from 1)
 ///   type NAME TEXT the text typed into the active object NAME (its text component), then submitted
 ///   press ACTION   an input button (e.g. UIShoulderNext, UICancel) down for one frame
 ///   cell X Y       a click on the arena board at the world point X Y: the pointer rests there for
@@ -166,7 +167,8 @@ public static class Program
             nth = 1;
         }
         List<GameObject> active = activeObjects();
-        List<GameObject> matches = active.Where(g => g.name == name || path(g.transform) == name || path(g.transform).EndsWith("/" + name)).ToList();
+        List<GameObject> matches = active.Where(g => g.name == name || path(g.transform) == name || path(g.transform).EndsWith("/" + name)
+            || g.transform.root.name + "/" + path(g.transform) == name).ToList();
         if (matches.Count == 0)
         {
             matches = active.Where(g => g.GetComponents<Component>().Any(c => c.GetType().Name == name)).ToList();

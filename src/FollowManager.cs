@@ -70,9 +70,9 @@ public class FollowManager : MonoBehaviour
         Vector3 back = leader.Position - e.Location;
         back.z = 0f;
         back = back.sqrMagnitude > 0f ? back.normalized : Vector3.down;
-        HashSet<Vector3> taken = new HashSet<Vector3> { cellAt(e.Location) };
+        HashSet<Vector3> taken = new HashSet<Vector3> { BoardManager.instance.GetNormalizedNode(e.Location).Position };
         taken.UnionWith(ArenaManager.GetTeam(leader.Tag).Concat(ArenaManager.GetEnemies(leader.Tag))
-            .Where(c => c != leader && !c.Dead && !followers.Contains(c)).Select(c => cellAt(c.Position)));
+            .Where(c => c != leader && !c.Dead && !followers.Contains(c)).Select(c => BoardManager.instance.GetNormalizedNode(c.Position).Position));
         float step = 0f;
         for (int i = 0; i < followers.Count; i++)
         {
@@ -95,11 +95,5 @@ public class FollowManager : MonoBehaviour
                 Speed = Settings.MovementSpeed
             });
         }
-    }
-
-    private static Vector3 cellAt(Vector3 position)
-    {
-        GraphNode node = AstarPath.active != null ? AstarPath.active.GetNearest(position).node : null;
-        return node != null ? (Vector3)node.position : position;
     }
 }

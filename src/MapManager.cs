@@ -31,7 +31,7 @@ public abstract class MapManager : MonoBehaviour
   RectTransform    playerRT;
   Image            playerRtIcon;
   bool             isMoving;
-  bool             isMapDrawn;
+  protected bool   isMapDrawn;
   UIPanel          panel;
 
   protected virtual void Awake()

@@ -54,29 +54,23 @@ public class MissionMapManager : MapManager
         Events.instance.RemoveListener<ResourceChangedEvent>(onResourceChanged);
     }
 
-    /// <summary>
-    /// Until the map is drawn a move is taken as the squad's placement (MapManager.onMovePlayer),
-    /// so none is paid for.
-    /// </summary>
-    private bool isDrawn;
-
     public void SetMapArea(MapArea area)
     {
         if (area != null)
         {
-            isDrawn = false;
             SetMap(area);
         }
     }
 
     /// <summary>
     /// A move the base map would make is paid for first; without the fuel the squad stays and the
-    /// fuel offers show.
+    /// fuel offers show. Until the map is drawn a move is taken as the squad's placement
+    /// (MapManager.onMovePlayer), so none is paid for.
     /// </summary>
     protected override void onSelectNode(SelectMapNodeEvent e)
     {
         Mission mission = e.Node as Mission;
-        if (mission == null || !isDrawn || isMovementLocked || !map.CurrentNode.NodeConnections.Contains(mission.NodeName))
+        if (mission == null || !isMapDrawn || isMovementLocked || !map.CurrentNode.NodeConnections.Contains(mission.NodeName))
         {
             return;
         }
@@ -121,7 +115,6 @@ public class MissionMapManager : MapManager
 
     protected override void mapDrawCompleted()
     {
-        isDrawn = true;
         showNode(map.CurrentNode);
     }
 

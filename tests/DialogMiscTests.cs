@@ -289,6 +289,11 @@ public class DialogMiscTests : IDisposable
         Assert.True(platform.GetAchievement("SOLO_COMMANDO"));
         Assert.False(platform.GetAchievement("KILLS_100"));
 
+        // An objective on offer whose reward is the story earns the zone level's objective achievement once completed.
+        Objective story = GameState.Objectives.Single(o => o.Reward == Objective.RewardType.Story);
+        Events.instance.Raise(new ObjectiveCompletedEvent { Objective = story, Status = Objective.Status.Completed });
+        Assert.True(platform.GetAchievement("OBJ_1"));
+
         // The repair pass brings the platform's casualties up to the save's.
         GameState.BaseInventory.RemoveTeamMember(GameState.BaseInventory.Team[0]);
         Events.instance.Raise(new RepairAchievementsEvent());

@@ -49,10 +49,7 @@ public class BattleDisplayTests : IDisposable
 
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput);
         Host.Frames(5);
 
         Transform context = player.Object.transform.Find("Context");
@@ -70,10 +67,7 @@ public class BattleDisplayTests : IDisposable
         InteractionAsset reload = ScriptableObject.CreateInstance<InteractionAsset>();
         reload.Type = Interaction.Reload;
         reload.ExecuteAction();
-        for (int i = 0; i < 300 && !(player.MovesLeft == 1 && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => player.MovesLeft == 1 && BattleManager.IsGettingPlayerInput, 300);
         Host.Frames(5);
         Assert.Equal(player.Weapon.AmmoCount, player.Weapon.AmmoLeft);
         Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count(p => p.color != GameColors.disabledColor));
@@ -123,10 +117,7 @@ public class BattleDisplayTests : IDisposable
         ArenaManager.AddPod(new List<Character> { gunner });
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput);
         List<ChooseAttackEvent> chosen = new List<ChooseAttackEvent>();
         Events.EventDelegate<ChooseAttackEvent> listener = e => chosen.Add(e);
         Events.instance.AddListener(listener);

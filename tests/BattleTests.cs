@@ -51,15 +51,6 @@ public class BattleTests : IDisposable
         Host.Frames(3);
     }
 
-    private static bool runUntil(Func<bool> condition, int frames = 900)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            Host.Step();
-        }
-        return condition();
-    }
-
     private static void sure(Character attacker)
     {
         attacker.Stats.SetStatValue(PlayerStat.Type.HitChance, 100);
@@ -88,12 +79,12 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 5.5f, 2.5f);
         sure(player);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         int health = gunner.Health;
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, Target = gunner, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => !BattleManager.IsTurn(player)));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(player)));
         Assert.Equal(health - 1, gunner.Health);
         Assert.Equal(5, player.Weapon.AmmoLeft);
         Assert.Empty(Host.Exceptions);
@@ -107,7 +98,7 @@ public class BattleTests : IDisposable
         enemy("enemy_raider_gunner", 8.5f, 2.5f);
         sure(player);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         IUsable item = (IUsable)Utils.CreateSkillInstance(AssetFinder.AllSkills.First(s => s.Active && s.Self));
         IStats stats = (IStats)item;
         GameObject button = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Battle/usable_button"));
@@ -130,13 +121,13 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 8.5f, 1.5f);
         startBattle(player);
         Assert.True(gunner.IsInBattle);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         List<MoveReadyEvent> moves = Record<MoveReadyEvent>(cleanup);
 
         execute(Interaction.EndTurn);
 
-        Assert.True(runUntil(() => BattleManager.IsTurn(gunner)));
-        Assert.True(runUntil(() => !BattleManager.IsTurn(gunner)));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(gunner)));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(gunner)));
         Assert.Equal(new[] { MoveType.Walk, MoveType.Attack }, moves.Where(m => m.Character == gunner).Select(m => m.Move.Type));
         Assert.True(Vector3.Distance(gunner.Position, player.Position) <= gunner.Range);
         Assert.Equal(gunner.Weapon.AmmoCount - 1, gunner.Weapon.AmmoLeft);
@@ -154,7 +145,7 @@ public class BattleTests : IDisposable
 
         startBattle(player);
 
-        Assert.True(runUntil(() => AlertLevelManager.currentLevel == AlertLevel.Medium, 180));
+        Assert.True(RunUntil(() => AlertLevelManager.currentLevel == AlertLevel.Medium, 180));
         Assert.True(gunner.IsInBattle);
         Assert.Equal(AlertLevel.Medium, changes.Last().AlertLevel);
     }
@@ -173,11 +164,11 @@ public class BattleTests : IDisposable
         startBattle(shooter, watcher);
         Assert.True(turret.IsVisible);
         Assert.False(turret.IsInBattle);
-        Assert.True(runUntil(() => BattleManager.IsTurn(shooter) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(shooter) && BattleManager.IsGettingPlayerInput));
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = shooter, Target = gunner, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => turret.IsInBattle, 120));
+        Assert.True(RunUntil(() => turret.IsInBattle, 120));
         Assert.Equal(AlertLevel.High, BattleManager.AlertLevel);
     }
 
@@ -204,7 +195,7 @@ public class BattleTests : IDisposable
         Character player = recruit(0.5f, 0.5f);
         enemy("enemy_raider_gunner", 11.5f, 11.5f);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         Move tooFar = walk(player, new Vector3(9.5f, 0.5f, 0f));
         Assert.Equal(3, tooFar.RequiredMoves);
 
@@ -223,7 +214,7 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 5.5f, 2.5f);
         sure(player);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         player.Weapon.AmmoLeft = 0;
         List<DamageEvent> damage = Record<DamageEvent>(cleanup);
 
@@ -242,12 +233,12 @@ public class BattleTests : IDisposable
         Character player = recruit(2.5f, 2.5f);
         enemy("enemy_raider_gunner", 11.5f, 11.5f);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         player.Weapon.AmmoLeft = 2;
 
         execute(Interaction.Reload);
 
-        Assert.True(runUntil(() => player.Weapon.AmmoLeft == 6, 60));
+        Assert.True(RunUntil(() => player.Weapon.AmmoLeft == 6, 60));
         Assert.Equal(1, player.MovesLeft);
     }
 
@@ -258,18 +249,18 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 8.5f, 5.5f);
         startBattle(player);
         Assert.True(gunner.IsInBattle);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         gunner.Overwatch = true;
         List<DamageEvent> shots = Record<DamageEvent>(cleanup);
 
         Events.instance.Raise(new MoveReadyEvent { Character = player, Move = walk(player, new Vector3(7.5f, 5.5f, 0f)) });
 
-        Assert.True(runUntil(() => shots.Count > 0, 300));
+        Assert.True(RunUntil(() => shots.Count > 0, 300));
         Assert.Equal(gunner, shots[0].Attacker);
         Assert.Equal(player, shots[0].Target);
         Assert.Equal(5, gunner.Weapon.AmmoLeft);
         Assert.False(gunner.Overwatch);
-        Assert.True(runUntil(() => !player.IsMoving, 300));
+        Assert.True(RunUntil(() => !player.IsMoving, 300));
         Assert.Equal(new Vector3(2.5f, 5.5f, 0f), player.Position);
     }
 
@@ -283,7 +274,7 @@ public class BattleTests : IDisposable
         Character player = recruit(1.5f, 1.5f);
         enemy("enemy_raider_gunner", 11.5f, 11.5f);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         Host.Step();
         List<ChooseDefendEvent> chosen = TestEnvironment.Record<ChooseDefendEvent>(cleanup);
 
@@ -301,12 +292,12 @@ public class BattleTests : IDisposable
         Character second = recruit(1.5f, 3.5f);
         enemy("enemy_raider_gunner", 11.5f, 11.5f);
         startBattle(first, second);
-        Assert.True(runUntil(() => BattleManager.IsTurn(first) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(first) && BattleManager.IsGettingPlayerInput));
         Assert.True(BattleManager.CanDefer);
 
         execute(Interaction.Defer);
 
-        Assert.True(runUntil(() => BattleManager.IsTurn(second), 60));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(second), 60));
         Assert.Equal(new[] { second, first }, BattleManager.ParticipantsQueue);
         Assert.True(first.IsDeferring);
     }
@@ -320,11 +311,11 @@ public class BattleTests : IDisposable
         sure(player);
         List<TacticalCompletedEvent> won = Record<TacticalCompletedEvent>(cleanup);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, Target = gunner, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => !BattleManager.InBattle, 120));
+        Assert.True(RunUntil(() => !BattleManager.InBattle, 120));
         Assert.True(gunner.Dead);
         Assert.Single(won);
         Assert.Equal(AlertLevel.Low, BattleManager.AlertLevel);
@@ -340,14 +331,14 @@ public class BattleTests : IDisposable
         Character scout = enemy("enemy_raider_scout", 6.5f, 2.5f);
         List<DisperseEvent> disperses = Record<DisperseEvent>(cleanup);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         Host.Frames(12);
         Assert.True(scout.IsMoving);
 
         execute(Interaction.EndTurn);
 
-        Assert.True(runUntil(() => BattleManager.IsTurn(scout), 60));
-        Assert.True(runUntil(() => BattleManager.IsTurn(player), 300));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(scout), 60));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player), 300));
         Assert.Equal(disperses.Single().Location, scout.Position);
         Assert.Empty(Host.Exceptions);
     }

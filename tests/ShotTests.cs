@@ -34,21 +34,12 @@ public class ShotTests : IDisposable
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
         Host.Frames(3);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
     }
 
     public void Dispose()
     {
         EndBattleWorld(cleanup);
-    }
-
-    private static bool runUntil(Func<bool> condition, int frames = 900)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            Host.Step();
-        }
-        return condition();
     }
 
     /// <summary>
@@ -89,13 +80,13 @@ public class ShotTests : IDisposable
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, Target = gunner, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null));
         Assert.Empty(impacts);
-        Assert.True(runUntil(() => !BattleManager.IsTurn(player)));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(player)));
         Assert.Equal(new[] { health - 1 }, impacts);
         Assert.Equal(health - 1, gunner.Health);
         Assert.Null(UnityEngine.Object.FindObjectOfType<ProjectilePath>());
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -112,8 +103,8 @@ public class ShotTests : IDisposable
         Events.instance.Raise(new ToggleAreaAttackEvent { Character = player, Equipment = grenade, SelectArea = true });
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<Projectile>() != null));
-        Assert.True(runUntil(() => !BattleManager.IsTurn(player)));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<Projectile>() != null));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(player)));
         Assert.Single(impacts);
         Assert.True(impacts[0] < health);
         Assert.Equal(impacts[0], gunner.Health);

@@ -66,6 +66,18 @@ public static class TestEnvironment
     }
 
     /// <summary>
+    /// Runs frames until the condition holds, at most the given number; tells whether it holds.
+    /// </summary>
+    public static bool RunUntil(Func<bool> condition, int frames = 900)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            Host.Step();
+        }
+        return condition();
+    }
+
+    /// <summary>
     /// Adds the events of the type raised from now on to the list.
     /// </summary>
     public static void Listen<T>(List<GameEvent> raised) where T : GameEvent

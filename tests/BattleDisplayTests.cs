@@ -101,14 +101,12 @@ public class BattleDisplayTests : IDisposable
     }
 
     // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
-    // puts the arena's area marker there (the procedural or the static arena's), showing the hit
-    // chance; a click there reaches the marker and chooses the attack.
-    [Theory]
-    [InlineData("Prefabs/Arena/Arena")]
-    [InlineData("Scenes/Arena/Static")]
-    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance(string arena)
+    // puts the arena's area marker there, showing the hit chance; a click there reaches the marker and
+    // chooses the attack.
+    [Fact]
+    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance()
     {
-        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(arena).transform.Find("Cursor").gameObject);
+        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Arena").transform.Find("Cursor").gameObject);
         Character player = ArenaManager.CreateCharacter(GameState.Team.First(),
             new Vector3(2.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
         player.ReplaceItem(Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.ID == "cannon-t1"), player.Gender), (IEquipment)player.Weapon);

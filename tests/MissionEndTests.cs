@@ -223,8 +223,13 @@ public class MissionEndTests
         Host.Press(GameActions.UICancel);
         Host.Frames(2);
         Assert.False(window.gameObject.activeSelf);
-        // No panel takes the input: the game layer (the board's clicks) listens.
-        Assert.Null(InputConsolidated.CurrentPanel);
+        // No panel takes the input: the game layer listens, and a click on the board walks the member there.
+        Character member = GameState.Team.First();
+        Vector3 to = member.Position + Vector3.right;
+        Host.MousePosition = to;
+        Host.Frames(3);
+        Host.Press(GameActions.MouseLeftClick);
+        Assert.True(RunUntil(() => member.Position == to));
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameEvents;
 using UnityEngine;
 using Xunit;
@@ -55,16 +56,19 @@ public class ShotTests : IDisposable
         return impacts;
     }
 
-    // J12: the character's object draws one layer per worn part with sprites, the last in the layer
-    // order first.
+    // J12: the character's object draws one layer (CharacterLayers' animator for its type) per worn part
+    // with sprites, the last in the layer order first.
     [Fact]
     public void CharacterDrawsALayerPerPartWithSprites()
     {
         EquipmentType[] order = CharacterUtils.GetCharacterLayerOrder();
-        IEnumerable<string> expected = player.Parts.Where(p => !string.IsNullOrEmpty(p.SpriteID)).Select(p => p.Type).Distinct()
-            .OrderByDescending(t => Array.IndexOf(order, t)).Select(t => t.ToString());
+        IEnumerable<EquipmentType> expected = player.Parts.Where(p => !string.IsNullOrEmpty(p.SpriteID)).Select(p => p.Type).Distinct()
+            .OrderByDescending(t => Array.IndexOf(order, t));
+        Dictionary<EquipmentType, Animator> animators = (Dictionary<EquipmentType, Animator>)typeof(CharacterLayers)
+            .GetField("animators", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player.Object.GetComponent<CharacterLayers>());
 
-        List<string> layers = player.Object.transform.Find("animators").Cast<Transform>().Select(t => t.name).ToList();
+        List<EquipmentType> layers = player.Object.transform.Find("animators").Cast<Transform>()
+            .Select(t => animators.Single(a => a.Value.transform == t).Key).ToList();
 
         Assert.NotEmpty(layers);
         Assert.Equal(expected, layers);

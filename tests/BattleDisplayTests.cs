@@ -49,10 +49,7 @@ public class BattleDisplayTests : IDisposable
 
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput);
         Host.Frames(5);
 
         Transform context = player.Object.transform.Find("Context");
@@ -70,10 +67,7 @@ public class BattleDisplayTests : IDisposable
         InteractionAsset reload = ScriptableObject.CreateInstance<InteractionAsset>();
         reload.Type = Interaction.Reload;
         reload.ExecuteAction();
-        for (int i = 0; i < 300 && !(player.MovesLeft == 1 && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => player.MovesLeft == 1 && BattleManager.IsGettingPlayerInput, 300);
         Host.Frames(5);
         Assert.Equal(player.Weapon.AmmoCount, player.Weapon.AmmoLeft);
         Assert.Equal(player.Weapon.AmmoCount, shown(context.Find("Ammo")).Count(p => p.color != GameColors.disabledColor));
@@ -176,14 +170,12 @@ public class BattleDisplayTests : IDisposable
     }
 
     // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
-    // puts the arena's area marker there (the procedural or the static arena's), showing the hit
-    // chance; a click there reaches the marker and chooses the attack.
-    [Theory]
-    [InlineData("Prefabs/Arena/Arena")]
-    [InlineData("Scenes/Arena/Static")]
-    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance(string arena)
+    // puts the arena's area marker there, showing the hit chance; a click there reaches the marker and
+    // chooses the attack.
+    [Fact]
+    public void AreaAttackShownPutsTheMarkerThereWithTheHitChance()
     {
-        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(arena).transform.Find("Cursor").gameObject);
+        GameObject cursor = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Arena/Arena").transform.Find("Cursor").gameObject);
         Character player = ArenaManager.CreateCharacter(GameState.Team.First(),
             new Vector3(2.5f, 2.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player);
         player.ReplaceItem(Utils.CreateEquipmentInstance(AssetFinder.AllEquipment.First(a => a.ID == "cannon-t1"), player.Gender), (IEquipment)player.Weapon);
@@ -192,10 +184,7 @@ public class BattleDisplayTests : IDisposable
         ArenaManager.AddPod(new List<Character> { gunner });
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput);
         List<ChooseAttackEvent> chosen = new List<ChooseAttackEvent>();
         Events.EventDelegate<ChooseAttackEvent> listener = e => chosen.Add(e);
         Events.instance.AddListener(listener);

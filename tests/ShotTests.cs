@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameEvents;
 using UnityEngine;
 using Xunit;
@@ -34,21 +35,12 @@ public class ShotTests : IDisposable
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = new List<Character> { player } });
         Host.Frames(3);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
     }
 
     public void Dispose()
     {
         EndBattleWorld(cleanup);
-    }
-
-    private static bool runUntil(Func<bool> condition, int frames = 900)
-    {
-        for (int i = 0; i < frames && !condition(); i++)
-        {
-            Host.Step();
-        }
-        return condition();
     }
 
     /// <summary>
@@ -64,16 +56,19 @@ public class ShotTests : IDisposable
         return impacts;
     }
 
-    // J12: the character's object draws one layer per worn part with sprites, the last in the layer
-    // order first.
+    // J12: the character's object draws one layer (CharacterLayers' animator for its type) per worn part
+    // with sprites, the last in the layer order first.
     [Fact]
     public void CharacterDrawsALayerPerPartWithSprites()
     {
         EquipmentType[] order = CharacterUtils.GetCharacterLayerOrder();
-        IEnumerable<string> expected = player.Parts.Where(p => !string.IsNullOrEmpty(p.SpriteID)).Select(p => p.Type).Distinct()
-            .OrderByDescending(t => Array.IndexOf(order, t)).Select(t => t.ToString());
+        IEnumerable<EquipmentType> expected = player.Parts.Where(p => !string.IsNullOrEmpty(p.SpriteID)).Select(p => p.Type).Distinct()
+            .OrderByDescending(t => Array.IndexOf(order, t));
+        Dictionary<EquipmentType, Animator> animators = (Dictionary<EquipmentType, Animator>)typeof(CharacterLayers)
+            .GetField("animators", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player.Object.GetComponent<CharacterLayers>());
 
-        List<string> layers = player.Object.transform.Find("animators").Cast<Transform>().Select(t => t.name).ToList();
+        List<EquipmentType> layers = player.Object.transform.Find("animators").Cast<Transform>()
+            .Select(t => animators.Single(a => a.Value.transform == t).Key).ToList();
 
         Assert.NotEmpty(layers);
         Assert.Equal(expected, layers);
@@ -89,13 +84,13 @@ public class ShotTests : IDisposable
 
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, Target = gunner, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null));
         Assert.Empty(impacts);
-        Assert.True(runUntil(() => !BattleManager.IsTurn(player)));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(player)));
         Assert.Equal(new[] { health - 1 }, impacts);
         Assert.Equal(health - 1, gunner.Health);
         Assert.Null(UnityEngine.Object.FindObjectOfType<ProjectilePath>());
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
         Assert.Empty(Host.Exceptions);
     }
 
@@ -112,8 +107,8 @@ public class ShotTests : IDisposable
         Events.instance.Raise(new ToggleAreaAttackEvent { Character = player, Equipment = grenade, SelectArea = true });
         Events.instance.Raise(new ChooseAttackEvent { Attacker = player, TargetLocation = gunner.Position });
 
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<Projectile>() != null));
-        Assert.True(runUntil(() => !BattleManager.IsTurn(player)));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<Projectile>() != null));
+        Assert.True(RunUntil(() => !BattleManager.IsTurn(player)));
         Assert.Single(impacts);
         Assert.True(impacts[0] < health);
         Assert.Equal(impacts[0], gunner.Health);

@@ -114,16 +114,10 @@ public class BattleDisplayTests : IDisposable
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = squad });
         Func<Character, string, Transform> weapon = (c, slot) => c.Object.transform.Find("Context/" + slot).Cast<Transform>().First(t => t.GetComponent<AmmoGrid>() != null);
-        for (int i = 0; i < 900 && !(BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput);
         Character first = BattleManager.CurrentAttacker, second = squad.Single(c => c != first);
         Events.instance.Raise(new ChooseEndTurnEvent { Character = first });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput);
         Host.Frames(5);
 
         Assert.Equal(1f, weapon(second, "Primary").GetComponent<CanvasGroup>().alpha);
@@ -150,19 +144,13 @@ public class BattleDisplayTests : IDisposable
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = squad });
         Func<Character, List<bool>> pips = c => shown(c.Object.transform.Find("Context/Moves")).Select(p => p.color != GameColors.disabledColor).ToList();
-        for (int i = 0; i < 900 && !(BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsPlayerControlledTurn() && BattleManager.IsGettingPlayerInput);
         Host.Frames(5);
         Character first = BattleManager.CurrentAttacker, second = squad.Single(c => c != first);
         Assert.Equal(new[] { true, true }, pips(first));
 
         Events.instance.Raise(new DeferTurnEvent { Character = first });
-        for (int i = 0; i < 900 && !(BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput); i++)
-        {
-            Host.Step();
-        }
+        RunUntil(() => BattleManager.IsTurn(second) && BattleManager.IsGettingPlayerInput);
         Host.Frames(5);
         Assert.Equal(2, second.MovesLeft);
         Assert.Equal(new[] { true, true }, pips(second));

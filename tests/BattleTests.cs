@@ -273,20 +273,20 @@ public class BattleTests : IDisposable
         Character gunner = enemy("enemy_raider_gunner", 8.5f, 5.5f);
         sure(gunner);
         startBattle(player);
-        Assert.True(runUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
+        Assert.True(RunUntil(() => BattleManager.IsTurn(player) && BattleManager.IsGettingPlayerInput));
         gunner.Overwatch = true;
         List<DamageImpactEvent> impacts = Record<DamageImpactEvent>(cleanup);
 
         Events.instance.Raise(new MoveReadyEvent { Character = player, Move = walk(player, new Vector3(7.5f, 5.5f, 0f)) });
         List<StartMoveEvent> asked = Record<StartMoveEvent>(cleanup);
 
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null, 300));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<ProjectilePath>() != null, 300));
         Assert.Empty(impacts);
-        Assert.True(runUntil(() => impacts.Count > 0 || asked.Count > 0, 300));
+        Assert.True(RunUntil(() => impacts.Count > 0 || asked.Count > 0, 300));
         Assert.Empty(asked);
         Assert.Same(gunner, impacts[0].DamageEvent.Attacker);
         Assert.True(impacts[0].DamageEvent.IsDamaged(player));
-        Assert.True(runUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
     }
 
     // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it. The

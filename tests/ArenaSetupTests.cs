@@ -8,7 +8,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// Launch a mission and set up the arena (J11): the launch from the mission loadout, the
+/// Launch a mission and set up the arena: the launch from the mission loadout, the
 /// procedural arena it builds, and the rules it rests on.
 /// The missions are built the plainest way from the shipped data (a facility's room set, theme and
 /// elements; the scenario from the encounter outcome), as the area map will once it makes them.
@@ -69,7 +69,7 @@ public class ArenaSetupTests
         Assert.True(AstarPath.active.GetNearest(GameState.Team[0].Object.transform.position).node.Walkable);
     }
 
-    // J26: the arena's window shows the mission's view, with fish swimming behind it.
+    // The arena's window shows the mission's view, with fish swimming behind it.
     [Fact]
     public void TheArenasWindowSpawnsTheFishOfTheMissionsView()
     {

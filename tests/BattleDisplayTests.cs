@@ -33,7 +33,7 @@ public class BattleDisplayTests : IDisposable
             .Select(t => t.GetComponent<Image>()).ToList();
     }
 
-    // J12: on the squad member's turn its panel shows its health, ammo and moves and its weapon slot
+    // On the squad member's turn its panel shows its health, ammo and moves and its weapon slot
     // (swapped by the Switch Weapon key), the target's panel its hit chance and the damage the shot
     // would do, the turn card its health, the HUD a card for the target.
     [Fact]
@@ -100,7 +100,7 @@ public class BattleDisplayTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J12: each squad member's panel holds its own weapon and item slots: on the second member's turn they show
+    // Each squad member's panel holds its own weapon and item slots: on the second member's turn they show
     // its ammo, and the Switch Weapon key swaps its slots alone.
     [Fact]
     public void EachSquadMembersTurnShowsItsOwnSlotsAndSwitchWeaponSwapsThem()
@@ -131,7 +131,7 @@ public class BattleDisplayTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J12: the moves pips over the squad member whose turn it is show its moves from the turn's start: on the
+    // The moves pips over the squad member whose turn it is show its moves from the turn's start: on the
     // battle's first turn, and on the turn of the member deferred to.
     [Fact]
     public void MovesPipsShowTheTurnsMovesOnTheFirstTurnAndAfterADefer()
@@ -157,7 +157,7 @@ public class BattleDisplayTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J12: an area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
+    // An area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
     // puts the arena's area marker there, showing the hit chance; a click there reaches the marker and
     // chooses the attack.
     [Fact]

@@ -71,7 +71,7 @@ public class BattleTests : IDisposable
         interaction.ExecuteAction();
     }
 
-    // J12: the player's attack, from its Choose event to the target's health.
+    // The player's attack, from its Choose event to the target's health.
     [Fact]
     public void PlayerAttackChosenOnTheTargetLowersItsHealth()
     {
@@ -90,7 +90,7 @@ public class BattleTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J12: a usable's button lists its stats.
+    // A usable's button lists its stats.
     [Fact]
     public void AUsablesButtonShowsItsStats()
     {
@@ -113,7 +113,7 @@ public class BattleTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J14: an enemy's turn chooses a move and carries it out.
+    // An enemy's turn chooses a move and carries it out.
     [Fact]
     public void EnemyTurnWalksIntoRangeAndShoots()
     {
@@ -134,7 +134,7 @@ public class BattleTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J15: enemies spotting the squad raise the alert, and the alert level manager announces it.
+    // Enemies spotting the squad raise the alert, and the alert level manager announces it.
     [Fact]
     public void EnemySpottingTheSquadRaisesTheAlertLevel()
     {
@@ -264,7 +264,7 @@ public class BattleTests : IDisposable
         Assert.Equal(new Vector3(2.5f, 5.5f, 0f), player.Position);
     }
 
-    // J12: the overwatch shot is an attack: its shot (the weapon's ammo prefab) flies to the walker, and the hit
+    // The overwatch shot is an attack: its shot (the weapon's ammo prefab) flies to the walker, and the hit
     // lands with the impact, which leaves blood; the walker is asked for its next move only then.
     [Fact]
     public void OverwatchShotFliesToTheWalkerAndHitsWithTheImpact()
@@ -289,7 +289,7 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<BloodDrops>() != null, 60));
     }
 
-    // J12: an action by the pointer: a click on its button selects it, a click on its confirm runs it. The
+    // An action by the pointer: a click on its button selects it, a click on its confirm runs it. The
     // button is made before the battle (as the HUD's are), when no one can act yet.
     [Fact]
     public void AnActionButtonSelectedThenConfirmedByThePointerRunsTheAction()

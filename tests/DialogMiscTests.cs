@@ -14,7 +14,7 @@ using static TestEnvironment;
 
 /// <summary>
 /// Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and
-/// links (J20, J21, J23-J26): each job from the scene or the event that starts it, then
+/// links: each job from the scene or the event that starts it, then
 /// the rules they rest on. Scenes are built from the shipped prefabs as the example host builds them.
 /// </summary>
 public class DialogMiscTests : IDisposable
@@ -64,7 +64,7 @@ public class DialogMiscTests : IDisposable
     // ---- the jobs, from the start ----
 
     [Fact]
-    public void J20_ANewGameWithThePrologPlaysTheIntroCutsceneAndGoesOnToTheTutorial()
+    public void ANewGameWithThePrologPlaysTheIntroCutsceneAndGoesOnToTheTutorial()
     {
         boot();
         Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
@@ -84,7 +84,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J21_TheTutorialSetsUpShowsTheSpeakersDialogAndEndingItStartsTheMissionStep()
+    public void TheTutorialSetsUpShowsTheSpeakersDialogAndEndingItStartsTheMissionStep()
     {
         List<MissionStepStartEvent> steps = Record<MissionStepStartEvent>(cleanup);
         boot();
@@ -111,7 +111,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J23_FollowModeTogglesSetTheLeaderAndTheSquadFollowsItOutsideBattle()
+    public void FollowModeTogglesSetTheLeaderAndTheSquadFollowsItOutsideBattle()
     {
         List<Character> squad = arenaSquad();
         FollowModeUI form = new GameObject("Team").AddComponent<FollowModeUI>();
@@ -153,7 +153,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J23_TheBadgeWithNoLeaderOpensTheTeamScreenWhoseFollowRowsPickTheLeader()
+    public void TheBadgeWithNoLeaderOpensTheTeamScreenWhoseFollowRowsPickTheLeader()
     {
         new GameObject("GameManager").AddComponent<GameManager>();
         List<Character> squad = arenaSquad();
@@ -206,7 +206,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J24_TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
+    public void TheMinimapOpensItsMapAndAClickOnItMovesTheCamera()
     {
         List<MinimapReadyEvent> ready = Record<MinimapReadyEvent>(cleanup);
         loadArena();
@@ -245,7 +245,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J24_TheMapModalStartsClosedAndItsCloseButtonClosesIt()
+    public void TheMapModalStartsClosedAndItsCloseButtonClosesIt()
     {
         loadArena();
         GameObject modal = find("Minimaps").transform.Find("Map UI/Map Modal/Modal").gameObject;
@@ -258,7 +258,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J21_TheTutorialArenasMenuHasTheTutorialsTabsAndShowsItsMission()
+    public void TheTutorialArenasMenuHasTheTutorialsTabsAndShowsItsMission()
     {
         boot();
         Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
@@ -274,7 +274,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J25_AchievementsAreSetAndStatsKeptFromTheGamesEvents()
+    public void AchievementsAreSetAndStatsKeptFromTheGamesEvents()
     {
         boot();
         Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = false, SaveSlot = 0 });
@@ -302,7 +302,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J26_TheBugReportAndDiscordButtonsOpenTheLinksOfTheSettingsFile()
+    public void TheBugReportAndDiscordButtonsOpenTheLinksOfTheSettingsFile()
     {
         boot();
         GameObject links = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Title/Links"));
@@ -324,7 +324,7 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void J26_TheTurretDemoStartsItsBattleAfterItsTrailerStep()
+    public void TheTurretDemoStartsItsBattleAfterItsTrailerStep()
     {
         List<TrailerExecuteEvent> steps = Record<TrailerExecuteEvent>(cleanup);
         boot();

@@ -9,8 +9,8 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// The home base: the hub (J8), the zone and area maps and the objective choice (J9),
-/// the loadout (J10), the merchant and fuel (J19) and the encounters (J22), in the Base scene as
+/// The home base: the hub, the zone and area maps and the objective choice,
+/// the loadout, the merchant and fuel and the encounters, in the Base scene as
 /// the game ships it (Scenes/Base/Canvas) after a new game; then the rules they rest on.
 /// </summary>
 public class HomeBaseTests

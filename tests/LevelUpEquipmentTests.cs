@@ -8,7 +8,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// Level-up, the character sheet and equipment (J17 J18): the level-up panel and the
+/// Level-up, the character sheet and equipment: the level-up panel and the
 /// character screens built from their shipped prefabs, a new game's recruits, and the rules the
 /// jobs rest on.
 /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// Arena interactions and the mission's end (J13 J16): loot from a container into the
+/// Arena interactions and the mission's end: loot from a container into the
 /// squad's haul, evac once the goal is done with the summary, experience and credits settled, and
 /// the rules they rest on. The arena is the procedural one (ProceduralManager) with the loot window
 /// and the mission end modal beside it; the objective is one the new game offers.

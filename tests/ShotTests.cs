@@ -56,7 +56,7 @@ public class ShotTests : IDisposable
         return impacts;
     }
 
-    // J12: the character's object draws one layer (CharacterLayers' animator for its type) per worn part
+    // The character's object draws one layer (CharacterLayers' animator for its type) per worn part
     // with sprites, the last in the layer order first.
     [Fact]
     public void CharacterDrawsALayerPerPartWithSprites()
@@ -74,7 +74,7 @@ public class ShotTests : IDisposable
         Assert.Equal(expected, layers);
     }
 
-    // J12: the weapon's shot (its AmmoPrefab) flies to the target; the hit lands with the impact,
+    // The weapon's shot (its AmmoPrefab) flies to the target; the hit lands with the impact,
     // which leaves blood.
     [Fact]
     public void WeaponShotFliesToTheTargetAndHitsWhenItLands()
@@ -94,7 +94,7 @@ public class ShotTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
-    // J12: a thrown item (its Prefab) flies to the spot, and its blast hurts those around it.
+    // A thrown item (its Prefab) flies to the spot, and its blast hurts those around it.
     [Fact]
     public void ThrownItemFliesToTheSpotAndItsBlastHits()
     {

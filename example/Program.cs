@@ -30,6 +30,7 @@ public static class Program
 {
     private const int BootFrames = 120;
     private const int FramesPerAction = 15;
+    private static readonly HashSet<BloodDrops> bloodShown = new HashSet<BloodDrops>();
 
     public static int Main(string[] args)
     {
@@ -339,8 +340,8 @@ public static class Program
 
     /// <summary>
     /// The texts of the active text components, with the state of the active toggles and sliders,
-    /// and each row of coloured icons (health dots, pips, cards) as its colours in order. What a
-    /// canvas group makes transparent is not shown.
+    /// and each row of coloured icons (health dots, pips, cards) as its colours in order, and the blood
+    /// drops new since the last print. What a canvas group makes transparent is not shown.
     /// </summary>
     private static void printScreen()
     {
@@ -350,6 +351,12 @@ public static class Program
             if (transparent(go.transform))
             {
                 continue;
+            }
+            BloodDrops blood = go.GetComponent<BloodDrops>();
+            if (blood != null && bloodShown.Add(blood))
+            {
+                Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "  blood at {0:0.#},{1:0.#}: {2}",
+                    go.transform.position.x, go.transform.position.y, colourName(go.GetComponent<SpriteRenderer>().color)));
             }
             string icons = iconRow(go.transform);
             if (icons != null)

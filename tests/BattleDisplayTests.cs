@@ -26,6 +26,19 @@ public class BattleDisplayTests : IDisposable
         EndBattleWorld(new List<Action>());
     }
 
+    /// <summary>
+    /// Two squad members side by side and a raider gunner in its own pod far off, none in battle yet.
+    /// </summary>
+    private static List<Character> twoMembersAndAFarGunner()
+    {
+        List<Character> squad = GameState.Team.Take(2).Select((c, i) => ArenaManager.CreateCharacter(c,
+            new Vector3(2.5f, 2.5f + 2 * i, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player)).ToList();
+        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
+        ArenaManager.CreateCharacter(gunner, new Vector3(11.5f, 11.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
+        ArenaManager.AddPod(new List<Character> { gunner });
+        return squad;
+    }
+
     private static List<Image> shown(Transform row)
     {
         return row.Cast<Transform>()
@@ -105,11 +118,7 @@ public class BattleDisplayTests : IDisposable
     [Fact]
     public void EachSquadMembersTurnShowsItsOwnSlotsAndSwitchWeaponSwapsThem()
     {
-        List<Character> squad = GameState.Team.Take(2).Select((c, i) => ArenaManager.CreateCharacter(c,
-            new Vector3(2.5f, 2.5f + 2 * i, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player)).ToList();
-        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
-        ArenaManager.CreateCharacter(gunner, new Vector3(11.5f, 11.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
-        ArenaManager.AddPod(new List<Character> { gunner });
+        List<Character> squad = twoMembersAndAFarGunner();
         squad.ForEach(c => c.Weapon.AmmoLeft = squad.IndexOf(c) + 1);
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = squad });
@@ -136,11 +145,7 @@ public class BattleDisplayTests : IDisposable
     [Fact]
     public void MovesPipsShowTheTurnsMovesOnTheFirstTurnAndAfterADefer()
     {
-        List<Character> squad = GameState.Team.Take(2).Select((c, i) => ArenaManager.CreateCharacter(c,
-            new Vector3(2.5f, 2.5f + 2 * i, 0f), Resources.Load<GameObject>("Prefabs/Battle/player"), Tags.player)).ToList();
-        Character gunner = new CharacterAssembly { Asset = AssetFinder.AllCharacters.First(a => a.ID == "enemy_raider_gunner") }.GetEnemyCharacter();
-        ArenaManager.CreateCharacter(gunner, new Vector3(11.5f, 11.5f, 0f), Resources.Load<GameObject>("Prefabs/Battle/enemy"), Tags.enemy);
-        ArenaManager.AddPod(new List<Character> { gunner });
+        List<Character> squad = twoMembersAndAFarGunner();
         Events.instance.Raise(new StartBattleEvent());
         Events.instance.Raise(new JoinBattleEvent { Pod = squad });
         Func<Character, List<bool>> pips = c => shown(c.Object.transform.Find("Context/Moves")).Select(p => p.color != GameColors.disabledColor).ToList();

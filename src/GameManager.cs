@@ -198,10 +198,11 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// A new game goes to the prologue when the player chose it, else to the base; a saved game
-    /// goes to the base.
+    /// goes to the base. Either ends a pending retry, as a quit to the title does.
     /// </summary>
     private void onStartGame(StartGameEvent e)
     {
+        GameState.instance.IsRetry = false;
         if (e.Type == GameType.New)
         {
             GameState.instance.NewGame(e.SaveSlot, e.Tutorial);
@@ -238,6 +239,7 @@ public class GameManager : MonoBehaviour
 
     private void onQuit(QuitEvent e)
     {
+        GameState.instance.IsRetry = false;
         loadScene(GameSettings.TitleScene);
     }
 

@@ -110,7 +110,8 @@ public class GameState : MonoBehaviour
     }
 
     /// <summary>
-    /// Set when a retry of the mission is confirmed, until the game asks for another scene.
+    /// Set when a retry of the mission is confirmed, until the game asks for another scene, starts or
+    /// loads a game, or quits to the title.
     /// </summary>
     public bool IsRetry { get; set; }
 
@@ -405,8 +406,8 @@ public class GameState : MonoBehaviour
     /// <summary>
     /// An objective ends (completed, aborted or failed): its complete bonus is earned when it was
     /// completed, the base settles it (BaseInventory.ProcessObjective: equipment, losses, mercs,
-    /// credits), the tutorial is over, it goes to the previous objectives, the offer is topped up
-    /// and no objective is under way any more. The game is saved.
+    /// credits), the tutorial is over, it goes to the previous objectives and leaves its goal area,
+    /// the offer is topped up and no objective is under way any more. The game is saved.
     /// </summary>
     private void onObjectiveCompleted(ObjectiveCompletedEvent e)
     {
@@ -426,6 +427,10 @@ public class GameState : MonoBehaviour
         SaveData.DoTutorial = false;
         SaveData.WorldMap.PreviousObjectives.Add(objective);
         Objectives.Remove(objective);
+        if (objective.GoalMapArea != null)
+        {
+            objective.GoalMapArea.Objective = null;
+        }
         if (CurrentObjective == objective)
         {
             CurrentObjective = null;

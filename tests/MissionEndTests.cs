@@ -213,11 +213,29 @@ public class MissionEndTests
         Assert.True(abort.gameObject.activeSelf);
         Click(abort.gameObject);
         Host.Frames(5);
+        // With the offer full, no new objective takes the goal area over.
+        while (GameState.Objectives.Count <= GameSettings.MaxObjectives)
+        {
+            GameState.Objectives.Add(GameState.Objectives.Last());
+        }
         Click(root<BattleSummaryModal>().Find("Summary/Continue").gameObject);
         Host.Frames(5);
 
         Assert.Equal(Objective.Status.Aborted, objective.ObjectiveStatus);
         Assert.Equal(credits + 30, GameState.BaseInventory.Credits);
+        Assert.Null(objective.GoalMapArea.Objective);
+    }
+
+    [Fact]
+    public void ALoadOrAQuitToTheTitleEndsAPendingRetry()
+    {
+        Events.instance.Raise(new RetryMissionEvent());
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.Continue, SaveSlot = 0 });
+        Assert.False(GameState.instance.IsRetry);
+
+        Events.instance.Raise(new RetryMissionEvent());
+        Events.instance.Raise(new QuitEvent());
+        Assert.False(GameState.instance.IsRetry);
     }
 
     [Fact]

@@ -49,15 +49,14 @@ namespace DG.Tweening
                     continue;
                 }
                 float dt = tween.ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-                // As DOTween's safe mode: what a tween's callback throws is taken care of and logged as a warning,
-                // that tween is killed, and the other tweens go on.
+                // What a tween's callback throws is logged as a warning and stops that tween only; the others go on.
                 try
                 {
                     tween.Goto(tween.position + dt);
                 }
                 catch (System.Exception e)
                 {
-                    Debug.LogWarningFormat("An error inside a tween callback was taken care of ({0}) ► {1}", e.TargetSite, e.Message);
+                    Debug.LogWarningFormat("tween stopped: its callback {0} threw: {1}", e.TargetSite, e.Message);
                     tween.active = false;
                     tween.isPlaying = false;
                 }

@@ -169,6 +169,24 @@ public class MissionEndTests
         Assert.Empty(Host.Exceptions);
     }
 
+    // The buttons beside the closed menu open it, each on its own tab.
+    [Fact]
+    public void TheArenasMenuHelpSettingsAndLootButtonsOpenTheMenuOnTheirTabs()
+    {
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+        Transform arenaMenu = root<FollowModeStateUI>().parent;
+
+        foreach (string[] button in new[] { new[] { "Menu", "Saves" }, new[] { "Help", "Help" }, new[] { "Settings", "Settings" }, new[] { "Loot", "Mission" } })
+        {
+            Click(arenaMenu.Find(button[0]).gameObject);
+            Host.Frames(10);
+            Assert.True(arenaMenu.Find("MainMenu/" + button[1]).gameObject.activeInHierarchy);
+            Events.instance.Raise(new HideMenuEvent());
+            Host.Frames(2);
+        }
+        Assert.Empty(Host.Exceptions);
+    }
+
     [Fact]
     public void RestartAsksFirstThenOpensTheMissionsLoadoutInTheBaseWhoseLaunchPlaysItAgainWithTheSameSeed()
     {

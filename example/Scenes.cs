@@ -23,9 +23,9 @@ public static class Scenes
         // lays the rooms of the mission's room set out under itself), SpawnManager and PoolManager;
         // the camera (CameraFollow, CameraSize) and the minimap with its map modal; the battle HUD
         // (alert level, action buttons on their hotkeys, usable skills, turn queue); the follow mode
-        // badge, the bug report button and the menu (its Team screen holds the follow settings); the
-        // loot window (ContainerUI) and the merchant; the mission's end (evac/abort/leave, the sub's
-        // revive, the summary).
+        // badge, the bug report, menu, help, settings and loot buttons and the menu (its Team screen
+        // holds the follow settings); the loot window (ContainerUI) and the merchant; the mission's end
+        // (evac/abort/leave, the sub's revive, the summary).
         { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap", "Prefabs/Battle/HUD", "Scenes/Arena/Menu", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd" } },
         // The home base: the Canvas with ScreenUIManager (login, then the panels of PanelScreenManager:
         // objectives with the zone map and the loadouts, the area map, the merchant, the encounter);

@@ -33,9 +33,10 @@ public static class Scenes
         // The base's menu (saves-data): a Saves button opening the tabbed MainMenu (its Saves tab is the slot
         // grid; Settings shows the game mode), the game mode picker and the confirm modal.
         { GameSettings.BaseScene, new[] { "Scenes/Base/Canvas", "Prefabs/Base/CharacterSheet/CharacterScreens", "Scenes/Base/Menu" } },
-        // The convention demo (no menu leads there; LoadSceneEvent "Convention"): a map with the demo's
-        // spawn spots and camera route, the battle managers and TurretDemo; its camera.
-        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
+        // The convention demo (no menu leads there; LoadSceneEvent "Convention", or the host starts there
+        // when asked): a map with the demo's spawn spots and camera route, the battle managers (the pool
+        // manager among them) and TurretDemo; its camera; the battle HUD for the squad's turns.
+        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera", "Prefabs/Battle/HUD" } },
         // The prologue (PrologManager: the intro cutscene, then the tutorial) and its camera (CameraSizeCutscene); the tutorial arena (its
         // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD, the dialog
         // window, and the arena's menu with the confirm modal.

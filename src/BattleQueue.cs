@@ -216,7 +216,8 @@ public class BattleQueue : ItemGrid {
             Destroy(t.gameObject);
         }
 
-        foreach (Character c in GameState.Team) {
+        // With no game in play (the demo) the squad is the one placed in the arena.
+        foreach (Character c in GameState.Team ?? ArenaManager.GetTeam(Tags.player).ToList()) {
             addCardToQueue(c);
             yield return null;
         }

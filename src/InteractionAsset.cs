@@ -97,9 +97,8 @@ public class InteractionAsset : ScriptableObject, IDisplay {
 			character = ArenaManager.CurrentPlayer;
 		}
 
-		// Outside the arena scene a null character gets past this check, so the switch below would
-		// dereference null for types that use it.
-		if(character == null && GameManager.IsArenaScene) {
+		// In the arena and the demo, with no character and no current player nothing is interactable.
+		if(character == null && (GameManager.IsArenaScene || GameManager.IsDemoScene)) {
 			return false;
 		}
 

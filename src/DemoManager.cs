@@ -62,7 +62,13 @@ public abstract class DemoManager : MonoBehaviour
     {
         yield return null;
 
-        mission = GameState.CurrentMission ?? new Mission { RoomSetAsset = roomSet };
+        // With no mission in play, one of the demo's room set is put in play: the squad's moves
+        // read it (what is explored).
+        if (GameState.CurrentMission == null)
+        {
+            GameState.CurrentMission = new Mission { RoomSetAsset = roomSet };
+        }
+        mission = GameState.CurrentMission;
         map = FindObjectOfType<TiledMap>();
         Events.instance.Raise(new LockCameraEvent { Locked = true });
 

@@ -25,7 +25,7 @@ public class DialogMiscTests : IDisposable
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
         { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
-        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
+        { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera", "Prefabs/Battle/HUD" } },
     };
 
     private readonly List<Action> cleanup = new List<Action>();
@@ -337,6 +337,26 @@ public class DialogMiscTests : IDisposable
 
         Assert.True(BattleManager.InBattle);
         Assert.Equal(3 + 2 + 1, BattleManager.Participants.Count);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void InTheTurretDemoASquadMemberWalksWhereTheBoardIsClickedThenEndsItsTurn()
+    {
+        boot();
+        Events.instance.Raise(new LoadSceneEvent { Name = GameSettings.ConventionScene });
+        Host.Frames(70);
+        Assert.True(RunUntil(() => BattleManager.CurrentAttacker != null && BattleManager.CurrentAttacker.IsPlayerCharacter));
+        Character member = BattleManager.CurrentAttacker;
+        Vector3 to = member.Position + new Vector3(2.5f, 0.5f, 0f);
+        Host.MousePosition = Camera.main.WorldToScreenPoint(to);
+        Host.Frames(3);
+        Host.Press(GameActions.MouseLeftClick);
+        Assert.True(RunUntil(() => member.Position == to));
+
+        Host.Press("End Turn");
+        Host.Frames(5);
+        Assert.NotSame(member, BattleManager.CurrentAttacker);
         Assert.Empty(Host.Exceptions);
     }
 

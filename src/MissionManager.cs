@@ -92,17 +92,17 @@ public abstract class MissionManager : MonoBehaviour, IMission
         removeMissionListeners();
     }
 
-    private void onSceneWasLoaded(SceneWasLoadedEvent e)
+    protected virtual void onSceneWasLoaded(SceneWasLoadedEvent e)
     {
         mission = GameState.CurrentMission;
-        StartCoroutine(spawnAndStart());
+        StartCoroutine(SpawnAndStart());
     }
 
     /// <summary>
     /// Waits for the object pools, builds the level, places the team, the enemies and the boss,
     /// rescans the pathfinding graph and starts watching the mission.
     /// </summary>
-    private IEnumerator spawnAndStart()
+    protected virtual IEnumerator SpawnAndStart()
     {
         yield return null;
 
@@ -125,7 +125,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         // The level is built: the loading screen (a retry's) clears and the scene's listeners (the
         // minimap) start.
         Events.instance.Raise(new ClearLoadingEvent());
-        Events.instance.Raise(new SceneStartEvent());
+        startScene();
 
         StartMonitoring();
         startBattle();
@@ -135,7 +135,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
     /// The battle is ready: it starts with the squad members placed in the arena, each joining
     /// it; the enemies join as they are alerted.
     /// </summary>
-    private void startBattle()
+    protected virtual void startBattle()
     {
         Debug.LogFormat("battle ready: {0}", mission.CurrentGoal);
         Events.instance.Raise(new StartBattleEvent());
@@ -143,6 +143,14 @@ public abstract class MissionManager : MonoBehaviour, IMission
         {
             Events.instance.Raise(new JoinBattleEvent { Character = character });
         }
+    }
+
+    /// <summary>
+    /// Tells the scene's listeners that the scene has started.
+    /// </summary>
+    protected void startScene()
+    {
+        Events.instance.Raise(new SceneStartEvent());
     }
 
     public abstract IEnumerator SetupMission();

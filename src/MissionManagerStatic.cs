@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,17 +5,13 @@ using GameEvents;
 using Tiled2Unity;
 
 /// <summary>
-/// Base of the managers that run a mission on a hand-made map: it finds the map's spawn points,
-/// and once the scene has loaded it sets the mission up, places the team and the enemies, starts
-/// the scene and begins watching the mission.
+/// Base of the managers that run a mission on a hand-made map: one map whose spawn points place
+/// the squad, the enemies and the rewards. The mission itself is run and watched as any other
+/// (MissionManager).
 /// </summary>
-public abstract class MissionManagerStatic : MonoBehaviour
+public abstract class MissionManagerStatic : MissionManager
 {
-    protected Mission mission;
-
     protected TiledMap map;
-
-    protected SpawnManager spawner;
 
     /// <summary>
     /// Every spawn point on the map.
@@ -29,17 +23,7 @@ public abstract class MissionManagerStatic : MonoBehaviour
     /// </summary>
     protected List<ArenaSpawnPoint> alreadySpawnedPoints;
 
-    protected Vector3 entryPoint;
-
     protected Vector3 exitPoint;
-
-    protected Vector3 lootPoint;
-
-    protected GameObject goal;
-
-    protected Character companion;
-
-    protected MissionReward primaryLoot;
 
     /// <summary>
     /// The spawn points not yet handed out.
@@ -49,74 +33,71 @@ public abstract class MissionManagerStatic : MonoBehaviour
         get { return _spawnPoints.Except(alreadySpawnedPoints).ToList(); }
     }
 
-    protected virtual void Awake()
+    /// <summary>
+    /// The pathfinding grid laid over the map, which spans it.
+    /// </summary>
+    private Pathfinding.GridGraph grid
     {
+        get { return map.GetComponent<AstarPath>().astarData.gridGraph; }
+    }
+
+    public override Vector2 MapSize
+    {
+        get { return new Vector2(grid.width, grid.depth) * grid.nodeSize; }
+    }
+
+    public override int NumberOfRooms
+    {
+        get { return 1; }
+    }
+
+    public override Bounds LevelBounds
+    {
+        get { return new Bounds(MapCenter, MapSize); }
+    }
+
+    public override Bounds SpawnBounds
+    {
+        get { return LevelBounds; }
+    }
+
+    public override Vector3 MapCenter
+    {
+        get { return grid.center; }
+    }
+
+    /// <summary>
+    /// The map's top left corner, as a procedural map's origin.
+    /// </summary>
+    public override Vector3 MapOrigin
+    {
+        get { return MapCenter + new Vector3(-MapSize.x / 2f, MapSize.y / 2f, 0); }
+    }
+
+    public override IEnumerable<Transform> RoomObjects
+    {
+        get { return new[] { map.transform }; }
+    }
+
+    /// <summary>
+    /// The squad comes in at the map's first player spawn point; rewards are placed relative to it
+    /// during setup.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
         _spawnPoints = FindObjectsOfType<ArenaSpawnPoint>().ToList();
         alreadySpawnedPoints = new List<ArenaSpawnPoint>();
         if (map == null)
         {
             map = FindObjectOfType<TiledMap>();
         }
-        spawner = FindObjectOfType<SpawnManager>();
-    }
-
-    protected virtual void OnEnable()
-    {
-        Events.instance.AddListener<SceneWasLoadedEvent>(onSceneWasLoaded);
-    }
-
-    protected virtual void OnDisable()
-    {
-        Events.instance.RemoveListener<SceneWasLoadedEvent>(onSceneWasLoaded);
-    }
-
-    protected virtual void onSceneWasLoaded(SceneWasLoadedEvent e)
-    {
-        mission = GameState.CurrentMission;
-        StartCoroutine(SpawnAndStart());
-    }
-
-    /// <summary>
-    /// Waits for the object pools, builds the mission, places the team and the enemies, rescans
-    /// the pathfinding graph, starts the scene and starts watching the mission.
-    /// </summary>
-    protected virtual IEnumerator SpawnAndStart()
-    {
-        yield return null;
-
-        while (!PoolManager.PoolPopulated)
-        {
-            yield return null;
-        }
-
-        // The squad comes in at the map's first player spawn point; rewards are placed relative
-        // to it during setup.
         ArenaSpawnPoint entry = _spawnPoints.FirstOrDefault(s => s.CompareTag("PlayerSpawnPoint"));
         if (entry != null)
         {
             entryPoint = entry.transform.position;
         }
-
-        yield return StartCoroutine(SetupMission());
-
-        spawnTeam();
-        spawnEnemies();
-
-        if (AstarPath.active != null)
-        {
-            Events.instance.Raise(new ScanPathfindingEvent());
-        }
-
-        startScene();
-        startBattle();
-        StartMonitoring();
     }
-
-    public abstract IEnumerator SetupMission();
-
-    public abstract void StartMonitoring();
-
-    protected abstract void spawnEnemies();
 
     /// <summary>
     /// Spawns one enemy per spawn point, pairing assets and points in order, and registers them
@@ -136,7 +117,7 @@ public abstract class MissionManagerStatic : MonoBehaviour
     /// <summary>
     /// The squad on the free player spawn points nearest the entry point, one member per point.
     /// </summary>
-    protected virtual void spawnTeam()
+    protected override void spawnTeam()
     {
         foreach (Character character in GameState.Team)
         {
@@ -153,66 +134,35 @@ public abstract class MissionManagerStatic : MonoBehaviour
     }
 
     /// <summary>
-    /// The battle is ready: it starts with the squad joining as one group.
+    /// A hand-made map brings its enemies in through spawnEnemies; it has no boss of its own.
     /// </summary>
-    protected virtual void startBattle()
+    protected override void spawnBoss()
     {
-        Events.instance.Raise(new StartBattleEvent());
-        Events.instance.Raise(new JoinBattleEvent { Pod = GameState.Team });
     }
 
-    /// <summary>
-    /// Marks what the step is about: the scenario's goal object for a Goal step, its first node for
-    /// a Nodes step; other steps keep the goal set while placing the rewards.
-    /// </summary>
-    protected void spawnGoalObject(Scenario.Goal stepGoal)
-    {
-        GameObject found = null;
-        if (stepGoal == Scenario.Goal.Goal)
-        {
-            found = GameObject.FindGameObjectWithTag(Tags.MissionGoal);
-        }
-        else if (stepGoal == Scenario.Goal.Nodes)
-        {
-            found = GameObject.FindGameObjectWithTag(Tags.MissionNode);
-        }
-        if (found != null)
-        {
-            goal = found;
-        }
-        Debug.LogFormat("goal {0}: {1}{2}", stepGoal, mission.CurrentGoal, goal != null ? " at " + goal.transform.position : "");
-    }
-
-    /// <summary>
-    /// Tells the scene's listeners that the scene has started.
-    /// </summary>
-    protected void startScene()
-    {
-        Events.instance.Raise(new SceneStartEvent());
-    }
-
-    protected void themeMission(Mission mission)
+    protected override void themeMission(Mission mission)
     {
         themeRoom(map, mission.Theme);
         Events.instance.Raise(new WindowConfigEvent { Window = mission.Theme.Window });
     }
 
     /// <summary>
-    /// ThemeAsset holds nothing a room reads yet, so the room only records its theme in the log.
+    /// The map has one place for the sub: its exit point.
     /// </summary>
-    protected void themeRoom(TiledMap map, Theme theme)
+    protected override Vector3 getSubLocation(bool isExit)
     {
-        if (map != null && theme != null && theme.Asset != null)
-        {
-            Debug.LogFormat("theme {0} on {1}", theme.Asset.name, map.name);
-        }
+        return exitPoint;
     }
 
     /// <summary>
-    /// The engine stand-in has no ambient light to set, so the colour is only logged.
+    /// Entering the sub ends a FindSub step.
     /// </summary>
-    protected void updateLightColor(Color color)
+    protected override void onEnterSubComplete()
     {
-        Debug.LogFormat("light color {0}", color);
+        if (mission.CurrentStep == Scenario.Goal.FindSub)
+        {
+            mission.Scenario.IncrementStep();
+            Events.instance.Raise(new MissionStepEvaluateEvent { Mission = mission });
+        }
     }
 }

@@ -23,7 +23,7 @@ public class DialogMiscTests : IDisposable
     {
         { GameSettings.StartScene, new[] { "Scenes/Start/GameManager", "Scenes/Start/AchievementsManager", "Scenes/Start/Overlay" } },
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog" } },
-        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu" } },
+        { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu", "Prefabs/Arena/MissionEnd" } },
         { GameSettings.ArenaScene, new[] { "Prefabs/Arena/Arena", "Scenes/Arena/Main Camera", "Scenes/Arena/Minimap" } },
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera" } },
     };
@@ -107,6 +107,27 @@ public class DialogMiscTests : IDisposable
         Assert.False(DialogDisplayUI.Open);
         Assert.False(find("Dialog").transform.Find("Window").gameObject.activeSelf);
         Assert.Equal(stepsBefore + 1, steps.Count);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void OnceTheTutorialsEnemiesAreDownItsEvacShowsTheSummaryWhoseContinueLeadsToTheBase()
+    {
+        boot();
+        Events.instance.Raise(new StartGameEvent { Type = GameManager.GameType.New, Tutorial = true, SaveSlot = 0 });
+        Host.Frames(600);
+        Click(find("ExitTutorial"));
+        Click(find("ConfirmModal").transform.Find("Modal/OK").gameObject);
+
+        WinBattle(null);
+        Assert.True(find("Evac").activeSelf);
+        Click(find("Evac"));
+        Host.Frames(5);
+        Assert.Equal("Mission Complete", find("Summary").transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+        Click(find("Continue"));
+        Host.Frames(5);
+
+        Assert.Equal(GameSettings.BaseScene, GameManager.CurrentSceneName);
         Assert.Empty(Host.Exceptions);
     }
 

@@ -16,6 +16,7 @@ public class MissionEndTests
 {
     private readonly List<GameEvent> raised = new List<GameEvent>();
     private readonly Objective objective;
+    private string[] arena = { "Prefabs/Arena/Arena", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd", "Scenes/Arena/Menu" };
 
     public MissionEndTests()
     {
@@ -24,7 +25,7 @@ public class MissionEndTests
         {
             if (name == GameSettings.ArenaScene)
             {
-                foreach (string path in new[] { "Prefabs/Arena/Arena", "Prefabs/Arena/Interactions", "Prefabs/Arena/MissionEnd", "Scenes/Arena/Menu" })
+                foreach (string path in arena)
                 {
                     Object.Instantiate(Resources.Load<GameObject>(path));
                 }
@@ -121,7 +122,7 @@ public class MissionEndTests
         int experience = member.Experience;
         Character enemy = enemies().First();
 
-        winBattle(member);
+        WinBattle(member);
         Transform evac = root<BattleSummaryModal>().Find("Exits/Evac");
         Assert.True(evac.gameObject.activeSelf);
         Click(evac.gameObject);
@@ -198,6 +199,19 @@ public class MissionEndTests
 
         Assert.Equal(entry, Object.FindObjectOfType<ProceduralManager>().RoomMap.GetRoom(Room.Type.Entry).MapCoordinate);
         Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void AMissionOnTheStaticMapOffersAbortAndItsSummary()
+    {
+        arena = new[] { "Scenes/Arena/Static", "Prefabs/Arena/MissionEnd" };
+        loadArena(MissionEncounter.Outcome.Eliminate, MissionType.None);
+
+        Transform abort = root<BattleSummaryModal>().Find("Exits/Abort");
+        Assert.True(abort.gameObject.activeSelf);
+        Click(abort.gameObject);
+        Host.Frames(5);
+        Assert.Equal("Mission Aborted", root<BattleSummaryModal>().Find("Summary/Title").GetComponent<TextMeshProUGUI>().text);
     }
 
     // ---- the rules ----
@@ -281,8 +295,8 @@ public class MissionEndTests
         Character member = GameState.Team.First();
         Character boss = enemies().Single(e => e.IsBoss);
 
-        kill(member, boss);
-        winBattle(null);
+        Kill(member, boss);
+        WinBattle(null);
         Click(root<BattleSummaryModal>().Find("Exits/Evac").gameObject);
         Host.Frames(5);
 
@@ -302,7 +316,7 @@ public class MissionEndTests
         team[2].SetStatValue(PlayerStat.Type.Health, 0);
         Assert.Equal(1, Balancing.PlayerReviveCount);
 
-        winBattle(null);
+        WinBattle(null);
         Click(root<BattleSummaryModal>().Find("Exits/Evac").gameObject);
         Host.Frames(5);
         Transform revive = root<BattleSummaryModal>().Find("Revive");
@@ -362,43 +376,6 @@ public class MissionEndTests
     private static List<Character> enemies()
     {
         return ArenaManager.GetTeam("Enemy").Where(c => c.Object != null).ToList();
-    }
-
-    /// <summary>
-    /// The member's shot kills the target (the battle has recorded the hit).
-    /// </summary>
-    private static void kill(Character attacker, Character target)
-    {
-        target.SetStatValue(PlayerStat.Type.Health, 0);
-        DamageEvent shot = new DamageEvent { Attacker = attacker, Target = target };
-        shot.Summaries[target] = new DamageEvent.DamageSummary { Result = AttackResult.Hit, Damage = 5 };
-        Events.instance.Raise(shot);
-    }
-
-    /// <summary>
-    /// The member (or no one) kills every enemy left, and the squad's turns end until the battle
-    /// is over.
-    /// </summary>
-    private static void winBattle(Character member)
-    {
-        foreach (Character enemy in ArenaManager.GetEnemies("Player").Where(c => c.IsEnemyCharacter && !c.Dead).ToList())
-        {
-            if (member != null)
-            {
-                kill(member, enemy);
-            }
-            enemy.SetStatValue(PlayerStat.Type.Health, 0);
-        }
-        for (int i = 0; i < 100 && BattleManager.InBattle; i++)
-        {
-            if (BattleManager.CurrentAttacker != null && BattleManager.CurrentAttacker.IsPlayerCharacter)
-            {
-                Events.instance.Raise(new ChooseEndTurnEvent { Character = BattleManager.CurrentAttacker });
-            }
-            Host.Frames(1);
-        }
-        Host.Frames(2);
-        Assert.False(BattleManager.InBattle);
     }
 
     /// <summary>

@@ -98,6 +98,43 @@ public static class TestEnvironment
     }
 
     /// <summary>
+    /// The member's shot kills the target (the battle has recorded the hit).
+    /// </summary>
+    public static void Kill(Character attacker, Character target)
+    {
+        target.SetStatValue(PlayerStat.Type.Health, 0);
+        DamageEvent shot = new DamageEvent { Attacker = attacker, Target = target };
+        shot.Summaries[target] = new DamageEvent.DamageSummary { Result = AttackResult.Hit, Damage = 5 };
+        Events.instance.Raise(shot);
+    }
+
+    /// <summary>
+    /// The member (or no one) kills every enemy left, and the squad's turns end until the battle
+    /// is over.
+    /// </summary>
+    public static void WinBattle(Character member)
+    {
+        foreach (Character enemy in ArenaManager.GetEnemies("Player").Where(c => c.IsEnemyCharacter && !c.Dead).ToList())
+        {
+            if (member != null)
+            {
+                Kill(member, enemy);
+            }
+            enemy.SetStatValue(PlayerStat.Type.Health, 0);
+        }
+        for (int i = 0; i < 100 && BattleManager.InBattle; i++)
+        {
+            if (BattleManager.CurrentAttacker != null && BattleManager.CurrentAttacker.IsPlayerCharacter)
+            {
+                Events.instance.Raise(new ChooseEndTurnEvent { Character = BattleManager.CurrentAttacker });
+            }
+            Host.Frames(1);
+        }
+        Host.Frames(2);
+        Xunit.Assert.False(BattleManager.InBattle);
+    }
+
+    /// <summary>
     /// Fills in the mission as one of the shipped station facility against the enemy grouping,
     /// gives its scenario the level seed and makes it current.
     /// </summary>

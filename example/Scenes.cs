@@ -51,7 +51,7 @@ public static class Scenes
     /// <summary>
     /// A build whose arena is the static map (SubBattleManager: the room, the rewards, the sub at the
     /// set-piece spot, the mission's enemies at the enemy spots) in place of the procedural one; like
-    /// the tutorial arena it has no minimap (which reads the procedural map).
+    /// the tutorial arena it has no minimap.
     /// </summary>
     public static void UseStaticArena()
     {

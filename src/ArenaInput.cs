@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Input in the arena, by GameActions name.
 /// </summary>
@@ -27,5 +29,13 @@ public static class ArenaInput
     {
         string action = InputConsolidated.IsControllerInUse ? GameActions.Confirm : GameActions.MouseLeftClick;
         return IsGameActionTriggered(action);
+    }
+
+    /// <summary>
+    /// True while the click's button is held.
+    /// </summary>
+    public static bool IsClickHeld()
+    {
+        return Input.GetButton(InputConsolidated.IsControllerInUse ? GameActions.Confirm : GameActions.MouseLeftClick);
     }
 }

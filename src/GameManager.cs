@@ -127,6 +127,7 @@ public class GameManager : MonoBehaviour
         }
         instance = this;
         DontDestroyOnLoad(gameObject);
+        Application.runInBackground = Settings.RunInBackground;
         gameObject.GetOrAddComponent<GameState>();
     }
 
@@ -173,7 +174,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The menu, help and settings keys, while no panel takes the input: the menu opens on its first
-    /// screen or on Help, the settings modal on ShowSettingsEvent. The Toggle Debug action switches
+    /// screen or, in the arena (the only menu with a Help tab), on Help, the settings modal on ShowSettingsEvent. The Toggle Debug action switches
     /// debug mode on and off.
     /// </summary>
     private void Update()
@@ -186,7 +187,7 @@ public class GameManager : MonoBehaviour
         {
             Events.instance.Raise(new ShowMenuEvent());
         }
-        else if (InputConsolidated.IsButtonDown(GameActions.OpenHelp, InputConsolidated.InputLayer.Game))
+        else if (IsArenaScene && InputConsolidated.IsButtonDown(GameActions.OpenHelp, InputConsolidated.InputLayer.Game))
         {
             Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Help });
         }

@@ -34,4 +34,14 @@ public enum Interaction
     Settings,
 
     BugReport,
+
+    Destroy,
+
+    Path,
+
+    Critical,
+
+    PathReset,
+
+    Auto,
 }

@@ -89,7 +89,7 @@ public class InteractionAsset : ScriptableObject, IDisplay {
 	/// </summary>
 	public bool IsInteractable(Character character) {
 		// These types are always available, whoever the character is and even when there is none.
-		if(Type == Interaction.Attack || Type == Interaction.Loot || Type == Interaction.Menu || Type == Interaction.Help || Type == Interaction.Settings || Type == Interaction.BugReport) {
+		if(Type == Interaction.Destroy || Type == Interaction.Path || Type == Interaction.Critical || Type == Interaction.PathReset || Type == Interaction.Auto || Type == Interaction.Attack || Type == Interaction.Loot || Type == Interaction.Menu || Type == Interaction.Help || Type == Interaction.Settings || Type == Interaction.BugReport) {
 			return true;
 		}
 

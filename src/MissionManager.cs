@@ -713,7 +713,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
         bool evacuated = endStatus == Objective.Status.Completed;
         mission.SummaryTitle = evacuated ? "Mission Complete" : endStatus == Objective.Status.Aborted ? "Mission Aborted" : "Mission Failed";
         mission.SummaryTitleColor = evacuated ? GameColors.Green : GameColors.Red;
-        mission.SummarySubTitle = string.Format("{0}: {1}", mission.CodeName, mission.ScenarioName);
+        mission.SummarySubTitle = string.IsNullOrEmpty(mission.CodeName) ? mission.ScenarioName : string.Format("{0}: {1}", mission.CodeName, mission.ScenarioName);
         mission.ShowSummaryRewards = endStatus != Objective.Status.Failed;
 
         mission.Experiences.Clear();

@@ -311,6 +311,11 @@ public class PlayerInput : MonoBehaviour, IUserInput, ICharacter
             following = true;
             StartCoroutine(followWalkMode());
         }
+        else if (following && !ArenaInput.IsClickHeld())
+        {
+            // Released: the walk ends after its last order.
+            following = false;
+        }
     }
 
     /// <summary>

@@ -162,6 +162,22 @@ public class BattleDisplayTests : IDisposable
         Assert.Empty(Host.Exceptions);
     }
 
+    // A planned path's end and start markers take its line's colour for the moves it would use.
+    [Fact]
+    public void APlannedPathsMarkersTakeTheColourOfItsLine()
+    {
+        Character player = twoMembersAndAFarGunner()[0];
+        Events.instance.Raise(new DrawPathEvent { Character = player, Origin = player.Position,
+            Path = new List<Vector3> { player.Position, player.Position + Vector3.right, player.Position + 2 * Vector3.right } });
+
+        Transform path = player.Object.transform.Find("Path");
+        Color line = path.GetComponent<LineRenderer>().startColor;
+        Assert.NotEqual(Color.white, line);
+        Assert.Equal(line, path.Find("Point").GetComponent<SpriteRenderer>().color);
+        Assert.Equal(line, path.Find("Origin").GetComponent<SpriteRenderer>().color);
+        Assert.Empty(Host.Exceptions);
+    }
+
     // An area attack shown where the cursor points (as PlayerInput raises it with an area weapon)
     // puts the arena's area marker there, showing the hit chance; a click there reaches the marker and
     // chooses the attack.

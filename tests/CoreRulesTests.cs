@@ -126,3 +126,17 @@ public class LayersTests
         Assert.Equal(1 << Layers.WallCollision | 1 << Layers.CeilingCollision, Layers.GetAreaAttackLayers());
     }
 }
+
+public class InteractionAssetTests
+{
+    [Fact]
+    public void TheAlwaysAvailableInteractionsNeedNoCharacter()
+    {
+        foreach (Interaction type in new[] { Interaction.Destroy, Interaction.Path, Interaction.Critical, Interaction.PathReset, Interaction.Auto })
+        {
+            InteractionAsset asset = ScriptableObject.CreateInstance<InteractionAsset>();
+            asset.Type = type;
+            Assert.True(asset.IsInteractable(null));
+        }
+    }
+}

@@ -124,6 +124,8 @@ public class DialogMiscTests : IDisposable
         Click(find("Evac"));
         Host.Frames(5);
         Assert.Equal("Mission Complete", find("Summary").transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+        // The tutorial's mission has no code name: the subtitle is its scenario alone.
+        Assert.Equal(GameState.CurrentMission.ScenarioName, find("Summary").transform.Find("Subtitle").GetComponent<TextMeshProUGUI>().text);
         Click(find("Continue"));
         Host.Frames(5);
 
@@ -453,18 +455,23 @@ public class DialogMiscTests : IDisposable
     }
 
     [Fact]
-    public void AWorldClickOutsideBattleWalksTheLeaderAndTheSquadFollows()
+    public void AWorldClickOutsideBattleWalksTheLeaderOnceAndTheSquadFollows()
     {
         List<Character> squad = arenaSquad();
         GameState.CurrentMission = new Mission();
         cleanup.Add(() => GameState.CurrentMission = null);
         GameState.FollowLeader = squad[0];
         GameState.FollowModeEnabled = true;
+        List<MoveToLocationEvent> moves = Record<MoveToLocationEvent>(cleanup);
 
         Host.MousePosition = new Vector3(4.5f, 1.5f, 0f);
         Host.Press("MouseLeftClick");
         Host.Frames(120);
+        // The click is over: the pointer moving on sends nobody.
+        Host.MousePosition = new Vector3(4.5f, 5.5f, 0f);
+        Host.Frames(120);
 
+        Assert.Single(moves, m => m.Character == squad[0]);
         Assert.Equal(new Vector3(4.5f, 1.5f, 0f), squad[0].Position);
         Assert.True(Vector3.Distance(squad[1].Position, squad[0].Position) <= 1.5f);
         Assert.Empty(Host.Exceptions);

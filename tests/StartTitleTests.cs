@@ -80,6 +80,17 @@ public class StartTitleTests
     }
 
     [Fact]
+    public void TheStartAppliesTheStoredRunInBackground()
+    {
+        Application.runInBackground = false;
+        Host.Reset();
+        SceneManager.LoadScene(GameSettings.StartScene);
+        Host.Frames(3);
+
+        Assert.True(Application.runInBackground);
+    }
+
+    [Fact]
     public void J4_SettingsTogglesAndSlidersChangeTheirSettings()
     {
         Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Settings });
@@ -107,6 +118,9 @@ public class StartTitleTests
         Assert.True(MainMenu.IsOpen);
         Assert.Equal("Saves", menuHeading);
         press(GameActions.UICancel);
+        // The title's menu has no Help tab: the help key opens nothing.
+        press(GameActions.OpenHelp);
+        Assert.False(MainMenu.IsOpen);
         press(GameActions.OpenSettings);
 
         Transform modal = overlay.transform.Find("Settings Modal/Modal");

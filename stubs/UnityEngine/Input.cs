@@ -36,6 +36,7 @@ namespace UnityEngine
         public static bool simulateMouseWithTouches { get; set; }
         // A press lasts one frame: the button is down, and went down, during that frame.
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
+        public static bool GetButton(string buttonName) => down.Contains(buttonName);
         // The host feeds no axis: every axis reads 0.
         public static float GetAxis(string axisName) => 0f;
         public static bool GetMouseButton(int button) => down.Contains("Mouse" + button);

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker of a planned path (its end or its start), coloured as the path's line by the moves the
+/// path would use.
+/// </summary>
+public class MovementPathMarker : MonoBehaviour
+{
+    public void SetColor(int movesLeft)
+    {
+        GetComponent<SpriteRenderer>().color = Utils.GetColorTransparent(GameColors.OverlayMoves[Mathf.Clamp(movesLeft, 0, GameColors.OverlayMoves.Length - 1)], 1);
+    }
+}

@@ -174,8 +174,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The menu, help and settings keys, while no panel takes the input: the menu opens on its first
-    /// screen or, in the arena (the only menu with a Help tab), on Help, the settings modal on ShowSettingsEvent. The Toggle Debug action switches
-    /// debug mode on and off.
+    /// screen or, in the arena (the only menu with a Help tab), on Help, the settings modal on
+    /// ShowSettingsEvent. The Toggle Debug action switches debug mode on and off.
     /// </summary>
     private void Update()
     {

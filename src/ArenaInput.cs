@@ -27,8 +27,7 @@ public static class ArenaInput
     /// </summary>
     public static bool IsClicked()
     {
-        string action = InputConsolidated.IsControllerInUse ? GameActions.Confirm : GameActions.MouseLeftClick;
-        return IsGameActionTriggered(action);
+        return IsGameActionTriggered(clickAction);
     }
 
     /// <summary>
@@ -36,6 +35,14 @@ public static class ArenaInput
     /// </summary>
     public static bool IsClickHeld()
     {
-        return Input.GetButton(InputConsolidated.IsControllerInUse ? GameActions.Confirm : GameActions.MouseLeftClick);
+        return Input.GetButton(clickAction);
+    }
+
+    /// <summary>
+    /// The click's button: the left mouse button, or Confirm on a controller.
+    /// </summary>
+    private static string clickAction
+    {
+        get { return InputConsolidated.IsControllerInUse ? GameActions.Confirm : GameActions.MouseLeftClick; }
     }
 }

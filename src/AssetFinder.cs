@@ -771,6 +771,7 @@ public static class AssetFinder
         allSubs = null;
         allLootDrops = null;
         allCharacters = null;
+        allCompanions = null;
         allNPCs = null;
         allCharacterLevelUps = null;
         allVoices = null;

@@ -24,7 +24,7 @@ public class DifficultyButton : MissionLauncherButton {
         if (currentFaction != Character.Faction.None && currentMissionAsset != null) {
             bool enemies = getEnemyStatus(currentFaction, difficulty);
             // A mission asset with Difficulty None accepts any difficulty.
-            bool matches = currentMissionAsset != null && (currentMissionAsset.Difficulty == Mission.Difficulty.None || currentMissionAsset.Difficulty == currentDifficulty);
+            bool matches = currentMissionAsset != null && (currentMissionAsset.Difficulty == Mission.Difficulty.None || currentMissionAsset.Difficulty == difficulty);
 
             Interactable = enemies && matches;
 

@@ -70,13 +70,13 @@ public class MapArea : ISerializable, IDisplay, IScreenNode, IScreenMap {
 
     MapAreaTypeAsset mapAreaTypeAsset;
     /// <summary>
-    /// Cached after the first lookup using the raw field, so it stays null if read before
-    /// MapAreaType has assigned a random type, and it does not follow later type changes.
+    /// Cached after the first lookup of MapAreaType (which gives an unset type a random one), so it
+    /// does not follow later type changes.
     /// </summary>
     public MapAreaTypeAsset MapAreaTypeAsset {
         get {
             if (mapAreaTypeAsset == null) {
-                mapAreaTypeAsset = AssetFinder.AllMapAreaTypes.FirstOrDefault(m => m.MapAreaType == mapAreaType);
+                mapAreaTypeAsset = AssetFinder.AllMapAreaTypes.FirstOrDefault(m => m.MapAreaType == MapAreaType);
             }
             return mapAreaTypeAsset;
         }
@@ -127,8 +127,8 @@ public class MapArea : ISerializable, IDisplay, IScreenNode, IScreenMap {
     ProcMapPath _pathMaker;
 
     /// <summary>
-    /// The path graph is built once from the mission set present at that moment; missions added or
-    /// rebuilt later are not seen by it.
+    /// The path graph is built from the mission set present at that moment, and again after Reset;
+    /// missions added later are not seen by it.
     /// </summary>
     ProcMapPath pathMaker {
         get {
@@ -261,6 +261,7 @@ public class MapArea : ISerializable, IDisplay, IScreenNode, IScreenMap {
     public void Reset() {
         currentMission = null;
         missions = null;
+        _pathMaker = null;
         Completed = false;
     }
 

@@ -33,17 +33,21 @@ public class MapAreaDisplay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Both handlers re-apply the stored area so the current-area marker refreshes; area is null
-	/// until SetMapArea has run once.
+	/// Both handlers re-apply the stored area so the current-area marker refreshes; until
+	/// SetMapArea has run once there is no area and nothing to refresh.
 	/// </summary>
 	private void onTransitionMap( GameEvents.TransitionMapEvent e ) {
 
-		this.gameObject.SendMessage("SetMapArea", area);
+		if(area != null) {
+			this.gameObject.SendMessage("SetMapArea", area);
+		}
 	}
 
 	private void onMapAreaCompleted( GameEvents.MapAreaCompletedEvent e ) {
 
-		this.gameObject.SendMessage("SetMapArea", area);
+		if(area != null) {
+			this.gameObject.SendMessage("SetMapArea", area);
+		}
 	}
 
 	public void SetDisplayItem( IDisplay item ) {

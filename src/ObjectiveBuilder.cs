@@ -287,6 +287,7 @@ public class ObjectiveBuilder
 				Difficulty = getDifficulty();
 				Debug.LogFormat("set difficulty to {0}, zone {1} - {2}, asset {3}", Difficulty, Zone.MinDifficulty, Zone.MaxDifficulty, asset.Difficulty);
 				objective.Difficulty = Difficulty;
+				retryCount = 0;
 				if (asset.StartPoint == Objective.Start.First)
 				{
 					objective.StartMapArea = Zone.MapAreas.Where((MapArea m) => m.MapAreaType == MapAreaType.Start).First();
@@ -297,8 +298,13 @@ public class ObjectiveBuilder
 					objective.GoalMapArea = Zone.MapAreas.Where((MapArea m) => m.MapAreaType == MapAreaType.Start).First();
 					objective.StartMapArea = getGoalMapArea(objective.GoalMapArea);
 				}
-				// Start and goal must both be set here; a StartPoint other than First or Enemy
-				// leaves them null and this call throws.
+				// Without a start and a goal (a StartPoint other than First or Enemy, or no area
+				// that fits the path length) there is no objective.
+				if (objective.StartMapArea == null || objective.GoalMapArea == null)
+				{
+					objective = null;
+					return null;
+				}
 				objective.Path = CreatePath(objective.StartMapArea, objective.GoalMapArea);
 				objective.GoalMapArea.Objective = objective;
 				objective.StartBonus = getObjectiveStartBonus(Difficulty);

@@ -125,7 +125,11 @@ public class ProcMapPath
         while (queue.Count > 0)
         {
             var loc = queue.Dequeue();
-            // Connections is null for a node that was never linked, and enumerating it throws.
+            // Connections is null for a node that was never linked: it leads nowhere.
+            if (nodes[loc].Connections == null)
+            {
+                continue;
+            }
             foreach (var other in nodes[loc].Connections)
             {
                 // find first path to connection

@@ -96,6 +96,7 @@ public class Scenario
         {
             Asset = AssetFinder.AllScenarios.FirstOrDefault(s => s.Encounter == value);
             encounterOutcome = value;
+            steps = null;
         }
     }
     public MissionType MissionType;
@@ -187,8 +188,8 @@ public class Scenario
     
     private Goal[] steps;
     /// <summary>
-    /// Built once from the encounter outcome and cached. Every sequence ends with Escape, which
-    /// StartEvac relies on.
+    /// Built from the encounter outcome and cached until the outcome is set again. Every sequence
+    /// ends with Escape, which StartEvac relies on.
     /// </summary>
     public Goal[] Steps
     {
@@ -396,7 +397,7 @@ public class Scenario
                 verb = "{verb} the {goal}";
                 break;
             case Goal.Escape:
-                if (encounterOutcome == MissionEncounter.Outcome.ShipToShip)
+                if (EncounterOutcome == MissionEncounter.Outcome.ShipToShip)
                 {
                     verb = "Evacuate";
                 }

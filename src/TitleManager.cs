@@ -55,6 +55,7 @@ public class TitleManager : StaticManager {
         // route is chosen.
         ArenaSpawnPoint[] points = FindObjectsOfType<ArenaSpawnPoint>();
         playerSpawnPoints = points.Where(s => s.CompareTag("PlayerSpawnPoint")).Select(s => s.transform).ToArray();
+        subSpawnPoint = points.Where(s => s.CompareTag("Setpiece Spawn")).Select(s => s.transform).FirstOrDefault();
         map = FindObjectOfType<TiledMap>();
         base.Awake();
     }

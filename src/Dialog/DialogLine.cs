@@ -77,7 +77,7 @@ namespace Dialog
 
 		public void ResetDialogBranch()
 		{
-            setDialogBranchIndex();
+            this.branchIndex = null;
 		}
 
 		/// <summary>

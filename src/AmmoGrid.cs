@@ -79,6 +79,7 @@ public class AmmoGrid : CharacterStatGridUI
     public void SetItem(IItem item)
     {
         clearGrid();
+        isSetup = false;
 
         // The weapon is stored before setup runs.
         if (item is Weapon) setup(weapon = (Weapon)item);
@@ -88,6 +89,7 @@ public class AmmoGrid : CharacterStatGridUI
     public void SetEquipment(IEquipment equipment)
     {
         clearGrid();
+        isSetup = false;
 
         if (equipment is Weapon) setup((Weapon)equipment);
         refreshStats();

@@ -67,10 +67,10 @@ public class BoxAutoPosition
 
     public void SetPosition()
     {
-        // Parent to the target first so that anchoredPosition is measured in its space.
-        box.transform.SetParent(relativeTo, false);
+        // Parent to the target first so that anchoredPosition is measured in its space; the mouse
+        // position is in the parent's space, so without a usable target the box goes there.
+        box.transform.SetParent(relativeTo != null && !UIUtils.IsStretched(relativeTo) ? relativeTo : parent, false);
 
-        // Read before the pivot changes, since the offset uses the box's current pivot.
         Vector2 offset = boxOffset;
         box.pivot = placementAnchor;
         box.anchoredPosition = Vector2.zero;
@@ -90,9 +90,10 @@ public class BoxAutoPosition
         get {
             if (relativeTo != null && !UIUtils.IsStretched(relativeTo)) {
                 Vector2 adjust = Vector2.zero;
-                // E.g. anchor (1,0), pivot (0.5,0.5) and a 100x40 target give (50,-20) before the
+                // Measured from the box's anchors, which anchoredPosition is relative to: e.g.
+                // anchor (1,0), box anchors (0.5,0.5) and a 100x40 target give (50,-20) before the
                 // gap.
-                Vector2 anchorAdjustment = relativeAnchor - box.pivot;
+                Vector2 anchorAdjustment = relativeAnchor - box.anchorMin;
                 float xAdjust = 0f;
                 float yAdjust = 0f;
 
@@ -131,8 +132,7 @@ public class BoxAutoPosition
                 Debug.LogFormat("boxOffset {0} size {1} anchorAdjustment {2} offset {3} adjustment {4}", relativeTo.name, relativeTo.rect.size, anchorAdjustment, offset, adjust);
                 return adjust;
             }
-            // Mouse case: the position is in the parent's space, not the target's, yet is still
-            // used after parenting to a missing or stretched target.
+            // Mouse case: the position in the parent's space.
             return position;
         }
     }
@@ -236,7 +236,7 @@ public class BoxAutoPosition
         {
             if (relativeTo != null && !UIUtils.IsStretched(relativeTo))
                 return relativeTo.position;
-            return UIUtils.GetMousePosition(parent);
+            return parent.TransformPoint(UIUtils.GetMousePosition(parent));
         }
     }
 

@@ -23,8 +23,8 @@ public class CharacterAvatarRotate : MonoBehaviour {
     }
 
     void onRotateAvatar(GameEvents.RotateAvatarEvent e) {
-        if (e.Character == character && item != null && item.Avatar.Length > 0) {
-            // The index is not range-checked against Avatar.
+        // An item with fewer views than the index keeps its current sprite.
+        if (e.Character == character && item != null && item.Avatar.Length > e.Index) {
             avatar.sprite = item.Avatar[e.Index];
         }
     }

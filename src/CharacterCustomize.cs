@@ -119,9 +119,9 @@ public class CharacterCustomize : MonoBehaviour, ICharacter {
 			avatarDisplay.SendMessage("SetEquipment", character.DefaultInventory.Where(i => i.Type != EquipmentType.Feature && i.Type != EquipmentType.Class).ToList());
 		}
 		
-		// Empty means no pending rename. The pending equipment dictionary is not cleared here, so
-		// earlier choices remain and are compared again at the next save.
+		// Empty means no pending rename; the pending equipment is dropped as well.
 		characterName = "";
+		defaultEquipment.Clear();
 
 		InputConsolidated.AddPanel(panel);
 

@@ -120,6 +120,8 @@ public class CharacterScreensManager : ScreenManager<CharacterScreensManager.Scr
       GameEvents.Events.instance.RemoveListener<GameEvents.ShowLevelUpEvent>(onShowLevelUp);
       GameEvents.Events.instance.RemoveListener<GameEvents.ShowEncounterEvent>(onShowEncounter);
       GameEvents.Events.instance.RemoveListener<GameEvents.HideEncounterEvent>(onHideEncounter);
+      // Deactivating stops the show sequence, so its lock is released here too.
+      isShowing = false;
 
       base.OnDisable();
    }
@@ -260,8 +262,6 @@ public class CharacterScreensManager : ScreenManager<CharacterScreensManager.Scr
          lastScreen = Screen.Inventory;
       }
       GameEvents.Events.instance.Raise(new GameEvents.ShowScreenEvent<Screen> { Screen = lastScreen });
-      // The lock is released only here, so a show sequence that stops part way keeps later show
-      // requests blocked.
       isShowing = false;
    }
 

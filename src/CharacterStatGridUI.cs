@@ -94,10 +94,10 @@ public abstract class CharacterStatGridUI : CharacterStatUI
     {
         if (PoolType == PoolManager.Object.None || remove)
         {
-            UIUtils.ClearChildren(parent); return;
+            UIUtils.ClearChildren(Parent); return;
         }
 
-        var childCount = parent.childCount;
+        var childCount = Parent.childCount;
         // Walks from the last child down, so earlier indices stay valid if GiveBack detaches the
         // child.
         while (childCount > 0)

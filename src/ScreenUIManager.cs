@@ -100,6 +100,8 @@ public class ScreenUIManager : ScreenManager<ScreenUIManager.Screen>
 
 	private void onObjectiveShown(GameEvents.ObjectiveShownEvent e)
 	{
+		// The objective shows in a modal, which login waits for.
+		modalOpen = true;
 		showScreen(Screen.Login);
 		GameEvents.Events.instance.Raise(new GameEvents.SceneStartEvent());
 	}

@@ -164,7 +164,11 @@ public class StatPoint : MonoBehaviour, IPointerClickHandler, IPointerEnterHandl
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        onClick();
+        // A Button on the point already calls onClick for the same click.
+        if (!button)
+        {
+            onClick();
+        }
     }
 
     void onClick()

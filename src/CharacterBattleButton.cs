@@ -42,11 +42,11 @@ public class CharacterBattleButton : ButtonUI, ICharacter
             return _disabled;
         }
 
-        // Disabling also sets Active and Interactable to the same value; both follow the argument,
-        // not its inverse.
+        // Disabling clears Active and makes the button non-interactable; enabling makes it
+        // interactable again and leaves it unselected.
         set {
-			Active = value;
-			Interactable = value;
+			Active = false;
+			Interactable = !value;
 
 			_disabled = value;
 		}

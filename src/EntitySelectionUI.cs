@@ -391,8 +391,8 @@ public class EntitySelectionUI : SelectionUI, ICharacter
     protected override void showSelectionCircle(SelectType type)
     {
         
-        // Hidden characters never get a circle; this throws if no character has been set.
-        if (!character.IsVisible)
+        // Hidden characters never get a circle; entities without a character, such as NPCs, do.
+        if (character != null && !character.IsVisible)
             return;
         
             base.showSelectionCircle(type);

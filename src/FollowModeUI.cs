@@ -211,15 +211,20 @@ public class FollowModeUI : MonoBehaviour
         // character's trailer toggle, whose handler clears the trailer.
         if (value)
         {
+            bool isNewLeader = point != character;
             point = character;
             if (trailer == character)
             {
                 followTrailerToggle.isOn = false;
             }
 
-            // Picking a leader switches follow mode on; dropping the current leader switches it
+            // Picking a new leader switches follow mode on (the same leader set again, as
+            // updateFormState does, leaves it as it is); dropping the current leader switches it
             // off.
-            followOnToggle.isOn = true;
+            if (isNewLeader)
+            {
+                followOnToggle.isOn = true;
+            }
         }
         else if (point == character)
         {

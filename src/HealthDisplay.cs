@@ -16,7 +16,12 @@ public class HealthDisplay : MonoBehaviour, ICharacter {
 
     private IDamageable damageable;
 
+    private Color normalColor;
+
     private void Awake() {
+        if(healthValue) {
+            normalColor = healthValue.color;
+        }
     }
 
     private void OnEnable() {
@@ -44,12 +49,13 @@ public class HealthDisplay : MonoBehaviour, ICharacter {
         if(healthValue) {
             healthValue.text = this.damageable.Health.ToString();
             // Below 5 health the text turns red. Orange applies only to targets with more than 10
-            // max health and less than 8 health. The colour is never reset, so a value that heals
-            // keeps its old colour.
+            // max health and less than 8 health; otherwise the text keeps its own colour.
             if(this.damageable.Health < 5) {
                 healthValue.color = GameColors.Red;
             } else if(this.damageable.HealthMax > 10 && this.damageable.Health < 8) {
                 healthValue.color = GameColors.Orange;
+            } else {
+                healthValue.color = normalColor;
             }
         }
         if(healthMaxValue) {

@@ -28,12 +28,14 @@ public class HealthSlider : CharacterStatUI {
             slider.Max = maxHealth;
             slider.Current = currentHealth;
             // Red at or below 20% of max and orange at or below 40%, rounded, so max 12 turns red
-            // at 2 and orange at 5.
+            // at 2 and orange at 5; green above.
             if(currentHealth <= Mathf.RoundToInt(maxHealth * 0.2f)) {
                 slider.Color = GameColors.ScreenRed;
             } else if(currentHealth <= Mathf.RoundToInt(maxHealth * 0.4f)) {
                 slider.Color = GameColors.Orange;
-            } 
+            } else {
+                slider.Color = GameColors.GreenBright;
+            }
         }
     }
 }

@@ -203,8 +203,8 @@ public class InteractionsGrid : ItemGrid
         }
 
         // Non-interactable buttons are skipped by recursing; if no button is interactable the
-        // recursion never ends.
-        if (!buttons[index].Interactable)
+        // index stays on a disabled one, which ignores the trigger.
+        if (!buttons[index].Interactable && buttons.Exists(b => b.Interactable))
         {
             increment();
         }
@@ -218,7 +218,7 @@ public class InteractionsGrid : ItemGrid
             index = buttons.Count - 1;
         }
 
-        if (!buttons[index].Interactable)
+        if (!buttons[index].Interactable && buttons.Exists(b => b.Interactable))
         {
             decrement();
         }
@@ -228,12 +228,12 @@ public class InteractionsGrid : ItemGrid
     {
         if (glyphPrevious)
         {
-            positionGlyph(glyphPrevious.GetComponent<RectTransform>(), false);
+            positionGlyph(glyphPrevious.GetComponent<RectTransform>(), true);
         }
 
         if (glyphNext)
         {
-            positionGlyph(glyphNext.GetComponent<RectTransform>(), true);
+            positionGlyph(glyphNext.GetComponent<RectTransform>(), false);
         }
     }
 

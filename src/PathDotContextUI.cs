@@ -27,6 +27,7 @@ public class PathDotContextUI : MonoBehaviour, IContextUI
 	{
 		Show();
 		
+		coverIcon.enabled = cover.Icon != null;
 		if (cover.Icon != null)
 		{
 			coverIcon.sprite = cover.IconLarge;

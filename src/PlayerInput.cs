@@ -577,6 +577,12 @@ public class PlayerInput : MonoBehaviour, IUserInput, ICharacter
                             {
                                 currentTargetNode = position;
                                 drawingPath = true;
+                                // The last node's path is let go, so only this node's path is drawn once found.
+                                if (path != null)
+                                {
+                                    path.Release(this);
+                                    path = null;
+                                }
 
                                 clearPathEventTarget.KeepTargetNode = true;
                                 GameEvents.Events.instance.Raise(clearPathEventTarget);

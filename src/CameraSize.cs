@@ -116,6 +116,7 @@ public class CameraSize : MonoBehaviour
 
 	void onCinematicStart (CinematicDialogStartEvent e)
 	{
+		StopCoroutine ("controlZoom");
 		canZoom = false;
 		// The cinematic size comes from the exact screen height, not the zoom list.
 		// cameraSizeIndex is left untouched so it can be restored.
@@ -132,6 +133,7 @@ public class CameraSize : MonoBehaviour
 
 	void onCameraMoveStart (CameraMoveStartEvent e)
 	{
+		StopCoroutine ("controlZoom");
 		canZoom = false;
 	}
 
@@ -235,14 +237,14 @@ public class CameraSize : MonoBehaviour
 
 	void onZoom (float amount)
 	{
-		StartCoroutine (controlZoom ());
+		StartCoroutine ("controlZoom");
 		// Mathf.Sign(0) is 1, so a zero amount steps the index up.
 		Events.instance.Raise (new ChangeCameraZoomEvent () { Direction = Mathf.RoundToInt (Mathf.Sign (amount)) });
 	}
 
 	void onZoom (int index)
 	{
-		StartCoroutine (controlZoom ());
+		StartCoroutine ("controlZoom");
 		Events.instance.Raise (new ChangeCameraZoomEvent () { Index = index });
 	}
 

@@ -40,7 +40,8 @@ public class FishMovement : MonoBehaviour {
                 var multiplier = UnityEngine.Random.Range(1f, 4f);
                 // Faces right only when the target lies to the right.
                 sr.flipX = (targetPoint - transform.localPosition).normalized.x > 0;
-                yield return transform.DOLocalMove(targetPoint, distance * multiplier);
+                transform.DOLocalMove(targetPoint, distance * multiplier);
+                yield return new WaitForSeconds(distance * multiplier);
                 yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 3f));
             }
         }

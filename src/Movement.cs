@@ -39,7 +39,7 @@ public class Movement : MonoBehaviour, ICharacter
     private Vector3 nextWaypoint {
         get {
             if (path != null && path.vectorPath.Count > 0) {
-                int index = Mathf.Clamp(waypoint, 0, path.vectorPath.Count - 1);
+                int index = Mathf.Clamp(waypointOffset + waypoint, 0, path.vectorPath.Count - 1);
                 return path.vectorPath[index];
             }
             return transform.position;
@@ -144,7 +144,7 @@ public class Movement : MonoBehaviour, ICharacter
                 if (restOfPath.Count() > 1) {
                     // waypoint is relative to the rest of the path; DOPath reports indexes from 0
                     // within the array it was given.
-                    waypoint = waypointOffset;
+                    waypoint = 0;
                     movementStarted = true;
                     // The duration is proportional to the number of points, e.g. 7 points at speed
                     // 7 take 1 second.
@@ -223,7 +223,9 @@ public class Movement : MonoBehaviour, ICharacter
     void onMovementFinished() {
         moving = false;        
         if (onComplete != null) {
-            onComplete();
+            var callback = onComplete;
+            onComplete = null;
+            callback();
         }
         if (move != null)
         {

@@ -23,7 +23,7 @@ public class NPCComponent : MonoBehaviour, IFogClipped
         }
 
         // In title and demo scenes the NPC is shown at once, with no fog.
-        if (GameManager.IsTitleScene || GameManager.IsDemoScene)
+        if (npc != null && (GameManager.IsTitleScene || GameManager.IsDemoScene))
         {
             IsClipped = false;
         }

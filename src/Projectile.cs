@@ -88,7 +88,7 @@ public class Projectile : MonoBehaviour, IProjectile
 	private IEnumerator SetTarget(Vector3 target)
     {
         // if it's not an area weapon, don't calculate
-        if (entity.Weapon.WeaponType != WeaponType.Area)
+        if (weapon.WeaponType != WeaponType.Area)
         {
             targetPosition = target;
             yield break;
@@ -112,8 +112,8 @@ public class Projectile : MonoBehaviour, IProjectile
         int loop = 0;
         int tries = 0;
         // The first ten loops offset from the target, the next ten from the thrower, after that
-        // the throw lands one unit behind the thrower. Only a node in line of sight from the
-        // thrower is accepted, so the loop can run until one is found.
+        // the throw lands one unit behind the thrower, or at the thrower's feet when that node is
+        // out of sight. Only a node in line of sight from the thrower is accepted.
         while (newTarget == null)
         {
             // Yields each attempt so the search spreads over frames.
@@ -136,6 +136,7 @@ public class Projectile : MonoBehaviour, IProjectile
             else
             {
                 node = BoardManager.instance.GetNormalizedNode(entity.Position + (entity.Position - target).normalized);
+                if (!BoardManager.instance.HasLineOfSight(startNode, node)) node = startNode;
             }
             if (BoardManager.instance.HasLineOfSight(startNode, node))
             {

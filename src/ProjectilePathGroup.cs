@@ -37,9 +37,8 @@ public class ProjectilePathGroup:MonoBehaviour, IProjectile
 
     public System.Collections.IEnumerator Fire(Vector3 target, float duration)
     {
-        // Only every second path fires. The last path is only awaited when the count is odd; with
-        // an even count Fire returns without waiting for the last one.
-        for(int i=0;i<paths.Count;i+=2)
+        // Each path fires in turn; the last one is awaited.
+        for(int i=0;i<paths.Count;i++)
         {
             pathGameObjects[i].SetActive(true);
 

@@ -184,6 +184,7 @@ namespace OverlayGridSystem
 		{
 			if (overlayGraph.TryGetValue(pos, out toDelete))
 			{
+                overlayGraph.Remove(pos);
 				foreach (var neighborInfo in toDelete.NeighborInfos)
 				{
                     if (overlayGraph.TryGetValue(neighborInfo.Pos, out deleteTemp))
@@ -203,7 +204,6 @@ namespace OverlayGridSystem
                 
                 toDelete.OnDelete();
 
-                overlayGraph.Remove(pos);
 				toDelete = null;
 			}
 		}

@@ -95,14 +95,15 @@ public class ContainerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Cancel only hides the window: it raises no close event, so no collect event is sent and the
-    /// panel stays registered for input.
+    /// Cancel only hides the window and gives input back: it raises no close event, so no collect
+    /// event is sent.
     /// </summary>
     private void onCancel(UIPanel p)
     {
         if (p == panel)
         {
             containerUI.SetActive(false);
+            InputConsolidated.RemovePanel(panel);
         }
     }
 

@@ -128,10 +128,11 @@ public class LevelUpScreen : MonoBehaviour
 				});
 
                 // Close unlocks 1.5 s later so the player cannot leave before the panels are set
-                // up.
+                // up; an earlier unlock still waiting is dropped.
+                DOTween.Kill(this);
                 DOVirtual.DelayedCall(1.5f, () => {
 					closeButton.Interactable = true;
-				});
+				}).SetId(this);
             }
 		}
     }

@@ -123,6 +123,9 @@ public class MissionEndDisplay : MonoBehaviour
 
     private void onClick()
     {
+        // Read before the action: an exit taken ends the mission and with it every exit.
+        bool canExit = canEvac || canAbort || canLeave;
+
         // Priority order: evac, then abort, then leave; only one runs per click.
         if (canEvac)
         {
@@ -137,11 +140,8 @@ public class MissionEndDisplay : MonoBehaviour
             mgr.Leave();
         }
 
-        // Checked again after the action, so the menu hides only if an exit is still available
-        // once it has run.
-        if (canEvac ||
-            canAbort ||
-            canLeave)
+        // The menu hides when an exit was available.
+        if (canExit)
         {
             Events.instance.Raise(new HideMenuEvent());
         }

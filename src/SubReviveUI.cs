@@ -92,10 +92,12 @@ public class SubReviveUI : MonoBehaviour {
     private void onSelectTarget(SelectItemTargetEvent e) {
         target = e.Target;
         
-        // Reads e.Target before the null check below, so a null target still needs a Position.
-        Events.instance.Raise(new FocusOnEvent {
-            Location = e.Target.Position
-        });
+        // A null target is a deselection: nothing to focus on.
+        if (target != null) {
+            Events.instance.Raise(new FocusOnEvent {
+                Location = e.Target.Position
+            });
+        }
 
         if (chooseButton) {
             chooseButton.Interactable = target != null;
@@ -128,6 +130,8 @@ public class SubReviveUI : MonoBehaviour {
             yield return new WaitForSeconds(1.5f);
             
             reviveCount++;
+            // The revived member is no target any more, so choose waits for a new pick.
+            target = null;
             updateCharacters();
         }
     }

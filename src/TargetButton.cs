@@ -37,8 +37,11 @@ public class TargetButton : ButtonUI
         if (e.Selected == character)
         {
             // Pulses forever while this target is selected, until a later selection kills the
-            // tween.
-            rt.DOScale(1.25f, 0.25f).SetLoops(-1, LoopType.Yoyo);
+            // tween; selected again, it keeps the pulse it has.
+            if (!DOTween.IsTweening(rt))
+            {
+                rt.DOScale(1.25f, 0.25f).SetLoops(-1, LoopType.Yoyo);
+            }
         }
         else
         {

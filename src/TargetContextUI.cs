@@ -118,6 +118,8 @@ public class TargetContextUI : MonoBehaviour, IContextUI, ICharacter
     public void SetEntity(IEntity entity)
     {
         this.entity = entity;
+        // An entity that is no Character leaves no earlier character behind.
+        character = entity as Character;
         // SendMessage reaches every component on this GameObject with a SetCharacter method,
         // including this one, which stores the character.
         if (entity is Character) gameObject.SendMessage("SetCharacter", (Character)entity);
@@ -127,8 +129,7 @@ public class TargetContextUI : MonoBehaviour, IContextUI, ICharacter
     {
         isStatVisible = true;
 
-        // A stored character wins over the entity. SetEntity never clears it for entities that are
-        // not Characters.
+        // A stored character (the entity itself, when it is one) is sent as a character.
         if(character != null)
         {
             gameObject.SendMessage("SetCharacter", character);

@@ -14,6 +14,7 @@ public class TargetsUI : ItemGrid {
 	[SerializeField]
 	private GameObject box;
 	private int targetCount;
+	private List<HitChance> shownTargets = new List<HitChance> ();
 
 	protected override void Awake() {
 		base.Awake ();
@@ -34,9 +35,9 @@ public class TargetsUI : ItemGrid {
 	}
 
 	void Update() {
-		// Polls only on the player's ally turn and rebuilds only when the target count differs
-		// from the number of cards last shown.
-		if (BattleManager.IsAllyTurn ("Player") && targetCount != TargetManager.Targets.Count) {
+		// Polls only on the player's ally turn and rebuilds when the target count differs from the
+		// number of cards last shown, or the targets were worked out anew since.
+		if (BattleManager.IsAllyTurn ("Player") && (targetCount != TargetManager.Targets.Count || !TargetManager.Targets.Values.SequenceEqual (shownTargets))) {
 			updateTargets ();
 		}
 	}
@@ -92,6 +93,7 @@ public class TargetsUI : ItemGrid {
 		var targets = TargetManager.Targets;
 
 		targetCount = 0;
+		shownTargets = targets.Values.ToList ();
 
 		if (targets != null && targets.Count > 0) {
 			foreach (var target in targets) {
@@ -108,9 +110,8 @@ public class TargetsUI : ItemGrid {
 				}
 			}
 
-			// Only enemies absent from the target map are hidden here; a zero-chance target that
-			// had a card keeps it.
-			foreach (var character in targetIcons.Keys.Except (targets.Keys)) {
+			// Enemies absent from the target map and zero-chance targets are hidden here.
+			foreach (var character in targetIcons.Keys.Except (targets.Where (t => t.Value.ChanceToHit > 0).Select (t => t.Key))) {
 				hideCard (character);
 			}
 

@@ -57,6 +57,8 @@ public class CharacterDisplay : MonoBehaviour, ICharacter, IPointerEnterHandler,
 		Events.instance.RemoveListener<ReplaceEquipmentEvent>(onReplaceEquipment);
 		Events.instance.RemoveListener<RefreshStatsEvent>(onRefreshStats);
 		Events.instance.RemoveListener<CharacterUpdatedEvent>(onCharacterUpdated);
+		// Disabling stops a pending refresh, so later refreshes must not wait for it.
+		isResetRunning = false;
 	}
 
 	void Start() {
@@ -177,7 +179,7 @@ public class CharacterDisplay : MonoBehaviour, ICharacter, IPointerEnterHandler,
 
 	#region Hover
 	public void OnPointerEnter(PointerEventData eventData) {
-		if(showHelp) {
+		if(showHelp && character != null) {
 			Events.instance.Raise(new ShowHelpEvent(){ Title = character.Name, GO = gameObject });
 		}
 	}

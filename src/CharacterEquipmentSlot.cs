@@ -33,9 +33,8 @@ public class CharacterEquipmentSlot : MonoBehaviour {
 	}
 
 	public void SetCharacter(Character character) {
-		// Once a slot hides itself for an empty slot it ignores later characters, since this check
-		// then always returns early.
-		if(!parent.gameObject.activeInHierarchy) {
+		// A hidden parent is shown again when a later character has this equipment.
+		if(!gameObject.activeInHierarchy) {
 			return;
 		}
 
@@ -45,6 +44,7 @@ public class CharacterEquipmentSlot : MonoBehaviour {
 		// Non-displayable or missing equipment hides the slot.
 		if(equipment != null && equipment is IDisplay) {
 			displayItem = (IDisplay)equipment;
+			parent.gameObject.SetActive(true);
 			parent.gameObject.SendMessage("SetDisplayItem", displayItem);
 		}
 		else {

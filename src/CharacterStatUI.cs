@@ -30,8 +30,7 @@ public abstract class CharacterStatUI : MonoBehaviour, ICharacter
     #region Lifecyle
     protected virtual void Awake()
     {
-        // Looks for HoverHelp on this object but adds it to hoverObject.
-        var statHover = GetComponent<HoverHelp>();
+        var statHover = hoverObject.GetComponent<HoverHelp>();
         if (showHelp && statHover == null)
         {
             hoverObject.AddComponent<HoverHelp>();

@@ -20,8 +20,8 @@ public class DeadZoneSlider : SettingUI {
             slider.minValue = 0f;
             slider.maxValue = 0.5f;
 
-            // Listeners are added on every enable and never removed, so each re-enable adds
-            // another one.
+            // The listener of an earlier enable is replaced, not added to.
+            slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener ((float value) => {
                 Debug.LogFormat ("set dead zone to {0}", value);
                 Settings.DeadZone = value;

@@ -33,6 +33,7 @@ public class FadeInButtons : MonoBehaviour {
     /// still waiting.
     /// </summary>
     private void onSceneStart(SceneStartEvent e) {
+        StopCoroutine("StartAnimations");
         StartCoroutine("StartAnimations"); // update button animations
     }
 

@@ -61,10 +61,7 @@ public static class GameColors
 
 	#endregion
 
-	/// <summary>
-	/// Color takes 0-1 floats, so these 0-255 values are well above 1 rather than an 8-bit colour.
-	/// </summary>
-	public static Color DefaultColor = new Color(182, 215, 168, 255);
+	public static Color DefaultColor = Utils.GetHexColor("B6D7A8");
 
 	#region New Colors
 

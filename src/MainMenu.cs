@@ -190,12 +190,13 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 		{
 			panels = new Dictionary<Screen, UIPanel>();
 		}
-		// Each screen's UIPanel is created once and registered once, so onCancel is not subscribed
-		// twice.
+		// Each screen's UIPanel is created once; a rebuild finds it again, so onCancel is taken off
+		// before it is added, and is not subscribed twice.
 		if(!panels.ContainsKey(screen))
 		{
 			var panel = openScreen.GetOrAddComponent<UIPanel>();
 			panels.Add(screen, panel);
+			panel.OnCancelEvent -= onCancel;
 			panel.OnCancelEvent += onCancel;
 		}
 	}
@@ -294,7 +295,7 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 			{
 				_screens = new[] { Screen.Saves, Screen.Menu, Screen.Settings, Screen.Credits, Screen.Music };
 			}
-			else if (GameManager.IsArenaScene && GameState.CurrentMission.IsTutorial)
+			else if (GameManager.IsArenaScene && GameState.CurrentMission != null && GameState.CurrentMission.IsTutorial)
 			{
 				_screens = new[] { Screen.Mission, Screen.Help, Screen.Settings, Screen.Gameplay, Screen.Saves, Screen.Enemies };
 			}

@@ -24,6 +24,7 @@ public class MovementSlider : SettingUI {
             slider.minValue = 5f;
             slider.maxValue = 10f;
 
+            slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener ((float value) => {
                 Settings.MovementSpeed = value;
                 setDisplayValue(value);

@@ -20,7 +20,8 @@ public class ReticleSlider : SettingUI {
             slider.minValue = 0.05f;
             slider.maxValue = 0.55f;
 
-            // Like the other sliders, a listener is added on each enable and never removed.
+            // Like the other sliders, the listener of an earlier enable is replaced.
+            slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener ((float value) => {
                 Settings.ReticleSpeed = value;
                 setDisplayValue(value);

@@ -94,6 +94,7 @@ public class StatsGrid : ItemGrid
     public void Initialize()
     {
         clearGrid();
+        if (stats == null) return;
 
         var gridItemCount = 0;
 

@@ -239,6 +239,8 @@ public abstract class ItemGrid : MonoBehaviour
             // Child y is negative downwards, so it is negated and clamped between 0 and the
             // surplus height over the viewport.
             float y = Mathf.Clamp(-1 * rect.anchoredPosition.y, 0, MaxScroll);
+            // Set at once, then tweened to the same value.
+            rt.anchoredPosition = new Vector2(rt.anchoredPosition.x, y);
             rt.DOAnchorPosY(y, 0.25f);
         }
         else //horzontal

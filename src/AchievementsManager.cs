@@ -16,8 +16,8 @@ public class AchievementsManager : MonoBehaviour
     private bool isInitialized = false;
 
     /// <summary>
-    /// Only the first instance survives scene loads. A later duplicate destroys itself and returns
-    /// early, so it never binds delegates or starts a second GOG session.
+    /// Only the first instance survives scene loads. A later duplicate binds only the logging
+    /// delegates, destroys itself and returns early, so it never starts a second GOG session.
     /// </summary>
     private void Awake()
     {
@@ -29,6 +29,7 @@ public class AchievementsManager : MonoBehaviour
         }
         else if (instance != this)
         {
+            nullBindDelegates();
             Destroy(gameObject);
             return;
         }

@@ -207,6 +207,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
 
         currenStatusEffects.Clear();
         itemsInUse.Clear();
+        clearCache();
 
         SetStatValue(PlayerStat.Type.MovesLeft, Moves);
 
@@ -1564,7 +1565,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
 
         // The Body part is added on its own, since Inventory never includes the Body type and the
         // loop above never reaches it.
-        updateCombinedEffects((IStats) Inventory.FirstOrDefault(i => i.Type == EquipmentType.Body));
+        updateCombinedEffects((IStats) GetEquipment(EquipmentType.Body));
 
         foreach (var usable in itemsInUse)
         {
@@ -1943,9 +1944,8 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     {
         get
         {
-            // A sniper that carries a weapon penalty cannot attack after moving. This reads Weapon
-            // without a null check.
-            if (!Dead && IsInBattle && !canMoveOnly && Weapon.Class == global::Weapon.ClassType.Sniper &&
+            // A sniper that carries a weapon penalty cannot attack after moving.
+            if (!Dead && IsInBattle && !canMoveOnly && Weapon != null && Weapon.Class == global::Weapon.ClassType.Sniper &&
                 this.IsWeaponPenalty() &&
                 HasMoved)
             {

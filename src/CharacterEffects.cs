@@ -97,9 +97,10 @@ public class CharacterEffects : MonoBehaviour, ICharacter, FogSystem.IFogClipped
 
 	private IEnumerator watchEffect(CharacterStatus.Effect effect, GameObject effectObj)
 	{
+		Coroutine positioning = null;
 		if (effect != CharacterStatus.Effect.Bleeding)
 		{
-			StartCoroutine("positionEffect", effectObj);
+			positioning = StartCoroutine("positionEffect", effectObj);
 		}
 		// Polled every 0.1 s; the visual is destroyed once the effect ends or the character dies.
 		while(this.character.HasStatusEffect(effect) && !this.character.Dead)
@@ -108,9 +109,8 @@ public class CharacterEffects : MonoBehaviour, ICharacter, FogSystem.IFogClipped
 		}
 		if (effect != CharacterStatus.Effect.Bleeding)
 		{
-			// StopCoroutine by name stops every positionEffect on this component, including those
-			// of other effects still active.
-			StopCoroutine("positionEffect");
+			// Only this effect's positionEffect stops; those of other effects still active go on.
+			StopCoroutine(positioning);
 		}
 		if (this.effects.ContainsKey(effect))
 		{

@@ -97,8 +97,8 @@ public class InteractionAsset : ScriptableObject, IDisplay {
 			character = ArenaManager.CurrentPlayer;
 		}
 
-		// In the arena and the demo, with no character and no current player nothing is interactable.
-		if(character == null && (GameManager.IsArenaScene || GameManager.IsDemoScene)) {
+		// With no character and no current player nothing is interactable.
+		if(character == null) {
 			return false;
 		}
 

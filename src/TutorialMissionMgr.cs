@@ -84,9 +84,9 @@ public class TutorialMissionMgr : StaticManager {
 
             if (enemies.Count > 0) {
                 Debug.LogFormat("spawn {0} enemies at {1}", enemies.Count, points.SpawnPoints.First().gameObject.name);
-                // Each pod is filled from the front of the same enemy list and never consumes it,
-                // so every pod receives the same first enemies.
+                // Each pod is filled from the front of the enemy list and takes those enemies off it.
                 List<Character> pod = spawnEnemies(enemies.Take(points.SpawnPoints.Count).ToList(), points.SpawnPoints);
+                enemies.RemoveRange(0, pod.Count);
                 Events.instance.Raise(new EnemyPodSpawnedEvent(){ Pod = pod });
             }
 

@@ -43,10 +43,10 @@ public class UsableManager
 	{
 		if (turns > 0) {
 			turnsLeft = turns;
-			// The cooldown counts from the end of the effect. For example, cooldown 2 and turns 3
-			// give 5.
-			cooldownLeft = cooldown + turns;
 		}
+		// The cooldown counts from the end of the effect. For example, cooldown 2 and turns 3
+		// give 5.
+		cooldownLeft = cooldown + turns;
 
 		if (maxUses > 0) {
 			usesRemaining--;

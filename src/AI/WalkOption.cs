@@ -344,12 +344,11 @@ namespace AI
         public float Utility { get { return AIUtil.GetUtility(this); } }
 
         /// <summary>
-        /// Sorts by higher utility first. The difference is rounded, so options less than 0.5 apart
-        /// compare equal; for example utilities 3.4 and 3.0 give 0.
+        /// Sorts by higher utility first.
         /// </summary>
         public int CompareTo(WalkOption other)
         {
-            return Mathf.RoundToInt(other.Utility - this.Utility);
+            return other.Utility.CompareTo(this.Utility);
         }
 
         public int CompareTo(object obj)

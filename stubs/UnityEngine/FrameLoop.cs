@@ -565,6 +565,11 @@ namespace UnityEngine
             foreach (Coroutine co in running.Where(c => c.owner == (object)owner && c.methodName == methodName).ToList()) Finish(co);
         }
 
+        internal static void Stop(Coroutine co)
+        {
+            if (co != null) Finish(co);
+        }
+
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in running.Where(c => c.owner == (object)owner).ToList()) Finish(co);

@@ -387,6 +387,8 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
 
+        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
+
     }
 
     public class ScriptableObject : Object

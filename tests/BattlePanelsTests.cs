@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameEvents;
 using UnityEngine;
 using UnityEngine.UI;
@@ -75,9 +74,8 @@ public class BattlePanelsTests : IDisposable
         new GameObject("Input").AddComponent<InputConsolidated>();
         Host.Press(GameActions.UIShoulderNext);
         Host.Frames(1);
-        // A member without usable skills: the grid's skill buttons (the usable layout) hold no ActionButton.
         Character player = GameState.Team.First();
-        ((HashSet<Skill>)typeof(Character).GetField("skills", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player)).RemoveWhere(s => s is IUsable);
+        Assert.NotEmpty(player.Usables);
         membersTurn(player);
         Host.Frames(2);
         InteractionsGrid grid = hud.transform.Find("Actions").GetComponent<InteractionsGrid>();

@@ -70,19 +70,6 @@ public class CharacterRulesTests : IDisposable
     }
 
     [Fact]
-    public void AnInstantUseWithACooldownWaitsOutItsCooldown()
-    {
-        var usable = new UsableManager { Cooldown = 2 };
-        usable.Reset();
-        usable.Use();
-        Assert.False(usable.CanUse());
-        usable.Increment();
-        Assert.False(usable.CanUse());
-        usable.Increment();
-        Assert.True(usable.CanUse());
-    }
-
-    [Fact]
     public void EachTutorialPodTakesTheNextEnemiesOfTheMission()
     {
         SpawnManager spawner = new GameObject("Spawn Manager").AddComponent<SpawnManager>();

@@ -72,6 +72,19 @@ public class UsableManagerTests
     }
 
     [Fact]
+    public void AnInstantUseWithACooldownWaitsOutItsCooldown()
+    {
+        var usable = new UsableManager { Cooldown = 2 };
+        usable.Reset();
+        usable.Use();
+        Assert.False(usable.CanUse());
+        usable.Increment();
+        Assert.False(usable.CanUse());
+        usable.Increment();
+        Assert.True(usable.CanUse());
+    }
+
+    [Fact]
     public void UsesRunOutAndResetRestoresThem()
     {
         var usable = new UsableManager { Uses = 2 };

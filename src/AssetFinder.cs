@@ -185,7 +185,7 @@ public static class AssetFinder
     }
 
     private static LootDropAsset[] allLootDrops;
-    public static LootDropAsset[] AlLootDrops
+    public static LootDropAsset[] AllLootDrops
     {
         get
         {

@@ -445,16 +445,16 @@ public static class AssetFinder
         }
     }
 
-    private static DifficultyAsset[] allDiffifulties;
-    public static DifficultyAsset[] AllDiffifulties
+    private static DifficultyAsset[] allDifficulties;
+    public static DifficultyAsset[] AllDifficulties
     {
         get
         {
-            if (allDiffifulties == null)
+            if (allDifficulties == null)
             {
-                allDiffifulties = Resources.LoadAll<DifficultyAsset>("Missions/Difficulty");
+                allDifficulties = Resources.LoadAll<DifficultyAsset>("Missions/Difficulty");
             }
-            return allDiffifulties;
+            return allDifficulties;
         }
     }
 
@@ -787,7 +787,7 @@ public static class AssetFinder
         allRooms = null;
         allElementsSets = null;
         allMissions = null;
-        allDiffifulties = null;
+        allDifficulties = null;
         allObjectives = null;
         allObjectiveRewards = null;
         allQuestItems = null;

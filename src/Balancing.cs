@@ -383,11 +383,11 @@ public static class Balancing
 
 		if (gameDiff == GameMode.Easy)
 		{
-			diff = AssetFinder.AllDiffifulties.FirstOrDefault(d => total >= d.EasyLevelRange.x && total <= d.EasyLevelRange.y);
+			diff = AssetFinder.AllDifficulties.FirstOrDefault(d => total >= d.EasyLevelRange.x && total <= d.EasyLevelRange.y);
 		}
 		else
 		{
-			diff = AssetFinder.AllDiffifulties.FirstOrDefault(d => total >= d.NormalLevelRange.x && total <= d.NormalLevelRange.y);
+			diff = AssetFinder.AllDifficulties.FirstOrDefault(d => total >= d.NormalLevelRange.x && total <= d.NormalLevelRange.y);
 		}
 
 		return diff;

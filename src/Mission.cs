@@ -215,7 +215,7 @@ public class Mission : IScreenNode, IDisplay, ISerializable
 
     public DifficultyAsset DifficultyAsset
     {
-        get { return AssetFinder.AllDiffifulties.FirstOrDefault(d => d.Difficulty == DifficultyLevel); }
+        get { return AssetFinder.AllDifficulties.FirstOrDefault(d => d.Difficulty == DifficultyLevel); }
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ public class MissionLauncher : MonoBehaviour
         // Turret groupings give a mission its turrets, not its enemy faction.
         factionGrid.SetFactions(AssetFinder.AllFactions.Where(f => f.Faction != Character.Faction.Turrets &&
             AssetFinder.AllEnemyGroupings.Any(g => g.Faction == f.Faction)));
-        difficultyGrid.SetDifficulties(AssetFinder.AllDiffifulties.Where(d =>
+        difficultyGrid.SetDifficulties(AssetFinder.AllDifficulties.Where(d =>
             AssetFinder.AllEnemyGroupings.Any(g => g.Faction != Character.Faction.Turrets && g.Difficulty == d.Difficulty)));
 
         Events.instance.Raise(new SelectFactionEvent { Faction = mission.Faction });

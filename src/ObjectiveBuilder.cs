@@ -54,7 +54,7 @@ public class ObjectiveBuilder
 		{
 			if (_diffculty == null)
 			{
-				_diffculty = AssetFinder.AllDiffifulties.FirstOrDefault(d => d.Difficulty == Difficulty);
+				_diffculty = AssetFinder.AllDifficulties.FirstOrDefault(d => d.Difficulty == Difficulty);
 			}
 			return _diffculty;
 		}

@@ -907,14 +907,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     {
         get
         {
-            IEquipment outfitItem = Body.Where(i => i.Type == EquipmentType.Armor).FirstOrDefault();
-
-            if (outfitItem != null)
-            {
-                return outfitItem;
-            }
-
-            return null;
+            return Body.Where(i => i.Type == EquipmentType.Armor).FirstOrDefault();
         }
     }
 

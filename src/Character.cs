@@ -525,30 +525,30 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
             }
         }
 
-        foreach (var stat1 in stats)
+        foreach (var statSource in stats)
         {
             // This branch reads Weapon with no null check, so it relies on the public overload
             // having returned early when no weapon is equipped.
             if (Weapon.Class == global::Weapon.ClassType.SMG)
             {
-                if (stat1 is Skill || (stat1 is Equipment && !(stat1 is Weapon)))
+                if (statSource is Skill || (statSource is Equipment && !(statSource is Weapon)))
                 {
                     if (stat == PlayerStat.Type.Attack || stat == PlayerStat.Type.Critical)
                     {
-                        if (stat1.GetStatValue(stat) > 0)
+                        if (statSource.GetStatValue(stat) > 0)
                         {
                             // Under an SMG, a positive Attack or Critical from a skill or
                             // non-weapon equipment is spread across the weapon's shots, so a +6
                             // bonus with 3 shots adds 2 per shot; a weapon's own values and
                             // negative values are added whole.
-                            value += Mathf.RoundToInt(stat1.GetStatValue(stat) / (Weapon.Shots * 1f));
+                            value += Mathf.RoundToInt(statSource.GetStatValue(stat) / (Weapon.Shots * 1f));
                             continue;
                         }
                     }
                 }
             }
             
-            value += stat1.GetStatValue(stat);
+            value += statSource.GetStatValue(stat);
         }
 
         return value;
@@ -1159,12 +1159,12 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
         {
             // These two flags record only a change of state; setting the same value again raises
             // no events.
-            var newyyy = !isVisible && value;
-            var nowNotyyy = isVisible && !value;
+            var becameVisible = !isVisible && value;
+            var becameHidden = isVisible && !value;
 
             isVisible = value;
 
-            if (!Dead && newyyy && BattleManager.InBattle && Object.CompareTag("Enemy"))
+            if (!Dead && becameVisible && BattleManager.InBattle && Object.CompareTag("Enemy"))
             {
                 // An enemy coming into view is announced only the first time it is seen in a
                 // battle, while going out of view is announced every time. The events wait until
@@ -1180,7 +1180,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
                     });
                 }
             }
-            else if (!Dead && nowNotyyy && BattleManager.InBattle && Object.CompareTag("Enemy"))
+            else if (!Dead && becameHidden && BattleManager.InBattle && Object.CompareTag("Enemy"))
             {
                 GameManager.RegisterUnPauseEvent(() =>
                 {
@@ -1190,14 +1190,14 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
                     });
                 });
             }
-            else if (!Dead && newyyy && BattleManager.InBattle && Object.CompareTag("Companion"))
+            else if (!Dead && becameVisible && BattleManager.InBattle && Object.CompareTag("Companion"))
             {
                 GameManager.RegisterUnPauseEvent(() => { Events.instance.Raise(new LootVisibleEvent() {Entity = this}); });
             }
 
             // This flag is only set inside battle and is never cleared here, so later sightings of
             // the same enemy stay silent.
-            if (BattleManager.InBattle && newyyy && !hasBeenVisible)
+            if (BattleManager.InBattle && becameVisible && !hasBeenVisible)
             {
                 hasBeenVisible = true;
             }
@@ -1830,7 +1830,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     {
         // The default revive brings the character back at 1 health. Revive33 restores a third of
         // max health rounded up, so 20 max health gives 7.
-        var percentage = 1;
+        var reviveHealth = 1;
         var stats = item as IStats;
         if (Dead && stats != null)
         {
@@ -1838,10 +1838,10 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
             {
                 if (stats.HasSpecial(UsableSpecial.Revive33))
                 {
-                    percentage = Mathf.CeilToInt(HealthMax * 0.33f);
+                    reviveHealth = Mathf.CeilToInt(HealthMax * 0.33f);
                 }
 
-                SetStatValue(PlayerStat.Type.Health, percentage);
+                SetStatValue(PlayerStat.Type.Health, reviveHealth);
                 hasRevived = true;
                 ReallyDead = false;
                 SoundManager.PlayClip(SoundGameEffects.Type.Revive);
@@ -1863,17 +1863,17 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     /// </summary>
     public bool Revive()
     {
-        var percentage = 1;
+        var reviveHealth = 1;
         if (Dead && !hasRevived)
         {
             if (HasSpecial(UsableSpecial.Revive) || HasSpecial(UsableSpecial.Revive1) || HasSpecial(UsableSpecial.Revive33))
             {
                 if (HasSpecial(UsableSpecial.Revive33))
                 {
-                    percentage = Mathf.CeilToInt(HealthMax * 0.33f);
+                    reviveHealth = Mathf.CeilToInt(HealthMax * 0.33f);
                 }
 
-                SetStatValue(PlayerStat.Type.Health, percentage);
+                SetStatValue(PlayerStat.Type.Health, reviveHealth);
                 hasRevived = true;
                 ReallyDead = false;
                 SoundManager.PlayClip(SoundGameEffects.Type.Revive);

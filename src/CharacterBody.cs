@@ -144,8 +144,8 @@ public class CharacterBody : ISerializable {
         foreach(Equipment def in DefaultParts) {
             def.Gender = Gender;
         }
-        foreach(Equipment parte in toRemove) {
-            Parts.Remove(parte);
+        foreach(Equipment part in toRemove) {
+            Parts.Remove(part);
         }
         // A voice missing from the save or unknown by ID falls back to a voice chosen for the
         // gender.

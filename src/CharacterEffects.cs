@@ -85,7 +85,7 @@ public class CharacterEffects : MonoBehaviour, ICharacter, FogSystem.IFogClipped
 		if(!this.effects.ContainsKey(statusEffect.StatusEffect) && statusEffect.Asset.Prefab != null)
 		{
 			Debug.Log("add status " + statusEffect.StatusEffect.ToString());
-			GameObject effectObj = GameObject.Instantiate(statusEffect.Asset.Prefab) as GameObject;
+			GameObject effectObj = GameObject.Instantiate(statusEffect.Asset.Prefab);
 			effectObj.transform.SetParent(this.parent);
 			effectObj.transform.localPosition = statusEffect.Asset.Prefab.transform.localPosition;
 			effectObj.SendMessage("SetCharacter", this.character, SendMessageOptions.DontRequireReceiver);

@@ -128,7 +128,7 @@ public class CharacterLayers : MonoBehaviour, ICharacterAnimation, ICharacter
 
 				if(!string.IsNullOrEmpty(equip.SpriteID))
 				{
-					GameObject animator = GameObject.Instantiate(this.animatorPrefab) as GameObject;
+					GameObject animator = GameObject.Instantiate(this.animatorPrefab);
 					animator.transform.localScale = this.character.SpriteScale;
 					animator.SendMessage("SetCharacter", this.character, SendMessageOptions.RequireReceiver);
 					animator.SendMessage("SetType", equip.Type, SendMessageOptions.RequireReceiver);

@@ -22,15 +22,13 @@ public class Cutscene
 		private void initialize()
 		{
 			List<Cutscene> list = new List<Cutscene>();
-			TextAsset[] allCutsceneAssets = AssetFinder.AllCutsceneAssets;
 			// Assets that deserialize to null are skipped rather than failing the whole load.
-			foreach (TextAsset asset in allCutsceneAssets)
+			foreach (TextAsset asset in AssetFinder.AllCutsceneAssets)
 			{
-				Cutscene[] array = Utils.DeserializeResource<Cutscene[]>(asset);
-				if (array != null)
+				Cutscene[] cutscenes = Utils.DeserializeResource<Cutscene[]>(asset);
+				if (cutscenes != null)
 				{
-					Cutscene[] array2 = array;
-					foreach (Cutscene item in array2)
+					foreach (Cutscene item in cutscenes)
 					{
 						list.Add(item);
 					}

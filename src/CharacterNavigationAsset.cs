@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Character navigation settings, loaded from UI/Navigation. No code reads its fields yet.
+/// Character navigation settings, loaded from UI/Navigation.
 /// </summary>
 public class CharacterNavigationAsset : ScriptableObject
 {

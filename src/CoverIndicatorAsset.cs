@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Cover indicator display, loaded from UI/Cover/. No code reads its fields yet.
+/// Cover indicator display, loaded from UI/Cover/.
 /// </summary>
 public class CoverIndicatorAsset : ScriptableObject
 {

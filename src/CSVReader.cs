@@ -39,10 +39,10 @@ public class CSVReader
 				// empty ones.
 				if (entry.ContainsKey (header [j]) && entry [header [j]] is string) {
 					var prevVal = (string)entry [header [j]];
-					var a = new System.Collections.Generic.List<string> ();
-					addToList (a, prevVal);
-					addToList (a, getFinalValue (values [j]));
-					entry [header [j]] = a;
+					var repeatedValues = new System.Collections.Generic.List<string> ();
+					addToList (repeatedValues, prevVal);
+					addToList (repeatedValues, getFinalValue (values [j]));
+					entry [header [j]] = repeatedValues;
 				} else if (entry.ContainsKey (header [j]) && entry [header [j]] is System.Collections.Generic.List<string>) {
 					var prevVal = (System.Collections.Generic.List<string>)entry [header [j]];
 					addToList (prevVal, getFinalValue (values [j]));

@@ -1303,9 +1303,9 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
         }
     }
 
-    public bool IsSameTeam(Character b)
+    public bool IsSameTeam(Character other)
     {
-        return CompareTag(b);
+        return CompareTag(other);
     }
 
     public bool IsFollowing

@@ -656,7 +656,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
         if (stat == PlayerStat.Type.Moves)
         {
             // Moves always fall between 2 and 3, whatever the gear adds.
-            return Mathf.Clamp(GetTotalStatValue(stat, Weapon.EquipmentType), 2, 3);
+            return Mathf.Clamp(GetTotalStatValue(stat, Weapon.EquipmentType), GameSettings.BaseActionsPerTurn, GameSettings.MaxActionsPerTurn);
         }
 
         if (stat == PlayerStat.Type.Movement)
@@ -2295,7 +2295,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     /// </summary>
     public bool CanLevelUp
     {
-        get { return GameStats.Level < 10; }
+        get { return GameStats.Level < GameSettings.MaxCharacterLevel; }
     }
 
     public bool IsLevelUp

@@ -19,7 +19,7 @@ public class CharacterStats : Stats {
 
     public CharacterStats() {
         // Every new stats object starts with 2 moves.
-        Moves = 2;
+        Moves = GameSettings.BaseActionsPerTurn;
     }
 
     public int MovesLeft = 0;
@@ -100,8 +100,8 @@ public class CharacterStats : Stats {
     public override void OnDeserialized() {
         base.OnDeserialized();
         // Saved characters with fewer than 2 moves are raised to 2 when loaded.
-        if(Moves < 2) {
-            Moves = 2;//Fix for people that was having character with no moves.
+        if(Moves < GameSettings.BaseActionsPerTurn) {
+            Moves = GameSettings.BaseActionsPerTurn;//Fix for people that was having character with no moves.
         }
     }
 }

@@ -64,7 +64,7 @@ public class Character : IEntity, IDamageable, IStats, IEntityStats, IPurchaseab
     /// </summary>
     public int XpEarned => asset != null ? (IsBoss ? asset.XP*2 : asset.XP) : 0;
 
-    public float XpMultiplier =>  !HasSpecial(UsableSpecial.XPBoost) ? 1f : 1.25f;
+    public float XpMultiplier =>  !HasSpecial(UsableSpecial.XPBoost) ? 1f : GameSettings.XPBoostMultiplier;
 
     public enum ClassType
     {

@@ -131,7 +131,7 @@ public class CharacterAssembly {
 
     void initializeAsset() {
         if(Asset == null) {
-            Asset = AssetFinder.AllCharacters.FirstOrDefault((c) => c.name == "character_base");
+            Asset = AssetFinder.AllCharacters.FirstOrDefault((c) => c.name == GameSettings.BaseCharacterHuman);
         }
     }
 

@@ -24,7 +24,7 @@ public class CharacterDialog : MonoBehaviour, IConversation, ICharacter
 		{
 			// The range is measured from the current player, so every check fails while no player
 			// is set.
-			if(this.entity == null || ArenaManager.CurrentPlayer == null || Vector3.Distance(this.entity.Position, ArenaManager.CurrentPlayer.Position) > 1.5f)
+			if(this.entity == null || ArenaManager.CurrentPlayer == null || Vector3.Distance(this.entity.Position, ArenaManager.CurrentPlayer.Position) > GameSettings.InteractionDistance)
 				return false;
 
 			return true;

@@ -142,7 +142,7 @@ public class CharacterVoice : MonoBehaviour, ICharacter
 				Phrase = phrase
 			});
 		}
-		else if(this.vocalizations < 2)
+		else if(this.vocalizations < GameSettings.MaxVocalizationsPerTurn)
 		{
 			this.vocalizations++;
 			GameEvents.Events.instance.Raise(new GameEvents.PlayVoiceClipEvent(){

@@ -17,8 +17,8 @@ public class DeadZoneSlider : SettingUI {
 
     private void OnEnable() {
         if(slider) {
-            slider.minValue = 0f;
-            slider.maxValue = 0.5f;
+            slider.minValue = GameSettings.DeadZoneMin;
+            slider.maxValue = GameSettings.DeadZoneMax;
 
             // The listener of an earlier enable is replaced, not added to.
             slider.onValueChanged.RemoveAllListeners();
@@ -43,7 +43,7 @@ public class DeadZoneSlider : SettingUI {
     private void setDisplayValue(float value) {
         if(display) {
             // Shown as a percentage, so the 0 to 0.5 range reads 0% to 50%.
-            display.text = Mathf.Round(value * 100).ToString() + "%";
+            display.text = Mathf.Round(value * GameSettings.DeadZoneMultiplier).ToString() + "%";
         }
     }
 }

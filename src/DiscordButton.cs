@@ -7,6 +7,6 @@ public class DiscordButton : ButtonUI {
 
     protected override void onClick() {
         // Falls back to the built-in invite link when the setting is absent.
-        Application.OpenURL(GameState.instance.GetSetting("discord_url", "https://discord.gg/invite-code"));
+        Application.OpenURL(GameState.instance.GetSetting(WebSettings.discord_url, "https://discord.gg/invite-code"));
     }
 }

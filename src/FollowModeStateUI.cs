@@ -47,7 +47,7 @@ public class FollowModeStateUI : MonoBehaviour
         }
 
         // The hotkey only works in battle and while no dialog is open.
-        if (BattleManager.InBattle && ArenaInput.IsActionTriggered("Open Follow UI") && !DialogDisplayUI.Open)
+        if (BattleManager.InBattle && ArenaInput.IsActionTriggered(GameActions.OpenFollowUI) && !DialogDisplayUI.Open)
         {
             onOpenClicked();
         }

@@ -25,8 +25,8 @@ public class ExitGameButton : ButtonUI {
         Events.instance.Raise(new OpenConfirmEvent{
             Message = "Are you sure you want to exit to your desktop?",
             OKButton = "Exit",
-            Action = (bool obj)=>{
-                if(obj) {
+            Action = (bool confirmed)=>{
+                if(confirmed) {
                     Events.instance.Raise(new ExitEvent());
                 }
             }

@@ -14,8 +14,8 @@ public class ExitTutorialButton : ButtonUI {
             Message = "Are you sure you want to end the tutorial?",
             OKButton = "End",
             CancelButton = "Continue",
-            Action = (bool obj)=>{
-                if(obj) {
+            Action = (bool confirmed)=>{
+                if(confirmed) {
                     Events.instance.Raise(new EndDialogEvent());
                 }
             }

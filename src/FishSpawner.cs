@@ -34,8 +34,8 @@ public class FishSpawner : MonoBehaviour {
 
         if (bounds.extents != Vector3.zero) {
             // Spawns between 3 and 9 fish, since the integer upper limit is exclusive.
-            var randomFish = UnityEngine.Random.Range(3, 10);
-            for (var i = 0; i < randomFish; i++) {
+            var fishCount = UnityEngine.Random.Range(3, 10);
+            for (var i = 0; i < fishCount; i++) {
                 var fish = UIUtils.InstantiatePrefab(Utils.GetRandom(window.FishPrefabs), transform, Utils.GetRandomEdgePoint(bounds));
                 // Requires a FishMovement receiver; SendMessage without options logs an error if
                 // none.

@@ -139,9 +139,9 @@ public class EncounterUI : ItemGrid {
 
 			clearGrid(false);
 			message.text = encounter.CurrentScript.Body;
-			foreach(MissionEncounter.ScriptOption o in encounter.CurrentScript.Options) {
-				Debug.LogFormat("show {0} class {1} locked {2}", o.Text, o.Class, o.Locked);
-				setOptionButton(o);
+			foreach(MissionEncounter.ScriptOption option in encounter.CurrentScript.Options) {
+				Debug.LogFormat("show {0} class {1} locked {2}", option.Text, option.Class, option.Locked);
+				setOptionButton(option);
 			}
 			panel.Select();
 		}
@@ -178,13 +178,13 @@ public class EncounterUI : ItemGrid {
 	}
 
 	private void setOptionButton( string id, string text, GameObject prefab ) {
-		GameObject g = addToGrid(prefab);
-		g.GetComponentInChildren<TextMeshProUGUI>().text = text;
-		ButtonUI b = g.GetComponent<ButtonUI>();
-		if(b) {
+		GameObject item = addToGrid(prefab);
+		item.GetComponentInChildren<TextMeshProUGUI>().text = text;
+		ButtonUI button = item.GetComponent<ButtonUI>();
+		if(button) {
 			// The closure captures id, while encounter and mission are read from the fields when
 			// clicked.
-			b.OnClick = () => {
+			button.OnClick = () => {
 				encounter.ChooseOption(id);
 				GameEvents.Events.instance.Raise(new GameEvents.ShowEncounterOutcomeEvent() { Mission = mission, Encounter = encounter });
 			};
@@ -199,11 +199,11 @@ public class EncounterUI : ItemGrid {
 		if(encounter != null && encounterPanel.activeInHierarchy) {
 			clearGrid(false);
 			message.text = encounter.FinalScriptOutcome.Text;
-			GameObject g = addToGrid();
-			g.GetComponentInChildren<TextMeshProUGUI>().text = mission.ConfirmEncounterButtonText;
-			ButtonUI b = g.GetComponent<ButtonUI>();
-			if(b) {
-				b.OnClick = () => {
+			GameObject item = addToGrid();
+			item.GetComponentInChildren<TextMeshProUGUI>().text = mission.ConfirmEncounterButtonText;
+			ButtonUI button = item.GetComponent<ButtonUI>();
+			if(button) {
+				button.OnClick = () => {
 					GameEvents.Events.instance.Raise(new GameEvents.ExecuteEncounterOutcomeEvent() { Mission = mission, Encounter = encounter });
 				};
 			}

@@ -136,49 +136,49 @@ public class FollowModeUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows only obj among the help objects and shows the box only if obj is one of them; null
-    /// hides everything.
+    /// Shows only activeHelp among the help objects and shows the box only if activeHelp is one of
+    /// them; null hides everything.
     /// </summary>
-    private void showHelp(GameObject obj = null)
+    private void showHelp(GameObject activeHelp = null)
     {
         bool visible = false;
         if (leaderHelp)
         {
-            if (!visible && obj == leaderHelp)
+            if (!visible && activeHelp == leaderHelp)
             {
                 visible = true;
             }
-            leaderHelp.SetActive(obj == leaderHelp);
+            leaderHelp.SetActive(activeHelp == leaderHelp);
         }
 
         if (trailerHelp)
         {
-            if (!visible && obj == trailerHelp)
+            if (!visible && activeHelp == trailerHelp)
             {
                 visible = true;
             }
 
-            trailerHelp.SetActive(obj == trailerHelp);
+            trailerHelp.SetActive(activeHelp == trailerHelp);
         }
 
         if (followHelp)
         {
-            if (!visible && obj == followHelp)
+            if (!visible && activeHelp == followHelp)
             {
                 visible = true;
             }
 
-            followHelp.SetActive(obj == followHelp);
+            followHelp.SetActive(activeHelp == followHelp);
         }
         
         if (offensiveHelp)
         {
-            if (!visible && obj == offensiveHelp)
+            if (!visible && activeHelp == offensiveHelp)
             {
                 visible = true;
             }
 
-            offensiveHelp.SetActive(obj == offensiveHelp);
+            offensiveHelp.SetActive(activeHelp == offensiveHelp);
         }
 
         if (helpBox)

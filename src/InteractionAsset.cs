@@ -46,9 +46,9 @@ public class InteractionAsset : ScriptableObject, IDisplay {
 				case Interaction.Overwatch:
 					return MoveType.Overwatch;
 				case Interaction.EndTurn:
-					return global::MoveType.None;
+					return MoveType.None;
 				case Interaction.Defer:
-					return global::MoveType.None;
+					return MoveType.None;
 				case Interaction.PutOut:
 					return MoveType.PutOutFire;
 			}
@@ -106,7 +106,7 @@ public class InteractionAsset : ScriptableObject, IDisplay {
 			case Interaction.Reload:
 				return character.CanReload && CharacterUtils.IsPlayerControlled(character);
 			case Interaction.AreaToggle:
-				return CharacterUtils.IsPlayerControlled(character) && character.Weapon != null && character.WeaponType != global::EquipmentType.Usable && character.Weapon.AreaEffect && character.CanAttack;
+				return CharacterUtils.IsPlayerControlled(character) && character.Weapon != null && character.WeaponType != EquipmentType.Usable && character.Weapon.AreaEffect && character.CanAttack;
 			case Interaction.Defend:
 				return CharacterUtils.IsPlayerControlled(character) && !character.IsRestricted;
 			case Interaction.Overwatch:

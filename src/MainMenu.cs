@@ -49,7 +49,7 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 	/// </summary>
 	private bool arePanelsChanged = true;
 	private Character character;
-	private Objective obj;
+	private Objective objective;
 	private bool isShowing = false;
 	private Screen[] _screens;
 
@@ -257,7 +257,7 @@ public class MainMenu : ScreenManager<MainMenu.Screen>
 	{
 		if(arePanelsChanged)
 		{
-			obj = GameState.CurrentObjective;
+			objective = GameState.CurrentObjective;
 			// Clearing the cache forces getScreens to re-read the scene and objective.
 			_screens = null;
 			panels = new Dictionary<Screen, UIPanel>();

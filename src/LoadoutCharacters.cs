@@ -40,9 +40,9 @@ public class LoadoutCharacters : MonoBehaviour
         this.save = save;
     }
 
-    public void SetObjective(Objective obj)
+    public void SetObjective(Objective objective)
     {
-        objective = obj;
+        this.objective = objective;
 
         if (availableMercsGrid)
         {

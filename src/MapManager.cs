@@ -247,11 +247,11 @@ public abstract class MapManager : MonoBehaviour
 
     // Nodes are ordered by squared grid distance from the start node, so they appear spreading
     // outward from it; the sort is lazy and runs again on each enumeration below.
-    var tempNodes = nodes.OrderBy(n => (map.StartNode.GridLocation - n.GridLocation).sqrMagnitude);
+    var orderedNodes = nodes.OrderBy(n => (map.StartNode.GridLocation - n.GridLocation).sqrMagnitude);
     // One frame passes so the size set by sizeMapAreas applies before any node is placed.
     yield return null; // wait for size update
 
-    foreach (var node in tempNodes)
+    foreach (var node in orderedNodes)
     {
       node.Object = createMapNode(node);
       if (panel && ReferenceEquals(map.CurrentNode, node))
@@ -265,13 +265,13 @@ public abstract class MapManager : MonoBehaviour
     }
 
     // create navigation
-    foreach (var node in tempNodes)
+    foreach (var node in orderedNodes)
     {
       var btn     = node.Object.GetComponent<Button>();
       btn.navigation = getNodeNav(node);
     }
 
-    foreach (var node in tempNodes)
+    foreach (var node in orderedNodes)
     {
       node.Object.SetActive(true);
 

@@ -22,7 +22,7 @@ public abstract class MapNodeDetails : MonoBehaviour
   /// </summary>
   protected void showNodeCard(RectTransform relativeRt, IScreenNode node, Objective objective)
   {
-    GameObject hoverCardPrefab = null;
+    GameObject hoverCard = null;
 
     if (objectiveHoverPrefab &&
         objective != null &&
@@ -30,27 +30,27 @@ public abstract class MapNodeDetails : MonoBehaviour
        (node is MapArea area && ReferenceEquals(objective.GoalMapArea, area) || 
        node is Mission))
     {
-      hoverCardPrefab = UIUtils.InstantiatePrefab(objectiveHoverPrefab, parent);
+      hoverCard = UIUtils.InstantiatePrefab(objectiveHoverPrefab, parent);
       // SetNode is sent and the card positioned only if the new instance is active in the
       // hierarchy.
-      if (hoverCardPrefab.activeInHierarchy)
+      if (hoverCard.activeInHierarchy)
       {
-        hoverCardPrefab.SendMessage("SetNode", node);
+        hoverCard.SendMessage("SetNode", node);
       }
     }
     else if (hoverPrefab)
     {
-      hoverCardPrefab = UIUtils.InstantiatePrefab(hoverPrefab, parent);
-      if (hoverCardPrefab.activeInHierarchy)
+      hoverCard = UIUtils.InstantiatePrefab(hoverPrefab, parent);
+      if (hoverCard.activeInHierarchy)
       {
-        hoverCardPrefab.SendMessage("SetNode", node);
+        hoverCard.SendMessage("SetNode", node);
       }
     }
 
-    if (hoverCardPrefab != null &&
-        hoverCardPrefab.activeInHierarchy)
+    if (hoverCard != null &&
+        hoverCard.activeInHierarchy)
     {
-      RectTransform hoverRt = hoverCardPrefab.GetComponent<RectTransform>();
+      RectTransform hoverRt = hoverCard.GetComponent<RectTransform>();
       UIUtils.PositionHoverBox(relativeRt, hoverRt, parent);
     }
   }

@@ -52,15 +52,15 @@ public class MerchantDisplayMgr : Modal
         {
             help.SetActive(true);
         }
-        Mission m = e.Mission;
+        Mission mission = e.Mission;
         // A null mission in the event falls back to the current mission.
-        if (m == null)
+        if (mission == null)
         {
-            m = GameState.CurrentMission;
+            mission = GameState.CurrentMission;
         }
         // SendMessage reaches any component on the modal with a SetMission method, and logs an
         // error if none has one.
-        modal.SendMessage("SetMission", m);
+        modal.SendMessage("SetMission", mission);
     }
 
     private void onHideMerchant(HideMerchantEvent e)

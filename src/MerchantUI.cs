@@ -103,18 +103,16 @@ public class MerchantUI : ItemGrid
     {
         clearGrid(false);
 
-        foreach (IPurchaseable item in wares)
+        foreach (IPurchaseable ware in wares)
         {
-            IPurchaseable ware = item;
             addLine(string.Format("Buy {0} for {1} credits", ware, GetBuyPrice(ware)), canBuy(ware), () =>
             {
                 Events.instance.Raise(new BuyPurchaseableEvent { Purchaseable = ware });
             });
         }
 
-        foreach (IPurchaseable item in equipment.OfType<IPurchaseable>().ToList())
+        foreach (IPurchaseable goods in equipment.OfType<IPurchaseable>().ToList())
         {
-            IPurchaseable goods = item;
             addLine(string.Format("Sell {0} for {1} credits", goods, GetSellPrice(goods)), true, () => sell(goods));
         }
 

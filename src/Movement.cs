@@ -211,9 +211,7 @@ public class Movement : MonoBehaviour, ICharacter
     }
 
     Vector3[] getRestOfPath() {
-        var array = path.vectorPath.Skip(waypointOffset).ToArray();
-
-        return array;
+        return path.vectorPath.Skip(waypointOffset).ToArray();
     }
 
     /// <summary>

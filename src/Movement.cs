@@ -438,15 +438,15 @@ public class Movement : MonoBehaviour, ICharacter
     }
 
     void setSmoothDirection() {
-        var prev = Utils.GetNormalizedDirection(((Vector2)(nextWaypoint - transform.position).normalized));
+        var nextDirection = Utils.GetNormalizedDirection(((Vector2)(nextWaypoint - transform.position).normalized));
         if (Utils.Approximately(smoothDirection, Vector3.zero))
         {
-            smoothDirection = prev;
+            smoothDirection = nextDirection;
         }
         else
         {
-            bool changed = smoothDirectionChanged(prev);
-            if (changed) smoothDirection = prev;
+            bool changed = smoothDirectionChanged(nextDirection);
+            if (changed) smoothDirection = nextDirection;
         }
     }
 

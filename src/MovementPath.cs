@@ -32,12 +32,12 @@ public class MovementPath : MonoBehaviour {
             }
 
             // Steps are path points minus the start, e.g. 5 points give 4 steps.
-            var movesLeftAfter = Move.StepsToMoves(character, path.Count -1);
+            var pathMoves = Move.StepsToMoves(character, path.Count -1);
             var movesUsed = character.Moves - character.MovesLeft;
             // Adds moves already spent this turn so the colour shows the total for the turn.
-            var movesLeft = movesLeftAfter + movesUsed;
-            lr.startColor = getLineColor(movesLeft);
-            lr.endColor = getLineColor(movesLeft);
+            var totalMovesUsed = pathMoves + movesUsed;
+            lr.startColor = getLineColor(totalMovesUsed);
+            lr.endColor = getLineColor(totalMovesUsed);
 
             if (point == null) {
                 // The end marker is created once and reused for later paths.
@@ -47,11 +47,11 @@ public class MovementPath : MonoBehaviour {
             point.transform.position = path[path.Count - 1];
             point.SendMessage("SetClicked", true, SendMessageOptions.DontRequireReceiver);
             point.SendMessage("SetCharacter", character, SendMessageOptions.DontRequireReceiver);
-            point.SendMessage("SetColor", movesLeft);
+            point.SendMessage("SetColor", totalMovesUsed);
 
             if (origin) {
                 origin.transform.position = path[0];
-                origin.SendMessage("SetColor", movesLeft);
+                origin.SendMessage("SetColor", totalMovesUsed);
             }
 
             SoundManager.PlayClip(SoundGameEffects.Type.MovementLine);
@@ -62,9 +62,9 @@ public class MovementPath : MonoBehaviour {
         this.character = character;
     }
 
-    Color getLineColor(int movesLeft) {
+    Color getLineColor(int movesUsed) {
         // Clamped into the palette, so a count beyond its length takes the last colour and
         // negatives take the first.
-        return Utils.GetColorTransparent(GameColors.OverlayMoves[Mathf.Clamp(movesLeft, 0, GameColors.OverlayMoves.Length - 1)], 1);
+        return Utils.GetColorTransparent(GameColors.OverlayMoves[Mathf.Clamp(movesUsed, 0, GameColors.OverlayMoves.Length - 1)], 1);
     }
 }

@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class MovementPathMarker : MonoBehaviour
 {
-    public void SetColor(int movesLeft)
+    public void SetColor(int movesUsed)
     {
-        GetComponent<SpriteRenderer>().color = Utils.GetColorTransparent(GameColors.OverlayMoves[Mathf.Clamp(movesLeft, 0, GameColors.OverlayMoves.Length - 1)], 1);
+        GetComponent<SpriteRenderer>().color = Utils.GetColorTransparent(GameColors.OverlayMoves[Mathf.Clamp(movesUsed, 0, GameColors.OverlayMoves.Length - 1)], 1);
     }
 }

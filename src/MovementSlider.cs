@@ -41,9 +41,9 @@ public class MovementSlider : SettingUI {
         return Settings.MovementSpeed;
     }
 
-    private void setDisplayValue(float volume) {
+    private void setDisplayValue(float value) {
         if(display) {
-            display.text = Mathf.Round(volume * 10).ToString() + "%";
+            display.text = Mathf.Round(value * 10).ToString() + "%";
         }
     }
 

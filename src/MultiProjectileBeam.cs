@@ -55,18 +55,17 @@ public class MultiProjectileBeam : MonoBehaviour, IProjectile
         // make sure our trail animators are all scaled to the distance
         foreach (Animator anim in trailAnims)
         {
-            var trail = anim as Component;
-            trail.gameObject.SetActive(true);
-            var s = trail.gameObject.GetComponent<ScalingTexture>();
-            var sr = trail.gameObject.GetComponent<SpriteRenderer>();
+            anim.gameObject.SetActive(true);
+            var scaling = anim.gameObject.GetComponent<ScalingTexture>();
+            var sr = anim.gameObject.GetComponent<SpriteRenderer>();
 
             // Sprite width in world units: rect.xMax 64 at 32 pixels per unit gives 2 units, the
             // same value used when no sprite is set.
-            var pixelsPerUnit = sr.sprite != null ? (sr.sprite.rect.xMax / sr.sprite.pixelsPerUnit) : 2;
+            var spriteWidth = sr.sprite != null ? (sr.sprite.rect.xMax / sr.sprite.pixelsPerUnit) : 2;
             // Scale factor is how many sprite lengths span the distance, e.g. 6 units over a 2
             // unit sprite gives 3.
-            s.SetScale(new Vector2(targetDistance / pixelsPerUnit, 1));
-            trail.gameObject.SetActive(false);
+            scaling.SetScale(new Vector2(targetDistance / spriteWidth, 1));
+            anim.gameObject.SetActive(false);
         }
 
         while (timer < duration)

@@ -79,7 +79,7 @@ public class Movement : MonoBehaviour, ICharacter
     private float speed {
         // The default speed is in waypoints per second: 4 for mechs, 7 otherwise, unless the last
         // move event gave one.
-        get => (!_speed.HasValue) ? (character.IsMech ? 4 : 7) : _speed.Value;
+        get => (!_speed.HasValue) ? (character.IsMech ? GameSettings.MechMovementSpeed : GameSettings.MovementSpeed) : _speed.Value;
         set => _speed = value;
     }
 

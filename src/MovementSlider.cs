@@ -21,8 +21,8 @@ public class MovementSlider : SettingUI {
 
     private void OnEnable() {
         if(slider) {
-            slider.minValue = 5f;
-            slider.maxValue = 10f;
+            slider.minValue = GameSettings.MovementSpeedMin;
+            slider.maxValue = GameSettings.MovementSpeedMax;
 
             slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener ((float value) => {

@@ -31,7 +31,7 @@ public class MovesGrid : CharacterStatGridUI
         base.SetCharacter(details);
 
         clearGrid();
-        for (int action = 1; action <= 3; action++)
+        for (int action = 1; action <= GameSettings.MaxActionsPerTurn; action++)
         {
             var item = addToGrid();
 

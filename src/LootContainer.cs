@@ -12,7 +12,7 @@ public class LootContainer : MonoBehaviour, IInteractable
     /// <summary>
     /// How near (in world units) a squad member must stand to open it: the cells around it.
     /// </summary>
-    public const float Reach = 1.5f;
+    public const float Reach = GameSettings.InteractionDistance;
 
     /// <summary>
     /// What a container holds.

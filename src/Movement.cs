@@ -79,7 +79,7 @@ public class Movement : MonoBehaviour, ICharacter
     private float speed {
         // The default speed is in waypoints per second: 4 for mechs, 7 otherwise, unless the last
         // move event gave one.
-        get => (!_speed.HasValue) ? (character.IsMech ? 4 : 7) : _speed.Value;
+        get => (!_speed.HasValue) ? (character.IsMech ? GameSettings.MechMovementSpeed : GameSettings.MovementSpeed) : _speed.Value;
         set => _speed = value;
     }
 
@@ -211,9 +211,7 @@ public class Movement : MonoBehaviour, ICharacter
     }
 
     Vector3[] getRestOfPath() {
-        var array = path.vectorPath.Skip(waypointOffset).ToArray();
-
-        return array;
+        return path.vectorPath.Skip(waypointOffset).ToArray();
     }
 
     /// <summary>
@@ -440,15 +438,15 @@ public class Movement : MonoBehaviour, ICharacter
     }
 
     void setSmoothDirection() {
-        var prev = Utils.GetNormalizedDirection(((Vector2)(nextWaypoint - transform.position).normalized));
+        var nextDirection = Utils.GetNormalizedDirection(((Vector2)(nextWaypoint - transform.position).normalized));
         if (Utils.Approximately(smoothDirection, Vector3.zero))
         {
-            smoothDirection = prev;
+            smoothDirection = nextDirection;
         }
         else
         {
-            bool changed = smoothDirectionChanged(prev);
-            if (changed) smoothDirection = prev;
+            bool changed = smoothDirectionChanged(nextDirection);
+            if (changed) smoothDirection = nextDirection;
         }
     }
 

@@ -21,8 +21,8 @@ public class MovementSlider : SettingUI {
 
     private void OnEnable() {
         if(slider) {
-            slider.minValue = 5f;
-            slider.maxValue = 10f;
+            slider.minValue = GameSettings.MovementSpeedMin;
+            slider.maxValue = GameSettings.MovementSpeedMax;
 
             slider.onValueChanged.RemoveAllListeners();
             slider.onValueChanged.AddListener ((float value) => {
@@ -41,9 +41,9 @@ public class MovementSlider : SettingUI {
         return Settings.MovementSpeed;
     }
 
-    private void setDisplayValue(float volume) {
+    private void setDisplayValue(float value) {
         if(display) {
-            display.text = Mathf.Round(volume * 10).ToString() + "%";
+            display.text = Mathf.Round(value * 10).ToString() + "%";
         }
     }
 

@@ -14,7 +14,7 @@ public class ObjectiveBuilder
 	public Zone CurrentZone;
 	public List<Objective> CurrentObjectives = new List<Objective>();
 	private ProcMapPath _pathMaker;
-	private DifficultyAsset _diffculty;
+	private DifficultyAsset _difficulty;
 	private IEnumerable<string> _currentObjectiveIds;
 	public List<Objective> PastObjectives = new List<Objective>();
 	private IEnumerable<string> _pastObjectiveIds;
@@ -52,11 +52,11 @@ public class ObjectiveBuilder
 	{
 		get
 		{
-			if (_diffculty == null)
+			if (_difficulty == null)
 			{
-				_diffculty = AssetFinder.AllDiffifulties.FirstOrDefault(d => d.Difficulty == Difficulty);
+				_difficulty = AssetFinder.AllDiffifulties.FirstOrDefault(d => d.Difficulty == Difficulty);
 			}
-			return _diffculty;
+			return _difficulty;
 		}
 	}
 
@@ -170,7 +170,7 @@ public class ObjectiveBuilder
 		{
 			if (_availableObjectives == null || _availableObjectives.Count() == 0)
 			{
-				IEnumerable<ObjectiveAsset> enumerable2 = from o in (from o in AssetFinder.AllObjectives
+				IEnumerable<ObjectiveAsset> available = from o in (from o in AssetFinder.AllObjectives
 						where o.Random
 						select o).Where(o =>
 					{
@@ -188,15 +188,15 @@ public class ObjectiveBuilder
 						return true;
 					})
 					select o;
-				enumerable2 = filterObjectives(enumerable2);
+				available = filterObjectives(available);
 				// Procedural objectives are dropped when building for another zone, when any
 				// non-procedural random objective remains, or when two procedural objectives are
 				// already active.
-				if ((CurrentZone != null && Zone != CurrentZone) || enumerable2.Any(o => o.Constraint != Objective.Constraint.Procedural && o.Random) || CurrentObjectives.Count(o => o.Asset.Constraint == Objective.Constraint.Procedural) >= 2)
+				if ((CurrentZone != null && Zone != CurrentZone) || available.Any(o => o.Constraint != Objective.Constraint.Procedural && o.Random) || CurrentObjectives.Count(o => o.Asset.Constraint == Objective.Constraint.Procedural) >= 2)
 				{
-					enumerable2 = enumerable2.Except(enumerable2.Where(o => o.Constraint == Objective.Constraint.Procedural));
+					available = available.Except(available.Where(o => o.Constraint == Objective.Constraint.Procedural));
 				}
-				_availableObjectives = enumerable2;
+				_availableObjectives = available;
 			}
 			return _availableObjectives;
 		}
@@ -436,16 +436,16 @@ public class ObjectiveBuilder
 	{
 		MapArea mapArea = null;
 		IEnumerable<string> currentGoalAreas = CurrentObjectives.Select(o => o.GoalMapArea.NodeName);
-		IOrderedEnumerable<MapArea> orderedEnumerable = from m in Zone.MapAreas
+		IOrderedEnumerable<MapArea> candidates = from m in Zone.MapAreas
 			where !m.NodeConnections.Contains(start.NodeName) && !currentGoalAreas.Contains(m.NodeName)
 			orderby (m.GridLocation - start.GridLocation).sqrMagnitude descending
 			select m;
 		int skip = 0;
 		while (mapArea == null)
 		{
-			IEnumerable<MapArea> enumerable = orderedEnumerable.Skip(skip).Take(5);
+			IEnumerable<MapArea> batch = candidates.Skip(skip).Take(5);
 			skip += 5;
-			foreach (MapArea item in enumerable)
+			foreach (MapArea item in batch)
 			{
 				int count = pathMaker.GetShortestPath(start.GridLocation, item.GridLocation).Count;
 				if (count >= pathLenMin && count <= pathLenMax)
@@ -454,9 +454,9 @@ public class ObjectiveBuilder
 					break;
 				}
 			}
-			if (mapArea == null && skip > orderedEnumerable.Count())
+			if (mapArea == null && skip > candidates.Count())
 			{
-				Debug.LogErrorFormat("Unable to set goal in {0} for {1} path nodes from {2} areas path len {3}/{4} all areas {5}", Zone.NameDisplay, DifficultyAsset.MapAreaCount, orderedEnumerable.Count(), pathLenMin, pathLenMax, Zone.MapAreas.Count);
+				Debug.LogErrorFormat("Unable to set goal in {0} for {1} path nodes from {2} areas path len {3}/{4} all areas {5}", Zone.NameDisplay, DifficultyAsset.MapAreaCount, candidates.Count(), pathLenMin, pathLenMax, Zone.MapAreas.Count);
 				// After three retries the search gives up and returns null.
 				if (retryCount >= 3)
 				{

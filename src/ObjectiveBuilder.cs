@@ -113,11 +113,11 @@ public class ObjectiveBuilder
 	{
 		get
 		{
-			if (faction != 0)
+			if (faction != Character.Faction.None)
 			{
 				return faction;
 			}
-			if (asset != null && asset.Faction != 0)
+			if (asset != null && asset.Faction != Character.Faction.None)
 			{
 				return asset.Faction;
 			}
@@ -242,7 +242,7 @@ public class ObjectiveBuilder
 		{
 			return filterObjectives(AssetFinder.AllObjectives).FirstOrDefault(o => o.ID == ObjectiveId);
 		}
-		if (Constraint != 0)
+		if (Constraint != Objective.Constraint.None)
 		{
 			return filterObjectives(AssetFinder.AllObjectives).Where(o => o.ZoneLevel == Zone.UnlockLevel || (o.Constraint == Objective.Constraint.OncePerZone && !(Zone.UnlockLevel < o.ZoneLevel))).FirstOrDefault(o => o.Constraint == Constraint);
 		}
@@ -332,11 +332,11 @@ public class ObjectiveBuilder
 	/// </summary>
 	public Mission.Difficulty getDifficulty()
 	{
-		if (asset != null && Mode == GameMode.Normal && asset.DifficultyHC != 0)
+		if (asset != null && Mode == GameMode.Normal && asset.DifficultyHC != Mission.Difficulty.None)
 		{
 			return asset.DifficultyHC;
 		}
-		if (asset != null && asset.Difficulty != 0)
+		if (asset != null && asset.Difficulty != Mission.Difficulty.None)
 		{
 			return asset.Difficulty;
 		}

@@ -341,7 +341,7 @@ public class ObjectiveBuilder
 			return asset.Difficulty;
 		}
 		IEnumerable<Mission.Difficulty> source = from d in (Mission.Difficulty[])Enum.GetValues(typeof(Mission.Difficulty))
-			where (int)d >= (int)Zone.MinDifficulty && (int)d <= (int)Zone.MaxDifficulty
+			where d >= Zone.MinDifficulty && d <= Zone.MaxDifficulty
 			select d;
 		if (!CurrentObjectives.Any(o => o.Difficulty == Zone.MinDifficulty))
 		{
@@ -353,7 +353,7 @@ public class ObjectiveBuilder
 		}
 		if (source.Count() > 2)
 		{
-			return Utils.GetRandom(source.Where((Mission.Difficulty d) => (int)d > (int)Zone.MinDifficulty && (int)d < (int)Zone.MaxDifficulty));
+			return Utils.GetRandom(source.Where((Mission.Difficulty d) => d > Zone.MinDifficulty && d < Zone.MaxDifficulty));
 		}
 		return Utils.GetRandom(source);
 	}

@@ -7,8 +7,8 @@ public class NewGameButton : ButtonUI {
             Events.instance.Raise(new OpenConfirmEvent{
                 Message = "This will overwrite your previous save data. Are you sure?",
                 OKButton = "New Game",
-                Action = (bool obj)=>{
-                    if(obj) {
+                Action = (bool confirmed)=>{
+                    if(confirmed) {
                         startGame();
                     }
                 }

@@ -6,9 +6,9 @@ public class QuitGameButton : ButtonUI {
         Events.instance.Raise(new OpenConfirmEvent {
             Message = "Are you sure you want to quit and return to the title screen?",
             OKButton = "Quit",
-            Action = (bool obj)=>{
+            Action = (bool confirmed)=>{
                 // Leaves the game only after the player confirms.
-                if(obj) {
+                if(confirmed) {
                     Events.instance.Raise(new QuitEvent());
                 }
             }

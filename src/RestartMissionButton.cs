@@ -17,8 +17,8 @@ public class RestartMissionButton : ButtonUI {
             Events.instance.Raise(new OpenConfirmEvent {
                 Message = "Are you sure you want to restart the mission? All progress will be lost.",
                 OKButton = "Restart",
-                Action = (bool obj)=>{
-                    if(obj) {
+                Action = (bool confirmed)=>{
+                    if(confirmed) {
                         // The loading screen is raised before the retry so it covers the mission
                         // reload.
                         Events.instance.Raise(new ShowLoadingEvent());

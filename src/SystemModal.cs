@@ -135,9 +135,9 @@ public class SystemModal : ItemGrid
             {
                 Message = "This will overwrite your previous save data. Are you sure?",
                 OKButton = "New Game",
-                Action = (obj) =>
+                Action = (confirmed) =>
                 {
-                    if (obj)
+                    if (confirmed)
                     {
                         startGame(slot);
                     }
@@ -159,9 +159,9 @@ public class SystemModal : ItemGrid
             {
                 Message = "Loading will lose any unsaved progress. Are you sure?",
                 OKButton = "Load Game",
-                Action = (obj) =>
+                Action = (confirmed) =>
                 {
-                    if (obj)
+                    if (confirmed)
                     {
                         instance.Raise(new StartGameEvent
                         {
@@ -192,9 +192,9 @@ public class SystemModal : ItemGrid
             {
                 Message = "Are you sure you want to <color=#FF4949>delete</color> the save?",
                 OKButton = "<color=#FF4949>Delete Game</color>",
-                Action = (obj) =>
+                Action = (confirmed) =>
                 {
-                    if (obj)
+                    if (confirmed)
                     {
                         instance.Raise(new DeleteSaveEvent {SaveSlot = slot});
                         Startup();

@@ -94,36 +94,36 @@ public class RandomGenerator
     /// Fills placeholders in a goal description from the objective. GoalMapArea and Zone are read
     /// unconditionally and must be set; the faction lookup has no fallback if no faction matches.
     /// </summary>
-    public static string GetGoalDescription(string description, Objective obj)
+    public static string GetGoalDescription(string description, Objective objective)
     {
         if (description.Contains("{faction}"))
         {
-            description = description.Replace("{faction}", AssetFinder.AllFactions.FirstOrDefault(f => f.Faction == obj.Faction).NameDisplay);
+            description = description.Replace("{faction}", AssetFinder.AllFactions.FirstOrDefault(f => f.Faction == objective.Faction).NameDisplay);
         }
-        description = description.Replace("{location}", obj.GoalMapArea.Name);
-        description = description.Replace("{zone}", obj.Zone.NameDisplay);
+        description = description.Replace("{location}", objective.GoalMapArea.Name);
+        description = description.Replace("{zone}", objective.Zone.NameDisplay);
 
         if (description.Contains("{victim}"))
         {
-            if (string.IsNullOrEmpty(obj.Victim))
+            if (string.IsNullOrEmpty(objective.Victim))
             {
                 // The generated name is stored on the objective so repeated calls describe the
                 // same person.
-                obj.Victim = RandomGenerator.GetCharacterName();
+                objective.Victim = RandomGenerator.GetCharacterName();
             }
-            description = description.Replace("{victim}", obj.Victim);
+            description = description.Replace("{victim}", objective.Victim);
         }
 
         // Shares the objective's Victim field, so a description using both {victim} and {villain}
         // shows the same name.
         if (description.Contains("{villain}"))
         {
-            if (string.IsNullOrEmpty(obj.Victim))
+            if (string.IsNullOrEmpty(objective.Victim))
             {
-                obj.Victim = RandomGenerator.GetCharacterName();
+                objective.Victim = RandomGenerator.GetCharacterName();
             }
 
-            description = description.Replace("{villain}", obj.Victim);
+            description = description.Replace("{villain}", objective.Victim);
         }
 
         return description;
@@ -260,11 +260,11 @@ public class RandomGenerator
 
             string[] formats = format.Split(' ');
 
-            foreach (string format2 in formats)
+            foreach (string token in formats)
             {
-                string word = getRandomWord(format2, capitalize);
+                string word = getRandomWord(token, capitalize);
                 // A second draw is made when the chosen word still contains a brace.
-                if (word.Contains("{")) word = getRandomWord(format2, capitalize);
+                if (word.Contains("{")) word = getRandomWord(token, capitalize);
                 res.Add(word);
             }
 

@@ -226,7 +226,7 @@ public class RandomGenerator
         }
 
         /// <summary>
-        /// Assigned but never read in the code shown.
+        /// Assigned but never read.
         /// </summary>
         private List<string> recent = new List<string>();
 

@@ -110,7 +110,7 @@ public class Projectile : MonoBehaviour, IProjectile
         var radius = StatCalculator.GetGrenadeMissRadius(entity, result.ChanceToHit);
         var startNode = BoardManager.instance.GetNormalizedNode(entity.Position);
         int loop = 0;
-        int tries = 0;
+        int offset = 0;
         // The first ten loops offset from the target, the next ten from the thrower, after that
         // the throw lands one unit behind the thrower, or at the thrower's feet when that node is
         // out of sight. Only a node in line of sight from the thrower is accepted.
@@ -120,18 +120,18 @@ public class Projectile : MonoBehaviour, IProjectile
             yield return null;
             BoardNode node = null;
             // When the radius reaches zero it restarts at the full radius.
-            if (tries == 0)
+            if (offset == 0)
             {
-                tries = radius;
+                offset = radius;
             }
 
             if (loop < 10)
             {
-                node = BoardManager.instance.GetNormalizedNode(target + new Vector3(Mathf.Sign(Random.Range(-1f, 1f)) * tries, Mathf.Sign(Random.Range(-1f, 1f)) * tries, 0));
+                node = BoardManager.instance.GetNormalizedNode(target + new Vector3(Mathf.Sign(Random.Range(-1f, 1f)) * offset, Mathf.Sign(Random.Range(-1f, 1f)) * offset, 0));
             }
             else if (loop < 20)
             {
-                node = BoardManager.instance.GetNormalizedNode(entity.Position + new Vector3(Mathf.Sign(Random.Range(-1f, 1f)) * tries, Mathf.Sign(Random.Range(-1f, 1f)) * tries, 0));
+                node = BoardManager.instance.GetNormalizedNode(entity.Position + new Vector3(Mathf.Sign(Random.Range(-1f, 1f)) * offset, Mathf.Sign(Random.Range(-1f, 1f)) * offset, 0));
             }
             else
             {
@@ -144,7 +144,7 @@ public class Projectile : MonoBehaviour, IProjectile
             }
             if (++loop > 5)
             {
-                tries--;
+                offset--;
             }
         }
         targetPosition = newTarget.Value;

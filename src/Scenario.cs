@@ -389,48 +389,48 @@ public class Scenario
     /// </summary>
     public string GetIntroMessage(Goal goal)
     {
-        var verb = "";
+        var message = "";
         switch (goal)
         {
             case Goal.Find:
             case Goal.FindSub:
-                verb = "{verb} the {goal}";
+                message = "{verb} the {goal}";
                 break;
             case Goal.Escape:
                 if (EncounterOutcome == MissionEncounter.Outcome.ShipToShip)
                 {
-                    verb = "Evacuate";
+                    message = "Evacuate";
                 }
                 else
                 {
-                    verb = "Evacuate Facility";
+                    message = "Evacuate Facility";
                 }
                 break;
             case Goal.Escort:
-                verb = "Escort the Civilian";
+                message = "Escort the Civilian";
                 break;
             case Goal.Eliminate:
-                verb = "Eliminate Hostiles";
+                message = "Eliminate Hostiles";
                 break;
             case Goal.Nodes:
-                verb = "{verb} all {node}s";
+                message = "{verb} all {node}s";
                 break;
             case Goal.Goal:
-                verb = "{verb} {goal}";
+                message = "{verb} {goal}";
                 break;
             case Goal.Investigate:
-                verb = "Investigate Facility";
+                message = "Investigate Facility";
                 break;
             case Goal.InvestigateSignal:
-                verb = "Investigate Signal";
+                message = "Investigate Signal";
                 break;
             default:
                 break;
         }
-        verb = verb.Replace("{verb}", Asset.GoalVerb);
-        verb = verb.Replace("{goal}", Asset.GoalName);
-        verb = verb.Replace("{node}", Asset.NodeName);
-        return verb;
+        message = message.Replace("{verb}", Asset.GoalVerb);
+        message = message.Replace("{goal}", Asset.GoalName);
+        message = message.Replace("{node}", Asset.NodeName);
+        return message;
     }
 
     public SpawnPattern GoalSpawnPattern

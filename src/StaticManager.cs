@@ -169,11 +169,9 @@ public class StaticManager : MissionManagerStatic {
 
     protected Room createRoom(Mission mission, TiledMap map) {
         // Only Loot-type room assets qualify, so the mission's room set must contain at least one.
-        Room room = new Room() {
+        return new Room() {
             Asset = Utils.GetRandom<RoomAsset>(mission.RoomSetAsset.RoomAssets.Where(r => r.RoomType == Room.Type.Loot)),
             Map = map,
         };
-
-        return room;
     }
 }

@@ -470,7 +470,7 @@ public class PlayerInput : MonoBehaviour, IUserInput, ICharacter
     }
 
     /// <summary>
-    /// The gettingMove guard keeps overlapping GetGetMove coroutines from running twice. The loop
+    /// The gettingMove guard keeps overlapping GetMove coroutines from running twice. The loop
     /// ends when a move is chosen, the battle ends, or the turn passes.
     /// </summary>
     private IEnumerator GetMove()

@@ -10,8 +10,8 @@ using UnityEngine;
 public static class StatCalculator
 {
     /// <summary>
-    /// Credits per equipment tier and per character level. No price list exists in the code, so
-    /// prices scale with tier and level at the size of the smallest objective bonus (100).
+    /// Credits per equipment tier and per character level: prices scale with tier and level at the
+    /// size of the smallest objective bonus (100).
     /// </summary>
     private const int CreditsPerTier = 100;
     private const int CreditsPerLevel = 100;

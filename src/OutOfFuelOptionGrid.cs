@@ -21,19 +21,19 @@ public class OutOfFuelOptionGrid : ItemGrid {
 			return;
 		}
 		// Fixed pack sizes; cost scales linearly, e.g. unit cost 4 gives 40 credits for 10 fuel.
-		foreach(int i in new int[] { 10, 5, 3, 2, 1 }) {
-			Debug.Log("show fuel option for " + i);
+		foreach(int fuel in new int[] { 10, 5, 3, 2, 1 }) {
+			Debug.Log("show fuel option for " + fuel);
 
-			int cost = StatCalculator.GetFuelUnitCost(true) * i;
+			int cost = StatCalculator.GetFuelUnitCost(true) * fuel;
 
 			GameObject o = addToGrid();
 			TextMeshProUGUI t = o.GetComponentInChildren<TextMeshProUGUI>();
 			ButtonUI b = o.GetComponentInChildren<ButtonUI>();
 
-			t.text = $"Buy {i} fuel for {cost} credits";
+			t.text = $"Buy {fuel} fuel for {cost} credits";
 			b.Interactable = GameState.instance.Credits >= cost;
 			// A separate method gives each closure its own cost and fuel values.
-			addClickAction(b, cost, i);
+			addClickAction(b, cost, fuel);
 		}
 	}
 

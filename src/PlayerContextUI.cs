@@ -13,7 +13,7 @@ public class PlayerContextUI : MonoBehaviour, IContextUI
     private Character character;
     
     private CanvasGroup cg;
-    private bool flagBeforeCinematic;
+    private bool shownBeforeCinematic;
     private bool cinematicPlaying;
 
     void Awake()
@@ -62,7 +62,7 @@ public class PlayerContextUI : MonoBehaviour, IContextUI
     private void onCinematicDialogStart(GameEvents.CinematicDialogStartEvent e)
     {
         cinematicPlaying = true;
-        flagBeforeCinematic = Utils.Approximately(cg.alpha, 1);
+        shownBeforeCinematic = Utils.Approximately(cg.alpha, 1);
         
         Hide();
     }
@@ -72,7 +72,7 @@ public class PlayerContextUI : MonoBehaviour, IContextUI
         cinematicPlaying = false;
 
         // A display that was hidden before the dialog stays hidden.
-        if (flagBeforeCinematic)
+        if (shownBeforeCinematic)
         {
             Show();
         }

@@ -9,14 +9,6 @@ namespace OverlayGridSystem
 	// keeps track of all of the movement on the world, and can compare results to the standard nav mesh, when possible.
 	public class OverlayGrid
 	{
-	    /// <summary>
-	    /// Shared scratch out-variables for dictionary lookups; their values are overwritten by
-	    /// almost every call.
-	    /// </summary>
-	    private OverlayNode temp;
-        private OverlayNode toDelete;
-        private OverlayNode deleteTemp;
-
         private OverlayNode originNode;
         private List<NeighborInfo> edgeNeighbors;
         private Dictionary<Int3, OverlayNode> overlayGraph = new Dictionary<Int3, OverlayNode>();
@@ -41,7 +33,7 @@ namespace OverlayGridSystem
         /// </summary>
         public OverlayNode GetOrCreate(Int3 pos)
         {
-            if (!overlayGraph.TryGetValue(pos, out temp))
+            if (!overlayGraph.TryGetValue(pos, out _))
             {
                 OverlayNode node = nodeFactory.Invoke(pos);
                 overlayGraph.Add(pos, node);
@@ -51,16 +43,16 @@ namespace OverlayGridSystem
                 // this new node probably affected it's neighbors too
                 foreach (var neighborInfo in overlayGraph[pos].NeighborInfos)
                 {
-                    if (overlayGraph.TryGetValue(neighborInfo.Pos, out temp))
+                    if (overlayGraph.TryGetValue(neighborInfo.Pos, out OverlayNode neighbor))
                     {
-                        RecomputeNeighbors(temp);
+                        RecomputeNeighbors(neighbor);
 
                         // now look at their neighbors... mainly for the cover system
                         foreach (var neighborneighborInfo in overlayGraph[neighborInfo.Pos].NeighborInfos)
                         {
-                            if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out temp))
+                            if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out OverlayNode neighborNeighbor))
                             {
-                                RecomputeNeighbors(temp);
+                                RecomputeNeighbors(neighborNeighbor);
                             }
                         }
                     }
@@ -97,13 +89,13 @@ namespace OverlayGridSystem
 				var neighborInfo = originNode.NeighborInfos [i];
 
                 // safety check for neighbor existance
-                if (!overlayGraph.TryGetValue(neighborInfo.Pos, out temp)) continue;
+                if (!overlayGraph.TryGetValue(neighborInfo.Pos, out OverlayNode neighbor)) continue;
 
 				// make sure this neighbor is in our list (this should ALWAYS be the case!)            
-                if (!overlayGraph.TryGetValue(neighborInfo.Pos, out temp)) continue;
+                if (!overlayGraph.TryGetValue(neighborInfo.Pos, out neighbor)) continue;
 
 				// check for terminus's before checking edges (check connection between nodes)
-				if (temp.MoveOverlay <= moveValueForPathTest) {
+				if (neighbor.MoveOverlay <= moveValueForPathTest) {
                     // Low nibble bits are full edges and are added; high nibble bits are half
                     // edges and are removed for reachable neighbours.
                     if ((neighborInfo.Edge & 0xF) > 0) {
@@ -182,29 +174,27 @@ namespace OverlayGridSystem
 
 		public void Delete(Int3 pos)
 		{
-			if (overlayGraph.TryGetValue(pos, out toDelete))
+			if (overlayGraph.TryGetValue(pos, out OverlayNode toDelete))
 			{
                 overlayGraph.Remove(pos);
 				foreach (var neighborInfo in toDelete.NeighborInfos)
 				{
-                    if (overlayGraph.TryGetValue(neighborInfo.Pos, out deleteTemp))
+                    if (overlayGraph.TryGetValue(neighborInfo.Pos, out OverlayNode neighbor))
 					{
-						RecomputeNeighbors(deleteTemp);
+						RecomputeNeighbors(neighbor);
 
 						// now look at their neighbors... mainly for the cover system
-                        foreach (var neighborneighborInfo in deleteTemp.NeighborInfos)
+                        foreach (var neighborneighborInfo in neighbor.NeighborInfos)
 						{
-                            if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out temp))
+                            if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out OverlayNode neighborNeighbor))
 							{
-								RecomputeNeighbors(temp);
+								RecomputeNeighbors(neighborNeighbor);
 							}
 						}
 					}
 				}
                 
                 toDelete.OnDelete();
-
-				toDelete = null;
 			}
 		}
 		
@@ -224,24 +214,24 @@ namespace OverlayGridSystem
 			// update all adjacent
 			foreach (var neighborInfo in overlayGraph[pos].NeighborInfos)
 			{
-				if (overlayGraph.TryGetValue(neighborInfo.Pos, out temp))
+				if (overlayGraph.TryGetValue(neighborInfo.Pos, out OverlayNode neighbor))
 				{
-					RecomputeNeighbors(temp);
+					RecomputeNeighbors(neighbor);
 					
 					// now look at their neighbors... mainly for the cover system
                     foreach (var neighborneighborInfo in overlayGraph[neighborInfo.Pos].NeighborInfos)
                     {
-                        if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out temp))
+                        if (overlayGraph.TryGetValue(neighborneighborInfo.Pos, out OverlayNode neighborNeighbor))
 						{
-							RecomputeNeighbors(temp);
+							RecomputeNeighbors(neighborNeighbor);
 						}
 					}
 				}
 			}
 
-			if (overlayGraph.TryGetValue(pos, out temp))
+			if (overlayGraph.TryGetValue(pos, out OverlayNode node))
 			{
-				RecomputeNeighbors(temp);
+				RecomputeNeighbors(node);
 			}
 		}
 		

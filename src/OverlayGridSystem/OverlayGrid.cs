@@ -68,7 +68,7 @@ namespace OverlayGridSystem
 		{
 			// Starts with all half-edge bits (0xF0) set and no full-edge bits; full edges are
 			// turned on below only toward neighbours that are reachable.
-			int edge = 240;
+			int edge = NeighborInfo.Diagonal;
 			
 			originNode = node;
 			// A neighbour counts as connected only if its move value is no greater than this
@@ -98,9 +98,9 @@ namespace OverlayGridSystem
 				if (neighbor.MoveOverlay <= moveValueForPathTest) {
                     // Low nibble bits are full edges and are added; high nibble bits are half
                     // edges and are removed for reachable neighbours.
-                    if ((neighborInfo.Edge & 0xF) > 0) {
+                    if ((neighborInfo.Edge & NeighborInfo.Cardinal) > 0) {
 						edge = edge | neighborInfo.Edge;
-					} else if ((neighborInfo.Edge & 0xF0) > 0) {
+					} else if ((neighborInfo.Edge & NeighborInfo.Diagonal) > 0) {
 						edge = edge & ~(neighborInfo.Edge);
 					}
 				}
@@ -113,52 +113,52 @@ namespace OverlayGridSystem
 				var neighborInfo = originNode.NeighborInfos [i];
 
 				// check half-edges, if there is a corresponding full edge, don't despawn (except relevant diagonals, ugh)
-				if((neighborInfo.Edge & 0xF0) > 0) {
+				if((neighborInfo.Edge & NeighborInfo.Diagonal) > 0) {
 				
 					// 9 -- top left
-					if((neighborInfo.Edge & 0x80) > 0) {
-                        if ((edge & 8) == 0)
+					if((neighborInfo.Edge & NeighborInfo.NE) > 0) {
+                        if ((edge & NeighborInfo.North) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
 
-                        if ((edge & 4) == 0)
+                        if ((edge & NeighborInfo.East) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
 					}
 					// 6 -- bottom left
-					if((neighborInfo.Edge & 0x40) > 0) {
-                        if ((edge & 1) == 0)
+					if((neighborInfo.Edge & NeighborInfo.SE) > 0) {
+                        if ((edge & NeighborInfo.South) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
 
-                        if ((edge & 4) == 0)
+                        if ((edge & NeighborInfo.East) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
                     }
 					// 3 -- top right
-					if((neighborInfo.Edge & 0x20) > 0) {
-                        if ((edge & 8) == 0)
+					if((neighborInfo.Edge & NeighborInfo.NW) > 0) {
+                        if ((edge & NeighborInfo.North) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
 
-                        if ((edge & 2) == 0)
+                        if ((edge & NeighborInfo.West) == 0)
                         {
                             edge &= ~neighborInfo.Edge;
                         }
 					}
 					// 12 -- bottom right
-					if((neighborInfo.Edge & 0x10) > 0) {
-                        if ((edge & 1) == 0)
+					if((neighborInfo.Edge & NeighborInfo.SW) > 0) {
+                        if ((edge & NeighborInfo.South) == 0)
 		                {
 		                    edge &= ~neighborInfo.Edge;
 		                }
 
-		                if ((edge & 2) == 0)
+		                if ((edge & NeighborInfo.West) == 0)
 		                {
 		                    edge &= ~neighborInfo.Edge;
 		                }

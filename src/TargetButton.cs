@@ -77,7 +77,7 @@ public class TargetButton : ButtonUI
     private Color getIconColor(int hitChance)
     {
         // A chance of 65 or more shows yellow; anything lower shows red.
-        if (hitChance >= 65)
+        if (hitChance >= GameSettings.GoodShot)
         {
             return GameColors.Yellow;
         }

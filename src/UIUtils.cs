@@ -185,8 +185,8 @@ public class UIUtils:MonoBehaviour
 
         foreach (Transform child in parent)
         {
-            Transform temp = FindRectTransform(child, name);
-            if (temp != null) return temp.gameObject.GetComponent<RectTransform>();
+            Transform found = FindRectTransform(child, name);
+            if (found != null) return found.gameObject.GetComponent<RectTransform>();
         }
 
         return null;

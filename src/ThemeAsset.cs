@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Visual theme applied to a room or facility, loaded from Themes/Assets/. No code reads its fields yet.
+/// Visual theme applied to a room or facility, loaded from Themes/Assets/.
 /// </summary>
 public class ThemeAsset : ScriptableObject
 {

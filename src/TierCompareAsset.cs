@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Equipment tier comparison display, loaded from UI/Comparisons/. No code reads its fields yet.
+/// Equipment tier comparison display, loaded from UI/Comparisons/.
 /// </summary>
 public class TierCompareAsset : ScriptableObject
 {

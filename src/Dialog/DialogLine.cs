@@ -28,9 +28,9 @@ namespace Dialog
 				var dialog = deserializer.Deserialize<DialogBranch[]>(input);
 
 				this.branches = new Dictionary<string, DialogBranch> ();
-				foreach(var line in dialog)
+				foreach(var branch in dialog)
 				{
-					this.branches.Add(line.Id, line);
+					this.branches.Add(branch.Id, branch);
 				}
 			}
 		}

@@ -16,7 +16,7 @@ namespace UnityEngine
             if (original is GameObject go) return CloneGameObject(go, parent, worldSpace, position, rotation);
             if (original is Component c)
             {
-                GameObject copy = CloneGameObject(c.gameObjectValue, parent, worldSpace, position, rotation, out Dictionary<object, object> map);
+                CloneGameObject(c.gameObjectValue, parent, worldSpace, position, rotation, out Dictionary<object, object> map);
                 return (Component)map[c];
             }
             return CloneAsset(original);

@@ -69,7 +69,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J1_TheStartLoadsTheTitleWithItsTeamAndTheMenuOnItsFirstTab()
+    public void TheStartLoadsTheTitleWithItsTeamAndTheMenuOnItsFirstTab()
     {
         Assert.Equal(GameSettings.TitleScene, SceneManager.GetActiveScene().name);
         Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("TitlePlayer")));
@@ -91,7 +91,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J4_SettingsTogglesAndSlidersChangeTheirSettings()
+    public void SettingsTogglesAndSlidersChangeTheirSettings()
     {
         Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Settings });
         Host.Frames(10);
@@ -108,7 +108,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J4_TheMenuKeyOpensTheMenuAndTheSettingsKeyTheSettingsModal()
+    public void TheMenuKeyOpensTheMenuAndTheSettingsKeyTheSettingsModal()
     {
         GameObject overlay = Object.Instantiate(Resources.Load<GameObject>("Scenes/Start/Overlay"));
         Events.instance.Raise(new HideMenuEvent());
@@ -131,7 +131,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J5_TheCreditsButtonOpensTheCreditsTabWithTheCreditsText()
+    public void TheCreditsButtonOpensTheCreditsTabWithTheCreditsText()
     {
         click("CloseMenu");
         click("OpenCredits");
@@ -142,7 +142,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J6_QuitAsksFirstThenReturnsToTheTitle()
+    public void QuitAsksFirstThenReturnsToTheTitle()
     {
         Events.instance.Raise(new ShowMenuEvent { Screen = MainMenu.Screen.Menu });
         Host.Frames(10);
@@ -162,7 +162,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J6_ExitAsksFirstThenQuitsTheGame()
+    public void ExitAsksFirstThenQuitsTheGame()
     {
         click("Exit");
         Assert.False(Host.QuitRequested);
@@ -171,7 +171,7 @@ public class StartTitleTests
     }
 
     [Fact]
-    public void J7_TabsFollowTheUIActionsAndCancelClosesTheMenu()
+    public void TabsFollowTheUIActionsAndCancelClosesTheMenu()
     {
         click("LoadGame");
         Assert.Equal("Saves", menuHeading);

@@ -37,13 +37,13 @@ public static class Scenes
         // when asked): a map with the demo's spawn spots and camera route, the battle managers (the pool
         // manager among them) and TurretDemo; its camera; the battle HUD for the squad's turns.
         { GameSettings.ConventionScene, new[] { "Scenes/Convention/Demo", "Scenes/Arena/Main Camera", "Prefabs/Battle/HUD" } },
-        // The prologue (PrologManager: the intro cutscene, then the tutorial) and its camera (CameraSizeCutscene); the tutorial arena (its
-        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD, the dialog
-        // window, the arena's menu with the confirm modal, and the mission's end (evac, the summary).
         // The trailer (no game code loads it: the host starts there when asked, as a trailer build would):
         // the start scene's managers, a map with the trailer's spawn spots and camera route, the battle
         // managers and TrailerIntro; its camera.
         { GameSettings.IntroScene, new[] { "Scenes/Start/GameManager", "Scenes/Intro/Trailer", "Scenes/Arena/Main Camera" } },
+        // The prologue (PrologManager: the intro cutscene, then the tutorial) and its camera (CameraSizeCutscene); the tutorial arena (its
+        // map, the battle managers, TutorialMissionMgr), its camera, the battle HUD, the dialog
+        // window, the arena's menu with the confirm modal, and the mission's end (evac, the summary).
         { GameSettings.PrologScene, new[] { "Scenes/Prolog/Prolog", "Scenes/Prolog/Main Camera" } },
         { GameSettings.TutorialScene, new[] { "Scenes/Arena_Tutorial/Arena", "Scenes/Arena_Tutorial/Main Camera", "Prefabs/Battle/HUD", "Scenes/Arena_Tutorial/Canvas", "Scenes/Arena/Menu", "Prefabs/Arena/MissionEnd" } },
     };

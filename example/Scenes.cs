@@ -30,7 +30,7 @@ public static class Scenes
         // The home base: the Canvas with ScreenUIManager (login, then the panels of PanelScreenManager:
         // objectives with the zone map and the loadouts, the area map, the merchant, the encounter);
         // the character screens (CharacterScreensManager: inventory, level-up, stats, skills, customize).
-        // The base's menu (saves-data): a Saves button opening the tabbed MainMenu (its Saves tab is the slot
+        // The base's menu: a Saves button opening the tabbed MainMenu (its Saves tab is the slot
         // grid; Settings shows the game mode), the game mode picker and the confirm modal.
         { GameSettings.BaseScene, new[] { "Scenes/Base/Canvas", "Prefabs/Base/CharacterSheet/CharacterScreens", "Scenes/Base/Menu" } },
         // The convention demo (no menu leads there; LoadSceneEvent "Convention", or the host starts there

@@ -11,7 +11,7 @@ using static TestEnvironment;
 /// Launch a mission and set up the arena: the launch from the mission loadout, the
 /// procedural arena it builds, and the rules it rests on.
 /// The missions are built the plainest way from the shipped data (a facility's room set, theme and
-/// elements; the scenario from the encounter outcome), as the area map will once it makes them.
+/// elements; the scenario from the encounter outcome), as the area map makes them.
 /// </summary>
 public class ArenaSetupTests
 {

@@ -36,7 +36,7 @@ public class ArenaSetupTests
         GameState.CurrentObjective = objective;
     }
 
-    // ---- the job, from the launch button ----
+    // ---- played from the launch button ----
 
     [Fact]
     public void LaunchFromTheLoadoutBuildsTheArenaWithTheTeamAndTheEnemiesReadyForBattle()

@@ -14,7 +14,7 @@ using static TestEnvironment;
 
 /// <summary>
 /// Dialog and cutscenes, the tutorial, follow mode, minimap and camera, achievements, debug and
-/// links: each job from the scene or the event that starts it, then
+/// links: each played from the scene or the event that starts it, then
 /// the rules they rest on. Scenes are built from the shipped prefabs as the example host builds them.
 /// </summary>
 public class DialogMiscTests : IDisposable
@@ -61,7 +61,7 @@ public class DialogMiscTests : IDisposable
         Host.Reset();
     }
 
-    // ---- the jobs, from the start ----
+    // ---- played from the start ----
 
     [Fact]
     public void ANewGameWithThePrologPlaysTheIntroCutsceneAndGoesOnToTheTutorial()

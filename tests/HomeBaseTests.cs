@@ -28,7 +28,7 @@ public class HomeBaseTests
         GameState.Objectives.Clear();
     }
 
-    // ---- the jobs, from the scene ----
+    // ---- played from the scene ----
 
     [Fact]
     public void TheBaseLogsInToItsStartScreenAndTheDatabaseButtonTogglesTheDatabase()

@@ -10,7 +10,7 @@ using static TestEnvironment;
 /// <summary>
 /// Level-up, the character sheet and equipment: the level-up panel and the
 /// character screens built from their shipped prefabs, a new game's recruits, and the rules the
-/// jobs rest on.
+/// play rests on.
 /// </summary>
 public class LevelUpEquipmentTests
 {
@@ -25,7 +25,7 @@ public class LevelUpEquipmentTests
         GameState.instance.NewGame(0, false);
     }
 
-    // ---- the jobs, from their entry points ----
+    // ---- played from their entry points ----
 
     [Fact]
     public void TheLevelUpPanelShowsTheFirstCharacterDueAndSpendsItsPointsOnConfirm()

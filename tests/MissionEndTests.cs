@@ -45,7 +45,7 @@ public class MissionEndTests
         GameState.CurrentObjective = objective;
     }
 
-    // ---- the jobs ----
+    // ---- played ----
 
     [Fact]
     public void ASquadMemberReachingAContainerOpensItAndCollectingPutsItsLootInTheSquadsHaul()

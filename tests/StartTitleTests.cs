@@ -10,7 +10,7 @@ using Xunit;
 using static TestEnvironment;
 
 /// <summary>
-/// The start and the title screen's jobs, run from the start scene as the example host builds it
+/// The start and the title screen, played from the start scene as the example host builds it
 /// (the same prefabs in Resources/Scenes).
 /// </summary>
 public class StartTitleTests

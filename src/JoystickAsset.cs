@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Controller definition, loaded from UI/Controller/Joysticks/. No code reads its fields yet.
+/// Controller definition, loaded from UI/Controller/Joysticks/.
 /// </summary>
 public class JoystickAsset : ScriptableObject
 {

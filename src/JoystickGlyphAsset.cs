@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Controller button glyph, loaded from UI/Controller/Elements/. No code reads its fields yet.
+/// Controller button glyph, loaded from UI/Controller/Elements/.
 /// </summary>
 public class JoystickGlyphAsset : ScriptableObject
 {

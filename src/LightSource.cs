@@ -10,7 +10,7 @@ public class LightSource : MonoBehaviour
 
     /// <summary>
     /// Fixes the light for the built level. Drawing the light and its shadows is the renderer's
-    /// work, which the engine stand-in does not do, so there is nothing to compute here.
+    /// work, so there is nothing to compute here.
     /// </summary>
     public void Bake()
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Loot drop definition, loaded from Environment/Loot/. No code reads its fields yet.
+/// Loot drop definition, loaded from Environment/Loot/.
 /// </summary>
 public class LootDropAsset : ScriptableObject
 {

@@ -283,7 +283,7 @@ public abstract class MissionManager : MonoBehaviour, IMission
     }
 
     /// <summary>
-    /// The engine stand-in has no ambient light to set, so the colour is only logged.
+    /// The ambient light is the renderer's, so the colour is only logged.
     /// </summary>
     protected void updateLightColor(Color color)
     {

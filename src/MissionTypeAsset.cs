@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Per-MissionType settings, loaded from Missions/MissionTypes. No code reads its fields yet.
+/// Per-MissionType settings, loaded from Missions/MissionTypes.
 /// </summary>
 public class MissionTypeAsset : ScriptableObject
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Objective reward type, loaded from Missions/Reward Types/. No code reads its fields yet.
+/// Objective reward type, loaded from Missions/Reward Types/.
 /// </summary>
 public class ObjectiveRewardAsset : ScriptableObject
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Special ability display, loaded from LevelUp/Special/. No code reads its fields yet.
+/// Special ability display, loaded from LevelUp/Special/.
 /// </summary>
 public class SpecialAsset : ScriptableObject
 {

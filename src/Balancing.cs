@@ -225,7 +225,7 @@ public static class Balancing
 
 			// On Normal and other non-Easy modes overwatch is always on outside the tutorial; on
 			// Easy it needs mission difficulty above 1.
-			return (gameDiff != GameMode.Easy || (int)missionDiff > 1) ? true : false;
+			return gameDiff != GameMode.Easy || (int)missionDiff > 1;
 		}
 	}
 	
@@ -279,7 +279,7 @@ public static class Balancing
 			if (isTutorial)
 				return false;
 
-			return (gameDiff != GameMode.Easy || (int)missionDiff > 1) ? true : false;
+			return gameDiff != GameMode.Easy || (int)missionDiff > 1;
 		}
 	}
 

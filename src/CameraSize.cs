@@ -194,8 +194,7 @@ public class CameraSize : MonoBehaviour
 
 		var results = new System.Collections.Generic.List<float> ();
 		foreach (var s in sizes) {
-			var val = getCamSize (s);
-			results.Add (val);
+			results.Add (getCamSize (s));
 		}
 		cameraSizes = results.ToArray ();
 		cameraSizeIndex = defaultIndex;

@@ -400,10 +400,9 @@ public class EntitySelectionUI : SelectionUI, ICharacter
 
     protected override bool shouldEnqueueMessage(GameEvents.ShowMessageEvent e)
     {
-        var type = e.MessageType;
         // Notifications, voice lines and cutscene lines always queue; other messages are dropped
         // for stunned or dead receivers.
-        switch (type)
+        switch (e.MessageType)
         {
             case GameEvents.ShowMessageEvent.Type.Notification:
             case GameEvents.ShowMessageEvent.Type.Voice:
